@@ -1,0 +1,65 @@
+using MiraTo.D3Measurement;
+using MiraTo.D3Measurement.Geometry;
+using MiraTo.D3Measurement.PointHeightEx;
+using MiraTo.M3DApp.Common.MeasurementResult;
+using MiraTo.M3DApp.Common.Utility;
+using MiraTo.M3DUI.Resources;
+
+namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
+{
+    /// <summary>
+    /// X of the centre, taken from a geometry result or from a circle's centre point.
+    /// </summary>
+    public class CenterXColumn : IDisplayMeasurementColumn
+    {
+        public string ColumnName
+        {
+            get { return MeasurementItemNames.GeometryCenterX; }
+        }
+
+        /// <summary>
+        /// Must stay in step with the result types handled below: Geometry mode yields geometry
+        /// results, and the other three modes yield circle results.
+        /// </summary>
+        public bool IsVisible(D3MeasurementMode mode)
+        {
+            switch (mode)
+            {
+                case D3MeasurementMode.Geometry:
+                case D3MeasurementMode.PointHeightEx:
+                case D3MeasurementMode.CircleCenterHeight:
+                case D3MeasurementMode.SectionHeight:
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>
+        /// The geometry centre unit is used for circle results as well, so both kinds share one
+        /// unit.
+        /// </summary>
+        public string GetValueUnit(MiraTo.D3Measurement.Calibration calib, MiraTo.D3Measurement.Calibration zCalib)
+        {
+            return GeometryResult.GetCenterUnitString(calib, zCalib);
+        }
+
+        public string GetValueString(IMeasurementResult result)
+        {
+            // Geometry is tested before circle; a result matching neither shows an empty cell.
+            if (result is MiraTo.D3Measurement.Geometry.GeometryResult)
+            {
+                return MeasurementValueStringMaker.GetMeasurementValueString(
+                    ((MiraTo.D3Measurement.Geometry.GeometryResult)result).CenterX.Value
+                    );
+            }
+            else if (result is CircleResult)
+            {
+                return MeasurementValueStringMaker.GetMeasurementValueString(
+                     ((CircleResult)result).CenterPoint.LocationX.Value
+                     );
+            }
+            return string.Empty;
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using MiraTo.D3Measurement;
+using MiraTo.D3Measurement.PointHeight;
+using MiraTo.M3DApp.Common.MeasurementResult;
+using MiraTo.M3DApp.Common.Utility;
+using MiraTo.M3DUI.Resources;
+
+namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
+{
+    /// <summary>
+    /// Point height column; also shown in the modes where heights are taken from a circle centre or
+    /// a section.
+    /// </summary>
+    public class HeightColumn : IDisplayMeasurementColumn
+    {
+        public string ColumnName
+        {
+            get { return MeasurementItemNames.PointHeight; }
+        }
+
+        public bool IsVisible(D3MeasurementMode mode)
+        {
+            switch (mode)
+            {
+                case D3MeasurementMode.PointHeight:
+                case D3MeasurementMode.PointHeightEx:
+                case D3MeasurementMode.CircleCenterHeight:
+                case D3MeasurementMode.SectionHeight:
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>
+        /// The unit depends on both calibrations, because height uses the Z calibration.
+        /// </summary>
+        public string GetValueUnit(MiraTo.D3Measurement.Calibration calib, MiraTo.D3Measurement.Calibration zCalib)
+        {
+            return PointHeightResult.GetPointHeightUnitString(calib, zCalib);
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using MiraTo.D3Measurement;
+using MiraTo.D3Measurement.PointHeight;
+using MiraTo.M3DApp.Common.MeasurementResult;
+using MiraTo.M3DUI.Resources;
+
+namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
+{
+    /// <summary>
+    /// Y項目
+    /// </summary>
+    public class YColumn : IDisplayMeasurementColumn
+    {
+        /// <summary>
+        /// 項目名を取得します。
+        /// </summary>
+        public string ColumnName
+        {
+            get { return MeasurementItemNames.PointHeightY; }
+        }
+
+        /// <summary>
+        /// 指定した測定種別の測定で表示するか否かを返します。
+        /// </summary>
+        /// <param name="mode"></param>
+        /// <returns></returns>
+        public bool IsVisible(D3MeasurementMode mode)
+        {
+            // The same four modes as XColumn, including plain point-height mode.
+            if (mode == D3MeasurementMode.PointHeight ||
+                mode == D3MeasurementMode.PointHeightEx ||
+                mode == D3MeasurementMode.Profile ||
+                mode == D3MeasurementMode.Geometry) return true;
+            return false;
+        }
+
+        /// <summary>
+        /// 単位文字列を取得します。
+        /// </summary>
+        /// <param name="calib">校正</param>
+        /// <param name="zCalib">Z軸方向校正</param>
+        /// <returns>測定単位付加情報（校正情報から作成した単位文字列）</returns>
+        public string GetValueUnit(Calibration calib, Calibration zCalib)
+        {
+            // The unit is shared with XColumn, so both location columns always show the same unit
+            // text.
+            return PointHeightResult.GetLocationUnitString(calib, zCalib);
+        }
+    }
+}

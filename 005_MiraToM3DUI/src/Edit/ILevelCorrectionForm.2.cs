@@ -1,0 +1,20 @@
+using System;
+using MiraTo.M3DUI.D2View;
+
+namespace MiraTo.M3DUI.Edit
+{
+    /// <summary>
+    /// Disposable dialog; the D2ViewerControl lets the caller draw or pick the reference area on
+    /// it.
+    /// </summary>
+    public interface ILevelCorrectionForm : IDisposable
+    {
+        #region プロパティ
+
+        LevelCorrectionCommandSet CommandSet { get; }
+
+        /// <summary> 種別D2のビューアコントロールを取得します </summary>
+        D2ViewerCtrl D2ViewerControl { get; }
+        #endregion
+    }
+}

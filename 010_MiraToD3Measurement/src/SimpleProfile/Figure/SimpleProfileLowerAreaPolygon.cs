@@ -1,0 +1,12 @@
+using MiraTo.D3Viewer;
+using MiraTo.D3Viewer.Draw;
+
+namespace MiraTo.D3Measurement.SimpleProfile.Figure
+{
+    /// <summary>
+    /// シンプルプロファイル測定結果
+    /// </summary>
+    public class SimpleProfileLowerAreaPolygon : SimpleProfileAreaPolygon
+    {
+    }
+}

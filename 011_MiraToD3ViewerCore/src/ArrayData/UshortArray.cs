@@ -1,0 +1,49 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace MiraTo.D3Viewer.Core.ArrayData
+{
+    public partial class UshortArray : IDisposable
+    {
+        unsafe private aiz* m_datas;
+
+        unsafe public void SetAll(ushort value)
+        {
+            Module1.bfc(this.m_datas, value);
+        }
+
+        unsafe public void CopyTo(IntPtr dest)
+        {
+            Module1.bez(this.m_datas, dest);
+        }
+
+        /// <summary>
+        /// A null dest throws NullReferenceException when its m_datas is read.
+        /// </summary>
+        unsafe public void CopyTo(UshortArray dest)
+        {
+            Module1.bez(this.m_datas, dest.m_datas);
+        }
+
+        unsafe public void Copy(IntPtr src)
+        {
+            Module1.bey(this.m_datas, src);
+        }
+
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            // Only an explicit Dispose goes through cvm. With disposing false, nothing is freed.
+            if (disposing)
+            {
+                this.cvm();
+                return;
+            }
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

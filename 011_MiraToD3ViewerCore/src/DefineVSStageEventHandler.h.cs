@@ -1,0 +1,17 @@
+namespace MiraTo.D3Viewer.Core
+{
+    /// <summary>表示方法</summary>
+    public enum DisplayMethods
+    {
+        /// <summary>テクスチャ転写</summary>
+        Texture,
+        /// <summary>ポリゴン表示</summary>
+        Surface,
+        /// <summary>ワイヤーフレーム</summary>
+        WireFrame,
+        /// <summary>反射光表示</summary>
+        Brightness,
+        /// <summary>テクスチャ・反射光合成表示</summary>
+        TextureSurfaceBlend
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+
+namespace MiraTo.D3Viewer.Core.Utility
+{
+	public class D3ViewUtility
+	{
+		/// <summary>
+		/// Returns a perspective scale factor for a shape at depth z; a zero distance gives
+		/// double.MaxValue instead of dividing by zero.
+		/// </summary>
+		public static double GetShapeRatio(D3ViewerData data, int height, double z)
+		{
+			double num;
+			double num2;
+			double num3;
+			double num4;
+			// height must fit in 0..65535; the cast to uint also rejects negatives.
+			if ((uint)height > 65535u)
+			{
+				throw new ArgumentOutOfRangeException();
+			}
+			D3ViewerClippingData clippingData = data.ApplicationData.ClippingData;
+			if (clippingData.ClipZ)
+			{
+				// With Z clipping on, Z size is scaled by the clipped share of the 0..65535 range,
+				// e.g. MinZ 0, MaxZ 32767.5 halves it.
+				num = (clippingData.MaxZ - clippingData.MinZ) / 65535.0;
+			}
+			else
+			{
+				num = 1.0;
+			}
+			double zSizeNM = data.ModelData.ZSizeNM * num;
+			double num5 = Math.Max(0.0, data.ModelData.XSizeNM);
+			num5 = Math.Max(num5, data.ModelData.YSizeNM);
+			num5 = Math.Max(num5, zSizeNM);
+			double num6 = data.ModelData.YSizeNM / num5;
+			// height / 32768 - 1 maps 0..65535 to -1..about 1, e.g. 49152 gives 0.5.
+			double num7 = zSizeNM / num5 * ((double)(int)height * 3.0517578125E-05 - 1.0);
+			double num8 = data.ApplicationData.D3RatioZ * num7;
+			z = Math.Abs(z) - num8;
+			if (z == 0.0)
+			{
+				num2 = 1.7976931348623157E+308;
+			}
+			else
+			{
+				num3 = num6 / z;
+				num4 = data.ApplicationData.PerspectiveAngle * 0.5;
+				num2 = num3 / Math.Tan(num4);
+			}
+			return num2;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace MiraTo.Imaging.Filter
+{
+    public enum VsiFilterOutputCondition
+    {
+        Abs,
+        Plus,
+        Minus,
+    }
+}

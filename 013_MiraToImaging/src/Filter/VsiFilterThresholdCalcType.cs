@@ -1,0 +1,11 @@
+namespace MiraTo.Imaging.Filter
+{
+    public enum VsiFilterThresholdCalcType
+    {
+        Distinction,
+        Mode,
+        Valley,
+        Slope,
+        PTile,
+    }
+}

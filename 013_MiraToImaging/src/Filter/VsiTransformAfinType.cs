@@ -1,0 +1,9 @@
+namespace MiraTo.Imaging.Filter
+{
+    public enum VsiTransformAfinType
+    {
+        Linear,
+        Bicubic,
+        Nearest,
+    }
+}

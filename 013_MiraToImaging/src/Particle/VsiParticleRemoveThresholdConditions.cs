@@ -1,0 +1,11 @@
+namespace MiraTo.Imaging.Particle
+{
+    /// <summary>
+    /// Above is zero, Below is one.
+    /// </summary>
+    public enum VsiParticleRemoveThresholdConditions
+    {
+        Above,
+        Below,
+    }
+}

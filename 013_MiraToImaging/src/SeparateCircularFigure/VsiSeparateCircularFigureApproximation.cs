@@ -1,0 +1,11 @@
+namespace MiraTo.Imaging.SeparateCircularFigure
+{
+    /// <summary>
+    /// Polygon is zero, Circular is one.
+    /// </summary>
+    public enum VsiSeparateCircularFigureApproximation
+    {
+        Polygon,
+        Circular,
+    }
+}
