@@ -1,0 +1,215 @@
+/*
+ * Stand-in for the device contexts, bitmaps, fonts and WGL calls of the 3D view (011 MODULE1):
+ * a plain renderer on an offscreen Mesa (OSMesa) context, so that the gl* calls (mapped to
+ * Debian's libOSMesa) have a current context and glGet / glReadPixels answer.
+ *  - GetDC / CreateCompatibleDC give device-context objects; CreateCompatibleBitmap gives a
+ *    32-bit BGRA pixel buffer that a memory DC renders into once selected;
+ *  - wglMakeCurrent binds the context to the selected bitmap, or else to the context's own
+ *    1024 x 1024 buffer (nothing is shown on the window; SwapBuffers only finishes drawing);
+ *  - fonts: a fixed 8 x 16 cell; glyph outlines and font display lists are not made.
+ */
+#include <GL/osmesa.h>
+#include <stdint.h>
+#include <stdlib.h>
+#include <string.h>
+
+typedef int32_t BOOL;
+
+enum { OBJ_DC = 1, OBJ_BITMAP = 2, OBJ_PEN = 3, OBJ_REGION = 4 };
+enum { DEFAULT_SIZE = 1024, CELL_W = 8, CELL_H = 16 };
+
+typedef struct Obj {
+	struct Obj *next;
+	int kind;
+	struct Obj *selected;   /* DC: selected bitmap */
+	int w, h;               /* bitmap size */
+	void *pixels;           /* bitmap pixels */
+} Obj;
+
+typedef struct {
+	OSMesaContext ctx;
+	void *pixels;
+} Context;
+
+/* every object handed out, so that foreign handles (fonts, GDI+ objects) are never touched */
+static Obj *objects;
+
+static Obj *find(void *h)
+{
+	for (Obj *o = objects; o; o = o->next)
+		if (o == h)
+			return o;
+	return NULL;
+}
+
+void *gdi_new_object(int kind)
+{
+	Obj *o = calloc(1, sizeof *o);
+	if (o) {
+		o->kind = kind;
+		o->next = objects;
+		objects = o;
+	}
+	return o;
+}
+
+static BOOL delete_object(void *h, int kind)
+{
+	for (Obj **p = &objects; *p; p = &(*p)->next)
+		if (*p == h && (kind == 0 || (*p)->kind == kind)) {
+			Obj *o = *p;
+			*p = o->next;
+			for (Obj *d = objects; d; d = d->next)
+				if (d->selected == o)
+					d->selected = NULL;
+			free(o->pixels);
+			free(o);
+			return 1;
+		}
+	return 0;
+}
+
+void *GetDC(void *hwnd) { (void)hwnd; return gdi_new_object(OBJ_DC); }
+int ReleaseDC(void *hwnd, void *hdc) { (void)hwnd; return delete_object(hdc, OBJ_DC); }
+void *CreateCompatibleDC(void *hdc) { (void)hdc; return gdi_new_object(OBJ_DC); }
+BOOL DeleteDC(void *hdc) { return delete_object(hdc, OBJ_DC); }
+
+void *CreateCompatibleBitmap(void *hdc, int w, int h)
+{
+	(void)hdc;
+	if (w <= 0 || h <= 0)
+		return NULL;
+	Obj *b = gdi_new_object(OBJ_BITMAP);
+	if (b) {
+		b->w = w;
+		b->h = h;
+		b->pixels = calloc((size_t)w * (size_t)h, 4);
+		if (!b->pixels) {
+			delete_object(b, OBJ_BITMAP);
+			return NULL;
+		}
+	}
+	return b;
+}
+
+/* a bitmap selected into a DC becomes its render target; anything else is taken and forgotten */
+void *SelectObject(void *hdc, void *obj)
+{
+	Obj *dc = find(hdc), *o = find(obj);
+	if (!dc || dc->kind != OBJ_DC || !o || o->kind != OBJ_BITMAP)
+		return NULL;
+	Obj *old = dc->selected;
+	dc->selected = o;
+	return old;
+}
+
+BOOL DeleteObject(void *h)
+{
+	Obj *o = find(h);
+	return o ? delete_object(h, 0) : 1;
+}
+
+int ChoosePixelFormat(void *hdc, const void *pfd) { (void)hdc; (void)pfd; return 1; }
+BOOL SetPixelFormat(void *hdc, int format, const void *pfd) { (void)hdc; (void)pfd; return format > 0; }
+
+BOOL SwapBuffers(void *hdc)
+{
+	(void)hdc;
+	if (OSMesaGetCurrentContext())
+		glFinish();
+	return 1;
+}
+
+void *wglCreateContext(void *hdc)
+{
+	(void)hdc;
+	Context *c = calloc(1, sizeof *c);
+	if (!c)
+		return NULL;
+	c->ctx = OSMesaCreateContextExt(OSMESA_BGRA, 24, 8, 0, NULL);
+	c->pixels = calloc((size_t)DEFAULT_SIZE * DEFAULT_SIZE, 4);
+	if (!c->ctx || !c->pixels) {
+		if (c->ctx)
+			OSMesaDestroyContext(c->ctx);
+		free(c->pixels);
+		free(c);
+		return NULL;
+	}
+	return c;
+}
+
+BOOL wglDeleteContext(void *hglrc)
+{
+	Context *c = hglrc;
+	if (!c)
+		return 0;
+	if (OSMesaGetCurrentContext() == c->ctx)
+		OSMesaMakeCurrent(NULL, NULL, 0, 0, 0);
+	OSMesaDestroyContext(c->ctx);
+	free(c->pixels);
+	free(c);
+	return 1;
+}
+
+BOOL wglMakeCurrent(void *hdc, void *hglrc)
+{
+	Context *c = hglrc;
+	if (!c)
+		return OSMesaMakeCurrent(NULL, NULL, 0, 0, 0) || 1;
+	Obj *dc = find(hdc);
+	Obj *bmp = dc ? dc->selected : NULL;
+	if (bmp)
+		return OSMesaMakeCurrent(c->ctx, bmp->pixels, GL_UNSIGNED_BYTE, bmp->w, bmp->h);
+	return OSMesaMakeCurrent(c->ctx, c->pixels, GL_UNSIGNED_BYTE, DEFAULT_SIZE, DEFAULT_SIZE);
+}
+
+BOOL wglUseFontBitmapsW(void *hdc, uint32_t first, uint32_t count, uint32_t listBase)
+{
+	(void)hdc; (void)first; (void)count; (void)listBase;
+	return 1;
+}
+
+/* TEXTMETRICA: the first five LONGs are height, ascent, descent, internal and external leading */
+typedef struct {
+	int32_t tmHeight, tmAscent, tmDescent, tmInternalLeading, tmExternalLeading;
+	int32_t tmAveCharWidth, tmMaxCharWidth, tmWeight, tmOverhang, tmDigitizedAspectX, tmDigitizedAspectY;
+	uint8_t tmFirstChar, tmLastChar, tmDefaultChar, tmBreakChar;
+	uint8_t tmItalic, tmUnderlined, tmStruckOut, tmPitchAndFamily, tmCharSet;
+} TEXTMETRICA;
+
+BOOL GetTextMetricsA(void *hdc, TEXTMETRICA *tm)
+{
+	(void)hdc;
+	if (!tm)
+		return 0;
+	memset(tm, 0, sizeof *tm);
+	tm->tmHeight = CELL_H;
+	tm->tmAscent = CELL_H * 3 / 4;
+	tm->tmDescent = CELL_H - tm->tmAscent;
+	tm->tmAveCharWidth = tm->tmMaxCharWidth = CELL_W;
+	tm->tmWeight = 400;
+	tm->tmDigitizedAspectX = tm->tmDigitizedAspectY = 96;
+	tm->tmFirstChar = 0x20;
+	tm->tmLastChar = 0xFF;
+	tm->tmDefaultChar = '?';
+	tm->tmBreakChar = ' ';
+	return 1;
+}
+
+typedef struct { int32_t cx, cy; } SIZE;
+
+BOOL GetTextExtentPoint32A(void *hdc, const char *s, int n, SIZE *size)
+{
+	(void)hdc; (void)s;
+	if (!size)
+		return 0;
+	size->cx = n * CELL_W;
+	size->cy = CELL_H;
+	return 1;
+}
+
+uint32_t GetGlyphOutlineA(void *hdc, uint32_t ch, uint32_t format, void *gm, uint32_t size, void *buf, const void *mat)
+{
+	(void)hdc; (void)ch; (void)format; (void)gm; (void)size; (void)buf; (void)mat;
+	return 0xFFFFFFFFu; /* GDI_ERROR */
+}
