@@ -48,7 +48,7 @@ namespace MiraTo
 
 		#region IFunction メンバ 
 
-		public double Calculate(double x)
+		public double Calc(double x)
 		{
 			double ret = 0;
 			if(!VsmCalcQuadraticFunction(ref coef,x,out ret)){
