@@ -1,8 +1,8 @@
 using System;
 using System.Text;
 using System.Drawing;
-using JaldanixFileIOFrn;
-using MiraTo.Win32.Gdi32;
+using MiraTo;
+using static MiraTo.Win32.Gdi32;
 
 namespace MiraTo.D2Figure
 {
@@ -12,7 +12,7 @@ namespace MiraTo.D2Figure
 	public class TextDrawingProperty
 	{
 		/// <summary>プロパティ</summary>
-		private JaldanixFileIOFrn.JaldanixFrnDrawingTextProperty property;
+		private VsiFileIOFrn.VsiFrnDrawingTextProperty property;
 
 		/// <summary>
 		/// コンストラクタ
@@ -112,11 +112,11 @@ namespace MiraTo.D2Figure
 			get
 			{
 				// The four style flags share the Modifier field, each read through its own mask.
-				return BitUtil.GetBitValue(property.Modifier, JaldanixFrnDrawingTextProperty.MODIFIER_BOLD);
+				return BitUtil.GetBitValue(property.Modifier, (uint)VsiFileIOFrn.VsiFontModifier.Bold);
 			}
 			set
 			{
-				BitUtil.SetBitValue(ref property.Modifier, JaldanixFrnDrawingTextProperty.MODIFIER_BOLD, value);
+				BitUtil.SetBitValue(ref property.Modifier, (uint)VsiFileIOFrn.VsiFontModifier.Bold, value);
 			}
 		}
 
@@ -127,11 +127,11 @@ namespace MiraTo.D2Figure
 		{
 			get
 			{
-				return BitUtil.GetBitValue(property.Modifier, JaldanixFrnDrawingTextProperty.MODIFIER_ITALIC);
+				return BitUtil.GetBitValue(property.Modifier, (uint)VsiFileIOFrn.VsiFontModifier.Italic);
 			}
 			set
 			{
-				BitUtil.SetBitValue(ref property.Modifier, JaldanixFrnDrawingTextProperty.MODIFIER_ITALIC, value);
+				BitUtil.SetBitValue(ref property.Modifier, (uint)VsiFileIOFrn.VsiFontModifier.Italic, value);
 			}
 		}
 
@@ -142,11 +142,11 @@ namespace MiraTo.D2Figure
 		{
 			get
 			{
-				return BitUtil.GetBitValue(property.Modifier, JaldanixFrnDrawingTextProperty.MODIFIER_UNDERLINE);
+				return BitUtil.GetBitValue(property.Modifier, (uint)VsiFileIOFrn.VsiFontModifier.Underline);
 			}
 			set
 			{
-				BitUtil.SetBitValue(ref property.Modifier, JaldanixFrnDrawingTextProperty.MODIFIER_UNDERLINE, value);
+				BitUtil.SetBitValue(ref property.Modifier, (uint)VsiFileIOFrn.VsiFontModifier.Underline, value);
 			}
 		}
 
@@ -157,18 +157,18 @@ namespace MiraTo.D2Figure
 		{
 			get
 			{
-				return BitUtil.GetBitValue(property.Modifier, JaldanixFrnDrawingTextProperty.MODIFIER_EDGE);
+				return BitUtil.GetBitValue(property.Modifier, (uint)VsiFileIOFrn.VsiFontModifier.Edge);
 			}
 			set
 			{
-				BitUtil.SetBitValue(ref property.Modifier, JaldanixFrnDrawingTextProperty.MODIFIER_EDGE, value);
+				BitUtil.SetBitValue(ref property.Modifier, (uint)VsiFileIOFrn.VsiFontModifier.Edge, value);
 			}
 		}
 
 		/// <summary>
 		/// フォントプロパティを返す
 		/// </summary>
-		public JaldanixFileIOFrn.JaldanixFrnDrawingTextProperty Property
+		public VsiFileIOFrn.VsiFrnDrawingTextProperty Property
 		{
 			get
 			{
