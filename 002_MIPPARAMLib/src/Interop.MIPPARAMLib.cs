@@ -152,6 +152,9 @@ namespace MIPPARAMLib
         public virtual extern int ConvertRawValueToIndex([In, MarshalAs(UnmanagedType.Struct)] object varValue);
         [return: MarshalAs(UnmanagedType.Struct)] [DispId(0x19), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern object ConvertIndexToRawValue([In] int iIndex);
+        public virtual extern event IMipParameterEvents_OnValueChangedEventHandler OnValueChanged;
+        public virtual extern event IMipParameterEvents_OnInfoChangedEventHandler OnInfoChanged;
+        public virtual extern event IMipParameterEvents_DisconnectEventHandler Disconnect;
     }
 
     /// <summary>
@@ -218,6 +221,9 @@ namespace MIPPARAMLib
         public virtual extern int ConvertRawValueToIndex([In, MarshalAs(UnmanagedType.Struct)] object varValue);
         [return: MarshalAs(UnmanagedType.Struct)] [DispId(0x19), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern object ConvertIndexToRawValue([In] int iIndex);
+        public virtual extern event IMipParameterEvents_OnValueChangedEventHandler OnValueChanged;
+        public virtual extern event IMipParameterEvents_OnInfoChangedEventHandler OnInfoChanged;
+        public virtual extern event IMipParameterEvents_DisconnectEventHandler Disconnect;
     }
 
     [
@@ -241,6 +247,9 @@ namespace MIPPARAMLib
         public virtual extern int ConvertRawValueToIndex([In, MarshalAs(UnmanagedType.Struct)] object varValue);
         [return: MarshalAs(UnmanagedType.Struct)] [DispId(0x19), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern object ConvertIndexToRawValue([In] int iIndex);
+        public virtual extern event IMipParameterEvents_OnValueChangedEventHandler OnValueChanged;
+        public virtual extern event IMipParameterEvents_OnInfoChangedEventHandler OnInfoChanged;
+        public virtual extern event IMipParameterEvents_DisconnectEventHandler Disconnect;
     }
 
     /// <summary>
