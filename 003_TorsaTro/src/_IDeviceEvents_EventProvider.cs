@@ -1,8 +1,8 @@
 namespace TorsaTro
 {
     /// <summary>
-    /// The part of _IDeviceEvents_EventProvider that the runtime reaches through _IDeviceEvents_Event, and the
-    /// clean-up Dispose runs.
+    /// The part of _IDeviceEvents_EventProvider that the runtime reaches through
+    /// _IDeviceEvents_Event, and the clean-up Dispose runs.
     /// </summary>
     internal sealed partial class _IDeviceEvents_EventProvider
     {

@@ -1,8 +1,8 @@
 namespace TorsaTro
 {
     /// <summary>
-    /// The part of _IDevicesEvents_EventProvider that the runtime reaches through _IDevicesEvents_Event, and the
-    /// clean-up Dispose runs.
+    /// The part of _IDevicesEvents_EventProvider that the runtime reaches through
+    /// _IDevicesEvents_Event, and the clean-up Dispose runs.
     /// </summary>
     internal sealed partial class _IDevicesEvents_EventProvider
     {

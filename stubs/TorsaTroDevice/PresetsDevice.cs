@@ -44,7 +44,7 @@ namespace TorsaTroDevice
 		{
 			scope.ObservationMode = ObservationMode;
 			UpdateObservationInfo();
-			foreach (KeyValuePair<PresetKey, double> entry in new List<KeyValuePair<PresetKey, double>>(memorized))
+			foreach (KeyValuePair<PresetKey, double> entry in memorized)
 			{
 				if (entry.Key.Item2 == mode && entry.Key.Item3 == objective)
 					scope.Write(entry.Key.Item1, entry.Value);
