@@ -10,8 +10,9 @@ packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //'
 runner="$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 run=(mono "$runner" bin/Debug/MiraTo.Tests.dll -noappdomain -parallel none)
 if [ -z "${DISPLAY:-}" ]; then run=(xvfb-run -a "${run[@]}"); fi
+log=$(mktemp)
 set +e
-"${run[@]}" | tee /tmp/mirato-tests.log
+"${run[@]}" | tee "$log"
 status=${PIPESTATUS[0]}
 set -e
 summary=$(grep -E 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+' /tmp/mirato-tests.log | tail -1)
@@ -19,5 +20,6 @@ total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$summary")
 errors=$(sed -E 's/.*Errors: ([0-9]+).*/\1/' <<<"$summary")
 failed=$(sed -E 's/.*Failed: ([0-9]+).*/\1/' <<<"$summary")
 skipped=$(sed -E 's/.*Skipped: ([0-9]+).*/\1/' <<<"$summary")
+rm -f "$log"
 echo "$((total - failed - skipped)) passed, $((failed + errors)) failed"
 exit "$status"
