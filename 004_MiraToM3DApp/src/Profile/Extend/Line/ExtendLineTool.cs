@@ -82,7 +82,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Line
             this.profileChartControl = _profileChartControl;
 
             //プロット操作用オブジェクトを生成
-            Steema.TeeChart.Styles.Cursor followLine = this.profileChartControl.ChartControls.FollowLine;
+            M3DChartCursor followLine = this.profileChartControl.ChartControls.FollowLine;
             // The plotting operation shares the same pointIndices list object, so clicks it
             // records and this tool's drawing and fitting see the same data.
             this.operation = new ChartPlottingOperation(this.profileChartControl.ChartControls.Chart, followLine, pointIndices);
