@@ -52,6 +52,8 @@ namespace Steema.TeeChart
 		private double autoMinimum;
 		private double autoMaximum;
 		private int autoVersion = -1;
+		private bool automaticMinimum;
+		private bool automaticMaximum;
 
 		internal Axis(Chart chart, bool horizontal)
 		{
@@ -67,8 +69,26 @@ namespace Steema.TeeChart
 		}
 
 		public bool Horizontal { get; private set; }
-		public bool AutomaticMinimum { get; set; }
-		public bool AutomaticMaximum { get; set; }
+		public bool AutomaticMinimum
+		{
+			get { return automaticMinimum; }
+			set
+			{
+				automaticMinimum = value;
+				chart.Repaint();
+			}
+		}
+
+		public bool AutomaticMaximum
+		{
+			get { return automaticMaximum; }
+			set
+			{
+				automaticMaximum = value;
+				chart.Repaint();
+			}
+		}
+
 		public AxisGrid Grid { get; private set; }
 		public AxisLabels Labels { get; private set; }
 		public AxisTitle Title { get; private set; }
@@ -99,7 +119,11 @@ namespace Steema.TeeChart
 				UpdateAutomatic();
 				return autoMinimum;
 			}
-			set { minimum = value; }
+			set
+			{
+				minimum = value;
+				chart.Repaint();
+			}
 		}
 
 		public double Maximum
@@ -110,7 +134,11 @@ namespace Steema.TeeChart
 				UpdateAutomatic();
 				return autoMaximum;
 			}
-			set { maximum = value; }
+			set
+			{
+				maximum = value;
+				chart.Repaint();
+			}
 		}
 
 		/// <summary>Smallest x value of the series.</summary>
@@ -129,8 +157,8 @@ namespace Steema.TeeChart
 		internal void SetMinMax(double min, double max)
 		{
 			Automatic = false;
-			minimum = Math.Min(min, max);
-			maximum = Math.Max(min, max);
+			Minimum = Math.Min(min, max);
+			Maximum = Math.Max(min, max);
 		}
 
 		/// <summary>Pixel position of a value along this axis.</summary>

@@ -59,6 +59,7 @@ namespace Steema.TeeChart
 	public class Chart
 	{
 		private const int TickLength = 4;
+		private const int LabelGap = 2;
 		private const int LabelSpacing = 50;
 		private const int LegendSymbolWidth = 20;
 
@@ -102,6 +103,12 @@ namespace Steema.TeeChart
 		internal void DataChanged()
 		{
 			DataVersion++;
+			Repaint();
+		}
+
+		/// <summary>Has the control paint the chart again.</summary>
+		internal void Repaint()
+		{
 			parent.Invalidate();
 		}
 
@@ -186,7 +193,7 @@ namespace Steema.TeeChart
 				var text = LabelText(Axes.Left, value);
 				labelWidth = Math.Max(labelWidth, (int)Math.Ceiling(g.MeasureString(text, Axes.Left.Labels.Font.DrawingFont).Width));
 			}
-			left += labelWidth + TickLength;
+			left += labelWidth + TickLength + LabelGap;
 
 			SetExtent(Axes.Bottom, left, right);
 			SetExtent(Axes.Top, left, right);
@@ -249,7 +256,7 @@ namespace Steema.TeeChart
 					else
 					{
 						g.DrawLine(pen, plot.Left - TickLength, p, plot.Left, p);
-						g.DrawString(text, font, brush, plot.Left - TickLength - size.Width, p - size.Height / 2);
+						g.DrawString(text, font, brush, plot.Left - TickLength - LabelGap - size.Width, p - size.Height / 2);
 					}
 				}
 			}
