@@ -64,7 +64,7 @@ namespace Steema.TeeChart
 			Grid = new AxisGrid();
 			Labels = new AxisLabels();
 			Title = new AxisTitle();
-			AxisPen = new ChartPen();
+			AxisPen = new ChartPen(System.Drawing.Color.Black);
 			FixedLabelSize = true;
 		}
 
@@ -235,7 +235,7 @@ namespace Steema.TeeChart
 	/// <summary>Grid lines at the labelled values; DrawEvery n draws every n-th one.</summary>
 	public class AxisGrid : ChartPen
 	{
-		public AxisGrid() : base(System.Drawing.Color.FromArgb(192, 192, 192))
+		internal AxisGrid() : base(System.Drawing.Color.FromArgb(192, 192, 192))
 		{
 			DrawEvery = 1;
 			Style = System.Drawing.Drawing2D.DashStyle.Dot;
@@ -247,7 +247,7 @@ namespace Steema.TeeChart
 	/// <summary>The value labels along an axis.</summary>
 	public class AxisLabels
 	{
-		public AxisLabels()
+		internal AxisLabels()
 		{
 			Font = new ChartFont();
 		}
@@ -258,7 +258,7 @@ namespace Steema.TeeChart
 	/// <summary>The title of an axis.</summary>
 	public class AxisTitle
 	{
-		public AxisTitle()
+		internal AxisTitle()
 		{
 			Font = new ChartFont();
 		}

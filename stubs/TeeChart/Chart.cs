@@ -62,6 +62,8 @@ namespace Steema.TeeChart
 		private const int LabelGap = 2;
 		private const int LabelSpacing = 50;
 		private const int LegendSymbolWidth = 20;
+		/// <summary>Top margin in percent of the height; callers set only the other three.</summary>
+		private const double MarginTop = 4;
 
 		private readonly TChart parent;
 
@@ -83,13 +85,13 @@ namespace Steema.TeeChart
 		internal static readonly Graphics Measuring = Graphics.FromImage(new Bitmap(1, 1));
 
 		public Axes Axes { get; private set; }
-		public SeriesCollection Series { get; private set; }
-		public Aspect Aspect { get; private set; }
-		public Header Header { get; private set; }
-		public Legend Legend { get; private set; }
-		public TeePanel Panel { get; private set; }
-		public Walls Walls { get; private set; }
-		public Zoom Zoom { get; private set; }
+		internal SeriesCollection Series { get; private set; }
+		internal Aspect Aspect { get; private set; }
+		internal Header Header { get; private set; }
+		internal Legend Legend { get; private set; }
+		internal TeePanel Panel { get; private set; }
+		internal Walls Walls { get; private set; }
+		internal Zoom Zoom { get; private set; }
 
 		/// <summary>The surface of the current drawing; outside drawing, one that only measures.</summary>
 		public Graphics3D Graphics3D { get; private set; }
@@ -175,7 +177,7 @@ namespace Steema.TeeChart
 		{
 			int left = bounds.Left + (int)(bounds.Width * Panel.MarginLeft / 100);
 			int right = bounds.Right - (int)(bounds.Width * Panel.MarginRight / 100);
-			int top = bounds.Top + (int)(bounds.Height * Panel.MarginTop / 100);
+			int top = bounds.Top + (int)(bounds.Height * MarginTop / 100);
 			int bottom = bounds.Bottom - (int)(bounds.Height * Panel.MarginBottom / 100);
 
 			right -= LegendWidth(g);

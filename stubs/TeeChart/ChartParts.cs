@@ -32,6 +32,8 @@ namespace Steema.TeeChart
 	/// <summary>2D/3D view settings; the stand-in always draws 2D.</summary>
 	public class Aspect
 	{
+		internal Aspect() { }
+
 		public int ColorPaletteIndex { get; set; }
 		public bool View3D { get; set; }
 	}
@@ -39,13 +41,15 @@ namespace Steema.TeeChart
 	/// <summary>The shadow of a chart part; the stand-in draws none.</summary>
 	public class Shadow
 	{
+		internal Shadow() { }
+
 		public bool Visible { get; set; }
 	}
 
 	/// <summary>The header text above the plot area.</summary>
 	public class Header
 	{
-		public Header()
+		internal Header()
 		{
 			Font = new ChartFont();
 			Visible = true;
@@ -58,7 +62,7 @@ namespace Steema.TeeChart
 	/// <summary>The legend listing the series, right of the plot area.</summary>
 	public class Legend
 	{
-		public Legend()
+		internal Legend()
 		{
 			Font = new ChartFont();
 			Shadow = new Shadow();
@@ -74,18 +78,16 @@ namespace Steema.TeeChart
 	/// <summary>The background of the whole chart and its margins in percent of the size.</summary>
 	public class TeePanel
 	{
-		public TeePanel()
+		internal TeePanel()
 		{
 			Brush = new ChartBrush(null, System.Drawing.Color.White);
 			MarginLeft = 3;
-			MarginTop = 4;
 			MarginRight = 3;
 			MarginBottom = 4;
 		}
 
 		public ChartBrush Brush { get; private set; }
 		public double MarginLeft { get; set; }
-		public double MarginTop { get; set; }
 		public double MarginRight { get; set; }
 		public double MarginBottom { get; set; }
 	}
@@ -93,7 +95,7 @@ namespace Steema.TeeChart
 	/// <summary>One wall of the plot area.</summary>
 	public class Wall
 	{
-		public Wall()
+		internal Wall()
 		{
 			Brush = new ChartBrush(null, System.Drawing.Color.White);
 			Visible = true;
@@ -106,7 +108,7 @@ namespace Steema.TeeChart
 	/// <summary>The walls of the plot area; the back wall fills it.</summary>
 	public class Walls
 	{
-		public Walls()
+		internal Walls()
 		{
 			Back = new Wall();
 			Visible = true;
@@ -122,7 +124,7 @@ namespace Steema.TeeChart
 	/// </summary>
 	public class Zoom
 	{
-		public Zoom()
+		internal Zoom()
 		{
 			MouseButton = MouseButtons.Left;
 			Direction = ZoomDirections.Both;

@@ -9,8 +9,6 @@ namespace Steema.TeeChart.Drawing
 	/// <summary>Line colour, width and dash style; Visible off draws nothing.</summary>
 	public class ChartPen : IDisposable
 	{
-		public ChartPen() : this(Color.Black) { }
-
 		public ChartPen(Color color)
 		{
 			Color = color;
@@ -48,8 +46,6 @@ namespace Steema.TeeChart.Drawing
 	/// <summary>Fill colour of a chart part; Visible off fills nothing.</summary>
 	public class ChartBrush : IDisposable
 	{
-		public ChartBrush() : this(null, Color.White) { }
-
 		public ChartBrush(Chart chart, Color color)
 		{
 			Color = color;
@@ -67,6 +63,8 @@ namespace Steema.TeeChart.Drawing
 	/// <summary>Gradient switch of a brush; the stand-in always fills plainly.</summary>
 	public class Gradient
 	{
+		internal Gradient() { }
+
 		public bool Visible { get; set; }
 	}
 

@@ -10,7 +10,7 @@ namespace Steema.TeeChart.Drawing
 	/// </summary>
 	public abstract class Graphics3D
 	{
-		protected Graphics3D(Chart chart, Graphics g)
+		internal Graphics3D(Chart chart, Graphics g)
 		{
 			Chart = chart;
 			GDIplusCanvas = g;
@@ -159,6 +159,6 @@ namespace Steema.TeeChart.Drawing
 	/// <summary>The GDI+ drawing surface.</summary>
 	public class Graphics3DGdiPlus : Graphics3D
 	{
-		public Graphics3DGdiPlus(Chart chart, Graphics g) : base(chart, g) { }
+		internal Graphics3DGdiPlus(Chart chart, Graphics g) : base(chart, g) { }
 	}
 }

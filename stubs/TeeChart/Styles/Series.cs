@@ -10,6 +10,8 @@ namespace Steema.TeeChart.Styles
 	/// <summary>The x or y values of a series, in the order they were added.</summary>
 	public class ValueList
 	{
+		internal ValueList() { }
+
 		private readonly List<double> values = new List<double>();
 
 		public double this[int index]
@@ -17,7 +19,7 @@ namespace Steema.TeeChart.Styles
 			get { return values[index]; }
 		}
 
-		public int Count
+		internal int Count
 		{
 			get { return values.Count; }
 		}
@@ -42,7 +44,7 @@ namespace Steema.TeeChart.Styles
 		private int updating;
 		private bool visible;
 
-		protected Series()
+		internal Series()
 		{
 			XValues = new ValueList();
 			YValues = new ValueList();
@@ -152,7 +154,7 @@ namespace Steema.TeeChart.Styles
 	/// <summary>A series drawn as a line with LinePen.</summary>
 	public abstract class BaseLine : Series
 	{
-		protected BaseLine()
+		internal BaseLine()
 		{
 			LinePen = new ChartPen(Color.Red);
 		}
