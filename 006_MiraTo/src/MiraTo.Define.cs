@@ -47,6 +47,32 @@ namespace MiraTo
         Pixel12_16bppIndexed   = 203,
         Pixel30_48bppBgr       = 204,
         Pixel36_48bppBgr       = 205,
+
+        // Names the imaging library (013) and the camera/focus units use for the same formats.
+        Auto = Undefined,
+        Gray8 = Pixel8bppGrayscale,
+        U8 = Pixel8bppGrayscale,
+        V8_GRAY = Pixel8bppGrayscale,
+        Gray10 = Pixel10_16bppGrayscale,
+        Gray12 = Pixel12_16bppGrayscale,
+        Gray16 = Pixel16bppGrayscale,
+        ScalingGrayscale = Pixel16bppGrayscale,
+        Format1bppIndexed = Pixel1bppIndexed,
+        Format8bppIndexed = Pixel8bppIndexed,
+        /// <summary>
+        /// Masks and binary images are 8-bit indexed: 0 outside, 255 inside.
+        /// </summary>
+        Mask = Pixel8bppIndexed,
+        Binary = Pixel8bppIndexed,
+        Bgr_3x8 = Pixel24bppBgr,
+        Bgr32_3x8 = Pixel32bppBgr,
+        RGB32 = Pixel32bppBgr,
+        Bgr_3x10 = Pixel30_48bppBgr,
+        Bgr_3x12 = Pixel36_48bppBgr,
+        Bgr_3x16 = Pixel48bppBgr,
+        Bgr64_3x16 = Pixel64bppBgra,
+        Bgr32_3x10 = 206,
+        Bgr64_3x12 = 207,
     }
 
     /// <summary>

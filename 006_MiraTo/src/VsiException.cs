@@ -66,6 +66,32 @@ namespace MiraTo
 			ErrSplitNeedle,
 			ErrDetectMaskRegions,
 			ErrRadialThickness,
+
+			// 画像処理ライブラリ（013）が使う名前：同じ意味のコードはその別名
+			Fail = ErrFailed,
+			VsiError_Unknown = ErrFailed,
+			VSAPI_NULLREFERENCE = ErrNullArg,
+			Error_4 = ErrInvalidArg,
+			InvalidArgument = ErrInvalidArg,
+			InValidParameter = ErrInvalidArg,
+			Parameter = ErrInvalidArg,
+			VSAPI_INVALID_PARAM = ErrInvalidArg,
+			Error_5003 = ErrParticleFeatures,
+			ANOTHER_APPLICATION_ERROR = ErrTransfer,
+
+			// 画像処理ライブラリ（013）のエラー
+			NotSpecifyParameter = 10001,
+			NotEqualSpecifyProfile,
+			Filter_InvalidParameter,
+			Filter_UnsupportedFormat,
+			VsiExceptionFilter,
+			VsError,
+			DllFunctionException,
+			NotSupportedFunction,
+			VsiError_Unsupported,
+			PerformanceShortage,
+			NoParticle,
+			InvalidParticle,
 		}
 
 		Errors	error;

@@ -136,7 +136,7 @@ namespace MiraTo.Camera
 						}));
 					}
 
-					if (this.camera.Capture(image) == CamaraErrorCode.Failed)
+					if (this.camera.Capture(image) == VsCaptureResults.Failure)
 						throw new Exception();
 
 					if(!this.cancelCapture)
@@ -202,7 +202,7 @@ namespace MiraTo.Camera
 					this.ImageData = image;
 				}
 
-				if (this.camera.Capture(image) == CamaraErrorCode.Failed)
+				if (this.camera.Capture(image) == VsCaptureResults.Failure)
 					throw new Exception();
 
 				this.ChangeImage();

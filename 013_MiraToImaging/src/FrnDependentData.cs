@@ -1,4 +1,4 @@
-using FileIOFrn = MiraTo.Imaging.VsiFileIOFrn;
+using FileIOFrn = MiraTo.VsiFileIOFrn;
 using COLORREF = MiraTo.Win32.Gdi32.COLORREF;
 using System;
 using System.Runtime.InteropServices;

@@ -7,13 +7,13 @@ namespace MiraTo.Imaging
 	{
 		public static bool ValidateLattice(VsiLattice value)
 		{
-			// Accepts only values from None to SquareMultiSample inclusive, so new members must go
+			// Accepts only values from Square to Hexagon inclusive, so new members must go
 			// inside that range.
-			if (value < VsiLattice.None)
+			if (value < VsiLattice.Square)
 			{
 				return false;
 			}
-			if (value > VsiLattice.SquareMultiSample)
+			if (value > VsiLattice.Hexagon)
 			{
 				return false;
 			}

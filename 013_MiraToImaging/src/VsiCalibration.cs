@@ -28,6 +28,11 @@ namespace MiraTo.Imaging
 		/// 線対称
 		/// </summary>
         LineSymmetrical,
+
+		/// <summary>
+		/// 多項式（A + Bx + Cx^2 + Dx^3 + Ex^4）
+		/// </summary>
+		OrdinaryEquation,
 	}
 
     /// <summary>

@@ -1,5 +1,4 @@
 using System.Runtime.InteropServices;
-using MiraTo.Filter;
 
 
 namespace MiraTo.Imaging.Filter

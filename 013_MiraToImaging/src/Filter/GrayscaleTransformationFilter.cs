@@ -1,7 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using MiraTo.Imaging.Overlay;
-using MiraTo.Filter;
 
 
 namespace MiraTo.Imaging.Filter

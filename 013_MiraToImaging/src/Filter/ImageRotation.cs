@@ -1,9 +1,7 @@
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
-using MiraTo.Filter;
 using MiraTo;
-using MiraTo.Imaging.Overlay;
 using MiraTo.D2Figure;
 
 namespace MiraTo.Imaging.Filter

@@ -1,5 +1,4 @@
 using System;
-using MiraTo.Filter;
 
 
 namespace MiraTo.Imaging.Filter

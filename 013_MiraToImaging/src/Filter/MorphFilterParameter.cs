@@ -1,6 +1,5 @@
 using System.Runtime.InteropServices;
 using MiraTo.Imaging;
-using MiraTo.Filter;
 
 
 namespace MiraTo.Imaging.Filter

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using MiraTo.Filter;
 
 
 namespace MiraTo.Imaging.Filter

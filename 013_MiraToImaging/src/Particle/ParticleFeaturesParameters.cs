@@ -52,7 +52,7 @@ namespace MiraTo.Imaging.Particle
             // Defaults are 8-connectivity, 1:1 calibration so results stay in pixels, no mask and
             // origin at (0, 0).
             this.parameter.MaskImage = IntPtr.Zero;
-            this.parameter.Connection = VsiConnection.Connect8;
+            this.parameter.Connection = VsiConnection.Eight;
             this.parameter.XCalibration = 1;
             this.parameter.YCalibration = 1;
             this.parameter.OriginSetting.Location = new VsPoint(0, 0);

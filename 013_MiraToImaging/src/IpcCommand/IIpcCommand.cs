@@ -1,0 +1,9 @@
+namespace MiraTo.Imaging.IpcCommand
+{
+    /// <summary>
+    /// 起動中のアプリケーションにウィンドウ ハンドルを通じて送るコマンドを表します。
+    /// </summary>
+    public interface IIpcCommand
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace MiraTo.Imaging.Profile
+{
+    /// <summary>
+    /// プロファイルフィルタのパラメータを表します。
+    /// </summary>
+    public interface IProfileFilterParameter
+    {
+    }
+}
