@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using PointD = MiraTo.D2Model.Roi.PointD;
+using PointD = MiraTo.D2Model.PointD;
 
 namespace MiraTo.D2Model.Drawing {
 	/// <summary>
