@@ -36,12 +36,12 @@ namespace MiraTo.D3Viewer.Core
       // This constructor allocates an empty raw buffer and does not run AnalyzeData.
       this.m_rawData = DibMemoryManager.Allocate(size);
       this.m_dibData = Module1.bbt(dataSize.Width, dataSize.Height);
-      // The line maps have one entry per image column and row, and must exist before Module1.bbr
+      // The line maps have one entry per image column and row, and must exist before Module1.CreateEnlargeLineMap
       // receives them.
       this.m_imageXLineMap = new Int32[this.m_imageSize.Width];
       Int32[] yLineMap = new Int32[this.m_imageSize.Height];
       this.m_imageYLineMap = yLineMap;
-      Module1.bbr(this.m_dataSize, this.m_imageSize, this.m_imageXLineMap, yLineMap);
+      Module1.CreateEnlargeLineMap(this.m_dataSize, this.m_imageSize, this.m_imageXLineMap, yLineMap);
     }
 
     /// <summary>
@@ -59,7 +59,7 @@ namespace MiraTo.D3Viewer.Core
       this.m_imageXLineMap = new Int32[this.m_imageSize.Width];
       Int32[] numArray = new Int32[this.m_imageSize.Height];
       this.m_imageYLineMap = numArray;
-      Module1.bbr(this.m_dataSize, this.m_imageSize, this.m_imageXLineMap, numArray);
+      Module1.CreateEnlargeLineMap(this.m_dataSize, this.m_imageSize, this.m_imageXLineMap, numArray);
       // Runs only after the line maps are set up, unlike the other constructor, which skips it.
       this.AnalyzeData();
     }

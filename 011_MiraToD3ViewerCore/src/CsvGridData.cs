@@ -190,7 +190,7 @@ namespace MiraTo.D3Viewer.Core
                 {
                     tmpPoint = tmpPoints[r + 1][0];
                     thisPoint = tmpPoints[r][0];
-                    if (!Module1.bdb(tmpPoint.Y - thisPoint.Y, ySize))
+                    if (!Module1.IsAlmostEqual(tmpPoint.Y - thisPoint.Y, ySize))
                     {
                         return null;
                     }
@@ -203,21 +203,21 @@ namespace MiraTo.D3Viewer.Core
                 {
                     tmpPoint = tmpPoints[0][c + 1];
                     thisPoint = tmpPoints[0][c];
-                    if (!Module1.bdb(tmpPoint.X - thisPoint.X, xSize))
+                    if (!Module1.IsAlmostEqual(tmpPoint.X - thisPoint.X, xSize))
                     {
                         return null;
                     }
                 }
             }
             // When both spacings exist they must agree, so the grid has square cells.
-            if (!double.IsNaN(ySize) && !double.IsNaN(xSize) && !Module1.bdb(ySize, xSize))
+            if (!double.IsNaN(ySize) && !double.IsNaN(xSize) && !Module1.IsAlmostEqual(ySize, xSize))
             {
                 return null;
             }
             // xCount holds the row count and yCount the column count, which is why ImageSize is
             // built as (yCount, xCount).
             xCount = tmpPoints.Count;
-            yCalib = Module1.bdc(xSize, ySize);
+            yCalib = Module1.GetMeanCalibration(xSize, ySize);
             gridData = new CsvGridData
             {
                 FileName = fileName,
@@ -319,7 +319,7 @@ namespace MiraTo.D3Viewer.Core
             {
                 newYCalib = (maxY - minY) / (yPoints - 1);
             }
-            return Module1.bdc(newXCalib, newYCalib);
+            return Module1.GetMeanCalibration(newXCalib, newYCalib);
         }
     }
 }

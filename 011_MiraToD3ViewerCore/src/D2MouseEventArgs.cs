@@ -12,6 +12,14 @@ namespace MiraTo.D3Viewer.Core
         private int m_iImageY;
         private MouseEventArgs m_src;   // もとのMouseEventsArgsの保存場所
 
+        public D2MouseEventArgs(MouseEventArgs e, int imageX, int imageY)
+            : base(e.Button, e.Clicks, e.X, e.Y, e.Delta)
+        {
+            m_src = e;
+            m_iImageX = imageX;
+            m_iImageY = imageY;
+        }
+
         /// <summary>
         /// もとのMouseEventsArgs取得します。
         /// </summary>

@@ -1297,500 +1297,507 @@ internal partial class Module1
 		}
 	}
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glPopMatrix();
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("glu32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int gluProject(double p0, double p1, double p2, double* p3, double* p4, int* p5, double* p6, double* p7, double* p8);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void glGetDoublev(uint p0, double* p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void glGetIntegerv(uint p0, int* p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void glMultMatrixd(double* p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glLoadIdentity();
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glPushMatrix();
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("kernel32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static uint GetPrivateProfileStringW(char* p0, char* p1, char* p2, char* p3, uint p4, char* p5);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("kernel32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int CloseHandle(void* p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("kernel32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int ReadFile(void* p0, void* p1, uint p2, uint* p3, _OVERLAPPED* p4);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("kernel32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void* CreateFileW(char* p0, uint p1, uint p2, _SECURITY_ATTRIBUTES* p3, uint p4, uint p5, void* p6);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("kernel32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void* GlobalFree(void* p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("kernel32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int GlobalUnlock(void* p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("kernel32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void* GlobalLock(void* p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("kernel32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void* GlobalAlloc(uint p0, ulong p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glEnd();
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void glMaterialfv(uint p0, uint p1, float* p2);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glBegin(uint p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glScaled(double p0, double p1, double p2);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glPolygonMode(uint p0, uint p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glEnable(uint p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glDisable(uint p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("glu32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int gluUnProject(double p0, double p1, double p2, double* p3, double* p4, int* p5, double* p6, double* p7, double* p8);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glVertex3d(double p0, double p1, double p2);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glBlendFunc(uint p0, uint p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glDepthMask(byte p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glCallList(uint p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glRasterPos3d(double p0, double p1, double p2);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glLineWidth(float p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("gdi32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int DeleteObject(void* p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("gdi32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void* SelectObject(HDC__* p0, void* p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void glDrawPixels(int p0, int p1, uint p2, uint p3, void* p4);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glColor4d(double p0, double p1, double p2, double p3);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glNormal3d(double p0, double p1, double p2);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("user32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int ReleaseDC(HWND__* p0, HDC__* p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("gdi32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int DeleteDC(HDC__* p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("gdi32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static HBITMAP__* CreateCompatibleBitmap(HDC__* p0, int p1, int p2);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("gdi32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static HDC__* CreateCompatibleDC(HDC__* p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("user32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static HDC__* GetDC(HWND__* p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("kernel32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void* LocalFree(void* p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void glReadPixels(int p0, int p1, int p2, int p3, uint p4, uint p5, void* p6);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glReadBuffer(uint p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("kernel32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void* LocalAlloc(uint p0, ulong p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glColor3ub(byte p0, byte p1, byte p2);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glColor3d(double p0, double p1, double p2);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("gdi32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int SwapBuffers(HDC__* p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("gdi32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static uint GetGlyphOutlineA(HDC__* p0, uint p1, uint p2, _GLYPHMETRICS* p3, uint p4, void* p5, _MAT2* p6);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("gdi32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int GetTextExtentPoint32A(HDC__* p0, sbyte* p1, int p2, tagSIZE* p3);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glFlush();
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glColorMaterial(uint p0, uint p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glDepthFunc(uint p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glClearDepth(double p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glClear(uint p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glClearColor(float p0, float p1, float p2, float p3);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void glLightfv(uint p0, uint p1, float* p2);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glOrtho(double p0, double p1, double p2, double p3, double p4, double p5);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("glu32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void gluPerspective(double p0, double p1, double p2, double p3);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glMatrixMode(uint p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glViewport(int p0, int p1, int p2, int p3);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glDeleteLists(uint p0, int p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int wglUseFontBitmapsW(HDC__* p0, uint p1, uint p2, uint p3);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static HGLRC__* wglCreateContext(HDC__* p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("gdi32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int SetPixelFormat(HDC__* p0, int p1, tagPIXELFORMATDESCRIPTOR* p2);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("gdi32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int ChoosePixelFormat(HDC__* p0, tagPIXELFORMATDESCRIPTOR* p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int wglDeleteContext(HGLRC__* p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("kernel32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void Sleep(uint p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int wglMakeCurrent(HDC__* p0, HGLRC__* p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("gdi32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int GetTextMetricsA(HDC__* p0, tagTEXTMETRICA* p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("kernel32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void GlobalMemoryStatus(_MEMORYSTATUS* p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("kernel32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static uint SetFilePointer(void* p0, int p1, int* p2, uint p3);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("kernel32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int FreeLibrary(HINSTANCE__* p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("kernel32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static HINSTANCE__* LoadLibraryA(sbyte* p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glTexCoord2d(double p0, double p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void glTexSubImage2D(uint p0, int p1, int p2, int p3, int p4, int p5, uint p6, uint p7, void* p8);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void glDeleteTextures(int p0, uint* p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void glTexImage2D(uint p0, int p1, int p2, int p3, int p4, int p5, uint p6, uint p7, void* p8);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glTexEnvi(uint p0, uint p1, int p2);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glTexParameteri(uint p0, uint p1, int p2);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glPixelStorei(uint p0, int p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glBindTexture(uint p0, uint p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void glGenTextures(int p0, uint* p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("libtiff.dll", CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int TIFFReadEncodedStrip(tiff* p0, uint p1, void* p2, int p3);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("libtiff.dll", CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static uint TIFFNumberOfStrips(tiff* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("libtiff.dll", CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int TIFFStripSize(tiff* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("libtiff.dll", CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void TIFFClose(tiff* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("libtiff.dll", CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int TIFFReadDirectory(tiff* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("libtiff.dll", CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static tiff* TIFFOpenW(char* p0, sbyte* p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glDisableClientState(uint p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glDrawArrays(uint p0, int p1, int p2);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void glTexCoordPointer(int p0, uint p1, int p2, void* p3);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void glColorPointer(int p0, uint p1, int p2, void* p3);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void glNormalPointer(uint p0, int p1, void* p2);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void glVertexPointer(int p0, uint p1, int p2, void* p3);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("opengl32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static void glEnableClientState(uint p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport("libtiff.dll", CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int TIFFReadScanline(tiff* p0, void* p1, uint p2, ushort p3);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("msvcrt.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal extern static int _finite(double p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("oleaut32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void SysFreeString(char* p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("oleaut32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static void VariantInit(tagVARIANT* p0);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("ole32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int CoCreateInstance(_GUID* p0, IUnknown* p1, uint p2, _GUID* p3, void** p4);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("oleaut32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static char* SysAllocStringLen(char* p0, uint p1);
 
-	[DllImport("", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("kernel32.dll", PreserveSig = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal unsafe extern static int MultiByteToWideChar(uint p0, uint p1, sbyte* p2, int p3, char* p4, int p5);

@@ -106,7 +106,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
             // place.
             if (!double.IsNaN(m_circle.Radius) && m_circle.Radius > 0.0)
             {
-                List<Point> vertexes = Module1.GetCirclePointList(ref m_circle);
+                List<Point> vertexes = Module1.GetCirclePoints(ref m_circle);
                 // The previous vertices are cleared first so points from an earlier circle do not
                 // pile up.
                 this.m_freeRoi.Roi.ClearVertexes();
