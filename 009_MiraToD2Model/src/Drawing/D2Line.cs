@@ -7,7 +7,7 @@ namespace MiraTo.D2Model.Drawing {
 	/// D2Line
 	/// </summary>
 	public class D2Line : D2LineBase {
-		private LineRoi roi = null;
+		private LineRoi roi = LineRoi.Empty;
 
 		public D2Line() {
 		}
@@ -28,7 +28,7 @@ namespace MiraTo.D2Model.Drawing {
 	}
 
 	public class D2LineF : D2LineBase {
-		private LineRoiF roi = null;
+		private LineRoiF roi = LineRoiF.Empty;
 
 		public D2LineF() {
 		}
