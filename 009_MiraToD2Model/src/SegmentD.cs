@@ -25,6 +25,17 @@ namespace MiraTo.D2Model
             point2 = p2;
         }
 
+        /// <summary>
+        /// 空データ
+        /// </summary>
+        public static SegmentD Empty
+        {
+            get
+            {
+                return new SegmentD(0, 0, 0, 0);
+            }
+        }
+
         public PointD Point1
         {
             get { return point1; }
@@ -35,6 +46,14 @@ namespace MiraTo.D2Model
         {
             get { return point2; }
             set { point2 = value; }
+        }
+
+        /// <summary>
+        /// 両端が一致する線分は空
+        /// </summary>
+        public bool IsEmpty
+        {
+            get { return point1.Equals(point2); }
         }
 
         /// <summary>

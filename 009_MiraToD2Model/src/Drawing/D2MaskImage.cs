@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
-using D2Utility;
+using static MiraTo.D2Model.Drawing.D2Utility;
 using MiraTo.D2Model.Win32API;
 
 namespace MiraTo.D2Model.Drawing {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
-using D2Utility;
+using static MiraTo.D2Model.Drawing.D2Utility;
 using MiraTo.D2Model.Win32API;
 
 namespace MiraTo.D2Model.Drawing {
@@ -152,7 +152,7 @@ namespace MiraTo.D2Model.Drawing {
 		/// </summary>
 		public void CreateRegion( PointS[] points ) {
 			// 領域
-			this.rectBounds = D2Utility.D2Utility.GetBounds( points, this.iWidth, this.iHeight );
+			this.rectBounds = D2Utility.GetBounds( points, this.iWidth, this.iHeight );
 
 			// ラインリスト
 			this.CreateLineList( points );
@@ -163,7 +163,7 @@ namespace MiraTo.D2Model.Drawing {
 		/// </summary>
 		/// <param name="point">座標</param>
 		public bool IsIncluded( System.Drawing.Point point ) {
-			return D2Utility.D2Utility.IsIncluded( point, this.lineList );
+			return D2Utility.IsIncluded( point, this.lineList );
 		}
 
 		//--------------------------------------------------
@@ -173,7 +173,7 @@ namespace MiraTo.D2Model.Drawing {
 			// Replaces the run list with the one built from the new points.
 			if ( this.lineList != null ) this.lineList.Clear();
 
-			this.lineList = D2Utility.D2Utility.GetLineList( pointsArray );
+			this.lineList = D2Utility.GetLineList( pointsArray );
 		}
 	}
 }

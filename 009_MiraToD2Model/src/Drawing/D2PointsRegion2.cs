@@ -97,9 +97,9 @@ namespace MiraTo.D2Model.Drawing {
 		/// <summary>
 		/// 領域作成
 		/// </summary>
-		public void CreateRegion( D2Utility.PointS[] points ) {
+		public void CreateRegion( PointS[] points ) {
 			// 領域
-			this.rectBounds = D2Utility.D2Utility.GetBounds( points, this.iWidth, this.iHeight );
+			this.rectBounds = D2Utility.GetBounds( points, this.iWidth, this.iHeight );
 
 			// ラインリスト
 			this.CreateLineList( points );
@@ -115,7 +115,7 @@ namespace MiraTo.D2Model.Drawing {
 		/// </summary>
 		/// <param name="point">座標</param>
 		public bool IsIncluded( Point point ) {
-			return D2Utility.D2Utility.IsIncluded( point, this.lineList );
+			return D2Utility.IsIncluded( point, this.lineList );
 		}
 
 		public void BeginUpdate() {
@@ -131,7 +131,7 @@ namespace MiraTo.D2Model.Drawing {
 		//--------------------------------------------------
 		// ライン作成
 		//--------------------------------------------------
-		private void CreateLineList( D2Utility.PointS[] pointsArray ) {
+		private void CreateLineList( PointS[] pointsArray ) {
 			if ( this.lineList != null ) this.lineList.Clear();
 			// Null or empty points clear both the runs and the cached bitmap, so Draw returns
 			// early.
@@ -141,7 +141,7 @@ namespace MiraTo.D2Model.Drawing {
 				return;
 			}
 
-			this.lineList = D2Utility.D2Utility.GetLineList( pointsArray );
+			this.lineList = D2Utility.GetLineList( pointsArray );
 		}
 
 		/// <summary>
