@@ -37,6 +37,14 @@ namespace MiraTo.D2Model
         }
 
         /// <summary>
+        /// 原点(0, 0)か（未設定の点を表す）
+        /// </summary>
+        public bool IsEmpty
+        {
+            get { return this.x == 0.0 && this.y == 0.0; }
+        }
+
+        /// <summary>
         /// X, Y のどちらかがNaNか
         /// </summary>
         public bool IsNaN
@@ -54,6 +62,40 @@ namespace MiraTo.D2Model
         {
             get { return this.y; }
             set { this.y = value; }
+        }
+
+        /// <summary>
+        /// 指定した量だけ平行移動する
+        /// </summary>
+        public void Offset(PointD offset)
+        {
+            this.x += offset.x;
+            this.y += offset.y;
+        }
+
+        /// <summary>
+        /// 四捨五入（0から遠い方へ丸める）した整数座標
+        /// </summary>
+        public Point Round()
+        {
+            return new Point((int)Math.Round(this.x, MidpointRounding.AwayFromZero), (int)Math.Round(this.y, MidpointRounding.AwayFromZero));
+        }
+
+        /// <summary>
+        /// 切り捨てた整数座標
+        /// </summary>
+        public Point Floor()
+        {
+            return new Point((int)Math.Floor(this.x), (int)Math.Floor(this.y));
+        }
+
+        /// <summary>
+        /// 矩形範囲内にあるか。右端・下端も範囲に含む。
+        /// </summary>
+        public bool Contained(Rectangle bounds)
+        {
+            return bounds.Left <= this.x && this.x <= bounds.Right
+                && bounds.Top <= this.y && this.y <= bounds.Bottom;
         }
 
         public override bool Equals(object obj)

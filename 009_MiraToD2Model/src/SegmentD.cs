@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 
 namespace MiraTo.D2Model
 {
@@ -70,6 +71,80 @@ namespace MiraTo.D2Model
         public bool IsVertical
         {
             get { return point1.X == point2.X; }
+        }
+
+        /// <summary>
+        /// 矩形範囲（端を含む）と交差するか。両端が一致する線分は交差しない。
+        /// </summary>
+        public bool IntersectsWith(RectangleD rect)
+        {
+            if (this.IsEmpty)
+            {
+                return false;
+            }
+            PointD c1;
+            PointD c2;
+            return Clip(point1, point2, rect.Left, rect.Top, rect.Right, rect.Bottom, out c1, out c2);
+        }
+
+        /// <summary>
+        /// 矩形範囲（右端・下端を含む）の外にある端点を、線分に沿って矩形の縁まで戻す。
+        /// 線分が矩形と交わらないときは変えない。
+        /// </summary>
+        public void Extend(Rectangle rect)
+        {
+            PointD c1;
+            PointD c2;
+            if (Clip(point1, point2, rect.Left, rect.Top, rect.Right, rect.Bottom, out c1, out c2))
+            {
+                point1 = c1;
+                point2 = c2;
+            }
+        }
+
+        /// <summary>
+        /// 線分 p1-p2 のうち矩形 [left, right] x [top, bottom] に含まれる部分を求める（Liang-Barsky）。
+        /// 向きは p1 から p2 のまま。矩形内の端点はそのままの値になる。
+        /// </summary>
+        internal static bool Clip(PointD p1, PointD p2, double left, double top, double right, double bottom, out PointD c1, out PointD c2)
+        {
+            double dx = p2.X - p1.X;
+            double dy = p2.Y - p1.Y;
+            double t0 = 0.0;
+            double t1 = 1.0;
+            c1 = PointD.NaN;
+            c2 = PointD.NaN;
+
+            double[] p = { -dx, dx, -dy, dy };
+            double[] q = { p1.X - left, right - p1.X, p1.Y - top, bottom - p1.Y };
+            for (int i = 0; i < 4; i++)
+            {
+                if (p[i] == 0.0)
+                {
+                    // 縁に平行：外側にあれば交わらない
+                    if (q[i] < 0.0)
+                    {
+                        return false;
+                    }
+                    continue;
+                }
+                double t = q[i] / p[i];
+                if (p[i] < 0.0)
+                {
+                    t0 = Math.Max(t0, t);
+                }
+                else
+                {
+                    t1 = Math.Min(t1, t);
+                }
+                if (t0 > t1)
+                {
+                    return false;
+                }
+            }
+            c1 = (t0 == 0.0) ? p1 : new PointD(p1.X + dx * t0, p1.Y + dy * t0);
+            c2 = (t1 == 1.0) ? p2 : new PointD(p1.X + dx * t1, p1.Y + dy * t1);
+            return true;
         }
 
         /// <summary>

@@ -19,6 +19,11 @@ namespace MiraTo.D2Model.Roi
         bool IsEmpty { get; }
 
         /// <summary>
+        /// 領域を囲む矩形
+        /// </summary>
+        Rectangle OuterRectangle { get; }
+
+        /// <summary>
         /// マスク領域を描画する
         /// </summary>
         void DrawMask( Graphics g, Pen pen, Brush brush );

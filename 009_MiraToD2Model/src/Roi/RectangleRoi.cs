@@ -84,6 +84,14 @@ namespace MiraTo.D2Model.Roi
         }
 
         /// <summary>
+        /// 領域を囲む矩形（Bounds と同じ）
+        /// </summary>
+        public Rectangle OuterRectangle
+        {
+            get { return this.bounds; }
+        }
+
+        /// <summary>
         /// 空判定（幅か高さが0以下）
         /// </summary>
         public bool IsEmpty
