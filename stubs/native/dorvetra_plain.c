@@ -17,6 +17,10 @@
 PLAIN_VOID(VsiReleaseAutoDetectRegionList)
 /* 006 VSImaginDLL.cs */
 PLAIN_BOOL(VsiFloodFill3)
+/* 013 Calibration.cs: the unit stays Pixel */
+PLAIN_ZERO(VsiGetCalibrationUnit)
+/* 013 ExifDependentData.cs: nothing is ever loaded, so nothing to release */
+PLAIN_VOID(VsiReleaseExifDependentData)
 /* 013 Filter/AfinTransformation.cs */
 PLAIN_VOID(VsiCalcImageSize) PLAIN_VOID(VsiTransformAfin)
 /* 013 Filter/AutoThresholdFilter.cs */
@@ -85,8 +89,6 @@ PLAIN_VOID(VsiFilterSobel)
 PLAIN_VOID(VsiFilterSort)
 /* 013 Filter/ThinningFilter.cs */
 PLAIN_VOID(VsiFilterThinning)
-/* 013 Filter/ThresholdFilter.cs */
-PLAIN_VOID(VsiFilterThreshold)
 /* 013 Filter/UserFilter.cs */
 PLAIN_VOID(VsiFilterUser)
 /* 013 Filter/XDilateFilter.cs */
@@ -130,7 +132,7 @@ PLAIN_BOOL(VsiIpccFreeGetActiveReportMeasurementValueResult)
 /* 013 OlsFileDependentData.cs */
 PLAIN_VOID(VsiReleaseOlsDependentData)
 /* 013 Particle/ExtractParticle.cs */
-PLAIN_BOOL(VsiExtractParticle) PLAIN_BOOL(VsiExtractParticleOnRoi) PLAIN_BOOL(VsiGetParticle)
+PLAIN_BOOL(VsiExtractParticleOnRoi) PLAIN_BOOL(VsiGetParticle)
 /* 013 Particle/Particle.cs */
 PLAIN_BOOL(VsiGetDistanceBetweenParticles)
 /* 013 Particle/ParticleFeatures.cs */
