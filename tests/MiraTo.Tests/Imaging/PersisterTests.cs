@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using MiraTo.D2Figure;
+using MiraTo.Imaging;
+using MiraTo.Imaging.Persister;
+using Xunit;
+
+namespace MiraTo.Tests
+{
+	public class PersisterTests
+	{
+		[Fact]
+		public void BitmapSavedByExtensionLoadsBackWithItsPixels()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "mirato-persister-test.bmp");
+			var persister = new VsiImagePersister();
+			try
+			{
+				using (var image = ImagingTestImages.Gray(20, 10, new D2Rectangle(2, 3, 5, 6)))
+				{
+					persister.SaveByExt(file, image);
+				}
+				using (var loaded = persister.LoadbyExt(file))
+				{
+					Assert.Equal(20, loaded.Width);
+					Assert.Equal(10, loaded.Height);
+					Assert.Equal(200, ImagingTestImages.Value(loaded, 2, 6));
+					Assert.Equal(20, ImagingTestImages.Value(loaded, 6, 6));
+				}
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
+		[Fact]
+		public void NamesWithoutAPersisterAreRejected()
+		{
+			var persister = new VsiImagePersister();
+			using (var image = ImagingTestImages.Gray(4, 4))
+			{
+				Assert.Throws<ArgumentException>(() => persister.SaveByExt("image.xyz", image));
+				Assert.Throws<ArgumentException>(() => persister.Save("image.ols", VsiImageFileType.Ols, image, null));
+			}
+			Assert.Equal(".tif", VsiImagePersister.GetExtension(VsiImageFileType.Tiff));
+			Assert.Equal(string.Empty, VsiImagePersister.GetExtension(VsiImageFileType.Tdv));
+		}
+
+		[Fact]
+		public void OnlyImagesBackedByNativeImageDataCanBeSaved()
+		{
+			using (var dib = new VsiDib(4, 4, VsiPixelFormat.Gray8))
+			{
+				Assert.Throws<NotSupportedException>(() => new BitmapFilePersister().Save("dib.bmp", dib));
+			}
+		}
+	}
+}
