@@ -469,3 +469,20 @@ BOOL VsiSaveBitmap(const uint16_t *fileName, const VsiImageData *img)
 	VsiFreeDIB(dib);
 	return ok;
 }
+
+/* ---- calibration unit from its name (013 VsiCalibrationUnit order); unknown names are Pixel ---- */
+
+int32_t VsiGetCalibrationUnit(const uint16_t *unit)
+{
+	static const char *names[][3] = {
+		{ "pixel", "px" }, { "nm" }, { "um", "\xC2\xB5m", "\xCE\xBCm" }, { "mm" }, { "cm" }, { "m" }, { "km" }, { "mil" }, { "inch", "in" },
+	};
+	char *s = utf8_of(unit);
+	int32_t found = 0;
+	for (int u = 0; s && u < (int)(sizeof names / sizeof names[0]); u++)
+		for (int k = 0; k < 3 && names[u][k]; k++)
+			if (strcasecmp(s, names[u][k]) == 0)
+				found = u;
+	free(s);
+	return found;
+}

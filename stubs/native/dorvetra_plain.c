@@ -91,6 +91,8 @@ PLAIN_VOID(VsiFilterThreshold)
 PLAIN_VOID(VsiFilterUser)
 /* 013 Filter/XDilateFilter.cs */
 PLAIN_BOOL(VsiFilterXDilate)
+/* 013 ExifDependentData.cs */
+PLAIN_VOID(VsiReleaseExifDependentData)
 /* 013 FrnDependentData.cs */
 PLAIN_VOID(VsiRelaseSeparateCircularFigureResult) PLAIN_VOID(VsiReleaseFrnMeasurementFigureData)
 /* 013 HeightData.cs */

@@ -6,14 +6,40 @@
  *    32-bit BGRA pixel buffer that a memory DC renders into once selected;
  *  - wglMakeCurrent binds the context to the selected bitmap, or else to the context's own
  *    1024 x 1024 buffer (nothing is shown on the window; SwapBuffers only finishes drawing);
- *  - fonts: a fixed 8 x 16 cell; glyph outlines and font display lists are not made.
+ *  - fonts: a fixed 8 x 16 cell; glyph outlines and font display lists are not made;
+ *  - TIFFOpenW: libtiff has no wide-character open on Linux, so the UTF-16 name is opened with
+ *    TIFFOpen of Debian's libtiff.so.6.
  */
-#include <GL/osmesa.h>
+#include <dlfcn.h>
 #include <stdint.h>
 #include <stdlib.h>
 #include <string.h>
 
 typedef int32_t BOOL;
+
+/* Debian's libOSMesa.so.8, loaded on first use and global, so that the gl* and glu* calls of the
+ * view reach the same library and context (no -dev package is needed to build this file) */
+typedef void *OSMesaContext;
+#define OSMESA_BGRA 0x1
+#define GL_UNSIGNED_BYTE 0x1401
+static OSMesaContext (*OSMesaCreateContextExt)(unsigned, int, int, int, OSMesaContext);
+static void (*OSMesaDestroyContext)(OSMesaContext);
+static unsigned char (*OSMesaMakeCurrent)(OSMesaContext, void *, unsigned, int, int);
+static OSMesaContext (*OSMesaGetCurrentContext)(void);
+static void (*glFinish)(void);
+
+static int load_osmesa(void)
+{
+	static void *lib;
+	if (!lib && (lib = dlopen("libOSMesa.so.8", RTLD_NOW | RTLD_GLOBAL)) != NULL) {
+		*(void **)&OSMesaCreateContextExt = dlsym(lib, "OSMesaCreateContextExt");
+		*(void **)&OSMesaDestroyContext = dlsym(lib, "OSMesaDestroyContext");
+		*(void **)&OSMesaMakeCurrent = dlsym(lib, "OSMesaMakeCurrent");
+		*(void **)&OSMesaGetCurrentContext = dlsym(lib, "OSMesaGetCurrentContext");
+		*(void **)&glFinish = dlsym(lib, "glFinish");
+	}
+	return lib && OSMesaCreateContextExt && OSMesaDestroyContext && OSMesaMakeCurrent && OSMesaGetCurrentContext && glFinish;
+}
 
 enum { OBJ_DC = 1, OBJ_BITMAP = 2, OBJ_PEN = 3, OBJ_REGION = 4 };
 enum { DEFAULT_SIZE = 1024, CELL_W = 8, CELL_H = 16 };
@@ -115,7 +141,7 @@ BOOL SetPixelFormat(void *hdc, int format, const void *pfd) { (void)hdc; (void)p
 BOOL SwapBuffers(void *hdc)
 {
 	(void)hdc;
-	if (OSMesaGetCurrentContext())
+	if (load_osmesa() && OSMesaGetCurrentContext())
 		glFinish();
 	return 1;
 }
@@ -123,7 +149,7 @@ BOOL SwapBuffers(void *hdc)
 void *wglCreateContext(void *hdc)
 {
 	(void)hdc;
-	Context *c = calloc(1, sizeof *c);
+	Context *c = load_osmesa() ? calloc(1, sizeof *c) : NULL;
 	if (!c)
 		return NULL;
 	c->ctx = OSMesaCreateContextExt(OSMESA_BGRA, 24, 8, 0, NULL);
@@ -155,7 +181,7 @@ BOOL wglMakeCurrent(void *hdc, void *hglrc)
 {
 	Context *c = hglrc;
 	if (!c)
-		return OSMesaMakeCurrent(NULL, NULL, 0, 0, 0) || 1;
+		return !load_osmesa() || OSMesaMakeCurrent(NULL, NULL, 0, 0, 0) || 1;
 	Obj *dc = find(hdc);
 	Obj *bmp = dc ? dc->selected : NULL;
 	if (bmp)
@@ -212,4 +238,20 @@ uint32_t GetGlyphOutlineA(void *hdc, uint32_t ch, uint32_t format, void *gm, uin
 {
 	(void)hdc; (void)ch; (void)format; (void)gm; (void)size; (void)buf; (void)mat;
 	return 0xFFFFFFFFu; /* GDI_ERROR */
+}
+
+/* tiff* TIFFOpenW(const wchar_t *name, const char *mode) */
+char *wgl_utf8_of(const uint16_t *s);
+
+void *TIFFOpenW(const uint16_t *name, const char *mode)
+{
+	static void *(*open_)(const char *, const char *);
+	if (!open_) {
+		void *lib = dlopen("libtiff.so.6", RTLD_NOW | RTLD_GLOBAL);
+		*(void **)&open_ = lib ? dlsym(lib, "TIFFOpen") : NULL;
+	}
+	char *path = wgl_utf8_of(name);
+	void *tif = open_ && path ? open_(path, mode) : NULL;
+	free(path);
+	return tif;
 }

@@ -54,6 +54,15 @@ static char *utf8_of(const WCHAR *s)
 	return out;
 }
 
+/* a UTF-16 path as a Linux one (for wgl.c's TIFFOpenW) */
+static char *path_of(const char *p);
+char *wgl_utf8_of(const WCHAR *s)
+{
+	char *u = utf8_of(s), *p = path_of(u);
+	free(u);
+	return p;
+}
+
 /* UTF-8 to UTF-16; writes at most cap units (no terminator added), returns the count needed */
 static int utf16_of(const char *s, int len, WCHAR *out, int cap)
 {
