@@ -17,10 +17,6 @@
 PLAIN_VOID(VsiReleaseAutoDetectRegionList)
 /* 006 VSImaginDLL.cs */
 PLAIN_BOOL(VsiFloodFill3)
-/* 013 Calibration.cs: the unit stays Pixel */
-PLAIN_ZERO(VsiGetCalibrationUnit)
-/* 013 ExifDependentData.cs: nothing is ever loaded, so nothing to release */
-PLAIN_VOID(VsiReleaseExifDependentData)
 /* 013 Filter/AfinTransformation.cs */
 PLAIN_VOID(VsiCalcImageSize) PLAIN_VOID(VsiTransformAfin)
 /* 013 Filter/AutoThresholdFilter.cs */
@@ -93,6 +89,8 @@ PLAIN_VOID(VsiFilterThinning)
 PLAIN_VOID(VsiFilterUser)
 /* 013 Filter/XDilateFilter.cs */
 PLAIN_BOOL(VsiFilterXDilate)
+/* 013 ExifDependentData.cs */
+PLAIN_VOID(VsiReleaseExifDependentData)
 /* 013 FrnDependentData.cs */
 PLAIN_VOID(VsiRelaseSeparateCircularFigureResult) PLAIN_VOID(VsiReleaseFrnMeasurementFigureData)
 /* 013 HeightData.cs */
