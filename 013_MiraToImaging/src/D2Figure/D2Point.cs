@@ -5,7 +5,7 @@ namespace MiraTo.D2Figure
 	/// <summary>
 	/// 整数座標の点の図形。座標が変わると Changed が発生します。
 	/// </summary>
-	public class D2Point : ICloneable
+	public class D2Point
 	{
 		private VsPoint point;
 
@@ -62,11 +62,6 @@ namespace MiraTo.D2Figure
 		public System.Drawing.Point Point
 		{
 			get { return new System.Drawing.Point(this.point.X, this.point.Y); }
-		}
-
-		public object Clone()
-		{
-			return new D2Point(this);
 		}
 	}
 }

@@ -21,10 +21,5 @@ namespace MiraTo.D2Figure
 		{
 			get { return this.point.Y; }
 		}
-
-		public VsPointD VsPointD
-		{
-			get { return this.point; }
-		}
 	}
 }

@@ -43,25 +43,21 @@ namespace MiraTo.D2Figure
 		public int Left
 		{
 			get { return this.left; }
-			set { this.Set(ref this.left, value); }
 		}
 
 		public int Top
 		{
 			get { return this.top; }
-			set { this.Set(ref this.top, value); }
 		}
 
 		public int Right
 		{
 			get { return this.right; }
-			set { this.Set(ref this.right, value); }
 		}
 
 		public int Bottom
 		{
 			get { return this.bottom; }
-			set { this.Set(ref this.bottom, value); }
 		}
 
 		/// <summary>
@@ -110,19 +106,6 @@ namespace MiraTo.D2Figure
 		public object Clone()
 		{
 			return new D2Rectangle(this);
-		}
-
-		private void Set(ref int field, int value)
-		{
-			if (field == value)
-			{
-				return;
-			}
-			field = value;
-			if (this.Changed != null)
-			{
-				this.Changed(this, EventArgs.Empty);
-			}
 		}
 	}
 }

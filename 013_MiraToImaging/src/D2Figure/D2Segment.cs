@@ -5,7 +5,7 @@ namespace MiraTo.D2Figure
 	/// <summary>
 	/// 整数座標の線分の図形。始点、終点が変わると Changed が発生します。
 	/// </summary>
-	public class D2Segment : ICloneable
+	public class D2Segment
 	{
 		private readonly D2Point start;
 		private readonly D2Point end;
@@ -38,11 +38,6 @@ namespace MiraTo.D2Figure
 		public D2Point End
 		{
 			get { return this.end; }
-		}
-
-		public object Clone()
-		{
-			return new D2Segment(this);
 		}
 
 		private void point_Changed(object sender, EventArgs e)

@@ -44,11 +44,6 @@ namespace MiraTo.Imaging.Forms
 				this.bitmap = null;
 			}
 			VsiImageData image = this.imageData as VsiImageData;
-			if (image == null)
-			{
-				MaskImage mask = this.imageData as MaskImage;
-				image = mask == null ? null : mask.ImageData;
-			}
 			if (image != null)
 			{
 				this.bitmap = image.GetBitmap();
