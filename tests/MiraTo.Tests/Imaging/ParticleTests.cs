@@ -8,6 +8,19 @@ namespace MiraTo.Tests
 {
 	public class ParticleTests
 	{
+		class StopAfterFirst : IExtractParticleHandler
+		{
+			public int Calls;
+			public int MarkedPixel;
+
+			public bool Extracted(ExtractParticle sender, Particle particle, VsiImageData maskImage)
+			{
+				Calls++;
+				MarkedPixel = maskImage.GetPixel(particle.StartPoint.X, particle.StartPoint.Y).Red;
+				return false;
+			}
+		}
+
 		static MaskImage Threshold(VsiImageData image)
 		{
 			var mask = new MaskImage(image.Width, image.Height);
@@ -42,6 +55,22 @@ namespace MiraTo.Tests
 				var particles = new ExtractParticle().Extract(mask, roi, new ExtractParticleParameters());
 
 				Assert.Single(particles);
+			}
+		}
+
+		[Fact]
+		public void HandlerSeesTheParticleMarkedAndCanStopTheSearch()
+		{
+			using (var image = ImagingTestImages.Gray(64, 48, new D2Rectangle(4, 4, 13, 13), new D2Rectangle(30, 8, 39, 20)))
+			using (var mask = Threshold(image))
+			{
+				var handler = new StopAfterFirst();
+				var parameters = new ExtractParticleParameters();
+
+				new ExtractParticle().Extract(mask, null, parameters, handler);
+
+				Assert.Equal(1, handler.Calls);
+				Assert.Equal(parameters.ExtractLabel, handler.MarkedPixel);
 			}
 		}
 
