@@ -16,6 +16,7 @@ namespace MiraTo.Imaging
 	{
 		private IntPtr pImageData;
 		private bool owner;
+		private bool header;
 
 		public VsiImageData(int width, int height, VsiPixelFormat format)
 		{
@@ -45,18 +46,26 @@ namespace MiraTo.Imaging
 		}
 
 		/// <summary>
-		/// DIB の画素を参照する画像を作ります。
+		/// DIB の画素を参照する画像を作ります（ヘッダーだけを確保し、Dispose でヘッダーを解放します）。
 		/// </summary>
 		public VsiImageData(VsiDib dib)
 			: this(VsiDib.VsiDibToImageData(dib.Handle), true)
 		{
+			this.header = true;
 		}
 
 		public void Dispose()
 		{
 			if (this.owner && this.pImageData != IntPtr.Zero)
 			{
-				VSImaginDLL.VsiFreeImageData(this.pImageData);
+				if (this.header)
+				{
+					VSImaginDLL.VsiFreeImageDataHeader(this.pImageData);
+				}
+				else
+				{
+					VSImaginDLL.VsiFreeImageData(this.pImageData);
+				}
 			}
 			this.pImageData = IntPtr.Zero;
 		}
