@@ -60,11 +60,15 @@ namespace MiraTo.D2Model.Roi
         }
 
         /// <summary>
-        /// 空判定（閉じた多角形にならない）
+        /// 空判定（頂点を囲む矩形に幅か高さがない）
         /// </summary>
         public bool IsEmpty
         {
-            get { return this.vertexes.Count < 3; }
+            get
+            {
+                Rectangle outer = this.OuterRectangle;
+                return outer.Width <= 0 || outer.Height <= 0;
+            }
         }
 
         /// <summary>
