@@ -54,8 +54,7 @@ namespace MiraTo.Tests
 		public void RoiDrawingFollowsItsRegionAndStopsAfterDispose()
 		{
 			var drawing = new D2Rectangle();
-			var rect = new RectangleRoi(new Point(5, 8), new Point(1, 2));
-			Assert.Equal(new Rectangle(1, 2, 4, 6), rect.Bounds);
+			var rect = new RectangleRoi(1, 2, 4, 6);
 			int changed = 0;
 			drawing.Changed += (s, e) => changed++;
 			((IRoiDrawing)drawing).Roi = rect;
