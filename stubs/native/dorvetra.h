@@ -23,6 +23,7 @@ enum {
 	Pixel48bppBgr = 104, Pixel64bppBgra = 105,
 	Pixel10_16bppGrayscale = 200, Pixel10_16bppIndexed = 201, Pixel12_16bppGrayscale = 202,
 	Pixel12_16bppIndexed = 203, Pixel30_48bppBgr = 204, Pixel36_48bppBgr = 205,
+	Bgr32_3x10 = 206 /* 10-bit B, G, R packed from bit 0 in 32 bits */, Bgr64_3x12 = 207,
 };
 
 /* VsiOrigin: with the lower-left origin, row y lies at (Height - y - 1) * Stride (013 RoiBase.cs). */
@@ -65,6 +66,9 @@ int vsi_format_channels(int32_t format);
 uint32_t vsi_format_depth(int32_t format);
 int vsi_format_indexed(int32_t format);
 uint8_t *vsi_row(const VsiImageData *img, int32_t y);
+uint32_t vsi_read_channel(const VsiImageData *img, int32_t x, int32_t y, int ch);
+void vsi_write_channel(VsiImageData *img, int32_t x, int32_t y, int ch, uint32_t v);
+int vsi_format_bgr(int32_t f);
 uint32_t vsi_get_value(const VsiImageData *img, int32_t x, int32_t y, int32_t channel);
 uint32_t VsiGetDepth(int32_t format);
 int vsi_clip_roi(const VsiImageData *img, const VsRect *roi, Box *out);
@@ -77,5 +81,9 @@ VsiImageData *VsiFreeImageDataHeader(VsiImageData *p);
 void VsiBindImageData(VsiImageData *p, int32_t w, int32_t h, int32_t format, int32_t origin, void *scan0);
 void VsiCopyImageData(const VsiImageData *src, VsiImageData *dst, const VsRect *roi, BOOL parallel);
 BOOL VsiIsFormatBgr(int32_t f);
+BOOL VsiIsFormatGrayscale(int32_t f);
+BOOL VsiIsSameSize(const VsiImageData *a, const VsiImageData *b);
+BOOL VsiGetPixelDataRGB(const VsiImageData *img, int32_t x, int32_t y, VsiColor *color);
+BOOL VsiSetPixelDataRGB(VsiImageData *img, int32_t x, int32_t y, const VsiColor *color);
 
 #endif

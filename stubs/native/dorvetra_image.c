@@ -25,9 +25,9 @@ int vsi_format_bits(int32_t f)
 	case Pixel32bppGrayscale: case Pixel32bppIndexed: return 32;
 	case Pixel64bppGrayscale: case Pixel64bppIndexed: return 64;
 	case Pixel24bppBgr: return 24;
-	case Pixel32bppBgr: case Pixel32bppBgra: case Pixel32bppCmyk: return 32;
+	case Pixel32bppBgr: case Pixel32bppBgra: case Pixel32bppCmyk: case Bgr32_3x10: return 32;
 	case Pixel48bppBgr: case Pixel30_48bppBgr: case Pixel36_48bppBgr: return 48;
-	case Pixel64bppBgra: return 64;
+	case Pixel64bppBgra: case Bgr64_3x12: return 64;
 	default: return 0;
 	}
 }
@@ -36,8 +36,8 @@ int vsi_format_bits(int32_t f)
 int vsi_format_channels(int32_t f)
 {
 	switch (f) {
-	case Pixel24bppBgr: case Pixel48bppBgr: case Pixel30_48bppBgr: case Pixel36_48bppBgr: return 3;
-	case Pixel32bppBgr: case Pixel32bppBgra: case Pixel32bppCmyk: case Pixel64bppBgra: return 4;
+	case Pixel24bppBgr: case Pixel48bppBgr: case Pixel30_48bppBgr: case Pixel36_48bppBgr: case Bgr32_3x10: return 3;
+	case Pixel32bppBgr: case Pixel32bppBgra: case Pixel32bppCmyk: case Pixel64bppBgra: case Bgr64_3x12: return 4;
 	case Pixel16bppGrayscaleAlpha: return 2;
 	default: return vsi_format_bits(f) ? 1 : 0;
 	}
@@ -47,8 +47,8 @@ int vsi_format_channels(int32_t f)
 uint32_t vsi_format_depth(int32_t f)
 {
 	switch (f) {
-	case Pixel10_16bppGrayscale: case Pixel10_16bppIndexed: case Pixel30_48bppBgr: return 10;
-	case Pixel12_16bppGrayscale: case Pixel12_16bppIndexed: case Pixel36_48bppBgr: return 12;
+	case Pixel10_16bppGrayscale: case Pixel10_16bppIndexed: case Pixel30_48bppBgr: case Bgr32_3x10: return 10;
+	case Pixel12_16bppGrayscale: case Pixel12_16bppIndexed: case Pixel36_48bppBgr: case Bgr64_3x12: return 12;
 	case Pixel24bppBgr: case Pixel32bppBgr: case Pixel32bppBgra: case Pixel32bppCmyk:
 	case Pixel16bppGrayscaleAlpha: return 8;
 	case Pixel48bppBgr: case Pixel64bppBgra: return 16;
@@ -69,7 +69,7 @@ static int format_gray(int32_t f)
 		|| f == Pixel10_16bppGrayscale || f == Pixel12_16bppGrayscale;
 }
 
-static int format_bgr(int32_t f) { return f >= 100 && f != Pixel32bppCmyk && vsi_format_channels(f) >= 3; }
+int vsi_format_bgr(int32_t f) { return f >= 100 && f != Pixel32bppCmyk && vsi_format_channels(f) >= 3; }
 
 static int32_t stride_of(int32_t w, int32_t f) { return ((w * vsi_format_bits(f) + 31) / 32) * 4; }
 
@@ -189,7 +189,7 @@ BOOL VsiIsSamePixelData(const VsiImageData *a, const VsiImageData *b)
 }
 
 BOOL VsiIsFormatGrayscale(int32_t f) { return format_gray(f); }
-BOOL VsiIsFormatBgr(int32_t f) { return format_bgr(f); }
+BOOL VsiIsFormatBgr(int32_t f) { return vsi_format_bgr(f); }
 BOOL VsiIsFormatIndexed(int32_t f) { return vsi_format_indexed(f); }
 
 uint32_t VsiGetDepth(int32_t f) { return vsi_format_depth(f); }
@@ -204,7 +204,7 @@ uint32_t VsiGetMaxVal(int32_t f)
 /* ---- channel access ---- */
 
 /* value of channel ch (0 = the single channel / 1..3 = R, G, B / 3 = alpha index) */
-static uint32_t read_channel(const VsiImageData *img, int32_t x, int32_t y, int ch)
+uint32_t vsi_read_channel(const VsiImageData *img, int32_t x, int32_t y, int ch)
 {
 	const uint8_t *row = vsi_row(img, y);
 	int bits = vsi_format_bits(img->PixelFormat);
@@ -213,6 +213,8 @@ static uint32_t read_channel(const VsiImageData *img, int32_t x, int32_t y, int 
 	case 4: return (row[x >> 1] >> ((x & 1) ? 0 : 4)) & 15;
 	default: break;
 	}
+	if (img->PixelFormat == Bgr32_3x10)
+		return (((const uint32_t *)row)[x] >> (10 * ch)) & 0x3FF;
 	int n = vsi_format_channels(img->PixelFormat);
 	int size = bits / 8 / n;
 	const uint8_t *p = row + (size_t)x * (bits / 8) + (size_t)ch * size;
@@ -224,7 +226,7 @@ static uint32_t read_channel(const VsiImageData *img, int32_t x, int32_t y, int 
 	}
 }
 
-static void write_channel(VsiImageData *img, int32_t x, int32_t y, int ch, uint32_t v)
+void vsi_write_channel(VsiImageData *img, int32_t x, int32_t y, int ch, uint32_t v)
 {
 	uint8_t *row = vsi_row(img, y);
 	int bits = vsi_format_bits(img->PixelFormat);
@@ -236,6 +238,11 @@ static void write_channel(VsiImageData *img, int32_t x, int32_t y, int ch, uint3
 	if (bits == 4) {
 		int sh = (x & 1) ? 0 : 4;
 		row[x >> 1] = (uint8_t)((row[x >> 1] & ~(15 << sh)) | ((v & 15) << sh));
+		return;
+	}
+	if (img->PixelFormat == Bgr32_3x10) {
+		uint32_t *p = (uint32_t *)row + x;
+		*p = (*p & ~(0x3FFu << (10 * ch))) | ((v & 0x3FF) << (10 * ch));
 		return;
 	}
 	int n = vsi_format_channels(img->PixelFormat);
@@ -268,28 +275,28 @@ static int inside(const VsiImageData *img, int32_t x, int32_t y)
 /* Indifference on a colour image gives the luminance of the pixel. */
 uint32_t vsi_get_value(const VsiImageData *img, int32_t x, int32_t y, int32_t channel)
 {
-	if (!format_bgr(img->PixelFormat))
-		return read_channel(img, x, y, 0);
+	if (!vsi_format_bgr(img->PixelFormat))
+		return vsi_read_channel(img, x, y, 0);
 	int i = bgr_index(channel);
 	if (i >= 0)
-		return read_channel(img, x, y, i);
-	return (uint32_t)((299ull * read_channel(img, x, y, 2) + 587ull * read_channel(img, x, y, 1)
-		+ 114ull * read_channel(img, x, y, 0) + 500) / 1000);
+		return vsi_read_channel(img, x, y, i);
+	return (uint32_t)((299ull * vsi_read_channel(img, x, y, 2) + 587ull * vsi_read_channel(img, x, y, 1)
+		+ 114ull * vsi_read_channel(img, x, y, 0) + 500) / 1000);
 }
 
 static void set_value(VsiImageData *img, int32_t x, int32_t y, int32_t channel, uint32_t v)
 {
-	if (!format_bgr(img->PixelFormat)) {
-		write_channel(img, x, y, 0, v);
+	if (!vsi_format_bgr(img->PixelFormat)) {
+		vsi_write_channel(img, x, y, 0, v);
 		return;
 	}
 	int i = bgr_index(channel);
 	if (i >= 0) {
-		write_channel(img, x, y, i, v);
+		vsi_write_channel(img, x, y, i, v);
 		return;
 	}
 	for (i = 0; i < 3; i++)
-		write_channel(img, x, y, i, v);
+		vsi_write_channel(img, x, y, i, v);
 }
 
 static uint32_t clamp_value(const VsiImageData *img, int64_t v)
@@ -329,13 +336,13 @@ static VsiColor color_at(const VsiImageData *img, int32_t x, int32_t y)
 {
 	VsiColor c = { 0, 0, 0, 0 };
 	uint32_t d = vsi_format_depth(img->PixelFormat);
-	if (format_bgr(img->PixelFormat)) {
-		c.Blue = (uint8_t)(read_channel(img, x, y, 0) >> (d - 8));
-		c.Green = (uint8_t)(read_channel(img, x, y, 1) >> (d - 8));
-		c.Red = (uint8_t)(read_channel(img, x, y, 2) >> (d - 8));
+	if (vsi_format_bgr(img->PixelFormat)) {
+		c.Blue = (uint8_t)(vsi_read_channel(img, x, y, 0) >> (d - 8));
+		c.Green = (uint8_t)(vsi_read_channel(img, x, y, 1) >> (d - 8));
+		c.Red = (uint8_t)(vsi_read_channel(img, x, y, 2) >> (d - 8));
 		return c;
 	}
-	uint32_t v = read_channel(img, x, y, 0);
+	uint32_t v = vsi_read_channel(img, x, y, 0);
 	const VsiColorPalette *pal = img->Palette;
 	if (vsi_format_indexed(img->PixelFormat) && pal && v < pal->PaletteCount) {
 		c.Blue = pal->Palette[v].Blue;
@@ -351,14 +358,14 @@ static VsiColor color_at(const VsiImageData *img, int32_t x, int32_t y)
 static void put_color(VsiImageData *img, int32_t x, int32_t y, const VsiColor *c)
 {
 	uint32_t d = vsi_format_depth(img->PixelFormat);
-	if (format_bgr(img->PixelFormat)) {
-		write_channel(img, x, y, 0, (uint32_t)c->Blue << (d - 8));
-		write_channel(img, x, y, 1, (uint32_t)c->Green << (d - 8));
-		write_channel(img, x, y, 2, (uint32_t)c->Red << (d - 8));
+	if (vsi_format_bgr(img->PixelFormat)) {
+		vsi_write_channel(img, x, y, 0, (uint32_t)c->Blue << (d - 8));
+		vsi_write_channel(img, x, y, 1, (uint32_t)c->Green << (d - 8));
+		vsi_write_channel(img, x, y, 2, (uint32_t)c->Red << (d - 8));
 		return;
 	}
 	uint32_t g = (299u * c->Red + 587u * c->Green + 114u * c->Blue + 500) / 1000;
-	write_channel(img, x, y, 0, d >= 8 ? g << (d - 8) : g * ((1u << d) - 1) / 255);
+	vsi_write_channel(img, x, y, 0, d >= 8 ? g << (d - 8) : g * ((1u << d) - 1) / 255);
 }
 
 BOOL VsiGetPixelDataRGB(const VsiImageData *img, int32_t x, int32_t y, VsiColor *color)
@@ -409,14 +416,14 @@ static void copy_pixel(const VsiImageData *s, int32_t sx, int32_t sy, VsiImageDa
 	if (s->PixelFormat == d->PixelFormat) {
 		int n = vsi_format_channels(s->PixelFormat);
 		for (int c = 0; c < n; c++)
-			write_channel(d, dx, dy, c, read_channel(s, sx, sy, c));
-	} else if (format_bgr(s->PixelFormat) || format_bgr(d->PixelFormat)) {
+			vsi_write_channel(d, dx, dy, c, vsi_read_channel(s, sx, sy, c));
+	} else if (vsi_format_bgr(s->PixelFormat) || vsi_format_bgr(d->PixelFormat)) {
 		VsiColor c = color_at(s, sx, sy);
 		put_color(d, dx, dy, &c);
 	} else {
 		uint32_t ds = vsi_format_depth(s->PixelFormat), dd = vsi_format_depth(d->PixelFormat);
-		uint64_t v = read_channel(s, sx, sy, 0);
-		write_channel(d, dx, dy, 0, (uint32_t)(dd >= ds ? v << (dd - ds) : v >> (ds - dd)));
+		uint64_t v = vsi_read_channel(s, sx, sy, 0);
+		vsi_write_channel(d, dx, dy, 0, (uint32_t)(dd >= ds ? v << (dd - ds) : v >> (ds - dd)));
 	}
 }
 
@@ -472,7 +479,7 @@ BOOL VsiClipImage(const VsiImageData *src, VsiImageData *dst, const VsRect *rect
 
 static int mask_on(const VsiImageData *mask, int32_t x, int32_t y)
 {
-	return !mask || (inside(mask, x, y) && read_channel(mask, x, y, 0) == 255);
+	return !mask || (inside(mask, x, y) && vsi_read_channel(mask, x, y, 0) == 255);
 }
 
 static BOOL fill(VsiImageData *dst, const VsRect *roi, const VsiImageData *mask, int32_t gray, const VsiColor *color)
@@ -541,7 +548,7 @@ typedef struct {
 } BITMAPINFOHEADER;
 #pragma pack(pop)
 
-static int dib_bits(const VsiImageData *img) { return format_bgr(img->PixelFormat) ? 24 : 8; }
+static int dib_bits(const VsiImageData *img) { return vsi_format_bgr(img->PixelFormat) ? 24 : 8; }
 
 void *VsiAllocDIBHeaderFromImageData(const VsiImageData *img)
 {
@@ -598,9 +605,9 @@ void VsiCopyDIBDataFromImageData(uint8_t *data, uint32_t destBytesPerLine, const
 				VsiColor c = color_at(img, x, y);
 				d[3 * x] = c.Blue; d[3 * x + 1] = c.Green; d[3 * x + 2] = c.Red;
 			} else if (indexed8) {
-				d[x] = (uint8_t)read_channel(img, x, y, 0);
+				d[x] = (uint8_t)vsi_read_channel(img, x, y, 0);
 			} else {
-				int64_t v = read_channel(img, x, y, 0);
+				int64_t v = vsi_read_channel(img, x, y, 0);
 				d[x] = (uint8_t)(hi <= lo ? (v >= hi ? 255 : 0) : v <= lo ? 0 : v >= hi ? 255 : (v - lo) * 255 / (hi - lo));
 			}
 		}

@@ -33,16 +33,10 @@ PLAIN_VOID(VsiFilterDilate)
 PLAIN_VOID(VsiFilterErose)
 /* 013 Filter/FillHoleFilter.cs */
 PLAIN_BOOL(VsiFilterFillHole)
-/* 013 Filter/FilterBits.cs */
-PLAIN_BOOL(VsiTransformBits)
-/* 013 Filter/FilterGrayscale.cs */
-PLAIN_INT(VsiGetGrayTransformPixelFormat) PLAIN_BOOL(VsiTransformToGray)
 /* 013 Filter/FilterMatrix.cs */
 PLAIN_VOID(VsiGetFilterMatrix)
 /* 013 Filter/FilterMatrixParameter.cs */
 PLAIN_ZERO(VsiGetFilterSize)
-/* 013 Filter/FilterRGB24.cs */
-PLAIN_BOOL(VsiTransformToRGB24)
 /* 013 Filter/GrayscaleTransformationFilter.cs */
 PLAIN_VOID(VsiFilterGrayscaleTransformation)
 /* 013 Filter/HistogramSmoothFilter.cs */
@@ -63,8 +57,6 @@ PLAIN_VOID(VsiFilterMax)
 PLAIN_VOID(VsiFilterMedian)
 /* 013 Filter/MinFilter.cs */
 PLAIN_VOID(VsiFilterMin)
-/* 013 Filter/MirrorFilter.cs */
-PLAIN_VOID(VsiFilterMirror)
 /* 013 Filter/NoiseRemoveFilter.cs */
 PLAIN_BOOL(VsiFilterNoiseRemove)
 /* 013 Filter/OpeningFilter.cs */
@@ -85,8 +77,6 @@ PLAIN_VOID(VsiFilterSobel)
 PLAIN_VOID(VsiFilterSort)
 /* 013 Filter/ThinningFilter.cs */
 PLAIN_VOID(VsiFilterThinning)
-/* 013 Filter/ThresholdFilter.cs */
-PLAIN_VOID(VsiFilterThreshold)
 /* 013 Filter/UserFilter.cs */
 PLAIN_VOID(VsiFilterUser)
 /* 013 Filter/XDilateFilter.cs */
