@@ -1,6 +1,6 @@
 /*
  * Stand-in for the small pixel-format and point filters of DorveTra.dll that 013 declares
- * (Filter/FilterGrayscale, FilterRGB24, FilterBits, MirrorFilter, ThresholdFilter), done for real:
+ * (Filter/FilterGrayscale, FilterRGB24, FilterBits, MirrorFilter), done for real:
  * each output pixel depends on one input pixel. The callers check sizes and formats first.
  */
 #include <stdlib.h>
@@ -105,18 +105,4 @@ void VsiFilterMirror(const VsiImageData *src, VsiImageData *dst, const VsRect *r
 				vsi_write_channel(dst, r.Left + x, r.Top + y, c, row[((size_t)sy * w + sx) * channels + c]);
 		}
 	free(row);
-}
-
-/* binarisation: pixels of the ROI inside [Lo, Hi] become 255 (VsiMaskOn), the others 0 */
-void VsiFilterThreshold(const VsiImageData *src, VsiImageData *dst, const VsRect *roi, const VsRange *range, BOOL parallel)
-{
-	(void)parallel;
-	Box r;
-	if (!VsiIsSameSize(src, dst) || !range || !vsi_clip_roi(src, roi, &r))
-		return;
-	for (int32_t y = r.Top; y < r.Bottom; y++)
-		for (int32_t x = r.Left; x < r.Right; x++) {
-			int64_t v = vsi_get_value(src, x, y, VsiChannelIndifference);
-			vsi_write_channel(dst, x, y, 0, v >= range->Lo && v <= range->Hi ? 255 : 0);
-		}
 }

@@ -122,7 +122,7 @@ PLAIN_BOOL(VsiIpccFreeGetActiveReportMeasurementValueResult)
 /* 013 OlsFileDependentData.cs */
 PLAIN_VOID(VsiReleaseOlsDependentData)
 /* 013 Particle/ExtractParticle.cs */
-PLAIN_BOOL(VsiExtractParticle) PLAIN_BOOL(VsiExtractParticleOnRoi) PLAIN_BOOL(VsiGetParticle)
+PLAIN_BOOL(VsiExtractParticleOnRoi) PLAIN_BOOL(VsiGetParticle)
 /* 013 Particle/Particle.cs */
 PLAIN_BOOL(VsiGetDistanceBetweenParticles)
 /* 013 Particle/ParticleFeatures.cs */
