@@ -74,6 +74,7 @@ uint32_t VsiGetDepth(int32_t format);
 int vsi_clip_roi(const VsiImageData *img, const VsRect *roi, Box *out);
 VsiImageData *VsiAllocImageData(int32_t w, int32_t h, int32_t format);
 VsiImageData *VsiFreeImageData(VsiImageData *p);
+VsiImageData *VsiAllocImageDataEx(int32_t w, int32_t h, int32_t format, int32_t origin, int32_t memMode);
 VsiColorPalette *VsiAllocPalette(uint32_t count);
 VsiColorPalette *VsiFreePalette(VsiColorPalette *p);
 VsiImageData *VsiAllocImageDataHeader(void);

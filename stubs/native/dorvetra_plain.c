@@ -2,8 +2,9 @@
  * Stand-in for the rest of DorveTra.dll: the filters, measurements, particle and circular-figure
  * analysis, camera-format and compressed file loaders, and the inter-application calls that
  * 013 declares. Each would outgrow all of its callers, so each is plain: it does nothing and
- * reports failure (FALSE, NULL, -1; 0 = "invalid" for the enum results; void ones leave their
- * outputs as the caller set them). Grouped by the file that declares it.
+ * reports failure (FALSE, NULL, -1, which is also VsiFilterSize.Invalid; 0 = Invalid for the
+ * particle mount-or-valley result; void ones leave their outputs as the caller set them).
+ * Grouped by the file that declares it.
  */
 #include "dorvetra.h"
 
@@ -36,13 +37,12 @@ PLAIN_BOOL(VsiFilterFillHole)
 /* 013 Filter/FilterMatrix.cs */
 PLAIN_VOID(VsiGetFilterMatrix)
 /* 013 Filter/FilterMatrixParameter.cs */
-PLAIN_ZERO(VsiGetFilterSize)
+PLAIN_INT(VsiGetFilterSize)
 /* 013 Filter/GrayscaleTransformationFilter.cs */
 PLAIN_VOID(VsiFilterGrayscaleTransformation)
 /* 013 Filter/HistogramSmoothFilter.cs */
 PLAIN_VOID(VsiFilterHistogramSmooth)
-/* 013 Filter/ImageRegularRotation.cs */
-PLAIN_VOID(VsiCalcRegularRotationImageSize) PLAIN_VOID(VsiImageRegularRotation)
+
 /* 013 Filter/ImageResizingFilter.cs */
 PLAIN_BOOL(VsiResizing)
 /* 013 Filter/ImageRotation.cs */
@@ -51,12 +51,9 @@ PLAIN_VOID(VsiCalcRotationImageSize) PLAIN_VOID(VsiImageRotation)
 PLAIN_VOID(VsiFilterLookUpTableTransformation)
 /* 013 Filter/MatrixFilter.cs */
 PLAIN_VOID(VsiFilterMatrixFilter)
-/* 013 Filter/MaxFilter.cs */
-PLAIN_VOID(VsiFilterMax)
-/* 013 Filter/MedianFilter.cs */
-PLAIN_VOID(VsiFilterMedian)
-/* 013 Filter/MinFilter.cs */
-PLAIN_VOID(VsiFilterMin)
+
+
+
 /* 013 Filter/NoiseRemoveFilter.cs */
 PLAIN_BOOL(VsiFilterNoiseRemove)
 /* 013 Filter/OpeningFilter.cs */
