@@ -111,7 +111,7 @@ internal abstract partial class DibStream : IImageStream
 {
     protected unsafe byte* m_currentLine;
 
-    private Dib m_image;
+    protected Dib m_image;
     private int m_stride;
 
     public unsafe DibStream(Dib image)

@@ -666,7 +666,7 @@ namespace MiraTo.D3Viewer.Core
 			//変更するテクスチャを選択
 			switch (type)
 			{
-				case RenderingTextureType.Normal:
+				case RenderingTextureType.D3:
 					m_currentTexture = m_texture;
 					break;
 

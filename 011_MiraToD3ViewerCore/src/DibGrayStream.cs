@@ -9,7 +9,7 @@ namespace MiraTo.D3Viewer.Core
 	/// Reads an 8-bit grayscale image as RGB by copying the single byte of each pixel into all
 	/// three channels.
 	/// </summary>
-	class DibGrayStream : DibStream
+	partial class DibGrayStream : DibStream
 	{
 		public DibGrayStream(Dib image)
 			: base(image)

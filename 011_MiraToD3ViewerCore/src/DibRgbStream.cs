@@ -3,7 +3,7 @@ namespace MiraTo.D3Viewer.Core
 	/// <summary>
 	/// Holds no state of its own; disposal is passed straight to DibStream.
 	/// </summary>
-	internal class DibRgbStream : DibStream
+	internal partial class DibRgbStream : DibStream
 	{
 		public DibRgbStream(Dib image) : base(image)
 		{

@@ -18,6 +18,14 @@ namespace MiraTo.D2Model.Roi
 			Z = z;
 		}
 
+		/// <summary>座標が無いことを表す値です (各成分が NaN)。</summary>
+		public static readonly Point3D Empty = new Point3D(double.NaN, double.NaN, double.NaN);
+
+		public bool IsEmpty
+		{
+			get { return double.IsNaN(X) && double.IsNaN(Y) && double.IsNaN(Z); }
+		}
+
 		/// <summary>原点からの長さです。</summary>
 		public double Length
 		{

@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace MiraTo.D3Viewer.Core.D3Model
 {
-	class ColorGuide : D3ModelBase
+	partial class ColorGuide : D3ModelBase
 	{
 		#region Constructor
 		// -------------------------------------------------------------------------

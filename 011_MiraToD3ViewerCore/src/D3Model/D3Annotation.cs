@@ -8,7 +8,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
     /// <summary>
     /// ’چژڑƒNƒ‰ƒX.
     /// </summary>
-    public class D3Annotation : D3ModelBase
+    public partial class D3Annotation : D3ModelBase
     {
  
         /// <summary>ƒfپ[ƒ^.</summary>

@@ -5,7 +5,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
     /// <summary>
     /// 3DModel軸
     /// </summary>
-    internal class D3Axes : D3ModelBase
+    internal partial class D3Axes : D3ModelBase
 	{
 		/// <summary>オープンGL</summary>
 		D3ViewOpenGL m_openGL = null;

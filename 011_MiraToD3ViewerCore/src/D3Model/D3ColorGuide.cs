@@ -14,7 +14,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
     /// Colour scale overlay whose bounds are in image pixel coordinates and are mapped into 3D
     /// through GetD3Point when drawn.
     /// </summary>
-    public class D3ColorGuide : D3ModelBase
+    public partial class D3ColorGuide : D3ModelBase
     {
         private D3ViewerData m_data;
         private IRenderer m_renderer;

@@ -13,7 +13,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
     /// <summary>
     /// Text box listing the data file name and the model comment.
     /// </summary>
-    public class D3Comment : D3ModelBase
+    public partial class D3Comment : D3ModelBase
     {
         private D3ViewerData m_data;
         private IRenderer m_renderer;

@@ -6,7 +6,7 @@ using System.Runtime.ExceptionServices;
 
 namespace MiraTo.D3Viewer.Core.D3Model
 {
-    public abstract class D3FigureBase : D3ModelBase
+    public abstract partial class D3FigureBase : D3ModelBase
     {
         private IRenderer m_renderer;
 

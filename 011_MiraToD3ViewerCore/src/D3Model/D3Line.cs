@@ -7,7 +7,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
     /// <summary>
     /// Line figure whose region of interest type is reported as LineRoi.
     /// </summary>
-    public class D3Line : D3FigureBase
+    public partial class D3Line : D3FigureBase
     {
         /// <summary>
         /// Held as ValueType so it can be null while no region is assigned; the constructor starts

@@ -8,7 +8,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
     /// <summary>
     /// Holds the endpoints, colour and width of a 3D line; nothing here draws it.
     /// </summary>
-    public class D3Line3D : D3ModelBase
+    public partial class D3Line3D : D3ModelBase
     {
         private IRenderer m_renderer;
 

@@ -6,7 +6,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
     /// Models start enabled. Subclasses implement Render, and Dispose(bool) does nothing at this
     /// level.
     /// </summary>
-    public abstract class D3ModelBase : ID3Model, IDisposable
+    public abstract partial class D3ModelBase : ID3Model, IDisposable
     {
         private bool m_enabled;
 

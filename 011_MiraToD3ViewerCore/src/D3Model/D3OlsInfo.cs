@@ -11,7 +11,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
     /// Text panel listing the objective, zoom, acquisition and info values of the loaded file's
     /// format data.
     /// </summary>
-    public class D3OlsInfo : D3ModelBase
+    public partial class D3OlsInfo : D3ModelBase
     {
         private D3ViewerData m_data;
 

@@ -6,7 +6,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 	/// Plus-shaped marker at a 2D point; colour, width and dotted style are held by the one D3Line
 	/// it owns.
 	/// </summary>
-	public class D3Plus : D3ModelBase
+	public partial class D3Plus : D3ModelBase
 	{
 		private IRenderer m_renderer;
 

@@ -6,7 +6,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 	/// <summary>
 	/// Marker at a 3D point; unlike D3Plus it stores colour and width itself and owns no line.
 	/// </summary>
-	public class D3Plus3D : D3ModelBase
+	public partial class D3Plus3D : D3ModelBase
 	{
 		private IRenderer m_renderer;
 

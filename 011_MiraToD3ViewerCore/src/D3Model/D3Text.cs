@@ -5,7 +5,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 	/// <summary>
 	/// Text label placed at a Left/Top location; colour defaults to white.
 	/// </summary>
-	public class D3Text : D3ModelBase
+	public partial class D3Text : D3ModelBase
 	{
 		private static double ZOffset = 0.05;
 

@@ -3,7 +3,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 	/// <summary>
 	/// スケール線（格子線）
 	/// </summary>
-	internal class ScaleLines : D3ModelBase
+	internal partial class ScaleLines : D3ModelBase
 	{
 		/// <summary>オープンGL</summary>
 		D3ViewOpenGL m_openGL = null;

@@ -12,7 +12,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 	/// <summary>
 	/// Base class of the shapes drawn in the 3D view.
 	/// </summary>
-	internal abstract class ShapeBase : D3ModelBase
+	internal abstract partial class ShapeBase : D3ModelBase
 	{
 		private D3ViewOpenGL m_openGL;
 		private D3ViewerData m_data;
@@ -68,7 +68,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 			// and (-1)(-1) = 1 restores the matrix even when drawing throws.
 			if (m_data.ApplicationData.InvertZ)
 			{
-				NativeMethods.glScaled(1d, 1d, -1d);
+				Module1.glScaled(1d, 1d, -1d);
 			}
 			try
 			{
@@ -110,7 +110,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 			{
 				if (m_data.ApplicationData.InvertZ)
 				{
-					NativeMethods.glScaled(1d, 1d, -1d);
+					Module1.glScaled(1d, 1d, -1d);
 				}
 			}
 		}
@@ -432,37 +432,37 @@ namespace MiraTo.D3Viewer.Core.D3Model
 			// A white material lets the texture or vertex colors show unchanged.
 			Color diffuse = Color.White;
 			m_openGL.SetMaterialColor(diffuse);
-			NativeMethods.glEnable(0xde1u);
-			NativeMethods.glPolygonMode(0x408u, 0x1b02u);
-			NativeMethods.glEnableClientState(0x8074u);
-			NativeMethods.glVertexPointer(3, 0x1406u, 0, m_polygonVertices);
-			NativeMethods.glEnableClientState(0x8075u);
-			NativeMethods.glNormalPointer(0x1406u, 0, m_normals);
+			Module1.glEnable(0xde1u);
+			Module1.glPolygonMode(0x408u, 0x1b02u);
+			Module1.glEnableClientState(0x8074u);
+			Module1.glVertexPointer(3, 0x1406u, 0, m_polygonVertices);
+			Module1.glEnableClientState(0x8075u);
+			Module1.glNormalPointer(0x1406u, 0, m_normals);
 			// The color array is bound only for vertex-colored surfaces; the other modes rely on
 			// the texture and material.
-			if (m_data.ApplicationData.D3DispMode == DisplayMethods.Surface && m_data.ApplicationData.SurfaceDrawingMethod == SurfaceDrawingMethodKinds.VertexColor)
+			if (m_data.ApplicationData.D3DispMode == DisplayMethods.Surface && m_data.ApplicationData.SurfaceDrawingMethod == SurfaceDrawingMethods.VertexColor)
 			{
-				NativeMethods.glEnableClientState(0x8076u);
-				NativeMethods.glColorPointer(3, 0x1401u, 0, m_colors);
+				Module1.glEnableClientState(0x8076u);
+				Module1.glColorPointer(3, 0x1401u, 0, m_colors);
 			}
-			NativeMethods.glEnableClientState(0x8078u);
-			NativeMethods.glTexCoordPointer(2, 0x1406u, 0, m_texCoords);
+			Module1.glEnableClientState(0x8078u);
+			Module1.glTexCoordPointer(2, 0x1406u, 0, m_texCoords);
 			
 			try
 			{
 				// Draws m_vertexCount vertices as triangles, so the count must be a multiple of 3
 				// and no larger than the allocated arrays.
-				NativeMethods.glDrawArrays(4u, 0, m_vertexCount);
+				Module1.glDrawArrays(4u, 0, m_vertexCount);
 			}
 			finally
 			{
 				// All client states are disabled even if drawing throws, so later draws do not
 				// read these pointers. Disabling the color array is harmless when it was never
 				// enabled.
-				NativeMethods.glDisableClientState(0x8074u);
-				NativeMethods.glDisableClientState(0x8075u);
-				NativeMethods.glDisableClientState(0x8076u);
-				NativeMethods.glDisableClientState(0x8078u);
+				Module1.glDisableClientState(0x8074u);
+				Module1.glDisableClientState(0x8075u);
+				Module1.glDisableClientState(0x8076u);
+				Module1.glDisableClientState(0x8078u);
 			}
 		}
 		/// <summary>
@@ -471,21 +471,21 @@ namespace MiraTo.D3Viewer.Core.D3Model
 		private unsafe void DrawWireframe()
 		{
 			m_openGL.EnableStrictColorLight(true);
-			NativeMethods.glPolygonMode(0x408u, 0x1b01u);
-			NativeMethods.glDisable(0xde1u);
-			NativeMethods.glEnableClientState(0x8074u);
-			NativeMethods.glVertexPointer(3, 0x1406u, 0, m_lineVertices);
-			NativeMethods.glEnableClientState(0x8076u);
-			NativeMethods.glColorPointer(3, 0x1401u, 0, m_lineColors);
+			Module1.glPolygonMode(0x408u, 0x1b01u);
+			Module1.glDisable(0xde1u);
+			Module1.glEnableClientState(0x8074u);
+			Module1.glVertexPointer(3, 0x1406u, 0, m_lineVertices);
+			Module1.glEnableClientState(0x8076u);
+			Module1.glColorPointer(3, 0x1401u, 0, m_lineColors);
 			try
 			{
 				// Draws separate line segments, so m_lineVertexCount must be even.
-				NativeMethods.glDrawArrays(1u, 0, m_lineVertexCount);
+				Module1.glDrawArrays(1u, 0, m_lineVertexCount);
 			}
 			finally
 			{
-				NativeMethods.glDisableClientState(0x8074u);
-				NativeMethods.glDisableClientState(0x8076u);
+				Module1.glDisableClientState(0x8074u);
+				Module1.glDisableClientState(0x8076u);
 				m_openGL.EnableStrictColorLight(false);
 			}
 		}

@@ -8,7 +8,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 	/// Surface mesh that leaves out cells whose corners are excluded by the mask; it needs mask
 	/// data to exist.
 	/// </summary>
-	class ShapeEx : ShapeBase
+	partial class ShapeEx : ShapeBase
 	{
 		public ShapeEx(D3ViewOpenGL openGL, D3ViewerData data)
 			: base(openGL, data)

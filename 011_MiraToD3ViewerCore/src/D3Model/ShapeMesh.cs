@@ -6,7 +6,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 	/// <summary>
 	/// ShapeMesh
 	/// </summary>
-	internal class ShapeMesh : D3ModelBase
+	internal partial class ShapeMesh : D3ModelBase
 	{
 		/// <summary>オープンGL</summary>
 		D3ViewOpenGL m_openGL = null;

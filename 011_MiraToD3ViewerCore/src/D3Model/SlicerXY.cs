@@ -254,7 +254,7 @@ namespace MiraTo.D3Viewer.Core.D3Model {
 	/// Callers change the orthogonal slicer and cutter lists directly through the getters.
 	/// OrthgonalLength starts at 100.
 	/// </summary>
-	public class OrthgonalSlicerSet : D3ModelBase {
+	public partial class OrthgonalSlicerSet : D3ModelBase {
 		private IRenderer m_openGL;
 		private D3ViewerData m_data;
 		private SlicerXY m_baseSlicer;
