@@ -6,7 +6,8 @@
  *    ReadFile, SetFilePointer, CloseHandle), private profile (.ini) strings, LoadLibrary via dlopen,
  *    MultiByteToWideChar, BSTRs, Sleep, _finite;
  *  - plain: GDI drawing on window device contexts (XOR rubber bands, pens, regions, FillRect,
- *    MoveWindow) does nothing and reports success; the screen is 96 dpi; COM creation fails.
+ *    MoveWindow) does nothing and reports success; window subclassing hooks nothing; the screen
+ *    is 96 dpi; COM creation fails.
  * The device contexts, bitmaps and fonts of the 3D view are in wgl.c.
  * Strings: "A" functions and default-marshalled strings are UTF-8 here, "W" ones UTF-16.
  */
@@ -398,6 +399,11 @@ int SetPixel(void *hdc, int x, int y, int color) { (void)hdc; (void)x; (void)y; 
 int FillRect(void *hdc, const RECT *r, void *brush) { (void)hdc; (void)r; (void)brush; return 1; }
 int SelectClipRgn(void *hdc, void *rgn) { (void)hdc; return rgn ? 2 : 1; /* SIMPLEREGION / NULLREGION */ }
 BOOL MoveWindow(void *hwnd, int x, int y, int w, int h, BOOL repaint) { (void)hwnd; (void)x; (void)y; (void)w; (void)h; (void)repaint; return 1; }
+
+/* window subclassing: Mono's window handles have no Win32 window procedure, so nothing is hooked
+ * (no previous procedure comes back) and no message is passed on */
+intptr_t SetWindowLongA(void *hwnd, int index, intptr_t value) { (void)hwnd; (void)index; (void)value; return 0; }
+intptr_t CallWindowProcA(void *proc, void *hwnd, int msg, intptr_t wParam, intptr_t lParam) { (void)proc; (void)hwnd; (void)msg; (void)wParam; (void)lParam; return 0; }
 
 /* pens and regions are handles that are only created and deleted (see wgl.c for the object list) */
 void *gdi_new_object(int kind);
