@@ -4,6 +4,7 @@ using MiraTo.D2Model;
 using MiraTo.D3Measurement.Profile;
 
 namespace MiraTo.D3Measurement {
+	using LinearFunction = MiraTo.D2Model.LinearFunction;
 	public static class ProfileMeasurer {
 
 		#region 平均高さの計算

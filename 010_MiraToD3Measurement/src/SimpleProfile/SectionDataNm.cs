@@ -6,6 +6,7 @@ using MiraTo.D3Viewer.Core;
 
 namespace MiraTo.D3Measurement.SimpleProfile
 {
+    using LinearFunction = MiraTo.D2Model.LinearFunction;
     /// <summary>
     /// SectionData[]をnmに変換したもの
     /// </summary>

@@ -1,0 +1,29 @@
+namespace MiraTo.D3Measurement.Profile
+{
+	/// <summary>
+	/// 断面線と、その上の計測区間 (縦カーソル 2 本の点番号)
+	/// </summary>
+	public class ProfileLine
+	{
+		public ProfileLine(ProfileLineRoi location, int verticalCursor1, int verticalCursor2)
+		{
+			Location = location;
+			VerticalCursor1 = verticalCursor1;
+			VerticalCursor2 = verticalCursor2;
+		}
+
+		/// <summary>画像上の位置</summary>
+		public ProfileLineRoi Location { get; }
+
+		/// <summary>縦カーソル１の点番号</summary>
+		public int VerticalCursor1 { get; set; }
+
+		/// <summary>縦カーソル２の点番号</summary>
+		public int VerticalCursor2 { get; set; }
+
+		public ProfileLine Clone()
+		{
+			return (ProfileLine)MemberwiseClone();
+		}
+	}
+}
