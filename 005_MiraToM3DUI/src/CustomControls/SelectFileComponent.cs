@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
 
-using MiraTo.M3DUI.com.galsatec.UITemplates.Deprecated;
 
 namespace MiraTo.M3DUI.CustomControls
 {

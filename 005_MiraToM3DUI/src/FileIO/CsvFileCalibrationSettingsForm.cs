@@ -1,6 +1,5 @@
 using MiraTo.M3DUI.CommandComponents;
 using MiraTo.M3DUI.Resources;
-using MiraTo.M3DUI.Status;
 using System.Windows.Forms;
 
 namespace MiraTo.M3DUI.FileIO

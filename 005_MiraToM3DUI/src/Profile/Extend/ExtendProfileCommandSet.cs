@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using MiraTo.M3DUI.CommandComponents;
 using MiraTo.M3DUI.CustomControls;
-using MiraTo.M3DUI.CrossSection;
 
 namespace MiraTo.M3DUI.Profile.Extend
 {

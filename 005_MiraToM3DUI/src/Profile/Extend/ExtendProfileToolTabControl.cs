@@ -3,13 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using MiraTo.M3DUI.CustomControls;
-using MiraTo.M3DUI.Profile.Extend.Line;
-using MiraTo.M3DUI.Profile.Extend.Circle;
-using MiraTo.M3DUI.Profile.Extend.Intersection;
-using MiraTo.M3DUI.Profile.Extend.Peak;
 using MiraTo.M3DUI.Profile.Extend.Serration;
-using MiraTo.M3DUI.Profile.Extend.Distance;
-using MiraTo.M3DUI.Profile.Extend.Angle;
 
 namespace MiraTo.M3DUI.Profile.Extend
 {
