@@ -9,7 +9,7 @@ using MiraTo.M3DUI.CustomControls;
 using MiraTo.D3Viewer.Core;
 using MiraTo.D2Model;
 using MiraTo.D2Model.Primitive;
-using MiraTo.Logging;
+using Logging;
 
 namespace MiraTo.M3DUI
 {

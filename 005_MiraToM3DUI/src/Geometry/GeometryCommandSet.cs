@@ -2,7 +2,7 @@ using System.Windows.Forms;
 using MiraTo.D2Model;
 using MiraTo.D3Viewer;
 using MiraTo.M3DUI.CommandComponents;
-using MiraTo.Logging;
+using Logging;
 
 namespace MiraTo.M3DUI.Geometry
 {
