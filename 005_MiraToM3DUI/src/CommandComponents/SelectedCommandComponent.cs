@@ -691,7 +691,7 @@ namespace MiraTo.M3DUI.CommandComponents
 		}
 
 		#region AddControl
-		public void AddControl(RadioButton[] buttons, T[] values)
+		public void AddControl(RadioButton[] buttons, params T[] values)
 		{
 			SelectedComponentGroup<T> group = new SelectedComponentGroup<T>(buttons, values);
 			this.InitializeGroup(group, values);
@@ -702,7 +702,7 @@ namespace MiraTo.M3DUI.CommandComponents
 			this.radioButtons.AddRange(buttons);
 		}
 
-		public void AddControl(ComboBox comboBox, T[] values)
+		public void AddControl(ComboBox comboBox, params T[] values)
 		{
 			SelectedComponentGroup<T> group = new SelectedComponentGroup<T>(comboBox, values);
 			this.InitializeGroup(group, values);

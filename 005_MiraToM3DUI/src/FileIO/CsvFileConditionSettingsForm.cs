@@ -1,6 +1,7 @@
 using MiraTo.M3DUI.CommandComponents;
 using MiraTo.M3DUI.CustomControls;
 using MiraTo.M3DUI.Resources;
+using MiraTo.M3DUI.Status.Information;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

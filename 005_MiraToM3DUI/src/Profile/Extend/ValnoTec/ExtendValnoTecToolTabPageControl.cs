@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 using MiraTo.M3DUI.CustomControls;
 using MiraTo.M3DUI.CommandComponents;
+using MiraTo.M3DUI.Profile.Extend.Tool;
 
 namespace MiraTo.M3DUI.Profile.Extend.ValnoTec
 {
