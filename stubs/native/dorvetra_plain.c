@@ -85,12 +85,12 @@ PLAIN_VOID(VsiFilterSobel)
 PLAIN_VOID(VsiFilterSort)
 /* 013 Filter/ThinningFilter.cs */
 PLAIN_VOID(VsiFilterThinning)
-/* 013 Filter/ThresholdFilter.cs */
-PLAIN_VOID(VsiFilterThreshold)
 /* 013 Filter/UserFilter.cs */
 PLAIN_VOID(VsiFilterUser)
 /* 013 Filter/XDilateFilter.cs */
 PLAIN_BOOL(VsiFilterXDilate)
+/* 013 ExifDependentData.cs */
+PLAIN_VOID(VsiReleaseExifDependentData)
 /* 013 FrnDependentData.cs */
 PLAIN_VOID(VsiRelaseSeparateCircularFigureResult) PLAIN_VOID(VsiReleaseFrnMeasurementFigureData)
 /* 013 HeightData.cs */
@@ -130,7 +130,7 @@ PLAIN_BOOL(VsiIpccFreeGetActiveReportMeasurementValueResult)
 /* 013 OlsFileDependentData.cs */
 PLAIN_VOID(VsiReleaseOlsDependentData)
 /* 013 Particle/ExtractParticle.cs */
-PLAIN_BOOL(VsiExtractParticle) PLAIN_BOOL(VsiExtractParticleOnRoi) PLAIN_BOOL(VsiGetParticle)
+PLAIN_BOOL(VsiExtractParticleOnRoi) PLAIN_BOOL(VsiGetParticle)
 /* 013 Particle/Particle.cs */
 PLAIN_BOOL(VsiGetDistanceBetweenParticles)
 /* 013 Particle/ParticleFeatures.cs */
