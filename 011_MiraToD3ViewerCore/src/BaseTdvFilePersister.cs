@@ -12,7 +12,7 @@ namespace MiraTo.D3Viewer.Core
     /// Provides a BaseTdvFilePersister class.
     /// </summary>
     /// <remarks>Supports some several functions about a TdvFilePersister class.</remarks>
-    abstract class BaseTdvFilePersister : IFilePersister
+    abstract partial class BaseTdvFilePersister : IFilePersister
     {
         public abstract D3ViewerData Load(string strFileName, IFileLoadParameter parameter);
 

@@ -6,7 +6,7 @@ namespace MiraTo.D3Viewer.Core
     /// <summary>
     /// ビットマップファイル永続化処理 (Bitmap,TIF)
     /// </summary>
-    public class BitmapFilePersister
+    public partial class BitmapFilePersister
     {
         public BitmapFilePersister() { }
 

@@ -159,7 +159,7 @@ namespace MiraTo.D3Viewer.Core
 			{
 				if (m_mixShadingTexture == null)
 				{
-					m_mixShadingTexture = new MixShadingTexture(m_texture, m_data);
+					m_mixShadingTexture = new MixShadingTexture(m_data);
 				}
 				m_mixShadingTexture.Update(m_currentModelView);
 			}

@@ -1380,13 +1380,12 @@ namespace MiraTo.D3Viewer.Core
 				// full rebuild: ratios, tables, size, surface DIB and texture.
 				switch (e.ChangedData)
 				{
-					case D3ViewerModelChangedData.XYSizeNM:
-					case D3ViewerModelChangedData.ZSizeNM:
+					case D3ViewerModelChangedData.RealSizePerPixX:
+					case D3ViewerModelChangedData.RealSizePerPixY:
+					case D3ViewerModelChangedData.Calibration:
 					case D3ViewerModelChangedData.MaskData:
-					case D3ViewerModelChangedData.OffsetData:
-					case D3ViewerModelChangedData.ImageWidth:
-					case D3ViewerModelChangedData.ImageHeight:
-					case D3ViewerModelChangedData.ZValue:
+					case D3ViewerModelChangedData.Offset:
+					case D3ViewerModelChangedData.HeightData:
 
 						//比率の再設定
 						this.SetupRatio();
@@ -1405,8 +1404,8 @@ namespace MiraTo.D3Viewer.Core
 						break;
 
 					// Out-of-range and out-of-focus changes affect only the texture.
-					case D3ViewerModelChangedData.OutRange:
-					case D3ViewerModelChangedData.OutFocus:
+					case D3ViewerModelChangedData.DibTexture:
+					case D3ViewerModelChangedData.DibBrightness:
 
 						//テクスチャの設定
 						this.SetupTexture();

@@ -204,7 +204,7 @@ namespace MiraTo.D3Viewer.Core {
                 }
                 // The renderer must exist before ActivateRendering, because that method casts
                 // m_renderer and resets it with the new child's DC and size.
-                this.m_renderer = new D3ViewOpenGL(this.m_data, this.m_hDC, 0x25);
+                this.m_renderer = new D3ViewOpenGL(this.m_data, new IntPtr(this.m_hDC), 0x25);
                 this.ActivateRendering(bNonSetupData ? 1 : 0);
                 this.m_data.Change += new EventHandler(this.data_Change);
                 this.m_data.ModelData.Change += new D3ViewerModelDataChangedEventHandler(this.modelData_Change);
@@ -373,7 +373,7 @@ namespace MiraTo.D3Viewer.Core {
             // deleted. A GDI bitmap cannot be deleted while it is selected into a DC.
             HBITMAP__* oldBitmap = (HBITMAP__*) Module1.SelectObject(memoryDC, (void*) bitmap);
             Image image = null;
-            using (D3ViewOpenGL renderer = new D3ViewOpenGL(this.m_data, memoryDC, 0x38)) {
+            using (D3ViewOpenGL renderer = new D3ViewOpenGL(this.m_data, new IntPtr(memoryDC), 0x38)) {
                 renderer.Setup(size);
                 renderer.Render(this.m_modelView);
                 renderer.Render(this.m_modelView);
@@ -582,7 +582,7 @@ namespace MiraTo.D3Viewer.Core {
                 this.m_hDC = Module1.GetDC(windowHandle);
                 D3ViewOpenGL renderer = (D3ViewOpenGL) this.m_renderer;
                 Size size = new Size(base.Width, base.Height);
-                renderer.Reset(size, this.m_hDC, renderer.Flags, bNonSetupData);
+                renderer.Reset(size, new IntPtr(this.m_hDC), renderer.Flags, bNonSetupData);
                 this.m_operationManager.SetControl(this.m_picD3);
                 this.raise_FrontEndControlChange(this, EventArgs.Empty);
             }

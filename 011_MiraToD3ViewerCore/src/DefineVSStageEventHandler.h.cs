@@ -12,6 +12,12 @@ namespace MiraTo.D3Viewer.Core
         /// <summary>反射光表示</summary>
         Brightness,
         /// <summary>テクスチャ・反射光合成表示</summary>
-        TextureSurfaceBlend
+        TextureSurfaceBlend,
+        /// <summary>等高線表示</summary>
+        Contour,
+        /// <summary>塗りつぶしとフレーム</summary>
+        FillFrame,
+        /// <summary>隠線処理</summary>
+        Hide
     }
 }

@@ -31,7 +31,8 @@ namespace Dip
 namespace MiraTo.D3Viewer.Core
 {
 	/// <summary>
-	/// Dib の画素の確保・読み書きです。画素は DIB の情報ヘッダとパレットの後ろに、上の行から詰めて並びます。
+	/// Dib の画素の確保・読み書きです。画素は DIB の情報ヘッダとパレットの後ろに、DIB と同じく下の行から詰めて並びます
+	/// (行 y はメモリの Height - 1 - y 行目です)。
 	/// 1 画素の面は DIB の並び (青、緑、赤) で、2 バイトの画素は 16 ビット値です。
 	/// </summary>
 	public partial class Dib
@@ -61,13 +62,13 @@ namespace MiraTo.D3Viewer.Core
 
 		unsafe int PeepPixel(sbyte* bits, int x, int y, int plane)
 		{
-			byte* p = (byte*)bits + ((long)y * m_size.Width + x) * m_iRGBPlane * m_iBytes + GetPlaneOffset(plane);
+			byte* p = (byte*)bits + ((long)(m_size.Height - 1 - y) * m_size.Width + x) * m_iRGBPlane * m_iBytes + GetPlaneOffset(plane);
 			return (m_iBytes == 2) ? *(ushort*)p : *p;
 		}
 
 		unsafe void PokePixel(sbyte* bits, int x, int y, int plane, int value)
 		{
-			byte* p = (byte*)bits + ((long)y * m_size.Width + x) * m_iRGBPlane * m_iBytes + GetPlaneOffset(plane);
+			byte* p = (byte*)bits + ((long)(m_size.Height - 1 - y) * m_size.Width + x) * m_iRGBPlane * m_iBytes + GetPlaneOffset(plane);
 			if (m_iBytes == 2)
 			{
 				*(ushort*)p = (ushort)value;
@@ -134,20 +135,21 @@ namespace MiraTo.D3Viewer.Core
 
 	internal abstract partial class DibStream
 	{
-		/// <summary>画素の先頭と現在の行です (派生クラスが行の位置を求めるのに使います)。</summary>
+		/// <summary>画素の先頭と、現在の行のメモリ上の行番号です (派生クラスが行の位置を求めるのに使います)。</summary>
 		protected unsafe void* m_pV;
 		protected int m_lineY;
 
 		public virtual unsafe void MoveY(int y)
 		{
 			m_pV = m_image.DibBits.ToPointer();
-			m_lineY = y;
+			m_lineY = m_image.Height - 1 - y;
 			m_currentLine = (byte*)GetLine(y);
 		}
 
+		/// <summary>行 y の先頭です (下の行からメモリに並びます)。</summary>
 		public virtual unsafe void* GetLine(int y)
 		{
-			return (byte*)m_image.DibBits.ToPointer() + (long)m_stride * y;
+			return (byte*)m_image.DibBits.ToPointer() + (long)m_stride * (m_image.Height - 1 - y);
 		}
 	}
 

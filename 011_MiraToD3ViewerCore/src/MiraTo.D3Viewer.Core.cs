@@ -18,12 +18,12 @@ namespace MiraTo.D3Viewer.Core
 			// no effect.
 			this.FireChange(D3ViewerModelChangedData.Calibration);
 			string input = "um";
-			this.m_iCalibrationUnit = MiraTo.D3Viewer.Core.Utility.StringUtilityException.ToD3ViewerCalibrationUnit(input);
+			this.m_iCalibrationUnit = Module1.ParseCalibrationUnit(input);
 			this.FireChange(D3ViewerModelChangedData.CalibrationUnit);
 			this.m_dGCalibration = 1.0;
 			this.FireChange(D3ViewerModelChangedData.GCalibration);
 			input = "um";
-			this.m_iGCalibrationUnit = MiraTo.D3Viewer.Core.Utility.StringUtilityException.ToD3ViewerCalibrationUnit(input);
+			this.m_iGCalibrationUnit = Module1.ParseCalibrationUnit(input);
 			this.FireChange(D3ViewerModelChangedData.GCalibrationUnit);
 			this.m_offset = 0.0;
 			this.m_maskData = null;
@@ -207,7 +207,7 @@ namespace MiraTo.D3Viewer.Core
 					return calibUnitDisplayString.GetDisplayString(this.m_iCalibrationUnit);
 				}
 				D3ViewerCalibrationUnit calibrationUnit = this.m_iCalibrationUnit;
-				return MiraTo.D3Viewer.Core.Utility.StringUtilityException.ToCalibrationUnitString(calibrationUnit);
+				return Module1.CalibrationUnitToString(calibrationUnit);
 			}
 		}
 
@@ -216,11 +216,11 @@ namespace MiraTo.D3Viewer.Core
 			get
 			{
 				D3ViewerCalibrationUnit calibrationUnit = this.m_iCalibrationUnit;
-				return MiraTo.D3Viewer.Core.Utility.StringUtilityException.ToCalibrationUnitString(calibrationUnit);
+				return Module1.CalibrationUnitToString(calibrationUnit);
 			}
 			set
 			{
-				this.m_iCalibrationUnit = MiraTo.D3Viewer.Core.Utility.StringUtilityException.ToD3ViewerCalibrationUnit(value);
+				this.m_iCalibrationUnit = Module1.ParseCalibrationUnit(value);
 				this.FireChange(D3ViewerModelChangedData.CalibrationUnit);
 			}
 		}
@@ -263,7 +263,7 @@ namespace MiraTo.D3Viewer.Core
 					return calibUnitDisplayString.GetDisplayString(calibrationUnit2);
 				}
 				calibrationUnit = this.m_iGCalibrationUnit;
-				return MiraTo.D3Viewer.Core.Utility.StringUtilityException.ToCalibrationUnitString(calibrationUnit);
+				return Module1.CalibrationUnitToString(calibrationUnit);
 			}
 		}
 
@@ -272,11 +272,11 @@ namespace MiraTo.D3Viewer.Core
 			get
 			{
 				D3ViewerCalibrationUnit calibrationUnit = this.m_iGCalibrationUnit;
-				return MiraTo.D3Viewer.Core.Utility.StringUtilityException.ToCalibrationUnitString(calibrationUnit);
+				return Module1.CalibrationUnitToString(calibrationUnit);
 			}
 			set
 			{
-				this.m_iGCalibrationUnit = MiraTo.D3Viewer.Core.Utility.StringUtilityException.ToD3ViewerCalibrationUnit(value);
+				this.m_iGCalibrationUnit = Module1.ParseCalibrationUnit(value);
 				this.FireChange(D3ViewerModelChangedData.GCalibrationUnit);
 			}
 		}

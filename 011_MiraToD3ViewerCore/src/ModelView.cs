@@ -6,11 +6,11 @@ namespace MiraTo.D3Viewer.Core
 	/// <summary>
 	/// 4 行 4 列の同次変換行列です。[行, 列] で参照します。
 	/// </summary>
-	public class D3Matrix
+	public class AffineMatrix
 	{
 		private readonly double[,] m_values = new double[4, 4];
 
-		public D3Matrix()
+		public AffineMatrix()
 		{
 			SetIdentity();
 		}
@@ -37,14 +37,14 @@ namespace MiraTo.D3Viewer.Core
 			}
 		}
 
-		public void CopyTo(D3Matrix dest)
+		public void CopyTo(AffineMatrix dest)
 		{
 			Array.Copy(m_values, dest.m_values, 16);
 		}
 
-		public static D3Matrix operator *(D3Matrix a, D3Matrix b)
+		public static AffineMatrix operator *(AffineMatrix a, AffineMatrix b)
 		{
-			D3Matrix result = new D3Matrix();
+			AffineMatrix result = new AffineMatrix();
 			for (int r = 0; r < 4; r++)
 			{
 				for (int c = 0; c < 4; c++)
@@ -58,6 +58,27 @@ namespace MiraTo.D3Viewer.Core
 				}
 			}
 			return result;
+		}
+
+		/// <summary>軸 axis の回りに angle [rad] 回転する行列です。</summary>
+		public static AffineMatrix GetRotateMatrix(Axis axis, double angle)
+		{
+			double cos = Math.Cos(angle);
+			double sin = Math.Sin(angle);
+			AffineMatrix matrix = new AffineMatrix();
+			switch (axis)
+			{
+			case Axis.X:
+				matrix[1, 1] = cos; matrix[1, 2] = -sin; matrix[2, 1] = sin; matrix[2, 2] = cos;
+				break;
+			case Axis.Y:
+				matrix[0, 0] = cos; matrix[0, 2] = sin; matrix[2, 0] = -sin; matrix[2, 2] = cos;
+				break;
+			default:
+				matrix[0, 0] = cos; matrix[0, 1] = -sin; matrix[1, 0] = sin; matrix[1, 1] = cos;
+				break;
+			}
+			return matrix;
 		}
 
 		/// <summary>点 (w = 1) を変換します。</summary>
@@ -100,8 +121,8 @@ namespace MiraTo.D3Viewer.Core
 		private double m_angleX;
 		private double m_angleY;
 		private double m_angleZ;
-		private D3Matrix m_rotateMatrix = new D3Matrix();
-		private D3Matrix m_translateMatrix = new D3Matrix();
+		private AffineMatrix m_rotateMatrix = new AffineMatrix();
+		private AffineMatrix m_translateMatrix = new AffineMatrix();
 
 		public event EventHandler Change;
 
@@ -120,18 +141,18 @@ namespace MiraTo.D3Viewer.Core
 			get { return m_angleZ; }
 		}
 
-		public D3Matrix RotateMatrix
+		public AffineMatrix RotateMatrix
 		{
 			get { return m_rotateMatrix; }
 		}
 
 		/// <summary>[0,3], [1,3], [2,3] が X, Y, Z の平行移動量です。[2,3] は視点からの距離 (負) です。</summary>
-		public D3Matrix TranslateMatrix
+		public AffineMatrix TranslateMatrix
 		{
 			get { return m_translateMatrix; }
 		}
 
-		public D3Matrix Matrix
+		public AffineMatrix Matrix
 		{
 			get { return m_translateMatrix * m_rotateMatrix; }
 		}
@@ -196,16 +217,7 @@ namespace MiraTo.D3Viewer.Core
 
 		private void UpdateRotateMatrix()
 		{
-			double cx = Math.Cos(m_angleX), sx = Math.Sin(m_angleX);
-			double cy = Math.Cos(m_angleY), sy = Math.Sin(m_angleY);
-			double cz = Math.Cos(m_angleZ), sz = Math.Sin(m_angleZ);
-			D3Matrix rx = new D3Matrix();
-			rx[1, 1] = cx; rx[1, 2] = -sx; rx[2, 1] = sx; rx[2, 2] = cx;
-			D3Matrix ry = new D3Matrix();
-			ry[0, 0] = cy; ry[0, 2] = sy; ry[2, 0] = -sy; ry[2, 2] = cy;
-			D3Matrix rz = new D3Matrix();
-			rz[0, 0] = cz; rz[0, 1] = -sz; rz[1, 0] = sz; rz[1, 1] = cz;
-			m_rotateMatrix = rz * ry * rx;
+			m_rotateMatrix = AffineMatrix.GetRotateMatrix(Axis.Z, m_angleZ) * AffineMatrix.GetRotateMatrix(Axis.Y, m_angleY) * AffineMatrix.GetRotateMatrix(Axis.X, m_angleX);
 		}
 
 		private void OnChange()

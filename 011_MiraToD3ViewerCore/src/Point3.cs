@@ -33,6 +33,18 @@ namespace MiraTo.D3Viewer.Core
 			Z = z;
 		}
 
+		/// <summary>長さを 1 にします。長さ 0 のときは変えません。</summary>
+		public void Normalize()
+		{
+			float length = (float)System.Math.Sqrt(X * X + Y * Y + Z * Z);
+			if (length != 0f)
+			{
+				X /= length;
+				Y /= length;
+				Z /= length;
+			}
+		}
+
 		public static Point3F operator +(Point3F a, Point3F b)
 		{
 			return new Point3F(a.X + b.X, a.Y + b.Y, a.Z + b.Z);

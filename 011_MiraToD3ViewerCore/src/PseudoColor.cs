@@ -6,7 +6,7 @@ namespace MiraTo.D3Viewer.Core
     /// Maps a height to red, green and blue components under a chosen pseudo-color scheme; every
     /// scheme expects height in 0..1 and yields components in 0..1 for that range.
     /// </summary>
-    public class PseudoColor
+    public partial class PseudoColor
     {
         /// <summary>
         /// All three pointers must be valid and writable; an enum value with no matching case

@@ -4,7 +4,7 @@ using MiraTo.D3Viewer.Core;
 /// Stores a source column list and two streams for resizing 24-bit RGB lines; nothing here reads
 /// them.
 /// </summary>
-internal class ResizeRGB24Line
+internal partial class ResizeRGB24Line
 {
 	private int[] m_srcXList;
 

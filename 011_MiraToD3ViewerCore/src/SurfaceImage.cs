@@ -162,7 +162,7 @@ namespace MiraTo.D3Viewer.Core
                 {
                     // At or above ParallelThresholdHeight, line handlers run concurrently on
                     // different lines.
-                    if (image.Height >= m_applicationData.ParallelThresholdHeight)
+                    if (Module1.UseMultiThread(image.Height))
                         Parallel.For(0, image.Height, MakeSurfaceLineHasMask);
                     else
                         for (i = 0; i < image.Height; ++i)
@@ -170,7 +170,7 @@ namespace MiraTo.D3Viewer.Core
                 }
                 else
                 {
-                    if (image.Height >= m_applicationData.ParallelThresholdHeight)
+                    if (Module1.UseMultiThread(image.Height))
                         Parallel.For(0, image.Height, MakeSurfaceLine);
                     else
                         for (i = 0; i < image.Height; ++i)
@@ -223,7 +223,7 @@ namespace MiraTo.D3Viewer.Core
             {
                 if (m_modelData.MaskData != null)
                 {
-                    if (image.Height >= m_applicationData.ParallelThresholdHeight)
+                    if (Module1.UseMultiThread(image.Height))
                         Parallel.For(0, image.Height, MakeTextureSurfaceBlendLineHasMask);
                     else
                         for (i = 0; i < image.Height; ++i)
@@ -231,7 +231,7 @@ namespace MiraTo.D3Viewer.Core
                 }
                 else
                 {
-                    if (image.Height >= m_applicationData.ParallelThresholdHeight)
+                    if (Module1.UseMultiThread(image.Height))
                         Parallel.For(0, image.Height, MakeTextureSurfaceBlendLine);
                     else
                         for (i = 0; i < image.Height; ++i)

@@ -5,7 +5,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
     /// <summary>
     /// A flat figure whose texture is always sized to the bounds of its RectangleRoi.
     /// </summary>
-    public abstract class D3FlatFigureBase : D3ModelBase
+    public abstract partial class D3FlatFigureBase : D3ModelBase
     {
         private IRenderer m_renderer;
 

@@ -611,7 +611,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 		public override void Render()
 		{
 			List<D3Square> squares = Module1.CreateSlicerSquares(m_openGL, m_baseSlicer, m_orthgonalLength, m_orthgonalSlicers, m_orthgonalCutters);
-			D3Matrix matrix = m_openGL.CurrentModelView.Matrix;
+			AffineMatrix matrix = m_openGL.CurrentModelView.Matrix;
 			foreach (D3Square square in squares)
 			{
 				double[] depth = new double[square.Verteces.Length];

@@ -260,7 +260,7 @@ namespace MiraTo.D3Viewer.Core.Utility
                     ResizeRGB24Line proc = new ResizeRGB24Line(xa, scan, dest);
                     // The choice of parallel mode depends on the source height, while the loop
                     // runs over the target height.
-                    if (MiraTo.Utility.Misc.IsParallelMode(src.Height))
+                    if (Module1.UseMultiThread(src.Height))
                     {
                         System.Threading.Tasks.Parallel.For(0, height, proc.Proc);
                     }
