@@ -1,22 +1,11 @@
-using MiraTo.D3Viewer.Core.Rendering;
 using MiraTo.M3DApp;
 using MiraTo.M3DApp.DocumentCondition;
 using MiraTo.M3DApp.M3DProperties;
-using MiraTo.M3DApp.Measurement3D.Control;
-using MiraTo.M3DApp.Messages;
-using MiraTo.M3DApp.Special;
 using MiraTo.M3DStandard.ProductInfo;
-using MiraTo.Messages;
 
 namespace MiraTo.M3DStandard
 {
-    /// <summary>
-    /// M3DStandardを起動する時のC# mainを持つクラス
-    /// </summary>
-    internal interface IStandardMainController : System.IDisposable
-    {
-        void Run();
-    }
+    // IStandardMainController stands in StandardMainController.cs (the fuller copy, over IMainController).
 
     /// <summary>
     /// Startup kinds. The values are explicit and 2 is unused, so new members must not reuse them
