@@ -1,0 +1,78 @@
+using System.Drawing;
+using System.Resources;
+using System.Windows.Forms;
+using MiraTo.M3DUI;
+using MiraTo.M3DUI.CommandComponents;
+using MiraTo.M3DUI.D3View;
+using MiraTo.M3DUI.Profile;
+using MiraTo.M3DUI.Resources;
+using Xunit;
+
+namespace MiraTo.Tests
+{
+	public class M3DUICommandTests
+	{
+		[Fact]
+		public void HidingThe3DViewCommandsHidesTheAngleCommandsAndTheMenusFixCommand()
+		{
+			var commands = new D3ViewCommandSet();
+			var zoom = new NumericUpDown();
+			commands.AngleCommands.ZoomCommand.Add(zoom);
+
+			commands.Visible = false;
+
+			Assert.False(commands.AngleCommands.FixedCommand.Visible);
+			Assert.False(commands.AngleCommands.RotationAxisFixedCommand.Visible);
+			Assert.False(zoom.Visible);
+		}
+
+		[Fact]
+		public void ACutoffSelectsTheListEntryOfTheSameKindAndValue()
+		{
+			var cutoff = new SelectedCommandComponent<ProfileRouchnessCutoffValue>();
+			var list = new ComboBox();
+			list.Items.AddRange(new object[] { "0.2", "0.2 mm", "80 um" });
+			cutoff.AddControl(list,
+				new ProfileRouchnessCutoffValue(true, 0.2),
+				new ProfileRouchnessCutoffValue(false, 0.2),
+				new ProfileRouchnessCutoffValue(false, 80));
+
+			cutoff.SelectedValue = new ProfileRouchnessCutoffValue(false, 80);
+			Assert.Equal(2, list.SelectedIndex);
+			cutoff.SelectedValue = new ProfileRouchnessCutoffValue(false, 0.2);
+			Assert.Equal(1, list.SelectedIndex);
+		}
+
+		[Theory]
+		[InlineData(D3DocumentFormMode.ShowD3, true, false)]
+		[InlineData(D3DocumentFormMode.ShowD2, false, true)]
+		[InlineData(D3DocumentFormMode.ShowD3D2, true, true)]
+		public void TheFormModeTellsWhichViewersAreShown(D3DocumentFormMode mode, bool d3, bool d2)
+		{
+			Assert.Equal(d3, mode.IsShowD3());
+			Assert.Equal(d2, mode.IsShowD2());
+		}
+
+		[Fact]
+		public void ColorPickerParsesTheCodeAndReportsOnlyRealChanges()
+		{
+			var picker = new ColorComboBoxCtrl();
+			int changes = 0;
+			picker.ValueChanged += (s, e) => changes++;
+
+			picker.ColorCode = "FF8000";
+			Assert.Equal(Color.FromArgb(255, 128, 0).ToArgb(), picker.Color.ToArgb());
+			picker.Color = Color.FromArgb(255, 128, 0);
+			Assert.Equal(1, changes);
+			Assert.Equal("FF8000", picker.ColorCode);
+		}
+
+		[Fact]
+		public void ResourceTextsAndImagesLoad()
+		{
+			Assert.Equal("プロファイルの高さ", MeasurementItemNames.ProfileHeight);
+			var images = new ResourceManager("MiraTo.M3DUI.Resources.CheckBoxImages", typeof(FileCommandSet).Assembly);
+			Assert.IsType<Bitmap>(images.GetObject("Chk100_CheckedNormal"));
+		}
+	}
+}
