@@ -1,6 +1,6 @@
 using System;
 using MiraTo.D3Viewer;
-using MiraTo.D3Viewer.Draw;
+
 
 namespace MiraTo.D3Measurement.SimpleProfile.Figure
 {

@@ -1,5 +1,5 @@
 using MiraTo.D3Viewer;
-using MiraTo.D3Viewer.Draw;
+
 
 namespace MiraTo.D3Measurement.SimpleProfile.Figure
 {
