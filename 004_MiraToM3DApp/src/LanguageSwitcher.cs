@@ -1,7 +1,7 @@
 using System.Globalization;
 using System.Linq;
 using System.Threading;
-using MiraTo.Logging;
+using Logging;
 
 namespace MiraTo.M3DApp
 {
