@@ -8,7 +8,7 @@ namespace MiraTo.D3Viewer.Core
     /// CreateHeightData. The setters are internal, so values can only be filled in from inside this
     /// assembly.
     /// </summary>
-    public abstract class CsvFileData : ID3CsvFileData
+    public abstract partial class CsvFileData : ID3CsvFileData
     {
         private string m_fileName;
         private Size m_imageSize;

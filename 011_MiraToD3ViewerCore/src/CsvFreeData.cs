@@ -9,7 +9,7 @@ namespace MiraTo.D3Viewer.Core
     /// <summary>
     /// Point-list form of grid data; holds only points that have a Z value.
     /// </summary>
-    class CsvFreeData : CsvFileData
+    partial class CsvFreeData : CsvFileData
     {
         private Size m_orgImageSize; //元のイメージサイズ
         private double m_orgXCalib; //元のX方向の校正値(インデックス1あたりの倍率)

@@ -11,7 +11,7 @@ namespace MiraTo.D3Viewer.Core
     /// Holds CSV height points split into rows; CreateFileData returns an instance only when the
     /// points form a regular grid with equal spacing in X and Y.
     /// </summary>
-    class CsvGridData : CsvFileData
+    partial class CsvGridData : CsvFileData
     {
         private double m_xCalib; //X方向の校正値(インデックス1あたりの倍率)
         private double m_yCalib; //Y方向の校正値(インデックス1あたりの倍率)

@@ -9,7 +9,7 @@ namespace MiraTo.D3Viewer.Core
     /// Holds a whole height grid as rows of floats, with missing points stored as NaN. This type
     /// does not derive from CsvFileData; it keeps its own copies of the same properties.
     /// </summary>
-    public class CsvHeightFileData : ID3CsvFileData
+    public partial class CsvHeightFileData : ID3CsvFileData
     {
         private String m_fileName;
         private Boolean m_hasEmptyPoint;
