@@ -323,7 +323,7 @@ namespace MiraTo.D3Viewer.Core
 			float depth = this.ReadDepth(point);
 			if (depth >= 1f)
 			{
-				return Point3D.Empty;
+				return new Point3D();
 			}
 			return this.UnProject(point, depth);
 		}

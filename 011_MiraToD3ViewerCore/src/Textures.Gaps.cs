@@ -197,7 +197,8 @@ namespace MiraTo.D3Viewer.Core
 					Point3D normal = new Point3D(-dx, dy, 1.0);
 					normal.Normalize();
 					Point3D origin = rotate.Transform(new Point3D(0, 0, 0));
-					Point3D turned = rotate.Transform(normal) - origin;
+					Point3D rotated = rotate.Transform(normal);
+					Point3D turned = new Point3D(rotated.X - origin.X, rotated.Y - origin.Y, rotated.Z - origin.Z);
 					double diffuse = Math.Max(0.0, Point3D.DotProduct(turned, lightDirection));
 					double brightness = Math.Min(1.0, shading.AmbientPower + shading.DiffusePower * diffuse);
 					int r = 255, g = 255, b = 255;
