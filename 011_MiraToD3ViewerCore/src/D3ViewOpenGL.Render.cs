@@ -35,12 +35,6 @@ namespace MiraTo.D3Viewer.Core
 		private double[] m_projectionMatrix = new double[16];
 		private int[] m_viewport = new int[4];
 
-		/// <summary>表面の画像 (頂点の色に使います)。</summary>
-		internal Dib SurfaceDib
-		{
-			get { return m_surfaceDib; }
-		}
-
 		/// <summary>
 		/// サイズを設定し、レンダリング コンテキストを (無ければ) 作って投影を設定します。
 		/// bNonSetupData が 0 のときは頂点・表面形状・色の凡例と表面 DIB も作り直します。
@@ -83,24 +77,18 @@ namespace MiraTo.D3Viewer.Core
 
 			if (bNonSetupData == 0)
 			{
-				if (m_shape != null)
-				{
-					m_models.Remove(m_shape);
-					m_shape.Dispose();
-					m_shape = null;
-				}
-				if (m_colorGuide != null)
-				{
-					m_models.Remove(m_colorGuide);
-					m_colorGuide.Dispose();
-					m_colorGuide = null;
-				}
+				// The surface, its mesh, the scale lines, the axes and the colour guide are this
+				// renderer's own models; they are rebuilt together.
+				m_models.Clear(true);
+				m_shape = null;
+				m_colorGuide = null;
 				if (m_vertices != null)
 				{
 					m_vertices.Dispose();
 					m_vertices = null;
 				}
-				if (m_data.ApplicationData.SurfaceDrawingMethod == SurfaceDrawingMethods.Texture)
+				// The masked variants leave out the cells the mask excludes, and need the mask.
+				if (m_data.ModelData.MaskData != null)
 				{
 					m_vertices = new ShapeVerticesEx(m_data, this);
 					m_shape = new ShapeEx(this, m_data);
@@ -112,6 +100,9 @@ namespace MiraTo.D3Viewer.Core
 				}
 				m_colorGuide = new ColorGuide(this, m_data);
 				m_models.Add(m_shape);
+				m_models.Add(new ShapeMesh(this, m_data));
+				m_models.Add(new ScaleLines(this, m_data));
+				m_models.Add(new D3Axes(this, m_data));
 				m_models.Add(m_colorGuide);
 
 				Size imageSize = new Size(m_data.ModelData.ImageWidth, m_data.ModelData.ImageHeight);

@@ -6,7 +6,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 {
 	/// <summary>
 	/// ShapeBase の構築と、頂点バッファ (三角形・線) へ頂点を書き込む処理です。
-	/// 頂点の色は表面画像 (D3ViewOpenGL.SurfaceDib) のその位置の色、テクスチャ座標は画像内の位置の割合です。
+	/// 頂点の色は高さの擬似色、テクスチャ座標は画像内の位置の割合です。
 	/// </summary>
 	internal abstract partial class ShapeBase
 	{
@@ -75,16 +75,17 @@ namespace MiraTo.D3Viewer.Core.D3Model
 			AddLineVertex(new int[] { m_lineVertexCount }, modelPoint);
 		}
 
+		/// <summary>頂点の色: その位置の高さの擬似色 (Z のクリッピングを反映)。マスクで無効な位置は無効値の色です。</summary>
 		private Color GetVertexColor(Point modelPoint)
 		{
-			Dib surface = m_openGL.SurfaceDib;
-			if (surface == null || surface.RBGPlane < 3)
+			int x = Math.Min(Math.Max(modelPoint.X, 0), m_data.ModelData.ImageWidth - 1);
+			int y = Math.Min(Math.Max(modelPoint.Y, 0), m_data.ModelData.ImageHeight - 1);
+			MaskData mask = m_data.ModelData.MaskData;
+			if (mask != null && !mask.GetValue(x, y))
 			{
-				return Color.White;
+				return m_data.GetInvalidValueColor();
 			}
-			int x = Math.Min(Math.Max(modelPoint.X, 0), surface.Width - 1);
-			int y = Math.Min(Math.Max(modelPoint.Y, 0), surface.Height - 1);
-			return Color.FromArgb(surface.GetPixel(x, y, Dib.Plane.R), surface.GetPixel(x, y, Dib.Plane.G), surface.GetPixel(x, y, Dib.Plane.B));
+			return m_data.GetColor(m_data.GetClippedHeight(x, y));
 		}
 	}
 

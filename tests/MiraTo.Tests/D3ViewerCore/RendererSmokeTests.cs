@@ -1,0 +1,44 @@
+using System.Drawing;
+using System.Windows.Forms;
+using MiraTo.D2Model.Roi;
+using MiraTo.D3Viewer.Core;
+using Xunit;
+
+namespace MiraTo.Tests
+{
+	public class RendererTests
+	{
+		[Fact]
+		public void RenderedSurfacePointPicksBackToItsModelPosition()
+		{
+			// 21 x 21 pixels of 1 um; the 16-bit height range spans 20 um too, so the shape is a cube.
+			D3ViewerData data = new D3ViewerData(new Size(21, 21));
+			data.ModelData.Calibration = 1.0;
+			data.ModelData.GCalibration = 20.0 / 65535;
+			using (Form form = new Form())
+			using (D3ViewerControl control = new D3ViewerControl())
+			{
+				form.ClientSize = new Size(200, 200);
+				control.Size = new Size(200, 200);
+				form.Controls.Add(control);
+				form.Show();
+				control.SetData(data);
+				control.AdjustEyeDistance(1.0);
+				control.Render();
+				IRenderer renderer = control.Renderer;
+				renderer.Render(control.ModelView);
+
+				Point3D d3 = renderer.ModelToD3(new Point3(5, 15, 0));
+				Point screen = renderer.GetD2Position(d3);
+				Point3D picked = renderer.GetD3PositionS(screen);
+				Point3 model = renderer.D3ToModel(picked);
+
+				Assert.False(picked.IsEmpty);
+				Assert.InRange(model.X, 4, 6);
+				Assert.InRange(model.Y, 14, 16);
+				// A point off the surface hits nothing.
+				Assert.True(renderer.GetD3PositionS(new Point(1, 1)).IsEmpty);
+			}
+		}
+	}
+}
