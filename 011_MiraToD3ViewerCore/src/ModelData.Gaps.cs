@@ -192,7 +192,8 @@ namespace MiraTo.D3Viewer.Core
 
 		private unsafe Color GetSurfaceColor(int sx, int sy)
 		{
-			ushort height = m_pHeightData[(long)sy * m_modelData.ImageWidth + sx];
+			// The height buffer is laid out like the DIB: the bottom row comes first.
+			ushort height = m_pHeightData[(long)(m_modelData.ImageHeight - 1 - sy) * m_modelData.ImageWidth + sx];
 			return m_colorTable[m_indexTable[height]];
 		}
 

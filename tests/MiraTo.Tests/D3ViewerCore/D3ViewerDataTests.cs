@@ -23,14 +23,17 @@ namespace MiraTo.Tests
 		[Fact]
 		public void TwoDimensionalImageColoursEachPixelByItsHeight()
 		{
-			D3ViewerData data = CreateRamp(2, 2);
+			D3ViewerData data = new D3ViewerData(new Size(2, 2));
+			data.ModelData.HeightData.SetHeight(65535, 1, 0);
 			data.ApplicationData.D2DispMode = DisplayMethods.Surface;
 
 			// The 2D image is internal (the 2D viewer shows it): read through reflection.
 			Bitmap image = (Bitmap)typeof(D3ViewerData).GetProperty("Current2DImage", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(data);
 
-			Assert.Equal(data.GetD2Color(0.0).ToArgb(), image.GetPixel(0, 1).ToArgb());
+			// Only the top-right pixel is high: a row or column swap would show here.
 			Assert.Equal(data.GetD2Color(1.0).ToArgb(), image.GetPixel(1, 0).ToArgb());
+			Assert.Equal(data.GetD2Color(0.0).ToArgb(), image.GetPixel(1, 1).ToArgb());
+			Assert.Equal(data.GetD2Color(0.0).ToArgb(), image.GetPixel(0, 0).ToArgb());
 		}
 
 		[Fact]
