@@ -1,0 +1,101 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using MiraTo.D3Measurement;
+using MiraTo.D3Measurement.Profile;
+using MiraTo.D3Measurement.SimpleProfile;
+using MiraTo.D3Measurement.SimpleProfile.Figure;
+using MiraTo.D3Measurement.SimpleProfile.Measurement.Circle;
+using MiraTo.D3Measurement.SimpleProfile.Measurement.StepHigh;
+using Xunit;
+
+namespace MiraTo.Tests
+{
+	public class SimpleProfileTests
+	{
+		/// <summary>A line whose samples lie 1000 nm apart (XY 1 μm) with heights in nm.</summary>
+		private static SimpleProfileLine Line(int[] heights)
+		{
+			var location = new ProfileLineRoi(new Point(0, 0), new Point(heights.Length - 1, 0), false);
+			var sd = new[] { ProfileTests.Section(heights) };
+			return new SimpleProfileLine
+			{
+				Location = location,
+				SectionData = sd,
+				SectionDataNm = SectionDataNm.Create(location, sd, new Calibration(1, CalibrationUnit.um), new Calibration(1, CalibrationUnit.nm), null),
+			};
+		}
+
+		private static SimpleProfileSectionAverageHeight Section(double x1, double x2)
+		{
+			return new SimpleProfileSectionAverageHeight(
+				new SimpleProfileHorizontalSection(new SimpleProfileSnappingVerticalLine { X = x1 }, new SimpleProfileSnappingVerticalLine { X = x2 }),
+				new SimpleProfileHorizontalSegment());
+		}
+
+		[Fact]
+		public void AreaStepHighFollowsTheSectionsItIsMeasuredFrom()
+		{
+			var line = Line(new[] { 0, 0, 0, 0, 0, 7, 7, 7, 7, 7 });
+			var meas = Section(6000, 9000);
+			var result = new SimpleProfileAreaStepHighResult(line, new[] { Section(0, 3000) }, meas, new SimpleProfileVerticalSegment { X = 5000 });
+			Assert.Equal(7, result.StepHigh.Value, 9);
+			// The segment goes to the measured boundary nearest its X, from the base to the step.
+			Assert.Equal(6000, result.MeasurementSegment.X);
+			Assert.Equal(0, result.MeasurementSegment.Y1, 9);
+			Assert.Equal(7, result.MeasurementSegment.Y2, 9);
+
+			// Widening the measured section over the whole line halves the step.
+			meas.Section.Line1.X = 0;
+			Assert.Equal(3.5, result.StepHigh.Value, 9);
+			Assert.Equal(new[] { result.StepHigh }, result.Items);
+		}
+
+		[Fact]
+		public void PointStepHighOnATiltedPlaneUsesTheLineThroughTheBases()
+		{
+			// Plane rising 2 nm per point, with a 10 nm bump at point 5.
+			var heights = Enumerable.Range(0, 10).Select(i => 2 * i + (i == 5 ? 10 : 0)).ToArray();
+			var line = Line(heights);
+			var point = new SimpleProfileSnappingPoint();
+			point.SetSectionData(line.SectionDataNm);
+			point.X = 5200;
+			Assert.Equal(5000, point.Point.X);
+			var result = new SimpleProfilePointStepHighResult(line, new[] { Section(0, 2000), Section(7000, 9000) }, point, new SimpleProfileVerticalSegment { X = 0 });
+			Assert.Equal(10, result.StepHigh.Value, 9);
+			Assert.Equal(5000, result.MeasurementSegment.X);
+		}
+
+		[Fact]
+		public void CirclesFromAnArcGiveItsRadius()
+		{
+			// An arc of radius 200 μm centred 50 μm along the line: heights in nm, points 1 μm apart.
+			var heights = Enumerable.Range(0, 101).Select(i => (int)Math.Round(1000 * Math.Sqrt(200.0 * 200 - (i - 50) * (i - 50)))).ToArray();
+			var line = Line(heights);
+
+			var approx = new SimpleProfileCircleApprox(new SimpleProfileHorizontalSection(new SimpleProfileVerticalLine { X = 0 }, new SimpleProfileVerticalLine { X = 100000 }));
+			var approxResult = new SimpleProfileApproxCircleResult(line, approx, new SimpleProfileRadiusSegment(approx, 0));
+			// The heights are whole nm, so the fit is close but not exact.
+			Assert.InRange(approxResult.Radius.Value, 199950, 200050);
+			Assert.InRange(approx.Circle.Center.X, 49990, 50010);
+
+			var points = new[] { 0.0, 50000, 100000 }.Select(x => new SimpleProfileSnappingPoint()).ToArray();
+			var circle = new SimpleProfileCircle3Points(points[0], points[1], points[2]);
+			var result = new SimpleProfile3PointCircleResult(line, circle, new SimpleProfileRadiusSegment(circle, Math.PI / 2));
+			points[0].X = 0;
+			points[1].X = 50000;
+			points[2].X = 100000;
+			Assert.InRange(result.Radius.Value, 199990, 200010);
+			// The radius segment points straight up from the centre to the top of the arc.
+			Assert.InRange(result.MeasurementRadiusSegment.Segment.Point2.Y, 199990, 200010);
+
+			// A copy on another line measures that line's arc with its own figures.
+			var half = heights.Select(h => h / 2).ToArray();
+			var copy = (SimpleProfileCircleResult)result.CopyMeasure(Line(half));
+			Assert.NotSame(result.Circle, copy.Circle);
+			var expected = new MiraTo.D2Model.Circle(new[] { new MiraTo.D2Model.PointD(0, half[0]), new MiraTo.D2Model.PointD(50000, half[50]), new MiraTo.D2Model.PointD(100000, half[100]) });
+			Assert.Equal(expected.Radius, copy.Radius.Value, 6);
+			Assert.InRange(result.Radius.Value, 199990, 200010);
+		}
+	}
+}
