@@ -139,7 +139,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Angle {
 				//テキスト
 
 				String angleText;
-				if (setting.AngleDisplayType == ExtendAngleDispType.Rad) {
+				if (setting.AngleDisplayType == ValueDisplayType.Rad) {
 					angleText = ExtendProfileUtility.GetAngleMeasurementString(_angle.Angle);
 				}
 				else {

@@ -5,6 +5,7 @@ using MiraTo.D3Measurement.Profile;
 
 namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI
 {
+    using LinearFunction = MiraTo.D2Model.LinearFunction;
     /// <summary>
     /// LinerFunctionVB
     /// </summary>

@@ -15,7 +15,7 @@ using MiraTo.M3DApp.Profile.Extend.Persister;
 using MiraTo.M3DUI.Profile.Extend.AbrasionLoss;
 
 namespace MiraTo.M3DApp.Profile.Extend.AbrasionLoss {
-	public class ExtendJaldanixAbrasionLoss : IExtendProfileResult {
+	public class ExtendVsiAbrasionLoss : IExtendProfileResult {
 		private const string ElementName = "JaldanixAbrLoss";
 		private const string ElementID = "ID";
 		private const string ElementCalcUnit = "Unit";
@@ -85,7 +85,7 @@ namespace MiraTo.M3DApp.Profile.Extend.AbrasionLoss {
 		private ChartLabelData srcAbrasionLoss3Label;
 		private ChartLabelData srcAbrasionLabel;
 
-		public ExtendJaldanixAbrasionLoss(
+		public ExtendVsiAbrasionLoss(
 			ProfileResult sourceProfile, LinearFunction line1, LinearFunction line2, double originWidth
 			) {
 			this.sourceProfile = sourceProfile;
@@ -213,7 +213,7 @@ namespace MiraTo.M3DApp.Profile.Extend.AbrasionLoss {
 		/// <summary>
 		/// シリアライズ時用
 		/// </summary>
-		private ExtendJaldanixAbrasionLoss(
+		private ExtendVsiAbrasionLoss(
 			ProfileResult sourceProfile, MeasurementDataSet dataSet,
 			LinearFunction line1, LinearFunction line2, CalibrationUnit unit
 			) {
@@ -679,7 +679,7 @@ namespace MiraTo.M3DApp.Profile.Extend.AbrasionLoss {
 		private static bool CheckXmlElement(XmlElement _xmlElement) {
 			return _xmlElement.Name == ElementName;
 		}
-		private static ExtendJaldanixAbrasionLoss FromXml(XmlElement _xmlElement, Dictionary<Guid, IExtendProfileResult> _idResultTable,
+		private static ExtendVsiAbrasionLoss FromXml(XmlElement _xmlElement, Dictionary<Guid, IExtendProfileResult> _idResultTable,
 			D3ViewerData _data
 			) {
 			XmlSerializeElement xmlElement = new XmlSerializeElement(_xmlElement);
@@ -750,7 +750,7 @@ namespace MiraTo.M3DApp.Profile.Extend.AbrasionLoss {
 			ProfileResult profile = DprFilePersister.DeserializeProfile(xmlElement, _data);
 
 			// 復元
-			ExtendJaldanixAbrasionLoss restoredResult = new ExtendJaldanixAbrasionLoss(profile, dataSet, line1, line2, calcUnit);
+			ExtendVsiAbrasionLoss restoredResult = new ExtendVsiAbrasionLoss(profile, dataSet, line1, line2, calcUnit);
 			// The restored result is registered under the saved ID so that other results restored
 			// from the file can refer to it.
 			_idResultTable[resultId] = restoredResult;
