@@ -159,7 +159,7 @@ namespace MiraTo.D3Viewer.Core
 			{
 				if (m_mixShadingTexture == null)
 				{
-					m_mixShadingTexture = new MixShadingTexture(m_texture, m_data);
+					m_mixShadingTexture = new MixShadingTexture(m_data);
 				}
 				m_mixShadingTexture.Update(m_currentModelView);
 			}
@@ -323,7 +323,7 @@ namespace MiraTo.D3Viewer.Core
 			float depth = this.ReadDepth(point);
 			if (depth >= 1f)
 			{
-				return Point3D.Empty;
+				return new Point3D();
 			}
 			return this.UnProject(point, depth);
 		}
