@@ -1,0 +1,75 @@
+using System.Drawing;
+using System.Runtime.InteropServices;
+using MiraTo.D3Viewer.Core;
+using MiraTo.M3DApp.Edit.LevelCorrection;
+using Xunit;
+
+namespace MiraTo.Tests
+{
+	public class LevelCorrectionTests
+	{
+		// A 4 x 4 raw height grid tilted along X and Y: h(x, y) = 1000 + 10x + 20y (rows bottom-up in the Dib).
+		static Dib TiltedGrid()
+		{
+			var dib = new Dib(4, 4, ImageTypes.Gray16);
+			for (int y = 0; y < 4; y++)
+				for (int x = 0; x < 4; x++)
+					Marshal.WriteInt16(dib.DibBits, ((3 - y) * 4 + x) * 2, (short)(1000 + 10 * x + 20 * y));
+			return dib;
+		}
+
+		static int[] Heights(Dib dib)
+		{
+			var result = new int[16];
+			for (int y = 0; y < 4; y++)
+				for (int x = 0; x < 4; x++)
+					result[y * 4 + x] = (ushort)Marshal.ReadInt16(dib.DibBits, ((3 - y) * 4 + x) * 2);
+			return result;
+		}
+
+		[Fact]
+		public void WholeImagePlaneFlattensTheTiltAtTheMeanHeight()
+		{
+			using (Dib src = TiltedGrid())
+			using (var dest = new Dib(4, 4, ImageTypes.Gray16))
+			{
+				int offset = new FlattenBackground(src).Correct(dest);
+				// mean of the grid: 1000 + 15 + 30
+				Assert.Equal(1045, offset);
+				foreach (int h in Heights(dest))
+					Assert.InRange(h, 1044, 1045);
+			}
+		}
+
+		[Fact]
+		public void ThreePickedPointsSetThePlaneAndTheOffsetIsTheirMean()
+		{
+			using (Dib src = TiltedGrid())
+			using (var dest = new Dib(4, 4, ImageTypes.Gray16))
+			{
+				// A dent at (2, 2) away from the picked points stays as a dent after levelling.
+				Marshal.WriteInt16(src.DibBits, ((3 - 2) * 4 + 2) * 2, (short)(1000 + 20 + 40 - 100));
+				int offset = new FlattenBackground(src, 1, new Point(0, 0), new Point(3, 0), new Point(0, 3)).Correct(dest);
+				// (1000 + 1030 + 1060) / 3
+				Assert.Equal(1030, offset);
+				int[] h = Heights(dest);
+				Assert.InRange(h[0], 1029, 1030);
+				Assert.InRange(h[15], 1029, 1030);
+				Assert.InRange(h[2 * 4 + 2], 929, 930);
+			}
+		}
+
+		[Fact]
+		public void HeightsBelowZeroAfterLevellingAreClampedToTheMinimum()
+		{
+			using (Dib src = TiltedGrid())
+			using (var dest = new Dib(4, 4, ImageTypes.Gray16))
+			{
+				// A deep pit at (1, 1) goes far below the plane: it is clamped, not wrapped round.
+				Marshal.WriteInt16(src.DibBits, ((3 - 1) * 4 + 1) * 2, 0);
+				new FlattenBackground(src, 1, new Point(0, 0), new Point(3, 0), new Point(0, 3)).Correct(dest);
+				Assert.Equal(HeightData.MinValue, Heights(dest)[1 * 4 + 1]);
+			}
+		}
+	}
+}
