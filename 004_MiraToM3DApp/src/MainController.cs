@@ -122,11 +122,14 @@ namespace MiraTo.M3DApp
 				this.appState.Read(settings);
 			}
 
-			this.mainForm = this.factory.CreateMainForm();
-			this.commands = (CommandSet)this.mainForm.CommandSet;
-			this.paletteSet = this.factory.CreatePaletteSet(this.mainForm);
+			// The window controller owns the main window and its palettes, which it builds through
+			// the same factory (CreateMainForm, CreatePaletteSet); the other controllers reach them
+			// through it as well.
 			this.documentManager = new DocumentManager();
 			this.windowController = this.factory.CreateWindowController(this.documentManager);
+			this.mainForm = this.windowController.MainForm;
+			this.paletteSet = this.windowController.Palettes;
+			this.commands = (CommandSet)this.mainForm.CommandSet;
 		}
 
 		#endregion
