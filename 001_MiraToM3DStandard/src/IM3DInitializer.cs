@@ -2,7 +2,6 @@ using MiraTo.M3DApp;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.DocumentCondition;
 using MiraTo.M3DApp.M3DProperties;
-using MiraTo.M3DApp.Measurement3D.Control;
 using MiraTo.M3DApp.Special;
 using MiraTo.M3DStandard.ProductInfo;
 

@@ -1,7 +1,5 @@
 using System.Drawing;
 using MiraTo.M3DApp;
-using MiraTo.M3DApp.CalculateProcess;
-using MiraTo.M3DApp.DocumentElement;
 using MiraTo.M3DApp.M3DProperties;
 
 namespace MiraTo.M3DStandard

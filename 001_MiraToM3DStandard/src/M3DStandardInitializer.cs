@@ -6,7 +6,6 @@ using MiraTo.M3DApp.Special;
 using MiraTo.M3DApp.M3DProperties;
 using MiraTo.M3DApp.Common.Forms;
 using MiraTo.M3DStandard.ProductInfo;
-using MiraTo.M3DApp.OutputData;
 
 namespace MiraTo.M3DStandard
 {
