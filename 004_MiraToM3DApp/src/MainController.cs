@@ -632,6 +632,15 @@ namespace MiraTo.M3DApp
 				docForm.Mode = this.initDocViewCondition.DisplayMode;
 			}
 			docForm.SetData(_document.Data);
+			// The 3D view condition is applied by the document when it loads; the 2D one here.
+			if (this.initD2ViewCondition != null)
+			{
+				docForm.D2ViewerControl.Fit = this.initD2ViewCondition.AutoFit;
+				if (!this.initD2ViewCondition.AutoFit)
+				{
+					docForm.D2ViewerControl.SetDisplayBound(this.initD2ViewCondition.Zoom, this.initD2ViewCondition.DisplayPosition);
+				}
+			}
 
 			IControllerSet controllers = new ControllerSet(_document, docForm, this.commands, this.documentManager,
 				this.windowController, this.appSetting, this.appState, this.factory);
