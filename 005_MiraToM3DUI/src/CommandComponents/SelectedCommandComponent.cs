@@ -720,7 +720,7 @@ namespace MiraTo.M3DUI.CommandComponents
 			this.InitializeGroup(group, values);
 		}
 
-		public void AddControl(TabPage[] tabPages, T[] values)
+		public void AddControl(TabPage[] tabPages, params T[] values)
 		{
 			SelectedComponentGroup<T> group = new SelectedComponentGroup<T>(tabPages, values);
 			this.InitializeGroup(group, values);
