@@ -2,7 +2,6 @@ using System;
 
 using System.Windows.Forms;
 using MiraTo.M3DUI.CustomControls;
-using Tee.Painter;
 using MiraTo.M3DUI.Profile.Angle;
 using MiraTo.M3DUI.Profile.Radius;
 using MiraTo.M3DUI.Profile.StepHigh;

@@ -1,0 +1,9 @@
+namespace MiraTo.M3DUI.D3View
+{
+    /// <summary>
+    /// 3D表示の角度設定のパレット。パレットセット（IPaletteSet）が公開する型です。
+    /// </summary>
+    public interface IAngleControl
+    {
+    }
+}
