@@ -33,6 +33,12 @@ namespace MiraTo.D3Measurement.PointHeight
 		/// <summary>高さ</summary>
 		public MeasurementValue Value => new MeasurementValue(gCalib.GetCalibValue(height), gCalib.UnitString);
 
+		/// <summary>座標系での X</summary>
+		public MeasurementValue LocationX => new MeasurementValue(xyCalib.GetCalibValue(xyCoordinate == null ? Location.X : xyCoordinate.GetCoordinateXValue(Location.X)), xyCalib.UnitString);
+
+		/// <summary>座標系での Y</summary>
+		public MeasurementValue LocationY => new MeasurementValue(xyCalib.GetCalibValue(xyCoordinate == null ? Location.Y : xyCoordinate.GetCoordinateYValue(Location.Y)), xyCalib.UnitString);
+
 		/// <summary>X, Y (座標系での位置), 高さ (nm)</summary>
 		public MeasurementItem[] Items
 		{
@@ -40,10 +46,8 @@ namespace MiraTo.D3Measurement.PointHeight
 			{
 				var x = new MeasurementItem(MeasurementItemType.X);
 				var y = new MeasurementItem(MeasurementItemType.Y);
-				int cx = xyCoordinate == null ? Location.X : xyCoordinate.GetCoordinateXValue(Location.X);
-				int cy = xyCoordinate == null ? Location.Y : xyCoordinate.GetCoordinateYValue(Location.Y);
-				x.Value = Calibration.Convert(xyCalib.GetCalibValue(cx), xyCalib.Unit, CalibrationUnit.nm);
-				y.Value = Calibration.Convert(xyCalib.GetCalibValue(cy), xyCalib.Unit, CalibrationUnit.nm);
+				x.Value = Calibration.Convert(LocationX.Value, xyCalib.Unit, CalibrationUnit.nm);
+				y.Value = Calibration.Convert(LocationY.Value, xyCalib.Unit, CalibrationUnit.nm);
 				var h = new MeasurementItem(MeasurementItemType.Height);
 				h.Value = Calibration.Convert(Value.Value, gCalib.Unit, CalibrationUnit.nm);
 				return new[] { x, y, h };

@@ -5,6 +5,7 @@ using MiraTo.D2Model.Roi;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Angle;
 using MiraTo.D3Measurement.PointHeight;
+using MiraTo.D3Measurement.PointHeightEx;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.D3Measurement.Radius;
 using MiraTo.D3Measurement.StepHigh;
@@ -79,6 +80,19 @@ namespace MiraTo.Tests
 			r.SetXYCoordinate(new ImageCoordinateData(ImageOrigin.TopLeft, new Point(0, 0)));
 			r.SetCalibration(new Calibration(2, CalibrationUnit.um), new Calibration(1, CalibrationUnit.nm));
 			Assert.Equal(new double[] { 6000, 14000, 40 }, r.Items.Select(i => i.Value));
+		}
+
+		[Fact]
+		public void CircleCentreIsPlacedInTheCoordinatesWithItsRadiusInXYUnits()
+		{
+			var circle = new MiraTo.D2Model.Circle(new[] { new MiraTo.D2Model.PointD(0, 4), new MiraTo.D2Model.PointD(5, 9), new MiraTo.D2Model.PointD(10, 4) });
+			var r = new CircleResult(circle, 40, new Point(5, 4), new MiraTo.D2Model.PointD[0], new Calibration(0.5, CalibrationUnit.um),
+				new Calibration(2, CalibrationUnit.um), new ImageCoordinateData(ImageOrigin.BottomLeft, new Point(1, 9)));
+			Assert.Equal(10, r.Radius.Value, 9);
+			Assert.Equal(8, r.CenterPoint.LocationX.Value, 9);
+			Assert.Equal(10, r.CenterPoint.LocationY.Value, 9);
+			Assert.Equal(20, r.CenterPoint.Value.Value);
+			Assert.Equal(new double[] { 8000, 10000, 20000 }, r.Items.Select(i => i.Value));
 		}
 	}
 }
