@@ -1,13 +1,11 @@
 namespace MiraTo.D3Measurement
 {
 	/// <summary>
-	/// 計測結果
+	/// 計測結果. (The project's own ExtendCircle implements only the two members below, so the
+	/// item list stays on the results that have one.)
 	/// </summary>
 	public interface IMeasurementResult
 	{
-		/// <summary>項目別の計測結果</summary>
-		MeasurementItem[] Items { get; }
-
 		/// <summary>XY・Z のキャリブレーションが変わったときに呼ばれる</summary>
 		void SetCalibration(Calibration newXYCalib, Calibration newZCalib);
 

@@ -40,17 +40,6 @@ namespace MiraTo.D3Measurement.Angle
 		/// <summary>2 線のなす角 [°]</summary>
 		public MeasurementValue Angle => new MeasurementValue(LineRoiD.GetAngle(Line1, Line2) * 180 / Math.PI, GetAngleUnitString());
 
-		/// <summary>角度 (rad)</summary>
-		public MeasurementItem[] Items
-		{
-			get
-			{
-				var item = new MeasurementItem(MeasurementItemType.ProfileAngle);
-				item.Value = LineRoiD.GetAngle(Line1, Line2);
-				return new[] { item };
-			}
-		}
-
 		/// <summary>線を新しい共通単位に移し、断面のキャリブレーションを変える</summary>
 		public void SetCalibration(Calibration newXYCalib, Calibration newZCalib)
 		{

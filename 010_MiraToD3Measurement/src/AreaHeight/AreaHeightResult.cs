@@ -42,20 +42,6 @@ namespace MiraTo.D3Measurement.AreaHeight
 		/// <summary>標準偏差 (母集団)</summary>
 		public MeasurementValue StandardDeviation => Value(Math.Abs(zCalib.Slope) * standardDeviation);
 
-		/// <summary>最大・最小・平均の高さ (nm)</summary>
-		public MeasurementItem[] Items
-		{
-			get
-			{
-				return new[]
-				{
-					new MeasurementItem(MeasurementItemType.HeightMax) { Value = Calibration.Convert(Max.Value, zCalib.Unit, CalibrationUnit.nm) },
-					new MeasurementItem(MeasurementItemType.HeightMin) { Value = Calibration.Convert(Min.Value, zCalib.Unit, CalibrationUnit.nm) },
-					new MeasurementItem(MeasurementItemType.Height) { Value = Calibration.Convert(Mean.Value, zCalib.Unit, CalibrationUnit.nm) },
-				};
-			}
-		}
-
 		public void SetCalibration(Calibration newXYCalib, Calibration newZCalib)
 		{
 			zCalib = newZCalib;

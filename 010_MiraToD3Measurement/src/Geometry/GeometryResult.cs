@@ -13,7 +13,6 @@ namespace MiraTo.D3Measurement.Geometry
 			Volume.Value = volume;
 			CenterX.Value = centerX;
 			CenterY.Value = centerY;
-			Items = new[] { Area, SurfaceArea, Volume, CenterX, CenterY };
 		}
 
 		/// <summary>面積 [nm²]</summary>
@@ -30,8 +29,6 @@ namespace MiraTo.D3Measurement.Geometry
 
 		/// <summary>重心 Y [nm]</summary>
 		public MeasurementItem CenterY { get; } = new MeasurementItem(MeasurementItemType.GeometryCenterY);
-
-		public MeasurementItem[] Items { get; }
 
 		/// <summary>値は nm で持つのでキャリブレーションに依らない</summary>
 		public void SetCalibration(Calibration newXYCalib, Calibration newZCalib)

@@ -39,21 +39,6 @@ namespace MiraTo.D3Measurement.PointHeight
 		/// <summary>座標系での Y</summary>
 		public MeasurementValue LocationY => new MeasurementValue(xyCalib.GetCalibValue(xyCoordinate == null ? Location.Y : xyCoordinate.GetCoordinateYValue(Location.Y)), xyCalib.UnitString);
 
-		/// <summary>X, Y (座標系での位置), 高さ (nm)</summary>
-		public MeasurementItem[] Items
-		{
-			get
-			{
-				var x = new MeasurementItem(MeasurementItemType.X);
-				var y = new MeasurementItem(MeasurementItemType.Y);
-				x.Value = Calibration.Convert(LocationX.Value, xyCalib.Unit, CalibrationUnit.nm);
-				y.Value = Calibration.Convert(LocationY.Value, xyCalib.Unit, CalibrationUnit.nm);
-				var h = new MeasurementItem(MeasurementItemType.Height);
-				h.Value = Calibration.Convert(Value.Value, gCalib.Unit, CalibrationUnit.nm);
-				return new[] { x, y, h };
-			}
-		}
-
 		public void SetCalibration(Calibration newXYCalib, Calibration newZCalib)
 		{
 			xyCalib = newXYCalib;

@@ -50,12 +50,6 @@ namespace MiraTo.D3Measurement.PointHeightEx
 			}
 		}
 
-		internal MeasurementItem[] Items => new[]
-		{
-			new MeasurementItem(MeasurementItemType.X) { Value = Calibration.Convert(LocationX.Value, xyCalib.Unit, CalibrationUnit.nm) },
-			new MeasurementItem(MeasurementItemType.Y) { Value = Calibration.Convert(LocationY.Value, xyCalib.Unit, CalibrationUnit.nm) },
-			new MeasurementItem(MeasurementItemType.Height) { Value = Calibration.Convert(Value.Value, gCalib.Unit, CalibrationUnit.nm) },
-		};
 
 		internal void SetCalibration(Calibration newXYCalib, Calibration newZCalib)
 		{
@@ -87,9 +81,6 @@ namespace MiraTo.D3Measurement.PointHeightEx
 		}
 
 		public PointHeightExPoint PointHeight { get; }
-
-		/// <summary>点の X, Y, 高さ (nm)</summary>
-		public virtual MeasurementItem[] Items => PointHeight.Items;
 
 		public virtual void SetCalibration(Calibration newXYCalib, Calibration newZCalib)
 		{

@@ -195,19 +195,6 @@ namespace MiraTo.D3Measurement.Profile
 			}
 		}
 
-		/// <summary>高さ・幅 (nm)</summary>
-		public MeasurementItem[] Items
-		{
-			get
-			{
-				var height = new MeasurementItem(MeasurementItemType.Height);
-				height.Value = Calibration.Convert(Height.Value, ZCalibration.Unit, CalibrationUnit.nm);
-				var width = new MeasurementItem(MeasurementItemType.ProfileWidth);
-				width.Value = Calibration.Convert(Width.Value, XYCalibration.Unit, CalibrationUnit.nm);
-				return new[] { height, width };
-			}
-		}
-
 		#endregion プロパティ
 
 		#region メソッド

@@ -55,17 +55,6 @@ namespace MiraTo.D3Measurement.Radius
 		/// <summary>中心の高さ (Z 単位)</summary>
 		public double CenterZ => Calibration.Convert(circle.Center.Y, GetUnit(SourceProfile.XYCalibration, SourceProfile.ZCalibration), SourceProfile.ZCalibration.Unit);
 
-		/// <summary>半径 (nm)</summary>
-		public MeasurementItem[] Items
-		{
-			get
-			{
-				var item = new MeasurementItem(MeasurementItemType.ProfileCircleRadius);
-				item.Value = Calibration.Convert(Radius.Value, GetUnit(SourceProfile.XYCalibration, SourceProfile.ZCalibration), CalibrationUnit.nm);
-				return new[] { item };
-			}
-		}
-
 		public void SetCalibration(Calibration newXYCalib, Calibration newZCalib)
 		{
 			SourceProfile.SetCalibration(newXYCalib, newZCalib);

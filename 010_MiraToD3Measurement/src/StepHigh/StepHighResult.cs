@@ -85,17 +85,6 @@ namespace MiraTo.D3Measurement.StepHigh
 		/// <summary>段差</summary>
 		public MeasurementValue StepHigh => new MeasurementValue(MeasureHeight - BaseHeight, GetUnitString(SourceProfile.XYCalibration, SourceProfile.ZCalibration));
 
-		/// <summary>段差 (nm)</summary>
-		public MeasurementItem[] Items
-		{
-			get
-			{
-				var item = new MeasurementItem(MeasurementItemType.ProfileStepHigh);
-				item.Value = Calibration.Convert(StepHigh.Value, SourceProfile.ZCalibration.Unit, CalibrationUnit.nm);
-				return new[] { item };
-			}
-		}
-
 		public void SetCalibration(Calibration newXYCalib, Calibration newZCalib)
 		{
 			SourceProfile.SetCalibration(newXYCalib, newZCalib);

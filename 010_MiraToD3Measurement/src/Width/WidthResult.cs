@@ -27,17 +27,6 @@ namespace MiraTo.D3Measurement.Width
 		/// <summary>幅２ (XY 単位)</summary>
 		public MeasurementValue Width2 => GetWidth(Width2Indices);
 
-		/// <summary>幅１・幅２ (nm)</summary>
-		public MeasurementItem[] Items
-		{
-			get
-			{
-				var w1 = new MeasurementItem(MeasurementItemType.ProfileWidth) { Value = Calibration.Convert(Width1.Value, SourceProfile.XYCalibration.Unit, CalibrationUnit.nm) };
-				var w2 = new MeasurementItem(MeasurementItemType.ProfileWidth) { Value = Calibration.Convert(Width2.Value, SourceProfile.XYCalibration.Unit, CalibrationUnit.nm) };
-				return new[] { w1, w2 };
-			}
-		}
-
 		public void SetCalibration(Calibration newXYCalib, Calibration newZCalib)
 		{
 			SourceProfile.SetCalibration(newXYCalib, newZCalib);

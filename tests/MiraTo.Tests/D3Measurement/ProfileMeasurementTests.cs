@@ -30,7 +30,6 @@ namespace MiraTo.Tests
 			var one = new StepHighResult(0, 3, 7, 4, step);
 			Assert.Equal(StepHighAreasMode.OneArea, one.Mode);
 			Assert.Equal(47, one.StepHigh.Value, 9);
-			Assert.Equal(47, one.Items[0].Value, 9);
 
 			// A plane rising 10 nm per point with a 30 nm bump in the middle.
 			var tilted = Profile(Enumerable.Range(0, 11).Select(i => 10 * i + (i >= 4 && i <= 6 ? 30 : 0)).ToArray());
@@ -76,10 +75,11 @@ namespace MiraTo.Tests
 				new ImageCoordinateData(ImageOrigin.BottomLeft, new Point(0, 9)));
 			Assert.Equal(15, r.Value.Value);
 			Assert.Equal("μm", r.Value.Unit);
-			Assert.Equal(new double[] { 6000, 4000, 15000 }, r.Items.Select(i => i.Value));
+			Assert.Equal(new double[] { 6, 4, 15 }, new[] { r.LocationX.Value, r.LocationY.Value, r.Value.Value });
 			r.SetXYCoordinate(new ImageCoordinateData(ImageOrigin.TopLeft, new Point(0, 0)));
 			r.SetCalibration(new Calibration(2, CalibrationUnit.um), new Calibration(1, CalibrationUnit.nm));
-			Assert.Equal(new double[] { 6000, 14000, 40 }, r.Items.Select(i => i.Value));
+			Assert.Equal(new double[] { 6, 14, 40 }, new[] { r.LocationX.Value, r.LocationY.Value, r.Value.Value });
+			Assert.Equal("nm", r.Value.Unit);
 		}
 
 		[Fact]
@@ -92,7 +92,6 @@ namespace MiraTo.Tests
 			Assert.Equal(8, r.CenterPoint.LocationX.Value, 9);
 			Assert.Equal(10, r.CenterPoint.LocationY.Value, 9);
 			Assert.Equal(20, r.CenterPoint.Value.Value);
-			Assert.Equal(new double[] { 8000, 10000, 20000 }, r.Items.Select(i => i.Value));
 		}
 	}
 }

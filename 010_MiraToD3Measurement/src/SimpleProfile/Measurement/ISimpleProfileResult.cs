@@ -9,6 +9,9 @@ namespace MiraTo.D3Measurement.SimpleProfile.Measurement
 	/// </summary>
 	public interface ISimpleProfileResult : IMeasurementResult, IDisposable
 	{
+		/// <summary>項目別の計測結果</summary>
+		MeasurementItem[] Items { get; }
+
 		/// <summary>計測した断面線</summary>
 		SimpleProfileLine ProfileLine { get; }
 
