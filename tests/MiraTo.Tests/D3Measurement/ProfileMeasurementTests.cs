@@ -5,6 +5,7 @@ using MiraTo.D2Model.Roi;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Angle;
 using MiraTo.D3Measurement.PointHeight;
+using MiraTo.D3Measurement.PointHeightEx;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.D3Measurement.Radius;
 using MiraTo.D3Measurement.StepHigh;
@@ -29,7 +30,6 @@ namespace MiraTo.Tests
 			var one = new StepHighResult(0, 3, 7, 4, step);
 			Assert.Equal(StepHighAreasMode.OneArea, one.Mode);
 			Assert.Equal(47, one.StepHigh.Value, 9);
-			Assert.Equal(47, one.Items[0].Value, 9);
 
 			// A plane rising 10 nm per point with a 30 nm bump in the middle.
 			var tilted = Profile(Enumerable.Range(0, 11).Select(i => 10 * i + (i >= 4 && i <= 6 ? 30 : 0)).ToArray());
@@ -75,10 +75,23 @@ namespace MiraTo.Tests
 				new ImageCoordinateData(ImageOrigin.BottomLeft, new Point(0, 9)));
 			Assert.Equal(15, r.Value.Value);
 			Assert.Equal("μm", r.Value.Unit);
-			Assert.Equal(new double[] { 6000, 4000, 15000 }, r.Items.Select(i => i.Value));
+			Assert.Equal(new double[] { 6, 4, 15 }, new[] { r.LocationX.Value, r.LocationY.Value, r.Value.Value });
 			r.SetXYCoordinate(new ImageCoordinateData(ImageOrigin.TopLeft, new Point(0, 0)));
 			r.SetCalibration(new Calibration(2, CalibrationUnit.um), new Calibration(1, CalibrationUnit.nm));
-			Assert.Equal(new double[] { 6000, 14000, 40 }, r.Items.Select(i => i.Value));
+			Assert.Equal(new double[] { 6, 14, 40 }, new[] { r.LocationX.Value, r.LocationY.Value, r.Value.Value });
+			Assert.Equal("nm", r.Value.Unit);
+		}
+
+		[Fact]
+		public void CircleCentreIsPlacedInTheCoordinatesWithItsRadiusInXYUnits()
+		{
+			var circle = new MiraTo.D2Model.Circle(new[] { new MiraTo.D2Model.PointD(0, 4), new MiraTo.D2Model.PointD(5, 9), new MiraTo.D2Model.PointD(10, 4) });
+			var r = new CircleResult(circle, 40, new Point(5, 4), new MiraTo.D2Model.PointD[0], new Calibration(0.5, CalibrationUnit.um),
+				new Calibration(2, CalibrationUnit.um), new ImageCoordinateData(ImageOrigin.BottomLeft, new Point(1, 9)));
+			Assert.Equal(10, r.Radius.Value, 9);
+			Assert.Equal(8, r.CenterPoint.LocationX.Value, 9);
+			Assert.Equal(10, r.CenterPoint.LocationY.Value, 9);
+			Assert.Equal(20, r.CenterPoint.Value.Value);
 		}
 	}
 }
