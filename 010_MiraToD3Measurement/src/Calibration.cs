@@ -50,7 +50,7 @@ namespace MiraTo.D3Measurement
 		}
 
 		/// <summary>傾き (1 生値あたりの Unit 量)</summary>
-		public double Slope { get; private set; }
+		public double Slope { get; set; }
 
 		/// <summary>切片 (Unit)</summary>
 		public double Intercept { get; set; }

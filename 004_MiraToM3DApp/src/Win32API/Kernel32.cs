@@ -23,5 +23,11 @@ namespace MiraTo.M3DApp.Win32API
 		[DllImport("kernel32.dll")]
 		[return: MarshalAs(UnmanagedType.Bool)]
 		public static extern bool WritePrivateProfileString(string lpAppName, string lpKeyName, string lpString, string lpFileName);
+
+		/// <summary>
+		/// メモリブロックをコピーする (004 Edit のノイズカットが高さデータの複写に使う)
+		/// </summary>
+		[DllImport("kernel32.dll")]
+		public static extern void CopyMemory(System.IntPtr dest, System.IntPtr src, int length);
 	}
 }

@@ -59,13 +59,13 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
         public void Correct(Dib destHeightImage, MaskData destMaskData, Dib[] srcAttatchImages, Dib[] destAttatchImages
             , out int baseHeight, out Calibration newGClb)
         {
-            // Attached images must be Mono32 and the same size as the height image;
+            // Attached images must be RGB24 and the same size as the height image;
             // destAttatchImages is checked only when sources are given.
             if (srcAttatchImages != null)
             {
                 foreach (var srcAttatchImage in srcAttatchImages)
                 {
-                    if (srcAttatchImage.ImageType != ImageTypes.Mono32)
+                    if (srcAttatchImage.ImageType != ImageTypes.RGB24)
                     {
                         throw new ArgumentException("invalid image type", nameof(srcAttatchImages));
                     }
@@ -76,7 +76,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
                 }
                 foreach (var destAttatchImage in destAttatchImages)
                 {
-                    if (destAttatchImage.ImageType != ImageTypes.Mono32)
+                    if (destAttatchImage.ImageType != ImageTypes.RGB24)
                     {
                         throw new ArgumentException("invalid image type", nameof(destAttatchImages));
                     }

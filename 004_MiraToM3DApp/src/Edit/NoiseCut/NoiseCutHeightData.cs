@@ -26,7 +26,7 @@ namespace MiraTo.M3DApp.Edit.NoiseCut
         public NoiseCutHeightData(System.Drawing.Size size)
         {
             this.instanceCreated = true;
-            this.dib = new Dib(size.Width, size.Height, ImageTypes.FloatHeight);
+            this.dib = new Dib(size.Width, size.Height, ImageTypes.Gray16);
             this.virtualSize = size;
         }
 

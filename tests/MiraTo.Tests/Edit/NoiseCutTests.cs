@@ -1,0 +1,92 @@
+using System.Drawing;
+using MiraTo.M3DApp.Edit.NoiseCut;
+using Xunit;
+
+namespace MiraTo.Tests
+{
+	public class NoiseCutTests
+	{
+		// A 4 x 4 height grid at 1000 with spikes at the given points, and a mask of every height in [bottom, top].
+		static NoiseCutHeightData Grid(params (int x, int y, ushort h)[] spikes)
+		{
+			var data = new NoiseCutHeightData(new Size(4, 4));
+			for (int y = 0; y < 4; y++)
+				for (int x = 0; x < 4; x++)
+					data.SetHeight(1000, x, y);
+			foreach (var s in spikes)
+				data.SetHeight(s.h, s.x, s.y);
+			return data;
+		}
+
+		static NoiseCutMaskData Mask(NoiseCutHeightData data, int top, int bottom)
+		{
+			var mask = new NoiseCutMaskData(data.Size);
+			mask.SetVirtualSize(data.Size);
+			mask.LockBits();
+			mask.Initialize(data, top, bottom);
+			mask.UnlockBits();
+			return mask;
+		}
+
+		[Fact]
+		public void MaskTakesBothLimitsInclusive()
+		{
+			using (var data = Grid((1, 1, 2000), (2, 1, 2001), (1, 2, 1999)))
+			using (var mask = Mask(data, 2000, 2000))
+			{
+				mask.LockBits();
+				unsafe
+				{
+					byte* p = mask.Pointer;
+					Assert.Equal(NoiseCutMaskData.MaskOnValue, p[1 * 4 + 1]);
+					Assert.Equal(NoiseCutMaskData.MaskOffValue, p[1 * 4 + 2]);
+					Assert.Equal(NoiseCutMaskData.MaskOffValue, p[2 * 4 + 1]);
+				}
+				mask.UnlockBits();
+			}
+		}
+
+		[Fact]
+		public void FillWritesTheGivenHeightOnlyUnderTheMask()
+		{
+			using (var data = Grid((1, 1, 5000)))
+			using (var mask = Mask(data, 65535, 2000))
+			using (var cutter = new MaskedNoiseCutter(new NoiseCutMaskDataPool()))
+			{
+				cutter.Fill(data, mask, 1234, null);
+				Assert.Equal(1234, data.GetHeight(1, 1));
+				Assert.Equal(1000, data.GetHeight(2, 1));
+			}
+		}
+
+		[Fact]
+		public void FillAverageUsesTheTruncatedMeanOfTheMaskedHeights()
+		{
+			using (var data = Grid((1, 1, 3000), (2, 2, 3003)))
+			using (var mask = Mask(data, 65535, 2000))
+			using (var cutter = new MaskedNoiseCutter(new NoiseCutMaskDataPool()))
+			{
+				cutter.FillAverage(data, mask);
+				Assert.Equal(3001, data.GetHeight(1, 1));
+				Assert.Equal(3001, data.GetHeight(2, 2));
+				Assert.Equal(1000, data.GetHeight(0, 0));
+			}
+		}
+
+		[Fact]
+		public void InterpolateReplacesSpikesFromTheirNeighboursIncludingOnTheEdge()
+		{
+			// One spike inside, one on the top edge and one in a corner.
+			using (var data = Grid((2, 1, 5000), (1, 0, 6000), (3, 3, 7000)))
+			using (var mask = Mask(data, 65535, 2000))
+			using (var cutter = new MaskedNoiseCutter(new NoiseCutMaskDataPool()))
+			{
+				cutter.Interpolate(data, mask, 1, null);
+				Assert.Equal(1000, data.GetHeight(2, 1));
+				Assert.Equal(1000, data.GetHeight(1, 0));
+				Assert.Equal(1000, data.GetHeight(3, 3));
+				Assert.Equal(1000, data.GetHeight(0, 2));
+			}
+		}
+	}
+}
