@@ -179,7 +179,7 @@ namespace MiraTo.M3DStandard
 					StandardProductInfo.CheckProductInfo(checker, standardAvailableModeChecker);
 
 					// プロテクトキー無しスタンドアロン版もしくはフリーライセンスで起動されたらネットライセンスキーのチェックを行う
-					if (StandardProductInfo.AvailableMode == AvailableModes.NoAvailable)
+					if (StandardProductInfo.AvailableMode == AvailableModes.None)
 					{
 						// The primary checker is disposed before it is replaced so it is not
 						// leaked; the finally block disposes only the one held last.
@@ -187,7 +187,7 @@ namespace MiraTo.M3DStandard
 						checker = HaspCheckerFactory.Create(usePrimary: false, useSecondary: true);
 
 						StandardProductInfo.CheckProductInfo(checker, standardAvailableModeChecker);
-						if (StandardProductInfo.AvailableMode != AvailableModes.NoAvailable)
+						if (StandardProductInfo.AvailableMode != AvailableModes.None)
 						{
 							// ネットライセンスを用いて起動時は、ローカルライセンスが存在していてもネットライセンスモードで起動する
 							StandardProductInfo.IsProtectKeyTypeNet = true;
@@ -198,7 +198,7 @@ namespace MiraTo.M3DStandard
 					switch (StandardProductInfo.AvailableMode)
 					{
 						// No licence on either key stops startup here with an error message.
-						case AvailableModes.NoAvailable:
+						case AvailableModes.None:
 							MessageBox.Show(string.Format(MessageResource.HaspCheckError, M3DStandardResource.ApplicationTitle),
 								MessageResource.Error);
 							return;
