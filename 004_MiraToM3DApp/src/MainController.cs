@@ -11,6 +11,7 @@ using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp.App.ProtectKey;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.Forms;
+using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DApp.DocumentCondition;
 using MiraTo.M3DApp.Edit;
 using MiraTo.M3DApp.Edit.OptoCombCurvedSurfaceCorrection;
@@ -120,6 +121,7 @@ namespace MiraTo.M3DApp
 			{
 				settings.Reload();
 				this.appState.Read(settings);
+				MeasurementValueStringMaker.SetDecimalDigits(settings.DecimalDigits);
 			}
 
 			// The window controller owns the main window and its palettes, which it builds through
@@ -631,6 +633,11 @@ namespace MiraTo.M3DApp
 			{
 				docForm.Mode = this.initDocViewCondition.DisplayMode;
 			}
+			using (SettingsWrapper settings = M3DSettings.CreateNew())
+			{
+				settings.Reload();
+				_document.Data.ApplicationData.DecimalDigits = settings.DecimalDigits;
+			}
 			docForm.SetData(_document.Data);
 			// The 3D view condition is applied by the document when it loads; the 2D one here.
 			if (this.initD2ViewCondition != null)
@@ -848,17 +855,41 @@ namespace MiraTo.M3DApp
 			}
 		}
 
+		/// <summary>
+		/// 既定の単位(XY, Z)と小数点以下の桁数を設定します。
+		/// </summary>
 		private void NumberSettingCommand_Execute(object sender, EventArgs e)
 		{
+			CalibrationUnitList unitList = new CalibrationUnitList();
 			INumberSettingForm form = this.factory.CreateNumberSettingForm();
 			using (SettingsWrapper settings = M3DSettings.CreateNew())
 			{
 				settings.Reload();
-				form.DecimalDigits = settings.DecimalDigits;
+				form.ComboBoxXYUnit.Items.AddRange(unitList.UnitStrings);
+				form.ComboBoxZUnit.Items.AddRange(unitList.UnitStrings);
+				// No default unit selects nothing (index -1).
+				form.ComboBoxXYUnit.SelectedIndex = this.appSetting.XYUnit.HasValue ? Array.IndexOf(unitList.Units, this.appSetting.XYUnit.Value) : -1;
+				form.ComboBoxZUnit.SelectedIndex = this.appSetting.ZUnit.HasValue ? Array.IndexOf(unitList.Units, this.appSetting.ZUnit.Value) : -1;
+				form.DecimalDigitsCommand.Value = settings.DecimalDigits;
 				if (((Form)form).ShowDialog(this.MainForm) == DialogResult.OK)
 				{
-					settings.DecimalDigits = form.DecimalDigits;
+					if (form.ComboBoxXYUnit.SelectedIndex >= 0)
+					{
+						this.appSetting.XYUnit = unitList.Units[form.ComboBoxXYUnit.SelectedIndex];
+					}
+					if (form.ComboBoxZUnit.SelectedIndex >= 0)
+					{
+						this.appSetting.ZUnit = unitList.Units[form.ComboBoxZUnit.SelectedIndex];
+					}
+					this.appSetting.Save();
+					settings.Reload();
+					settings.DecimalDigits = (int)form.DecimalDigitsCommand.Value;
 					settings.Save();
+					MeasurementValueStringMaker.SetDecimalDigits(settings.DecimalDigits);
+					foreach (IDocumentForm docForm in this.documentManager.DocumentForms)
+					{
+						this.documentManager.GetDocument(docForm).Data.ApplicationData.DecimalDigits = settings.DecimalDigits;
+					}
 				}
 			}
 			((Form)form).Dispose();
