@@ -488,6 +488,21 @@ namespace MiraTo.M3DApp
 
 		private void JoinViewCommands()
 		{
+			// The rest of the 3D and 2D view commands are joined by each document's
+			// D3ViewController and D2ViewController; here only the switches between the views.
+			this.commands.D3ViewCommands.D2ViewCommand.Execute += (sender, e) =>
+				this.documentManager.SetDocumentFormMode(D3DocumentFormMode.ShowD2);
+			this.commands.D2ViewCommands.D3ViewCommand.Execute += (sender, e) =>
+				this.documentManager.SetDocumentFormMode(D3DocumentFormMode.ShowD3);
+			this.commands.CommonViewCommands.ShowProfileLineCommand.Execute += (sender, e) =>
+			{
+				D3MeasurementDocument document = this.documentManager.CurrentDocument;
+				if (document != null)
+				{
+					document.ProfileLineVisible = this.commands.CommonViewCommands.ShowProfileLineCommand.Checked;
+					this.documentManager.CurrentForm.Render();
+				}
+			};
 			this.commands.CommonViewCommands.DocumentFormModeCommand.Execute += (sender, e) =>
 				this.documentManager.SetDocumentFormMode(this.commands.CommonViewCommands.DocumentFormModeCommand.SelectedValue);
 
@@ -995,6 +1010,12 @@ namespace MiraTo.M3DApp
 			window.TileCommand.Enabled = hasDocument;
 			window.LineUpAllCommand.Enabled = hasDocument;
 			window.LineUpSubCommand.Enabled = hasDocument;
+
+			this.commands.CommonViewCommands.ShowProfileLineCommand.Enabled = hasDocument;
+			if (hasDocument)
+			{
+				this.commands.CommonViewCommands.ShowProfileLineCommand.Checked = document.ProfileLineVisible;
+			}
 
 			this.mainForm.SetDocumentMenusEnabled(true);
 		}
