@@ -500,7 +500,8 @@ namespace MiraTo.M3DApp
 				if (document != null)
 				{
 					document.ProfileLineVisible = this.commands.CommonViewCommands.ShowProfileLineCommand.Checked;
-					this.documentManager.CurrentForm.Render();
+					// The profile controller draws the line by the document's flag.
+					this.documentManager.CurrentControllers.ProfileController.UpdateProfileLine();
 				}
 			};
 			this.commands.CommonViewCommands.DocumentFormModeCommand.Execute += (sender, e) =>
