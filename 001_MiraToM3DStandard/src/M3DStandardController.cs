@@ -5,7 +5,13 @@ using MiraTo.M3DStandard.ProductInfo;
 
 namespace MiraTo.M3DStandard
 {
-    // IStandardMainController stands in StandardMainController.cs (the fuller copy, over IMainController).
+    /// <summary>
+    /// M3DStandardを起動する時のC# mainを持つクラス
+    /// </summary>
+    internal interface IStandardMainController : System.IDisposable
+    {
+        void Run();
+    }
 
     /// <summary>
     /// Startup kinds. The values are explicit and 2 is unused, so new members must not reuse them

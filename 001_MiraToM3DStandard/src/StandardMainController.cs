@@ -10,13 +10,7 @@ using MiraTo.M3DStandard.ProductInfo;
 
 namespace MiraTo.M3DStandard
 {
-	/// <summary>
-	/// 標準3次元測定コントローラーのインターフェースです。
-	/// </summary>
-	interface IStandardMainController : IMainController
-	{
-		void Run();
-	}
+	// IStandardMainController stands in M3DStandardController.cs (built once, there).
 
 
 	/// <summary>
