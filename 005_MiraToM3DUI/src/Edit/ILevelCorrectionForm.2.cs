@@ -7,14 +7,10 @@ namespace MiraTo.M3DUI.Edit
     /// Disposable dialog; the D2ViewerControl lets the caller draw or pick the reference area on
     /// it.
     /// </summary>
-    public interface ILevelCorrectionForm : IDisposable
+    public partial interface ILevelCorrectionForm : IDisposable
     {
         #region プロパティ
 
-        LevelCorrectionCommandSet CommandSet { get; }
-
-        /// <summary> 種別D2のビューアコントロールを取得します </summary>
-        D2ViewerCtrl D2ViewerControl { get; }
         #endregion
     }
 }

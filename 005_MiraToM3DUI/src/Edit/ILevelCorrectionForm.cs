@@ -2,7 +2,7 @@ using MiraTo.M3DUI.D2View;
 
 namespace MiraTo.M3DUI.Edit
 {
-    public interface ILevelCorrectionForm
+    public partial interface ILevelCorrectionForm
     {
         /// <summary>
         /// 操作を行うビューア
@@ -21,7 +21,7 @@ namespace MiraTo.M3DUI.Edit
     /// Setter only: callers can switch the three-point option's controls on or off but never read
     /// the state back.
     /// </summary>
-    public interface ILevelCorrectionFormWithBaseArea
+    public partial interface ILevelCorrectionFormWithBaseArea
     {
         /// <summary>
         /// BaseArea で 3点指定選択オプションの有効/無効状態

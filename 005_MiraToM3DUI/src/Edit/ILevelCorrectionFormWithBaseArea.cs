@@ -9,13 +9,11 @@ namespace MiraTo.M3DUI.Edit
     /// <summary>
     /// The setter alone is exposed; it decides whether the base area can be taken from 3D points.
     /// </summary>
-    public interface ILevelCorrectionFormWithBaseArea : ILevelCorrectionForm, IDisposable
+    public partial interface ILevelCorrectionFormWithBaseArea : ILevelCorrectionForm, IDisposable
     {
 
         #region プロパティ  
 
-        /// <summary> 元座標の設定が有効かを指定する値を設定します </summary>
-        bool BaseArea3DPointOptionEnable { set; }
         #endregion
     }
 }
