@@ -14,7 +14,7 @@ public class ColorBar : Panel
     {
         // Skips repainting an unchanged built-in scale, but a user palette always repaints because
         // its colours may differ under the same enum value.
-        if (pseudoColor == this.pseudoColor && pseudoColor != PseudoColors.UserPseudoColor)
+        if (pseudoColor == this.pseudoColor && pseudoColor != PseudoColors.User)
         {
             return;
         }
@@ -27,7 +27,7 @@ public class ColorBar : Panel
     protected override void OnPaint(PaintEventArgs e)
     {
         base.OnPaint(e);
-        if (pseudoColor != PseudoColors.UserPseudoColor)
+        if (pseudoColor != PseudoColors.User)
         {
             for (int i = 0; i < base.Width - 1; i++)
             {

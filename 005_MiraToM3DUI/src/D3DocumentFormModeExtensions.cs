@@ -20,5 +20,13 @@ namespace MiraTo.M3DUI
         {
             return (mode & D3DocumentFormMode.ShowD2) != 0;
         }
+
+        /// <summary>
+        /// True when the mode shows both viewers (ShowD3D2).
+        /// </summary>
+        public static bool IsShowD3AndD2(this D3DocumentFormMode mode)
+        {
+            return (mode & D3DocumentFormMode.ShowD3D2) == D3DocumentFormMode.ShowD3D2;
+        }
     }
 }

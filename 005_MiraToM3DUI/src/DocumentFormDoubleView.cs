@@ -8,7 +8,6 @@ using MiraTo.M3DUI.D2View;
 using MiraTo.M3DUI.CustomControls;
 using MiraTo.D3Viewer.Core;
 using MiraTo.D2Model;
-using MiraTo.D2Model.Primitive;
 using Logging;
 
 namespace MiraTo.M3DUI

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Drawing = System.Drawing;
-using MiraTo.D2Model.Primitive;
 using MiraTo.D3Viewer.Core;
 using MiraTo.M3DUI.CustomControls;
 using MiraTo.M3DUI.D2View;

@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using MiraTo.D2Model.Boundaries;
-using MiraTo.D2Model.Models;
 using MiraTo.D3Viewer.Core;
 
 namespace MiraTo.M3DUI.Edit

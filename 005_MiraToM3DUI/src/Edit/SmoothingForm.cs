@@ -26,7 +26,7 @@ namespace MiraTo.M3DUI.Edit
 
             this.cmdSmoothingMethod = new SelectedCommandComponent<SmoothingMethods>(components);
             this.cmdSmoothingMethod.AddControl(new RadioButton[] { radExponentialMoving, radWeightedMovin },
-                new SmoothingMethods[] { SmoothingMethods.Exponential, SmoothingMethods.Weighted });
+                new SmoothingMethods[] { SmoothingMethods.ExponentialMovingAverage, SmoothingMethods.WeightedMovingAverage });
 
             this.cmdDimensionals = new SelectedCommandComponent<SmoothingDimensional>(components);
             this.cmdDimensionals.AddControl(new RadioButton[] { radOneDimensional, radTwoDimensional },
