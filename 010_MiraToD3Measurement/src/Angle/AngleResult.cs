@@ -20,7 +20,7 @@ namespace MiraTo.D3Measurement.Angle
 	/// 断面の角度計測結果: the angle (degrees, 0..180) between two lines given in one common unit
 	/// on both axes (see MakeNormalizedLine).
 	/// </summary>
-	public class AngleResult : IMeasurementResult
+	public class AngleResult : IMeasurementResult, IProfileBasedResult
 	{
 		public AngleResult(LineRoiD normalizedLine1, LineRoiD normalizedLine2, ProfileResult sourceProfile)
 		{

@@ -19,7 +19,7 @@ namespace MiraTo.D3Measurement.Radius
 	/// circle is fitted: by least squares to the points between two point numbers, or through
 	/// three points. Measured is false when no circle results (e.g. points on a line).
 	/// </summary>
-	public class RadiusResult : IMeasurementResult
+	public class RadiusResult : IMeasurementResult, IProfileBasedResult
 	{
 		private readonly int[] indices;
 		private Circle circle;

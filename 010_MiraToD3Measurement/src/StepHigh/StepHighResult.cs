@@ -31,7 +31,7 @@ namespace MiraTo.D3Measurement.StepHigh
 	/// height at the measured area's center on the line through the two base means at their
 	/// centers. The step is the measured area's mean height minus the base height.
 	/// </summary>
-	public class StepHighResult : IMeasurementResult
+	public class StepHighResult : IMeasurementResult, IProfileBasedResult
 	{
 		/// <summary>基準区間 1 つ</summary>
 		public StepHighResult(int baseLeft, int baseRight, int measureLeft, int measureRight, ProfileResult sourceProfile)

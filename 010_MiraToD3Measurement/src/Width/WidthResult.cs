@@ -6,7 +6,7 @@ namespace MiraTo.D3Measurement.Width
 	/// <summary>
 	/// 断面の幅計測結果: two widths, each between two point numbers of the source profile.
 	/// </summary>
-	public class WidthResult : IMeasurementResult
+	public class WidthResult : IMeasurementResult, IProfileBasedResult
 	{
 		public WidthResult(int width1Index1, int width1Index2, int width2Index1, int width2Index2, ProfileResult sourceProfile)
 		{
