@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace MiraTo.D3Measurement.Profile
 {
@@ -17,25 +18,10 @@ namespace MiraTo.D3Measurement.Profile
 		/// </summary>
 		public static void Regress(int[] data, Calibration zCalib)
 		{
-			int n = data.Length;
-			if (n < 2)
+			var heights = Regress(data.Select(v => zCalib.GetCalibValue(v)).ToArray());
+			for (int i = 0; i < data.Length; i++)
 			{
-				return;
-			}
-			double sx = 0, sy = 0, sxx = 0, sxy = 0;
-			for (int i = 0; i < n; i++)
-			{
-				double y = zCalib.GetCalibValue(data[i]);
-				sx += i;
-				sy += y;
-				sxx += (double)i * i;
-				sxy += i * y;
-			}
-			double slope = (n * sxy - sx * sy) / (n * sxx - sx * sx);
-			double intercept = (sy - slope * sx) / n;
-			for (int i = 0; i < n; i++)
-			{
-				data[i] = zCalib.CalcOriginalValue(zCalib.GetCalibValue(data[i]) - (slope * i + intercept));
+				data[i] = zCalib.CalcOriginalValue(heights[i]);
 			}
 		}
 
@@ -52,11 +38,45 @@ namespace MiraTo.D3Measurement.Profile
 		/// <param name="zCalib">高さのキャリブレーション</param>
 		public static void PassFilter(int[] data, ProfileFilterType type, double cutoff, bool periodic, Calibration sectionCalib, Calibration zCalib)
 		{
-			int n = data.Length;
 			double pitch = Calibration.Convert(sectionCalib.Slope, sectionCalib.Unit, CalibrationUnit.nm);
+			var heights = PassFilter(data.Select(v => zCalib.GetCalibValue(v)).ToArray(), type, cutoff, periodic, pitch);
+			for (int i = 0; i < data.Length; i++)
+			{
+				data[i] = zCalib.CalcOriginalValue(heights[i]);
+			}
+		}
+
+		/// <summary>最小二乗直線 (点番号に対する) を引いた高さ</summary>
+		internal static double[] Regress(double[] heights)
+		{
+			int n = heights.Length;
+			if (n < 2)
+			{
+				return (double[])heights.Clone();
+			}
+			double sx = 0, sy = 0, sxx = 0, sxy = 0;
+			for (int i = 0; i < n; i++)
+			{
+				sx += i;
+				sy += heights[i];
+				sxx += (double)i * i;
+				sxy += i * heights[i];
+			}
+			double slope = (n * sxy - sx * sy) / (n * sxx - sx * sx);
+			double intercept = (sy - slope * sx) / n;
+			return heights.Select((h, i) => h - (slope * i + intercept)).ToArray();
+		}
+
+		/// <summary>
+		/// Gaussian フィルタを掛けた高さ. pitch は 1 点あたりの長さ [nm]. A cutoff or pitch that is not
+		/// positive leaves the heights as they are.
+		/// </summary>
+		internal static double[] PassFilter(double[] heights, ProfileFilterType type, double cutoff, bool periodic, double pitch)
+		{
+			int n = heights.Length;
 			if (n == 0 || !(cutoff > 0) || !(pitch > 0))
 			{
-				return;
+				return (double[])heights.Clone();
 			}
 			// The weights are taken out to one cutoff length each side (beyond it they are < 1e-5).
 			int half = (int)Math.Ceiling(cutoff / pitch);
@@ -67,11 +87,7 @@ namespace MiraTo.D3Measurement.Profile
 				weight[k] = Math.Exp(-Math.PI * t * t);
 			}
 
-			var height = new double[n];
-			for (int i = 0; i < n; i++)
-			{
-				height[i] = zCalib.GetCalibValue(data[i]);
-			}
+			var ret = new double[n];
 			for (int i = 0; i < n; i++)
 			{
 				double sum = 0, wsum = 0;
@@ -87,13 +103,33 @@ namespace MiraTo.D3Measurement.Profile
 						j = ((j % n) + n) % n;
 					}
 					double w = weight[Math.Abs(k)];
-					sum += w * height[j];
+					sum += w * heights[j];
 					wsum += w;
 				}
 				double mean = sum / wsum;
-				double value = type == ProfileFilterType.Lowpass ? mean : height[i] - mean;
-				data[i] = zCalib.CalcOriginalValue(value);
+				ret[i] = type == ProfileFilterType.Lowpass ? mean : heights[i] - mean;
 			}
+			return ret;
+		}
+
+		/// <summary>
+		/// 十点平均あらさ: mean of the five highest peaks minus mean of the five deepest valleys
+		/// (local extremes; fewer are used if there are fewer, NaN if there are none).
+		/// </summary>
+		internal static double GetTenPointHeight(double[] r)
+		{
+			var peaks = new System.Collections.Generic.List<double>();
+			var valleys = new System.Collections.Generic.List<double>();
+			for (int i = 1; i < r.Length - 1; i++)
+			{
+				if (r[i] > r[i - 1] && r[i] >= r[i + 1]) peaks.Add(r[i]);
+				if (r[i] < r[i - 1] && r[i] <= r[i + 1]) valleys.Add(r[i]);
+			}
+			if (peaks.Count == 0 || valleys.Count == 0)
+			{
+				return double.NaN;
+			}
+			return peaks.OrderByDescending(v => v).Take(5).Average() - valleys.OrderBy(v => v).Take(5).Average();
 		}
 	}
 }

@@ -178,20 +178,7 @@ namespace MiraTo.D3Measurement.Profile
 		{
 			get
 			{
-				var r = GetRoughnessSegment();
-				var peaks = new System.Collections.Generic.List<double>();
-				var valleys = new System.Collections.Generic.List<double>();
-				for (int i = 1; i < r.Length - 1; i++)
-				{
-					if (r[i] > r[i - 1] && r[i] >= r[i + 1]) peaks.Add(r[i]);
-					if (r[i] < r[i - 1] && r[i] <= r[i + 1]) valleys.Add(r[i]);
-				}
-				double value = double.NaN;
-				if (peaks.Count > 0 && valleys.Count > 0)
-				{
-					value = peaks.OrderByDescending(v => v).Take(5).Average() - valleys.OrderBy(v => v).Take(5).Average();
-				}
-				return new MeasurementValue(value, GetRoughnessRzjisUnitString(XYCalibration, ZCalibration));
+				return new MeasurementValue(ProfileFilter.GetTenPointHeight(GetRoughnessSegment()), GetRoughnessRzjisUnitString(XYCalibration, ZCalibration));
 			}
 		}
 

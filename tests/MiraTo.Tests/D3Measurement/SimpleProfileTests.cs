@@ -6,6 +6,7 @@ using MiraTo.D3Measurement.Profile;
 using MiraTo.D3Measurement.SimpleProfile;
 using MiraTo.D3Measurement.SimpleProfile.Figure;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Circle;
+using MiraTo.D3Measurement.SimpleProfile.Measurement.Roughness;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.StepHigh;
 using Xunit;
 
@@ -96,6 +97,28 @@ namespace MiraTo.Tests
 			var expected = new MiraTo.D2Model.Circle(new[] { new MiraTo.D2Model.PointD(0, half[0]), new MiraTo.D2Model.PointD(50000, half[50]), new MiraTo.D2Model.PointD(100000, half[100]) });
 			Assert.Equal(expected.Radius, copy.Radius.Value, 6);
 			Assert.InRange(result.Radius.Value, 199990, 200010);
+		}
+
+		[Fact]
+		public void RoughnessOfAShortWaveOnATiltAndItsUpdates()
+		{
+			// A 10 μm wave of 100 nm on a tilt; the cutoff of 80 μm keeps the wave as roughness.
+			var heights = Enumerable.Range(0, 100).Select(i => (int)Math.Round(100 * Math.Sin(2 * Math.PI * i / 10)) + 3 * i).ToArray();
+			var line = Line(heights);
+			var result = new SimpleProfileRoughnessResult(line, 80, double.NaN);
+			Assert.Equal(80000, result.CutoffItem.Value);
+			Assert.InRange(result.Ra.Value, 58, 65);
+			Assert.InRange(result.Rz.Value, 185, 210);
+			Assert.InRange(result.RzJis.Value, 185, 210);
+			Assert.InRange(result.WavinessCurve.YMax, -10, 10);
+
+			result.CutoffRatio = 0.5;
+			Assert.Equal(0.5 * 99000, result.CutoffItem.Value);
+
+			// New section data on the line are measured again: a flat line has no roughness.
+			line.SectionDataNm = Line(new int[100]).SectionDataNm;
+			Assert.Equal(0, result.Ra.Value, 9);
+			result.Dispose();
 		}
 	}
 }
