@@ -8,6 +8,7 @@ using MiraTo.D3Measurement.SimpleProfile.Figure;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Circle;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Roughness;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.StepHigh;
+using MiraTo.D3Measurement.SimpleProfile.Measurement.Width;
 using Xunit;
 
 namespace MiraTo.Tests
@@ -119,6 +120,21 @@ namespace MiraTo.Tests
 			line.SectionDataNm = Line(new int[100]).SectionDataNm;
 			Assert.Equal(0, result.Ra.Value, 9);
 			result.Dispose();
+		}
+
+		[Fact]
+		public void WidthBetweenSnappedLinesFollowsTheLines()
+		{
+			var line = Line(new int[10]);
+			var end = new SimpleProfileSnappingVerticalLine();
+			end.SetSectionData(line.SectionDataNm);
+			end.X = 4800;
+			var result = new SimpleProfileWidthResult(line, new SimpleProfileSnappingVerticalLine { X = 1200 }, end, new SimpleProfileHorizontalSegment());
+			// Both lines snap to the samples, 1000 nm apart.
+			Assert.Equal(4000, result.Width.Value);
+			end.X = 8100;
+			Assert.Equal(7000, result.Width.Value);
+			Assert.Equal(8000, result.MeasurementSegment.X2);
 		}
 	}
 }
