@@ -10,6 +10,7 @@ using System;
 
 namespace MiraTo.M3DApp.Profile
 {
+	using LinearFunction = MiraTo.D2Model.LinearFunction;
 	public static class ProfileUtility
 	{
 		#region IsReverse

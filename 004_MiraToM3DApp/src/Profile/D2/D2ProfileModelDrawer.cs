@@ -8,7 +8,7 @@ namespace MiraTo.M3DApp.Profile.D2
 	/// 2Dビューにプロファイル結果のモデルをまとめて描画します。共通の表示設定は描画の直前に各モデルへ渡します。
 	/// 計測中のプロファイル線は <see cref="MeasuringProfileLine"/> として別のモデルで描画します。
 	/// </summary>
-	internal class D2ProfileModelDrawer : ID2Model
+	public class D2ProfileModelDrawer : ID2Model
 	{
 		List<ID2ProfileResultModel> models = new List<ID2ProfileResultModel>();
 		ID2ProfileResultModel selected = null;

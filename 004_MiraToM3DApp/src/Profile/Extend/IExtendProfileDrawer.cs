@@ -12,7 +12,7 @@ namespace MiraTo.M3DApp.Profile.Extend
         /// <summary>
         /// 表示中の断面情報。
         /// </summary>
-        ProfileResult CurrentProfileResult { get; set; }
+        ProfileResult CurrentProfileResult { set; }
 
         /// <summary>
         /// 計測結果を描画する。

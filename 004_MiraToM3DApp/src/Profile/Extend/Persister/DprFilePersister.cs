@@ -11,6 +11,7 @@ using MiraTo.M3DApp.Common.DataPersister;
 using MiraTo.M3DApp.Common.FileIO;
 
 namespace MiraTo.M3DApp.Profile.Extend.Persister {
+    using LinearFunction = MiraTo.D2Model.LinearFunction;
     /// <summary>
     /// Dprファイルデータの永続化を行うクラス
     /// </summary>
@@ -72,8 +73,8 @@ namespace MiraTo.M3DApp.Profile.Extend.Persister {
             XmlElement endElement = (XmlElement)_xmlElement.SelectSingleNode(Element_End);
             XmlElement fixedDirectionElement = (XmlElement)_xmlElement.SelectSingleNode(Element_FixedDirection);
             //変換後データの復元
-            ProfileLineRoi location = new ProfileLineRoi(startElement.InnerText.ParsePoint(), 
-                                                        endElement.InnerText.ParsePoint(), 
+            ProfileLineRoi location = new ProfileLineRoi(DataParser.ParsePoint(startElement.InnerText), 
+                                                        DataParser.ParsePoint(endElement.InnerText), 
                                                         fixedDirectionElement != null && Convert.ToBoolean(fixedDirectionElement.InnerText));
             SectionData data = _data.ModelData.HeightData.GetSectionData(location.Start, location.End);
             XmlElement slopeElement = (XmlElement)_xmlElement.SelectSingleNode(Element_Slope);

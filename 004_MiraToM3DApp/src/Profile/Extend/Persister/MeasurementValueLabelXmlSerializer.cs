@@ -21,7 +21,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Persister {
         public static void Serialize(XmlSerializeElement element, ChartLabelData label) {
             // Location and both unit names are written as text; Deserialize parses them back by
             // the same attribute names.
-            element.SetAttribute(AttrLocation, label.Location.ParseString());
+            element.SetAttribute(AttrLocation, DataParser.ParseString(label.Location));
             element.SetAttribute(AttrXUnit, label.XUnit.ToString());
             element.SetAttribute(AttrYUnit, label.YUnit.ToString());
         }
@@ -36,7 +36,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Persister {
                 // Enum.Parse is case-sensitive and throws on missing or unknown names, which the
                 // catch turns into null.
                 ChartLabelData label = new ChartLabelData {
-                    Location = element.GetAttribute(AttrLocation).ParsePointD(),
+                    Location = DataParser.ParsePointD(element.GetAttribute(AttrLocation)),
                     XUnit = (D3Measurement.CalibrationUnit)Enum.Parse(typeof(D3Measurement.CalibrationUnit), element.GetAttribute(AttrXUnit)),
                     YUnit = (D3Measurement.CalibrationUnit)Enum.Parse(typeof(D3Measurement.CalibrationUnit), element.GetAttribute(AttrYUnit))
                 };

@@ -11,7 +11,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Persister {
         private const string AttrUnit = "unit";
         public static void Serialize(XmlSerializeElement element, MeasurementValue value) {
             // The value is written with ParseString so TryParse below can read it back.
-            element.SetAttribute(AttrValue, value.Value.ParseString());
+            element.SetAttribute(AttrValue, DataParser.ParseString(value.Value));
             element.SetAttribute(AttrUnit, value.Unit);
         }
         public static MeasurementValue Deserialize(XmlSerializeElement element) {
