@@ -20,7 +20,7 @@ namespace MiraTo.D3Measurement.Angle
 	/// 断面の角度計測結果: the angle (degrees, 0..180) between two lines given in one common unit
 	/// on both axes (see MakeNormalizedLine).
 	/// </summary>
-	public class AngleResult : IMeasurementResult
+	public class AngleResult : IMeasurementResult, IProfileBasedResult
 	{
 		public AngleResult(LineRoiD normalizedLine1, LineRoiD normalizedLine2, ProfileResult sourceProfile)
 		{
@@ -39,17 +39,6 @@ namespace MiraTo.D3Measurement.Angle
 
 		/// <summary>2 線のなす角 [°]</summary>
 		public MeasurementValue Angle => new MeasurementValue(LineRoiD.GetAngle(Line1, Line2) * 180 / Math.PI, GetAngleUnitString());
-
-		/// <summary>角度 (rad)</summary>
-		public MeasurementItem[] Items
-		{
-			get
-			{
-				var item = new MeasurementItem(MeasurementItemType.ProfileAngle);
-				item.Value = LineRoiD.GetAngle(Line1, Line2);
-				return new[] { item };
-			}
-		}
 
 		/// <summary>線を新しい共通単位に移し、断面のキャリブレーションを変える</summary>
 		public void SetCalibration(Calibration newXYCalib, Calibration newZCalib)

@@ -19,7 +19,7 @@ namespace MiraTo.D3Measurement.Radius
 	/// circle is fitted: by least squares to the points between two point numbers, or through
 	/// three points. Measured is false when no circle results (e.g. points on a line).
 	/// </summary>
-	public class RadiusResult : IMeasurementResult
+	public class RadiusResult : IMeasurementResult, IProfileBasedResult
 	{
 		private readonly int[] indices;
 		private Circle circle;
@@ -54,17 +54,6 @@ namespace MiraTo.D3Measurement.Radius
 
 		/// <summary>中心の高さ (Z 単位)</summary>
 		public double CenterZ => Calibration.Convert(circle.Center.Y, GetUnit(SourceProfile.XYCalibration, SourceProfile.ZCalibration), SourceProfile.ZCalibration.Unit);
-
-		/// <summary>半径 (nm)</summary>
-		public MeasurementItem[] Items
-		{
-			get
-			{
-				var item = new MeasurementItem(MeasurementItemType.ProfileCircleRadius);
-				item.Value = Calibration.Convert(Radius.Value, GetUnit(SourceProfile.XYCalibration, SourceProfile.ZCalibration), CalibrationUnit.nm);
-				return new[] { item };
-			}
-		}
 
 		public void SetCalibration(Calibration newXYCalib, Calibration newZCalib)
 		{
