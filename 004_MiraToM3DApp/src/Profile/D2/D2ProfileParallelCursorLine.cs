@@ -10,6 +10,7 @@ using MiraTo.D3Measurement.Profile;
 
 namespace MiraTo.M3DApp.Profile.D2
 {
+	using LinearFunction = MiraTo.D2Model.LinearFunction;
 	internal class D2ProfileParallelCursorLine : D2LineBase
 	{
 		private IProfileLineCursorCollection cursors;

@@ -6,7 +6,7 @@ namespace MiraTo.M3DApp.Profile.D2
     /// <summary>
     /// 2Dビューで計測中のプロファイル線です。表示の設定は <see cref="D2ProfileModelDrawer"/> から渡されます。
     /// </summary>
-    internal interface ID2MeasuringProfileLine : ID2Model
+    public interface ID2MeasuringProfileLine : ID2Model
     {
         /// <summary>線の色</summary>
         Color Color { set; }

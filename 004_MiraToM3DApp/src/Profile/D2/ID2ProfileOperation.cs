@@ -14,7 +14,7 @@ namespace MiraTo.M3DApp.Profile.D2
         ProfileEditMode Mode { get; set; }
 
         /// <summary>結果を自動で追加するかどうか</summary>
-        bool AutoAdd { get; set; }
+        bool AutoAdd { set; }
 
         /// <summary>現在の計測結果</summary>
         ProfileResult CurrentResult { get; set; }
@@ -38,7 +38,7 @@ namespace MiraTo.M3DApp.Profile.D2
         ProfileResult[] MeasuringResults { get; }
 
         /// <summary>線の本数</summary>
-        int LineCount { get; }
+        int LineCount { set; }
 
         /// <summary>操作を開始する。</summary>
         void Initialize();

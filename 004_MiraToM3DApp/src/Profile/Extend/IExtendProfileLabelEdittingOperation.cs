@@ -18,7 +18,7 @@ namespace MiraTo.M3DApp.Profile.Extend
         event EventHandler EndDrag;
 
         /// <summary>断面情報</summary>
-        ProfileResult CurrentProfileResult { get; set; }
+        ProfileResult CurrentProfileResult { set; }
 
         /// <summary>ラベルに使用するフォント</summary>
         Font LabelFont { set; }
