@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp.Edit.LevelCorrection;
+using MiraTo.D3Measurement;
 using Xunit;
 
 namespace MiraTo.Tests
@@ -69,6 +70,30 @@ namespace MiraTo.Tests
 				Marshal.WriteInt16(src.DibBits, ((3 - 1) * 4 + 1) * 2, 0);
 				new FlattenBackground(src, 1, new Point(0, 0), new Point(3, 0), new Point(0, 3)).Correct(dest);
 				Assert.Equal(HeightData.MinValue, Heights(dest)[1 * 4 + 1]);
+			}
+		}
+
+		[Fact]
+		public void XyzCorrectionTurnsATiltedPlaneFlatAndKeepsTheZCalibrationSlope()
+		{
+			const int n = 8;
+			using (var src = new Dib(n, n, ImageTypes.Gray16))
+			using (var dest = new Dib(n, n, ImageTypes.Gray16))
+			using (var mask = new MaskData(n, n, true))
+			{
+				// 1 um per pixel, 0.01 um per raw step: a slope of 0.1 along X.
+				for (int y = 0; y < n; y++)
+					for (int x = 0; x < n; x++)
+						Marshal.WriteInt16(src.DibBits, ((n - 1 - y) * n + x) * 2, (short)(1000 + 10 * x));
+				var corrector = new FlattenBackgroundXyz(src, new Calibration(1.0, CalibrationUnit.um), new Calibration(0.01, CalibrationUnit.um));
+				Assert.True(corrector.IsAbleFlatten());
+				corrector.Correct(dest, mask, null, null, out int baseHeight, out Calibration newZ);
+
+				Assert.Equal(1035, baseHeight);
+				Assert.Equal(0.01, newZ.Slope, 9);
+				ushort first = (ushort)Marshal.ReadInt16(dest.DibBits, 0);
+				for (int i = 0; i < n * n; i++)
+					Assert.Equal(first, (ushort)Marshal.ReadInt16(dest.DibBits, i * 2));
 			}
 		}
 	}
