@@ -2,11 +2,6 @@
 アプリケーション設定
 *************************************************/
 using System;
-using MiraTo.Exceptions;
-using MiraTo.Gui;
-using MiraTo.Import;
-using MiraTo.Export;
-using MiraTo.Kernel;
 using MiraTo.M3DApp;
 using MiraTo.M3DApp.PointHeightEx.CircleMeasurement;
 using MiraTo.M3DApp.PointHeightEx.LineIntersection;
@@ -16,7 +11,7 @@ using MiraTo.M3DApp.Profile;
 using MiraTo.M3DApp.Geometry;
 using MiraTo.M3DApp.AreaHeight;
 using MiraTo.M3DApp.M3DProperties;
-using MiraTo.Logging;
+using Logging;
 using MiraTo.M3DApp.Profile.Extend;
 using MiraTo.M3DApp.SurfaceRoughness;
 using MiraTo.M3DApp.Profile.Csv;

@@ -1,7 +1,4 @@
 using System;
-using MiraTo.Gui;
-using MiraTo.Import;
-using MiraTo.Kernel;
 using MiraTo.M3DApp.PointHeightEx.CircleMeasurement;
 using MiraTo.M3DApp.PointHeightEx.LineIntersection;
 using MiraTo.M3DApp.PointHeightEx.RelativePoint;
@@ -10,8 +7,7 @@ using MiraTo.M3DApp.Profile;
 using MiraTo.M3DApp.AreaHeight;
 using MiraTo.M3DApp.SimpleProfile;
 using MiraTo.M3DApp.M3DProperties;
-using MiraTo.Exceptions;
-using MiraTo.Logging;
+using Logging;
 
 namespace MiraTo.M3DApp
 {

@@ -1,6 +1,6 @@
 using System;
 using MiraTo.D3Viewer.Core.Logging;
-using MiraTo.Logging;
+using Logging;
 
 namespace MiraTo.M3DApp.Common
 {

@@ -1,5 +1,5 @@
 using System;
-using MiraTo.Logging;
+using Logging;
 using MiraTo.M3DApp.M3DProperties;
 
 namespace MiraTo.M3DApp.Common

@@ -1,5 +1,4 @@
 using MiraTo.M3DApp.M3DProperties;
-using MiraTo.M3DApp.M3DProperties.Serialization;
 using MiraTo.D3Viewer.Core;
 
 namespace MiraTo.M3DApp.M3DProperties

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using MiraTo.M3DApp.Config;
 using System.Drawing;
 
 namespace MiraTo.M3DApp.M3DProperties

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Design;
+using MiraTo.M3DUI.CustomControls.PropertyGridComponent;
 
 namespace MiraTo.M3DApp.Common.MeasurementResult
 {
