@@ -5,6 +5,7 @@ using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.D3Measurement.SimpleProfile;
 using MiraTo.D3Measurement.SimpleProfile.Figure;
+using MiraTo.D3Measurement.SimpleProfile.Measurement.Angle;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Circle;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Roughness;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.StepHigh;
@@ -135,6 +136,32 @@ namespace MiraTo.Tests
 			end.X = 8100;
 			Assert.Equal(7000, result.Width.Value);
 			Assert.Equal(8000, result.MeasurementSegment.X2);
+		}
+
+		[Fact]
+		public void AngleOfAVIsTakenOnTheSideOfTheMeasurementPoint()
+		{
+			// A V with its vertex at 5 μm: falling 1 nm per nm on the left, rising 2 nm per nm on the right.
+			var line = Line(Enumerable.Range(0, 11).Select(i => i < 5 ? 1000 * (5 - i) : 2000 * (i - 5)).ToArray());
+			Func<double, SimpleProfileSnappingPoint> at = x => { var p = new SimpleProfileSnappingPoint(); p.SetSectionData(line.SectionDataNm); p.X = x; return p; };
+			double inside = Math.Acos(1 / Math.Sqrt(10));
+
+			var v = new SimpleProfile3PointAngleResult(line, at(0), at(5000), at(10000), new MiraTo.D2Model.PointD(5000, 5000));
+			Assert.Equal(inside, v.Angle.Value, 9);
+			Assert.Equal(new MiraTo.D2Model.PointD(5000, 0), v.MeasurementArc.CenterPoint.Point);
+			// Below and right of the vertex lies the other sector.
+			v.MeasurementArc.MeasurementPoint = new MiraTo.D2Model.PointD(9000, 0);
+			Assert.Equal(Math.PI - inside, v.Angle.Value, 9);
+
+			var approx = new SimpleProfileApproxLineAngleResult(line,
+				new SimpleProfileLineApprox(new SimpleProfileHorizontalSection(new SimpleProfileVerticalLine { X = 0 }, new SimpleProfileVerticalLine { X = 4000 })),
+				new SimpleProfileLineApprox(new SimpleProfileHorizontalSection(new SimpleProfileVerticalLine { X = 6000 }, new SimpleProfileVerticalLine { X = 10000 })),
+				new MiraTo.D2Model.PointD(5000, 5000));
+			Assert.Equal(inside, approx.Angle.Value, 9);
+
+			// Against the horizontal through the first point the left arm makes 45 degrees.
+			var two = new SimpleProfile2PointAngleResult(line, at(0), at(5000), new MiraTo.D2Model.PointD(4000, 4500));
+			Assert.Equal(Math.PI / 4, two.Angle.Value, 9);
 		}
 	}
 }

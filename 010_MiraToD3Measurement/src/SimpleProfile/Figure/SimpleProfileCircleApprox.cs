@@ -28,7 +28,7 @@ namespace MiraTo.D3Measurement.SimpleProfile.Figure
 				{
 					for (int i = 0; i < sd.Count; i++)
 					{
-						if (sd.XArray[i] >= HorizontalSection.MinX && sd.XArray[i] <= HorizontalSection.MaxX)
+						if (sd.XArray[i] >= HorizontalSection.StartXNear && sd.XArray[i] <= HorizontalSection.EndXNear)
 						{
 							xs.Add(sd.XArray[i]);
 							ys.Add(sd.YArray[i]);

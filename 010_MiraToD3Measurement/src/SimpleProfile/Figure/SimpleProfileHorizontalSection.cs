@@ -20,10 +20,10 @@ namespace MiraTo.D3Measurement.SimpleProfile.Figure
 		public ISimpleProfileVerticalLine Line2 { get; }
 
 		/// <summary>区間の左端 (小さい方の X)</summary>
-		public double MinX => Math.Min(Line1.X, Line2.X);
+		public double StartXNear => Math.Min(Line1.X, Line2.X);
 
 		/// <summary>区間の右端 (大きい方の X)</summary>
-		public double MaxX => Math.Max(Line1.X, Line2.X);
+		public double EndXNear => Math.Max(Line1.X, Line2.X);
 
 		public override void SetSectionData(SectionDataNm sectionData)
 		{

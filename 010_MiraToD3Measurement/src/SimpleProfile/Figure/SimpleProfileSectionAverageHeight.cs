@@ -55,7 +55,7 @@ namespace MiraTo.D3Measurement.SimpleProfile.Figure
 			{
 				return;
 			}
-			double min = Section.MinX, max = Section.MaxX;
+			double min = Section.StartXNear, max = Section.EndXNear;
 			double sum = 0;
 			int count = 0;
 			for (int i = 0; i < sd.Count; i++)

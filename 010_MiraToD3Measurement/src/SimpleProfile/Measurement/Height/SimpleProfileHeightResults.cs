@@ -67,7 +67,7 @@ namespace MiraTo.D3Measurement.SimpleProfile.Measurement.Height
 			var sd = Section?.SectionData;
 			if (sd != null)
 			{
-				var ys = Enumerable.Range(0, sd.Count).Where(i => sd.XArray[i] >= Section.MinX && sd.XArray[i] <= Section.MaxX).Select(i => sd.YArray[i]).ToArray();
+				var ys = Enumerable.Range(0, sd.Count).Where(i => sd.XArray[i] >= Section.StartXNear && sd.XArray[i] <= Section.EndXNear).Select(i => sd.YArray[i]).ToArray();
 				((SimpleProfileHorizontalLine)Height1).Y = ys.Length == 0 ? double.NaN : ys.Max();
 				((SimpleProfileHorizontalLine)Height2).Y = ys.Length == 0 ? double.NaN : ys.Min();
 			}

@@ -106,7 +106,7 @@ namespace MiraTo.D3Measurement.SimpleProfile.Measurement.StepHigh
 		/// <summary>基準の高さ (位置 x で)</summary>
 		protected double GetBaseHeight(double x)
 		{
-			var cx = BaseSections.Select(s => (s.Section.MinX + s.Section.MaxX) / 2).ToArray();
+			var cx = BaseSections.Select(s => (s.Section.StartXNear + s.Section.EndXNear) / 2).ToArray();
 			var cy = BaseSections.Select(s => s.Y).ToArray();
 			if (cx.Length == 1 || cx.Max() == cx.Min())
 			{
