@@ -1,0 +1,55 @@
+using System.Windows.Forms;
+
+namespace MiraTo.M3DUI.D3View
+{
+    /// <summary>
+    /// 3D表示の角度のパレット：X/Y/Z軸回りの角度とズーム、マウス操作の対象（角度／ズーム）、
+    /// 角度固定、回転軸固定、角度の登録
+    /// </summary>
+    public class AngleControl : UserControl, IAngleControl, IControlPalette
+    {
+        private readonly CustomControls.CustomNumericUpDown nudAngleX;
+        private readonly CustomControls.CustomNumericUpDown nudAngleY;
+        private readonly CustomControls.CustomNumericUpDown nudAngleZ;
+        private readonly CustomControls.CustomNumericUpDown nudZoom;
+        private readonly RadioButton radAngle;
+        private readonly RadioButton radZoom;
+        private readonly CheckBox chkFixed;
+        private readonly CheckBox chkRotationAxisFixed;
+        private readonly Button btnRegistration;
+
+        public AngleControl()
+        {
+            FlowLayoutPanel column = PaletteLayout.Column(this);
+            this.nudAngleX = PaletteLayout.Number(-360, 360, 1);
+            this.nudAngleY = PaletteLayout.Number(-360, 360, 1);
+            this.nudAngleZ = PaletteLayout.Number(-360, 360, 1);
+            this.nudZoom = PaletteLayout.Number(0, 100000, 2);
+            this.radAngle = PaletteLayout.RadioButton("Angle");
+            this.radZoom = PaletteLayout.RadioButton("Zoom");
+            this.chkFixed = PaletteLayout.CheckBox("Fix angle");
+            this.chkRotationAxisFixed = PaletteLayout.CheckBox("Fix rotation axis");
+            this.btnRegistration = PaletteLayout.Button("Register");
+            PaletteLayout.Row(column, "X", this.nudAngleX);
+            PaletteLayout.Row(column, "Y", this.nudAngleY);
+            PaletteLayout.Row(column, "Z", this.nudAngleZ);
+            PaletteLayout.Row(column, "Zoom", this.nudZoom);
+            PaletteLayout.Row(column, null, this.radAngle, this.radZoom);
+            PaletteLayout.Row(column, null, this.chkFixed, this.chkRotationAxisFixed);
+            PaletteLayout.Row(column, null, this.btnRegistration);
+        }
+
+        internal void BindCommands(AngleCommandSet _commands)
+        {
+            _commands.AngleXCommand.Add(this.nudAngleX);
+            _commands.AngleYCommand.Add(this.nudAngleY);
+            _commands.AngleZCommand.Add(this.nudAngleZ);
+            _commands.ZoomCommand.Add(this.nudZoom);
+            // Index 0 is the angle, 1 the zoom.
+            _commands.AngleZoomSelectCommand.AddControl(new RadioButton[] { this.radAngle, this.radZoom });
+            _commands.FixedCommand.Add(this.chkFixed);
+            _commands.RotationAxisFixedCommand.Add(this.chkRotationAxisFixed);
+            _commands.RegistrationCommand.Add(this.btnRegistration);
+        }
+    }
+}
