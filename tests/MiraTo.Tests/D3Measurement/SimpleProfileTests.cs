@@ -7,6 +7,7 @@ using MiraTo.D3Measurement.SimpleProfile;
 using MiraTo.D3Measurement.SimpleProfile.Figure;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Angle;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Circle;
+using MiraTo.D3Measurement.SimpleProfile.Measurement.Comparison;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Roughness;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.StepHigh;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Width;
@@ -162,6 +163,20 @@ namespace MiraTo.Tests
 			// Against the horizontal through the first point the left arm makes 45 degrees.
 			var two = new SimpleProfile2PointAngleResult(line, at(0), at(5000), new MiraTo.D2Model.PointD(4000, 4500));
 			Assert.Equal(Math.PI / 4, two.Angle.Value, 9);
+		}
+
+		[Fact]
+		public void ComparisonWithAFlatBaseMeasuresTheBumpAndTheDip()
+		{
+			// (Raw heights below 0 count as missing, so the base sits at 10.)
+			var baseLine = Line(Enumerable.Repeat(10, 10).ToArray());
+			var curve = new SimpleProfileComparisonBaseCurve();
+			curve.SetValues(baseLine.SectionDataNm.XArray, baseLine.SectionDataNm.YArray);
+			var result = new SimpleProfileComparisonResult(Line(new[] { 10, 10, 10, 20, 20, 10, 10, 5, 10, 10 }), curve);
+			Assert.Equal(4000, result.Width.Value);
+			Assert.Equal(10, result.Height.Value);
+			Assert.Equal(20000, result.UpperArea.Value, 9);
+			Assert.Equal(5000, result.LowerArea.Value, 9);
 		}
 	}
 }

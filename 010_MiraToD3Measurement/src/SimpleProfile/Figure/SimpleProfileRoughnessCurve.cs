@@ -14,3 +14,13 @@ namespace MiraTo.D3Measurement.SimpleProfile.Figure
 	{
 	}
 }
+
+namespace MiraTo.D3Measurement.SimpleProfile.Figure
+{
+	/// <summary>
+	/// 比較の基準曲線 (登録した断面)
+	/// </summary>
+	public class SimpleProfileComparisonBaseCurve : SimpleProfileCurve
+	{
+	}
+}
