@@ -1,0 +1,78 @@
+using System.Drawing;
+using MiraTo.D3Measurement;
+using MiraTo.D3Measurement.Profile;
+using MiraTo.M3DApp.Profile.Extend.Component;
+using MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI;
+using MiraTo.M3DApp.Profile.ProfileLineCursors;
+using MiraTo.M3DUI.M3DChart;
+using Xunit;
+
+namespace MiraTo.Tests
+{
+	using LinearFunction = MiraTo.D2Model.LinearFunction;
+
+	public class ProfileToolTests
+	{
+		/// <summary>Profile along row 0: 2 μm per pixel, 1 nm per height step.</summary>
+		private static ProfileResult Profile(params int[] heights)
+		{
+			var line = new ProfileLineRoi(new Point(0, 0), new Point(heights.Length - 1, 0), false);
+			return new ProfileResult(new ProfileLine(line, 0, heights.Length - 1), new[] { ProfileTests.Section(heights) },
+				new Calibration(2, CalibrationUnit.um), new Calibration(1, CalibrationUnit.nm), null, true, 80000);
+		}
+
+		[Fact]
+		public void VerticalCursorGivesTheProfileIndexAndRatioAtItsValue()
+		{
+			var profile = Profile(0, 1, 2, 3, 4, 5, 6, 7);
+			using (var cursor = new ProfileLineVerticalCursor(new M3DChartColorLine { Value = 6 }))
+			{
+				Assert.Equal(int.MinValue, cursor.Position);
+				Assert.False(cursor.Visible);
+
+				cursor.CurrentProfileResult = profile;
+				Assert.Equal(3, cursor.Position);
+				Assert.Equal(6 / 14.0, cursor.PositionRatio, 9);
+				Assert.Equal(new ProfileLineCursorStatus { Value = 6, Visible = true }.Value, cursor.GetStatus().Value);
+			}
+		}
+
+		[Fact]
+		public void ValnoTecLineIsMovedOntoTheInterpolatedProfileHeight()
+		{
+			var profile = Profile(0, 10, 20, 30, 40);
+			var line = new LinearFunction(0.5, 100);
+
+			// x = 3 μm lies between samples 1 (x 2, 10 nm) and 2 (x 4, 20 nm): the profile is 15 there.
+			Assert.True(LinearFunctionAdjuster.AdjustToProfile(line, 3, profile));
+			Assert.Equal(15, line.Calc(3), 9);
+			Assert.Equal(0.5, line.Slope);
+
+			// Outside the profile the line is left as it is.
+			Assert.False(LinearFunctionAdjuster.AdjustToProfile(line, 8.5, profile));
+			Assert.False(LinearFunctionAdjuster.AdjustToProfile(line, -0.5, profile));
+			Assert.Equal(15, line.Calc(3), 9);
+		}
+
+		[Fact]
+		public void SectionDataInterpolatesInsideItsRangeAndConvertsUnitsInPlace()
+		{
+			double[] xs = { 1, 3, 5 };
+			var data = new ExtendSectionData(xs, new double[] { 10, 20, 40 }, CalibrationUnit.um, CalibrationUnit.um);
+
+			Assert.Equal(15, data.XToY(2), 9);
+			Assert.Equal(20, data.XToY(3));
+			Assert.Equal(30, data.XToY(4), 9);
+			Assert.True(double.IsNaN(data.XToY(0.5)));
+			Assert.True(double.IsNaN(data.XToY(5.5)));
+
+			var copy = (ExtendSectionData)data.Clone();
+			data.ConvertUnit(CalibrationUnit.nm, CalibrationUnit.um);
+			Assert.Equal(new double[] { 1000, 3000, 5000 }, xs);
+			Assert.Equal(CalibrationUnit.nm, data.XUnit);
+			Assert.Equal(15, data.XToY(2000), 9);
+			// The clone keeps its own arrays.
+			Assert.Equal(3, copy.IndexToX(1));
+		}
+	}
+}
