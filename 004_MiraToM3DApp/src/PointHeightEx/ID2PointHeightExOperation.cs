@@ -1,0 +1,11 @@
+using MiraTo.D3Viewer.Core;
+
+namespace MiraTo.M3DApp.PointHeightEx
+{
+	/// <summary>
+	/// 拡張点高さ計測の 2D ビューア操作
+	/// </summary>
+	internal interface ID2PointHeightExOperation : ID2ViewerControlOperation
+	{
+	}
+}
