@@ -3,9 +3,7 @@ using System.Windows.Forms;
 
 using MiraTo;
 using MiraTo.M3DUI;
-using MiraTo.Visualize3D.UI;
 
-using MiraTo.Visualize3D.Plot2D;
 
 namespace MiraTo.M3DUI.Profile
 {

@@ -2,11 +2,7 @@ using System.Windows.Forms;
 using MiraTo.M3DUI.CommandComponents;
 using MiraTo.M3DUI;
 using MiraTo.M3DUI.Profile.Extend;
-using MiraTo.M3DUI.Profile.Extend.Gps.Circle;
 using MiraTo.M3DUI.CustomControls;
-using TeeChart;
-using MiraTo.D2Model.D2.Misc;
-using MiraTo.M3DUI.Resource;
 
 namespace MiraTo.M3DUI.Profile.Extend.SyteVex
 {
