@@ -79,6 +79,9 @@ namespace MiraTo.D3Measurement.Profile
 		/// <summary>比較プロファイルの X のずれ (XY 単位)</summary>
 		public double ComparisonProfileShiftX { get; set; }
 
+		/// <summary>比較プロファイルとの比較 (比較プロファイルが無ければ null)</summary>
+		public ProfileComparisonResult ComparisonResult => ComparisonProfile == null ? null : new ProfileComparisonResult(this);
+
 		/// <summary>固定幅</summary>
 		public double FixedWidth { get; set; }
 

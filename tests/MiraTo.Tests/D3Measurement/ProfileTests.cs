@@ -89,5 +89,24 @@ namespace MiraTo.Tests
 			Assert.False(ProfileMeasurer.GetFirstIntersection(p, new MiraTo.D2Model.LinearFunction(0, 30), 0, p.Length, out x));
 			Assert.Equal(-1, x);
 		}
+
+		[Fact]
+		public void ComparisonProfileIsReadShiftedAndComparedBetweenTheCursors()
+		{
+			var p = Profile(new[] { 0, 0, 5, 5, 0, 0, 0, 0 }, 0, 7);
+			Assert.Null(p.ComparisonResult);
+			p.ComparisonProfile = Profile(new[] { 0, 5, 5, 0, 0, 0, 0, 0 }, 0, 7);
+			var c = p.ComparisonResult;
+			Assert.Equal(20, c.Height.Value);
+			Assert.Equal(0, c.MeasurementHeightY1);
+			Assert.Equal(20, c.MeasurementHeightY2);
+			// 20 nm over 2 μm (2000 nm) on each side of the one point above and below.
+			Assert.Equal(40000, c.UpperArea.Value, 9);
+			Assert.Equal(40000, c.LowerArea.Value, 9);
+			// Shifted by one point the two profiles match.
+			p.ComparisonProfileShiftX = 2;
+			Assert.Equal(0, p.ComparisonResult.Height.Value);
+			Assert.Equal(0, p.ComparisonResult.UpperArea.Value);
+		}
 	}
 }
