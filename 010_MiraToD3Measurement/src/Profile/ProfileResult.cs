@@ -26,6 +26,7 @@ namespace MiraTo.D3Measurement.Profile
 			IFunction correctFunction, bool enableRegress, double roughnessCutoff)
 		{
 			ProfileLine = profileLine;
+			ProfileLine.LineWidth = sectionDatas.Length;
 			SectionDatas = sectionDatas;
 			CorrectFunction = correctFunction;
 			this.enableRegress = enableRegress;

@@ -49,6 +49,9 @@ namespace MiraTo.D3Measurement.SimpleProfile.Figure
 	public interface ISimpleProfileVerticalLine : ISimpleProfileFigure
 	{
 		double X { get; set; }
+
+		/// <summary>X に最も近い断面の点</summary>
+		PointD NearPoint { get; }
 	}
 
 	/// <summary>横線 (Y 一定)</summary>
@@ -71,6 +74,7 @@ namespace MiraTo.D3Measurement.SimpleProfile.Figure
 		int Count { get; }
 		double[] XValues { get; }
 		double[] YValues { get; }
+		void SetValues(double[] xValues, double[] yValues);
 	}
 
 	/// <summary>円を表す図形</summary>

@@ -20,6 +20,20 @@ namespace MiraTo.D3Measurement.SimpleProfile.Figure
 			}
 		}
 
+		/// <summary>X に最も近い断面の点 (断面データが無ければ NaN)</summary>
+		public MiraTo.D2Model.PointD NearPoint
+		{
+			get
+			{
+				if (SectionData == null || SectionData.Count == 0 || double.IsNaN(x))
+				{
+					return MiraTo.D2Model.PointD.NaN;
+				}
+				int i = SectionData.GetNearXIndex(x);
+				return new MiraTo.D2Model.PointD(SectionData.XArray[i], SectionData.YArray[i]);
+			}
+		}
+
 		public override ISimpleProfileFigure Clone()
 		{
 			var newObj = (SimpleProfileVerticalLine)System.Activator.CreateInstance(GetType());
