@@ -26,6 +26,7 @@ namespace MiraTo.D3Measurement.Profile
 			IFunction correctFunction, bool enableRegress, double roughnessCutoff)
 		{
 			ProfileLine = profileLine;
+			ProfileLine.LineWidth = sectionDatas.Length;
 			SectionDatas = sectionDatas;
 			CorrectFunction = correctFunction;
 			this.enableRegress = enableRegress;
@@ -78,6 +79,9 @@ namespace MiraTo.D3Measurement.Profile
 
 		/// <summary>比較プロファイルの X のずれ (XY 単位)</summary>
 		public double ComparisonProfileShiftX { get; set; }
+
+		/// <summary>比較プロファイルとの比較 (比較プロファイルが無ければ null)</summary>
+		public ProfileComparisonResult ComparisonResult => ComparisonProfile == null ? null : new ProfileComparisonResult(this);
 
 		/// <summary>固定幅</summary>
 		public double FixedWidth { get; set; }
