@@ -1,6 +1,5 @@
 using MiraTo.D2Model;
 using MiraTo.D2Model.Roi;
-using MiraTo.D3Measurement.D2;
 using MiraTo.D3Measurement.Angle;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.M3DApp.Common;

@@ -1,6 +1,5 @@
 using System.Drawing;
 using MiraTo.D2Model;
-using MiraTo.M3DApp.GlobalSettings;
 using MiraTo.M3DApp.Profile;
 
 namespace MiraTo.M3DApp.Profile.ChartDrawing

@@ -2,9 +2,7 @@ using System.Drawing;
 using Steema.TeeChart;
 using Steema.TeeChart.Drawing;
 using MiraTo.M3DApp.Common;
-using MiraTo.M3DApp.Common.Axis;
 using MiraTo.M3DUI.Profile;
-using MiraTo.M3DApp.Common.ChartDraw;
 using MiraTo.D2Model;
 using MiraTo.D3Measurement;
 

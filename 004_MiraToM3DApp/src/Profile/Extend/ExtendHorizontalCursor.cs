@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
-using MiraTo.D3Viewer.Core.Roi;
 using MiraTo.M3DUI.M3DChart;
 
 namespace MiraTo.M3DApp.Profile.Extend

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using MiraTo.D3Measurement.WrapUp;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Profile.D2;
 using MiraTo.D2Model.Drawing;

@@ -1,6 +1,5 @@
 using System.Drawing;
 using MiraTo.D3Measurement;
-using MiraTo.D3Measurement.WrapUp;
 using MiraTo.M3DApp.Common;
 using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp.Profile.D3;
