@@ -655,6 +655,8 @@ namespace MiraTo.M3DApp
 				_document.Data.ApplicationData.DecimalDigits = settings.DecimalDigits;
 			}
 			docForm.SetData(_document.Data);
+			// The document window's own menu and context menu share the main window's commands.
+			docForm.BindCommands(this.commands.DocumentFormCommands);
 			// The 3D view condition is applied by the document when it loads; the 2D one here.
 			if (this.initD2ViewCondition != null)
 			{
