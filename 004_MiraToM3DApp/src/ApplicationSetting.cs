@@ -23,7 +23,6 @@ using MiraTo.M3DApp.D3View;
 using MiraTo.M3DUI;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DApp.Common;
-using MiraTo.M3DApp.Profile.Extend.DesignData;
 using System.Runtime.CompilerServices;
 using MiraTo.D3Measurement;
 using MiraTo.M3DApp.Common.FileIO;

@@ -10,7 +10,6 @@ using MiraTo.D3Viewer;
 using MiraTo.D3Viewer.Core;
 
 using MiraTo.M3DUI;
-using MiraTo.M3DUI.D2ColorGuide;
 using MiraTo.M3DUI.D3View;
 using MiraTo.M3DUI.Resources;
 

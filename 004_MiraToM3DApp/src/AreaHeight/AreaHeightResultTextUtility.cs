@@ -3,7 +3,6 @@ using MiraTo.D3Measurement.Geometry;
 using MiraTo.M3DApp.Browse;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.MeasurementResult;
-using MiraTo.M3DUI.Common;
 
 namespace MiraTo.M3DApp.AreaHeight {
 	/// <summary>

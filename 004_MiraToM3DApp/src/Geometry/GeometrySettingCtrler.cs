@@ -1,7 +1,6 @@
 using System;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DApp.Special;
-using MiraTo.M3DApp.UIFactory;
 using MiraTo.M3DUI.Geometry;
 
 namespace MiraTo.M3DApp.Geometry

@@ -1,8 +1,6 @@
 using MiraTo.D2Model.Roi;
-using MiraTo.D2Model.Drawing.Style;
 using MiraTo.D3Viewer.Core;
 using MiraTo.D3Viewer.Core.D3Model;
-using MiraTo.D3Viewer.D3Model;
 
 
 namespace MiraTo.M3DApp.Common.AreaMeasurement

@@ -3,7 +3,6 @@ using System.Drawing;
 
 using MiraTo.M3DApp.Excel;
 using MiraTo.M3DApp.Common.MeasurementResult;
-using MiraTo.M3DApp.Common.ChartResult;
 using MiraTo.M3DApp.M3DProperties;
 
 

@@ -2,7 +2,6 @@ using System;
 
 using MiraTo.M3DApp.Excel;
 using MiraTo.M3DApp.Common.MeasurementResult;
-using MiraTo.M3DApp.Common.ChartResult;
 using MiraTo.M3DApp.M3DProperties;
 
 using MiraTo.D3Measurement;

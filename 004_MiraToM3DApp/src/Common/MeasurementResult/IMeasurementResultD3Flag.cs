@@ -2,7 +2,6 @@ using System;
 using MiraTo.D3Measurement;
 using MiraTo.D3Viewer.Core;
 using MiraTo.D3Viewer.Core.D3Model;
-using MiraTo.D3Viewer.D3Model;
 using MiraTo.M3DApp.Common.ExcelReport;
 
 

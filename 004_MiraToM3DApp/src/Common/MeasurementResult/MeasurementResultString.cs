@@ -9,7 +9,6 @@ using MiraTo.D3Measurement.SimpleProfile.Measurement.StepHigh;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Width;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Angle;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Roughness;
-using MiraTo.D3Measurement.SimpleProfile.Measurement.Comparison;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Circle;
 using MiraTo.M3DApp.Common.Utility;
 using MiraTo.M3DUI.Resources;

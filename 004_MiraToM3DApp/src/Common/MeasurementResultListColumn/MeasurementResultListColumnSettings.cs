@@ -4,7 +4,6 @@ using System.Linq;
 using MiraTo.D2Model;
 using MiraTo.D3Measurement;
 using MiraTo.M3DApp.M3DProperties;
-using MiraTo.M3DApp.MeasurementResult.Rectangle;
 using MiraTo.M3DUI.Profile;
 
 namespace MiraTo.M3DApp.Common.MeasurementResultListColumn

@@ -1,8 +1,4 @@
 using MiraTo.D3Measurement;
-using MiraTo.D3Measurement.Circle;
-using MiraTo.D3Measurement.Line;
-using MiraTo.D3Measurement.Plane;
-using MiraTo.D3Measurement.Sphere;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DUI.Resources;
 

@@ -1,7 +1,6 @@
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.M3DApp.Common.MeasurementResult;
-using MiraTo.M3DApp.MeasurementResult.Rectangle;
 using MiraTo.M3DApp.Profile.Extend.Circle;
 using MiraTo.M3DUI.Profile;
 using MiraTo.M3DUI.Resources;

@@ -3,7 +3,6 @@ using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DUI.Profile;
-using MiraTo.M3DUI.Properties;
 using MiraTo.M3DUI.Resources;
 
 namespace MiraTo.M3DApp.Common.MeasurementResultListColumn

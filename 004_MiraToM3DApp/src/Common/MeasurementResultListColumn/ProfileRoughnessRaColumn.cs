@@ -2,7 +2,6 @@ using System;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.M3DApp.Common.MeasurementResult;
-using MiraTo.M3DUI.MeasurementResult;
 using MiraTo.M3DUI.Profile;
 using MiraTo.M3DUI.Resources;
 
