@@ -3,7 +3,6 @@ using MiraTo.M3DUI;
 using System.Windows.Forms;
 using MiraTo.M3DUI.Profile.Extend;
 using MiraTo.M3DUI.CustomControls;
-using MiraTo.M3DUI.Resource;
 
 namespace MiraTo.M3DUI.Profile.Extend.AutoDies
 {

@@ -1,4 +1,4 @@
-namespace MiraTo.M3DUI.Profile.Extend.Tool {
+namespace MiraTo.M3DUI.Profile.Extend.AutoDies {
     using System;
     
     /// <summary>
@@ -6,13 +6,13 @@ namespace MiraTo.M3DUI.Profile.Extend.Tool {
     /// </summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class ValnoTecResource {
+    public class AutoDiesResource {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
         private static global::System.Globalization.CultureInfo resourceCulture;
         
-        internal ValnoTecResource() {
+        internal AutoDiesResource() {
         }
         
         /// <summary>
@@ -21,7 +21,7 @@ namespace MiraTo.M3DUI.Profile.Extend.Tool {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("MiraTo.M3DUI.Profile.Extend.Tool.ValnoTecResource", typeof(ValnoTecResource).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("MiraTo.M3DUI.Profile.Extend.AutoDies.AutoDiesResource", typeof(AutoDiesResource).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
@@ -42,11 +42,29 @@ namespace MiraTo.M3DUI.Profile.Extend.Tool {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Abrasion loss.
+        ///   Looks up a localized string similar to Message auto dies measure.
         /// </summary>
-        internal static string TooltipAbrasionLoss {
+        public static string MessageAutoDiesMeasure {
             get {
-                return ResourceManager.GetString("TooltipAbrasionLoss", resourceCulture);
+                return ResourceManager.GetString("MessageAutoDiesMeasure", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Message auto dies measure error.
+        /// </summary>
+        public static string MessageAutoDiesMeasureError {
+            get {
+                return ResourceManager.GetString("MessageAutoDiesMeasureError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Tool tip auto dies.
+        /// </summary>
+        public static string ToolTipAutoDies {
+            get {
+                return ResourceManager.GetString("ToolTipAutoDies", resourceCulture);
             }
         }
         

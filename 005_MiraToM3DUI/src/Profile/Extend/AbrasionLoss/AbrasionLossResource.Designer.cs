@@ -1,4 +1,4 @@
-namespace MiraTo.M3DUI.Resource {
+namespace MiraTo.M3DUI.Profile.Extend.AbrasionLoss {
     using System;
     
     /// <summary>
@@ -6,13 +6,13 @@ namespace MiraTo.M3DUI.Resource {
     /// </summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class VelteTroResource {
+    public class AbrasionLossResource {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
         private static global::System.Globalization.CultureInfo resourceCulture;
         
-        internal VelteTroResource() {
+        internal AbrasionLossResource() {
         }
         
         /// <summary>
@@ -21,7 +21,7 @@ namespace MiraTo.M3DUI.Resource {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("MiraTo.M3DUI.Resource.VelteTroResource", typeof(VelteTroResource).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("MiraTo.M3DUI.Profile.Extend.AbrasionLoss.AbrasionLossResource", typeof(AbrasionLossResource).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
@@ -42,11 +42,20 @@ namespace MiraTo.M3DUI.Resource {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to VelteTro.
+        ///   Looks up a localized string similar to Result name jaldanix abrasion loss.
         /// </summary>
-        internal static string ToolTip {
+        public static string ResultNameJaldanixAbrasionLoss {
             get {
-                return ResourceManager.GetString("ToolTip", resourceCulture);
+                return ResourceManager.GetString("ResultNameJaldanixAbrasionLoss", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Result name valve abrasion loss.
+        /// </summary>
+        public static string ResultNameValveAbrasionLoss {
+            get {
+                return ResourceManager.GetString("ResultNameValveAbrasionLoss", resourceCulture);
             }
         }
         
