@@ -58,9 +58,6 @@ namespace MiraTo.D3Measurement
 		/// <summary>単位</summary>
 		public CalibrationUnit Unit { get; private set; }
 
-		/// <summary>傾き (Slope と同じ)</summary>
-		public double Coefficient => Slope;
-
 		/// <summary>単位表示文字列の変換 (null なら既定の文字列)</summary>
 		public ICalibrationUnitDisplayString UnitDisplayString { get; set; }
 
@@ -195,7 +192,7 @@ namespace MiraTo.D3Measurement
 		}
 
 		/// <summary>ビューワの単位から変換する</summary>
-		public static CalibrationUnit ParseFromD3ViewerCalibUnit(D3ViewerCalibrationUnit unit)
+		private static CalibrationUnit ParseFromD3ViewerCalibUnit(D3ViewerCalibrationUnit unit)
 		{
 			return (CalibrationUnit)(int)unit;
 		}

@@ -26,10 +26,5 @@ namespace MiraTo.D3Measurement
 
 		/// <summary>値が無い (NaN) とき true</summary>
 		public bool IsEmpty => double.IsNaN(Value);
-
-		public override string ToString()
-		{
-			return string.IsNullOrEmpty(Unit) ? Value.ToString() : Value.ToString() + Unit;
-		}
 	}
 }
