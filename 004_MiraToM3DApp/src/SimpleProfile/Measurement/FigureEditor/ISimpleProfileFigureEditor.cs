@@ -1,0 +1,30 @@
+using System;
+using MiraTo.D3Measurement.SimpleProfile.Figure;
+
+namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureEditor
+{
+    /// <summary>
+    /// チャート上の計測図形 1 つをマウスで編集する。ドラッグの開始と終了を Begin/End で通知する。
+    /// </summary>
+    internal interface ISimpleProfileFigureEditor
+    {
+        event EventHandler Begin;
+
+        event EventHandler End;
+
+        /// <summary>編集する図形</summary>
+        ISimpleProfileFigure Figure { get; set; }
+
+        /// <summary>編集者を作った計測</summary>
+        object Owner { get; set; }
+
+        /// <summary>ドラッグ中か</summary>
+        bool IsEditing { get; }
+
+        bool MouseDown(object sender, SimpleProfileChartMouseEventArgs e);
+
+        bool MouseMove(object sender, SimpleProfileChartMouseEventArgs e);
+
+        bool MouseUp(object sender, SimpleProfileChartMouseEventArgs e);
+    }
+}
