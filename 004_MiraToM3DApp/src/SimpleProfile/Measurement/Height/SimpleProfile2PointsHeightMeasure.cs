@@ -3,6 +3,7 @@ using System;
 using MiraTo.D2Model;
 using MiraTo.D3Measurement.SimpleProfile;
 using MiraTo.D3Measurement.SimpleProfile.Figure;
+using MiraTo.D3Measurement.SimpleProfile.Measurement;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Height;
 using MiraTo.M3DApp.SimpleProfile.Measurement.FigureBuilder;
 using MiraTo.M3DApp.SimpleProfile.Measurement.FigureEditor;
