@@ -30,7 +30,6 @@ using MiraTo.M3DApp.Edit.OptoCombFilter;
 using MiraTo.M3DApp.Edit.OptoCombCurvedSurfaceCorrection;
 using MiraTo.M3DApp.Common.MeasurementResultListColumn;
 
-using P = MiraTo.D2Model.Properties;
 
 namespace MiraTo.M3DApp
 {
