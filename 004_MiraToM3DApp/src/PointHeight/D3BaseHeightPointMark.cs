@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp.Common.ViewerModel;
+using D3Rectangle = MiraTo.M3DApp.Common.ViewerModel.D3Rectangle;
 using MiraTo.D3Viewer.Core.D3Model;
 
 namespace MiraTo.M3DApp.PointHeight

@@ -8,6 +8,7 @@ using MiraTo.D2Model.Roi;
 using MiraTo.D3Viewer.Core;
 using MiraTo.D3Viewer.Core.D3Model;
 using MiraTo.M3DApp.Common.ViewerModel;
+using D3Rectangle = MiraTo.M3DApp.Common.ViewerModel.D3Rectangle;
 
 namespace MiraTo.M3DApp.Common.ControlOperation
 {
