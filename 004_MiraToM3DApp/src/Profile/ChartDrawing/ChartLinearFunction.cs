@@ -4,6 +4,7 @@ using MiraTo.D3Measurement;
 
 namespace MiraTo.M3DApp.Profile.ChartDrawing
 {
+    using LinearFunction = MiraTo.D2Model.LinearFunction;
     /// <summary>
     /// Straight line y = Slope·x + Intercept, drawn clipped to the visible area.
     /// </summary>

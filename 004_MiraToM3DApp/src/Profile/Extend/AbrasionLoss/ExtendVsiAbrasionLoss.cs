@@ -15,6 +15,7 @@ using MiraTo.M3DApp.Profile.Extend.Persister;
 using MiraTo.M3DUI.Profile.Extend.AbrasionLoss;
 
 namespace MiraTo.M3DApp.Profile.Extend.AbrasionLoss {
+	using LinearFunction = MiraTo.D2Model.LinearFunction;
 	public class ExtendVsiAbrasionLoss : IExtendProfileResult {
 		private const string ElementName = "JaldanixAbrLoss";
 		private const string ElementID = "ID";
@@ -571,7 +572,7 @@ namespace MiraTo.M3DApp.Profile.Extend.AbrasionLoss {
 			}
 
 			// プロファイルのDPR保存
-			XmlElement xmlElementProfile = DprFilePersister.CreateProfileElement(this.sourceProfile, _xmlDocument);
+			XmlSerializeElement xmlElementProfile = DprFilePersister.CreateProfileElement(this.sourceProfile, _xmlDocument);
 			xmlElement.AppendChild(xmlElementProfile);
 
 			return xmlElement.XmlElement;

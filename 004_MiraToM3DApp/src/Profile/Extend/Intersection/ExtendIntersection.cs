@@ -4,6 +4,7 @@ using MiraTo.D3Measurement;
 
 namespace MiraTo.M3DApp.Profile.Extend.Intersection
 {
+    using LinearFunction = MiraTo.D2Model.LinearFunction;
     using System;
     using System.Collections.Generic;
     using System.Xml;

@@ -14,6 +14,7 @@ using MiraTo.M3DApp.Profile.Extend.Persister;
 
 namespace MiraTo.M3DApp.Profile.Extend.Line
 {
+    using LinearFunction = MiraTo.D2Model.LinearFunction;
     /// <summary>
     /// 直線計測結果クラス
     /// </summary>
