@@ -7,7 +7,7 @@ namespace MiraTo.M3DApp.SimpleProfile.ProfileLine.Figure
 	/// <summary>
 	/// 計測図形に結び付いた、プロファイルライン上のカーソル
 	/// </summary>
-	internal interface ISimpleProfileLineCursor
+	internal interface ISimpleProfileLineCursor : IDisposable
 	{
 		SimpleProfileLineCursorType Type { get; }
 
