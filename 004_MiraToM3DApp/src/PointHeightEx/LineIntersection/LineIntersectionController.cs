@@ -12,9 +12,6 @@ using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DApp.Common.Settings;
 using MiraTo.M3DApp.PointHeight;
 using MiraTo.M3DApp.PointHeightEx.LineIntersection;
-using MiraTo.M3DApp.PointHeightEx.LineIntersection.D2Operations;
-using MiraTo.M3DApp.PointHeightEx.LineIntersection.D3Operations;
-using MiraTo.M3DApp.PointHeightEx.LineIntersection.ResultDrawers;
 using MiraTo.M3DUI;
 using MiraTo.M3DUI.PointHeightEx.LineIntersection;
 

@@ -10,7 +10,6 @@ using MiraTo.D3Measurement.SimpleProfile.Measurement;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Comparison;
 using MiraTo.M3DUI.SimpleProfile;
 using MiraTo.M3DApp.SimpleProfile.ProfileLine;
-using MiraTo.M3DApp.SimpleProfile.Measurement.TableModel;
 using MiraTo.M3DApp.SimpleProfile.ProfileChart;
 using MiraTo.M3DApp.SimpleProfile.Measurement.FigureEditor;
 using MiraTo.M3DUI.Base.FigureEditor;

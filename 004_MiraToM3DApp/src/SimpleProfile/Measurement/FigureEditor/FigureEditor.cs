@@ -10,10 +10,6 @@ using MiraTo.D3Measurement.SimpleProfile.Figure;
 using MiraTo.M3DApp.Common.Utility;
 using MiraTo.M3DApp.Properties;
 using MiraTo.M3DApp.SimpleProfile.Measurement.FigureDrawer;
-using MiraTo.M3DApp.SimpleProfile.Measurement.GuideFigureDrawer;
-using MiraTo.M3DApp.SimpleProfile.Measurement.ResultLabelDrawer;
-using MiraTo.Common.Drawing;
-using MiraTo.M3DApp.SimpleDimension;
 
 namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureEditor
 {

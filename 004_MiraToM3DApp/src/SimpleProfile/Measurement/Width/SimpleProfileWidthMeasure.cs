@@ -8,7 +8,6 @@ using MiraTo.D3Measurement.SimpleProfile.Measurement.Width;
 using MiraTo.M3DApp.SimpleProfile.Measurement.Figure;
 using MiraTo.M3DApp.SimpleProfile.Measurement.FigureBuilder;
 using MiraTo.M3DApp.SimpleProfile.Measurement.FigureEditor;
-using MiraTo.M3DApp.SimpleProfile.Measurement.FigureView;
 using MiraTo.M3DUI.Profile;
 
 namespace MiraTo.M3DApp.SimpleProfile.Measurement.Width
