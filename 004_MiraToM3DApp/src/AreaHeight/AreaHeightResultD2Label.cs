@@ -1,4 +1,3 @@
-using MiraTo.M3DApp.Browse;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.AreaHeight;

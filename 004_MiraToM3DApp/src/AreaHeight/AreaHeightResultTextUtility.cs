@@ -1,6 +1,5 @@
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Geometry;
-using MiraTo.M3DApp.Browse;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.MeasurementResult;
 
