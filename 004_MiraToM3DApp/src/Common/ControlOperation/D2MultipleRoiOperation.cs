@@ -7,6 +7,7 @@ using MiraTo.D2Model;
 using MiraTo.D2Model.Drawing;
 using MiraTo.D2Model.Roi;
 using MiraTo.D3Viewer.Core;
+using MiraTo.M3DApp.Common.Roi;
 using MiraTo.M3DApp.Special;
 using MiraTo.M3DUI;
 using MiraTo.M3DUI.D2View;
