@@ -2,7 +2,6 @@ using MiraTo.D3Measurement.Profile;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DApp.Common.MeasurementResultListColumn;
 using MiraTo.M3DApp.Common.Utility;
-using MiraTo.M3DApp.Common.View;
 using MiraTo.M3DUI.Profile;
 using MiraTo.M3DUI.Profile.Extend;
 using MiraTo.M3DUI.Profile.Extend.Serration;
