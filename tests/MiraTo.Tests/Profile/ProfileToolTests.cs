@@ -1,6 +1,8 @@
 using System.Drawing;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
+using MiraTo.D2Model.Roi;
+using MiraTo.M3DApp.Profile;
 using MiraTo.M3DApp.Profile.Extend.Component;
 using MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI;
 using MiraTo.M3DApp.Profile.ProfileLineCursors;
@@ -73,6 +75,35 @@ namespace MiraTo.Tests
 			Assert.Equal(15, data.XToY(2000), 9);
 			// The clone keeps its own arrays.
 			Assert.Equal(3, copy.IndexToX(1));
+		}
+
+		[Fact]
+		public void ProfileLineIsOrderedSpreadIntoParallelsAndStretchedAcrossTheImage()
+		{
+			var reversed = new ProfileLineRoi(new Point(10, 5), new Point(2, 5), false);
+			ProfileUtility.AdjustStartEnd(ref reversed);
+			Assert.Equal(new Point(2, 5), reversed.Start);
+			var fixedLine = new ProfileLineRoi(new Point(10, 5), new Point(2, 5), true);
+			ProfileUtility.AdjustStartEnd(ref fixedLine);
+			Assert.Equal(new Point(10, 5), fixedLine.Start);
+
+			// Three parallels of a horizontal line lie one pixel below, on and above it.
+			var line = new ProfileLineRoi(new Point(0, 10), new Point(20, 10), false);
+			Assert.Equal(new Point(0, 11), ProfileUtility.GetMultiLineRoi(3, line, 0).Start);
+			Assert.Equal(new Point(20, 10), ProfileUtility.GetMultiLineRoi(3, line, 1).End);
+			Assert.Equal(new Point(20, 9), ProfileUtility.GetMultiLineRoi(3, line, 2).End);
+
+			var size = new Size(10, 10);
+			LineRoiF rising = ProfileUtility.ExtendToEdge(new LineRoiF(2, 1, 4, 2), size);
+			Assert.Equal(new PointF(0, 0), rising.Start);
+			Assert.Equal(new PointF(10, 5), rising.End);
+			LineRoiF falling = ProfileUtility.ExtendToEdge(new LineRoiF(2, 8, 4, 7), size);
+			Assert.Equal(new PointF(0, 9), falling.Start);
+			Assert.Equal(new PointF(10, 4), falling.End);
+			// A steep line enters at the top and leaves at the bottom edge.
+			LineRoiF steep = ProfileUtility.ExtendToEdge(new LineRoiF(1, 0, 2, 4), size);
+			Assert.Equal(new PointF(1, 0), steep.Start);
+			Assert.Equal(new PointF(3.5f, 10), steep.End);
 		}
 	}
 }
