@@ -14,7 +14,6 @@ namespace MiraTo.M3DApp.Profile.D2
     using D2Model.Roi;
     using ProfileLineCursors;
     using M3DUI.Resources;
-    using D2Viewer;
     using M3DUI.D2View;
     using MiraTo.D3Viewer.Core;
 

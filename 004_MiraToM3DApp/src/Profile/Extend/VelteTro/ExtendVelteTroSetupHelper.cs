@@ -1,6 +1,5 @@
 using MiraTo.M3DUI.Profile;
 using MiraTo.M3DUI.Profile.Extend;
-using MiraTo.M3DApp.Profile.TimeSeries;
 using MiraTo.M3DUI.Profile.Extend.VelteTro;
 
 namespace MiraTo.M3DApp.Profile.Extend.VelteTro

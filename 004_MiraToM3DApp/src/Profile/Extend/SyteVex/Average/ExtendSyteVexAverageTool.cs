@@ -11,7 +11,6 @@ using MiraTo.M3DUI.ControlParts.TeeChartControlParts;
 using MiraTo.M3DUI;
 using MiraTo.M3DApp.Profile.Extend.Component;
 using MiraTo.M3DApp.Document;
-using M3DApp.Profile.Extend.Top5;
 using MiraTo.M3DApp.Profile.Extend.Depth;
 
 namespace MiraTo.M3DApp.Profile.Extend.SyteVex.Average

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MiraTo.M3DApp.Profile.Depth;
 using MiraTo.M3DApp.Profile.Extend.Component;
 using MiraTo.M3DApp.Profile.Extend.Depth;
 

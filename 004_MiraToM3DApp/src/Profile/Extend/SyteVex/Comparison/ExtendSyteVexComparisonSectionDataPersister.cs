@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using MiraTo.M3DApp.Common.DataPersister;
-using MiraTo.M3DApp.Depth.Component;
-using MiraTo.M3DApp.Profile.Depth;
 using MiraTo.M3DApp.Profile.Extend.Component;
 using MiraTo.M3DApp.Profile.Extend.Depth;
 
