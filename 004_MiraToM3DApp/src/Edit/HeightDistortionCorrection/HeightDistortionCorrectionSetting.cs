@@ -3,96 +3,54 @@ using MiraTo.M3DApp.M3DProperties;
 
 namespace MiraTo.M3DApp.Edit.HeightDistortionCorrection
 {
-    /// <summary>
-    /// 高さ歪み補正の設定 (中心点、基準高さカーソル位置、収差補正半径とその単位、ダイアログ位置)。
-    /// 値は SettingsWrapper の HeightDistortionCorrect* に保存される。
-    /// </summary>
-    public class HeightDistortionCorrectionSetting
-    {
-        private DataEditDialogSettings dialogSetting;
+	/// <summary>
+	/// 高さ歪み補正の設定 (補正の中心、距離、収差と各単位、設定画面の位置)
+	/// </summary>
+	public class HeightDistortionCorrectionSetting
+	{
+		public Point Center { get; set; }
 
-        /// <summary>
-        /// 高さ歪み補正ダイアログの位置情報
-        /// </summary>
-        public DataEditDialogSettings DialogSetting
-        {
-            get { return dialogSetting; }
-        }
+		public double Distance { get; set; }
 
-        /// <summary>
-        /// 中心点
-        /// </summary>
-        public Point Center { get; set; }
+		public string DistanceUnit { get; set; }
 
-        /// <summary>
-        /// 基準高さカーソル位置
-        /// </summary>
-        public double Distance { get; set; }
+		public double Aberration { get; set; }
 
-        /// <summary>
-        /// 基準高さカーソル位置の単位
-        /// </summary>
-        public string DistanceUnit { get; set; }
+		public string AberrationUnit { get; set; }
 
-        /// <summary>
-        /// 収差補正半径
-        /// </summary>
-        public double Aberration { get; set; }
+		/// <summary>
+		/// 設定画面の位置
+		/// </summary>
+		public string FormLocation { get; set; }
 
-        /// <summary>
-        /// 収差補正半径の単位
-        /// </summary>
-        public string AberrationUnit { get; set; }
+		public void Reload(SettingsWrapper setting)
+		{
+			Center = setting.HeightDistortionCorrectCenter;
+			Distance = setting.HeightDistortionCorrectDistance;
+			DistanceUnit = setting.HeightDistortionCorrectDistanceUnit;
+			Aberration = setting.HeightDistortionCorrectAberration;
+			AberrationUnit = setting.HeightDistortionCorrectAberrationUnit;
+			FormLocation = setting.HeightDistortionCorrectFormLocation;
+		}
 
-        /// <summary>
-        /// コンストラクタ
-        /// </summary>
-        public HeightDistortionCorrectionSetting()
-        {
-            dialogSetting = new DataEditDialogSettings();
-            dialogSetting.DialogDefaultPosition = DataEditDialogSettings.DefaultPosition.CenterParent;
-        }
+		public void Save(SettingsWrapper setting)
+		{
+			setting.HeightDistortionCorrectCenter = Center;
+			setting.HeightDistortionCorrectDistance = Distance;
+			setting.HeightDistortionCorrectDistanceUnit = DistanceUnit;
+			setting.HeightDistortionCorrectAberration = Aberration;
+			setting.HeightDistortionCorrectAberrationUnit = AberrationUnit;
+			setting.HeightDistortionCorrectFormLocation = FormLocation;
+		}
 
-        /// <summary>
-        /// 保存された設定を読み込む
-        /// </summary>
-        /// <param name="_setting">M3DセッティングインスタンスのSettiongWrapperオブジェクト</param>
-        public void Reload(SettingsWrapper _setting)
-        {
-            Center = _setting.HeightDistortionCorrectCenter;
-            Distance = _setting.HeightDistortionCorrectDistance;
-            DistanceUnit = _setting.HeightDistortionCorrectDistanceUnit;
-            Aberration = _setting.HeightDistortionCorrectAberration;
-            AberrationUnit = _setting.HeightDistortionCorrectAberrationUnit;
-            dialogSetting.SetDialogLocation(_setting.HeightDistortionCorrectFormLocation);
-        }
-
-        /// <summary>
-        /// 設定を保存する
-        /// </summary>
-        /// <param name="_setting">M3DセッティングインスタンスのSettiongWrapperオブジェクト</param>
-        public void Save(SettingsWrapper _setting)
-        {
-            _setting.HeightDistortionCorrectCenter = Center;
-            _setting.HeightDistortionCorrectDistance = Distance;
-            _setting.HeightDistortionCorrectDistanceUnit = DistanceUnit;
-            _setting.HeightDistortionCorrectAberration = Aberration;
-            _setting.HeightDistortionCorrectAberrationUnit = AberrationUnit;
-            _setting.HeightDistortionCorrectFormLocation = dialogSetting.GetDialogLocationSetting();
-        }
-
-        /// <summary>
-        /// 複写
-        /// </summary>
-        /// <param name="src">複写元</param>
-        public void Copy(HeightDistortionCorrectionSetting src)
-        {
-            dialogSetting.Copy(src.dialogSetting);
-            Center = src.Center;
-            Distance = src.Distance;
-            DistanceUnit = src.DistanceUnit;
-            Aberration = src.Aberration;
-            AberrationUnit = src.AberrationUnit;
-        }
-    }
+		public void Copy(HeightDistortionCorrectionSetting src)
+		{
+			Center = src.Center;
+			Distance = src.Distance;
+			DistanceUnit = src.DistanceUnit;
+			Aberration = src.Aberration;
+			AberrationUnit = src.AberrationUnit;
+			FormLocation = src.FormLocation;
+		}
+	}
 }
