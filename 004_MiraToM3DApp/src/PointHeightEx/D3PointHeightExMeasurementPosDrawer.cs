@@ -42,6 +42,15 @@ namespace MiraTo.M3DApp.PointHeightEx
         }
 
         /// <summary>
+        /// Like Enabled, always false and the value is discarded.
+        /// </summary>
+        public bool Unclip
+        {
+            get { return false; }
+            set { }
+        }
+
+        /// <summary>
         /// Always yields null and ignores assignment; callers must handle a null result.
         /// </summary>
         public IPointHeightExResult Result

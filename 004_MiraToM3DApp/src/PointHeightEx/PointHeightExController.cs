@@ -5,7 +5,7 @@ using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.PointHeight;
 using MiraTo.D3Measurement.PointHeightEx;
 using MiraTo.D3Viewer.Core;
-using MiraTo.Logging;
+using Logging;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.ExcelReport;
 using MiraTo.M3DApp.Common.Forms;

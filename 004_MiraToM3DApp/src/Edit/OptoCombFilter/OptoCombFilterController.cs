@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using MiraTo.D3Viewer.Core;
-using MiraTo.Logging;
+using Logging;
 using MiraTo.M3DApp.Common.Forms;
 using MiraTo.M3DUI.Edit.OptoComb;
 using MiraTo.M3DUI.Resources;

@@ -1,6 +1,6 @@
 using System;
 using MiraTo.D3Viewer.Core;
-using MiraTo.Logging;
+using Logging;
 using MiraTo.M3DUI.Edit.OptoComb;
 
 namespace MiraTo.M3DApp.Edit.OptoCombFilter

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using MiraTo.D3Viewer.Core;
-using MiraTo.Logging;
+using Logging;
 
 namespace MiraTo.M3DApp.Edit.OptoCombFilter
 {
