@@ -3,6 +3,7 @@ using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.D2Model.Roi;
 using MiraTo.M3DApp.Profile;
+using MiraTo.M3DApp.Profile.D3;
 using MiraTo.M3DApp.Profile.Extend.Component;
 using MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI;
 using MiraTo.M3DApp.Profile.ProfileLineCursors;
@@ -104,6 +105,26 @@ namespace MiraTo.Tests
 			LineRoiF steep = ProfileUtility.ExtendToEdge(new LineRoiF(1, 0, 2, 4), size);
 			Assert.Equal(new PointF(1, 0), steep.Start);
 			Assert.Equal(new PointF(3.5f, 10), steep.End);
+		}
+
+		[Fact]
+		public void D3ProfilePointIsTakenInsideTheImageAndSnappedToTheNearestEdgeOutside()
+		{
+			// The image (100 x 50) is shown twice as large, moved by 10 pixels.
+			var image = new Rectangle(0, 0, 100, 50);
+			var viewer = new Rectangle(0, 0, 300, 200);
+			System.Func<Point, Point?> toModel = s => new Point((s.X - 10) / 2, (s.Y - 10) / 2);
+			System.Func<Point, MiraTo.D2Model.PointD> toScreen = m => new MiraTo.D2Model.PointD(m.X * 2 + 10, m.Y * 2 + 10);
+			Point model;
+
+			Assert.True(D3ProfilePointConverter.ConvertMousePointToModel(new Point(50, 30), image, viewer, toModel, toScreen, out model));
+			Assert.Equal(new Point(20, 10), model);
+
+			Assert.True(D3ProfilePointConverter.ConvertMousePointToModel(new Point(250, 60), image, viewer, toModel, toScreen, out model));
+			Assert.Equal(new Point(100, 25), model);
+
+			Assert.True(D3ProfilePointConverter.ConvertMousePointToModel(new Point(100, 190), image, viewer, toModel, toScreen, out model));
+			Assert.Equal(new Point(45, 50), model);
 		}
 	}
 }
