@@ -1,13 +1,13 @@
 namespace MiraTo.M3DApp.Profile.Extend
 {
-    /// <summary>
-    /// 角度の表示単位です（設定の角度表示コンボボックスの並び順）。
-    /// </summary>
-    public enum ValueDisplayType
-    {
-        /// <summary>度</summary>
-        Degree,
-        /// <summary>ラジアン</summary>
-        Rad,
-    }
+	/// <summary>
+	/// 角度の表示形式 (設定画面の角度ラベル形式コンボの並び)
+	/// </summary>
+	public enum ValueDisplayType
+	{
+		/// <summary>度</summary>
+		Degree,
+		/// <summary>ラジアン</summary>
+		Rad,
+	}
 }
