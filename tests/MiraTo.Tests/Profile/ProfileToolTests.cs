@@ -4,6 +4,7 @@ using MiraTo.D3Measurement.Profile;
 using MiraTo.D2Model.Roi;
 using MiraTo.M3DApp.Profile;
 using MiraTo.M3DApp.Profile.D3;
+using MiraTo.M3DApp.Profile.Extend;
 using MiraTo.M3DApp.Profile.Extend.Component;
 using MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI;
 using MiraTo.M3DApp.Profile.ProfileLineCursors;
@@ -125,6 +126,37 @@ namespace MiraTo.Tests
 
 			Assert.True(D3ProfilePointConverter.ConvertMousePointToModel(new Point(100, 190), image, viewer, toModel, toScreen, out model));
 			Assert.Equal(new Point(45, 50), model);
+		}
+
+		[Fact]
+		public void ExtendCursorPairTakesPositionsInTheProfileUnitAndKeepsItsWidthInsideTheProfile()
+		{
+			var profile = Profile(0, 1, 2, 3, 4, 5, 6, 7);
+			using (var chart = new M3DChartControl())
+			{
+				var pair = new ExtendVerticalCursorPair(Color.Red);
+				pair.Initialize(chart, true);
+				pair.CurrentProfileResult = profile;
+				// No status yet: the pair spans the profile (5% margins round to none here).
+				Assert.Equal(0, pair.Cursor1Pos);
+				Assert.Equal(14, pair.Cursor2Pos);
+
+				pair.SetStatus(new ExtendCursorPairStatus { Cursor1Pos = 2000, Cursor2Pos = 6000, Unit = CalibrationUnit.nm }, null);
+				Assert.Equal(2, pair.Cursor1Pos, 9);
+				Assert.Equal(6, pair.Cursor2Pos, 9);
+
+				// Past the end the pair is clamped and pushed back to its width of 8 μm.
+				pair.SetStatus(new ExtendCursorPairStatus { Cursor1Pos = 12, Cursor2Pos = 20, Unit = CalibrationUnit.um }, null);
+				Assert.Equal(6, pair.Cursor1Pos, 9);
+				Assert.Equal(14, pair.Cursor2Pos, 9);
+
+				// A locked width wins over the width of the new positions.
+				pair.SetStatus(new ExtendCursorPairStatus { Cursor1Pos = 12, Cursor2Pos = 20, Unit = CalibrationUnit.um },
+				               new ExtendCursorPairStatus { Cursor1Pos = 0, Cursor2Pos = 3, Unit = CalibrationUnit.um });
+				Assert.True(pair.WidthFixed);
+				Assert.Equal(11, pair.Cursor1Pos, 9);
+				Assert.Equal(14, pair.Cursor2Pos, 9);
+			}
 		}
 	}
 }
