@@ -9,8 +9,6 @@ using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.SimpleProfile.Figure;
 using MiraTo.M3DApp.Common.Utility;
 using MiraTo.M3DApp.Profile.ChartDrawing;
-using Common = MiraTo.M3DApp.Common.Constants;
-using MiraTo.M3DApp.Profile.Measurement.FigureDrawer;
 
 namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureDrawer
 {
