@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MiraTo.D3Measurement;
 using MiraTo.D3Viewer.Core;
 using MiraTo.D3Viewer.Core.ArrayData;
-using MiraTo.M3DUI.Edit.LevelCollection;
 
 namespace MiraTo.M3DApp.Edit.LevelCorrection
 {
