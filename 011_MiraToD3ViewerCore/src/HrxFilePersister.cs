@@ -30,7 +30,7 @@ namespace MiraTo.D3Viewer.Core
                     input = File.Open(strFileName, FileMode.Open, FileAccess.Read, FileShare.None);
                     // The header text is decoded as Shift-JIS.
                     reader = new BinaryReader(input, Encoding.GetEncoding("Shift-jis"));
-                    string text = ByteToString(reader.ReadBytes(10));
+                    string text = ByteToString(reader.ReadBytes(11));
                     // A header that does not match is reported as UnsupportedFileException before
                     // any data is read.
                     if (!text.Equals("WELLATEC001"))
