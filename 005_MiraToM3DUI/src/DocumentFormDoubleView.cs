@@ -8,8 +8,7 @@ using MiraTo.M3DUI.D2View;
 using MiraTo.M3DUI.CustomControls;
 using MiraTo.D3Viewer.Core;
 using MiraTo.D2Model;
-using MiraTo.D2Model.Primitive;
-using MiraTo.Logging;
+using Logging;
 
 namespace MiraTo.M3DUI
 {

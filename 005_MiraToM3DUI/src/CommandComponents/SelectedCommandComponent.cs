@@ -691,7 +691,7 @@ namespace MiraTo.M3DUI.CommandComponents
 		}
 
 		#region AddControl
-		public void AddControl(RadioButton[] buttons, T[] values)
+		public void AddControl(RadioButton[] buttons, params T[] values)
 		{
 			SelectedComponentGroup<T> group = new SelectedComponentGroup<T>(buttons, values);
 			this.InitializeGroup(group, values);
@@ -702,7 +702,7 @@ namespace MiraTo.M3DUI.CommandComponents
 			this.radioButtons.AddRange(buttons);
 		}
 
-		public void AddControl(ComboBox comboBox, T[] values)
+		public void AddControl(ComboBox comboBox, params T[] values)
 		{
 			SelectedComponentGroup<T> group = new SelectedComponentGroup<T>(comboBox, values);
 			this.InitializeGroup(group, values);
@@ -720,7 +720,7 @@ namespace MiraTo.M3DUI.CommandComponents
 			this.InitializeGroup(group, values);
 		}
 
-		public void AddControl(TabPage[] tabPages, T[] values)
+		public void AddControl(TabPage[] tabPages, params T[] values)
 		{
 			SelectedComponentGroup<T> group = new SelectedComponentGroup<T>(tabPages, values);
 			this.InitializeGroup(group, values);
