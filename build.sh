@@ -2,7 +2,7 @@
 # Builds every part and the stand-ins, then runs the tests under Mono (and Xvfb when there is no display).
 set -euo pipefail
 cd "$(dirname "$0")"
-export MONO_IOMAP=all
+export MONO_IOMAP=all MONO_VISUAL_STYLES=gtkplus
 if [ -f stubs/native/Makefile ]; then make -s -C stubs/native OUT="$PWD/bin/Debug"; fi
 dotnet build MiraTo.slnx -nologo -v:q -clp:ErrorsOnly
 [ "${1:-}" = "test" ] || exit 0
