@@ -29,6 +29,8 @@ namespace MiraTo.D3Viewer.Core
 		private const uint GL_VIEWPORT = 0x0BA2;
 		private const uint GL_DEPTH_COMPONENT = 0x1902;
 		private const uint GL_FLOAT = 0x1406;
+		private const uint GL_BGRA = 0x80E1;
+		private const uint GL_UNSIGNED_BYTE = 0x1401;
 
 		/// <summary>描画時の変換 (Render のたびに保存し、座標変換に使います)。</summary>
 		private double[] m_modelMatrix = new double[16];
@@ -289,6 +291,27 @@ namespace MiraTo.D3Viewer.Core
 			Gdi32.wglMakeCurrent(m_hDC, m_hglRenderingContext);
 			Module1.glReadPixels(point.X, m_viewport[3] - point.Y - 1, 1, 1, GL_DEPTH_COMPONENT, GL_FLOAT, &depth);
 			return depth;
+		}
+
+		/// <summary>描画済みの画面の指定範囲の色を読みます (画面の上の行から順に)。</summary>
+		internal unsafe Bitmap ReadImage(Rectangle rect)
+		{
+			Bitmap image = new Bitmap(rect.Width, rect.Height, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
+			System.Drawing.Imaging.BitmapData bits = image.LockBits(new Rectangle(Point.Empty, rect.Size), System.Drawing.Imaging.ImageLockMode.WriteOnly, image.PixelFormat);
+			try
+			{
+				Gdi32.wglMakeCurrent(m_hDC, m_hglRenderingContext);
+				// OpenGL の行は下から数えるので、画面の行ごとに読みます。
+				for (int row = 0; row < rect.Height; row++)
+				{
+					Module1.glReadPixels(rect.X, m_size.Height - rect.Y - row - 1, rect.Width, 1, GL_BGRA, GL_UNSIGNED_BYTE, (byte*)bits.Scan0 + row * bits.Stride);
+				}
+			}
+			finally
+			{
+				image.UnlockBits(bits);
+			}
+			return image;
 		}
 
 		private unsafe Point3D UnProject(Point point, double depth)

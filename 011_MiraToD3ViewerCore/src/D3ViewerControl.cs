@@ -397,6 +397,22 @@ namespace MiraTo.D3Viewer.Core {
             return image;
         }
 
+        /// <summary>
+        /// Copies srcRect of the rendered frame, with the 2D items drawn over it as on the screen,
+        /// into image at location.
+        /// </summary>
+        public void DrawImage(Image image, Point location, Rectangle srcRect) {
+            using (Bitmap frame = ((D3ViewOpenGL) this.m_renderer).ReadImage(srcRect)) {
+                using (Graphics graphics = Graphics.FromImage(frame)) {
+                    graphics.TranslateTransform(-srcRect.X, -srcRect.Y);
+                    this.m_d2ModelManager.Draw(graphics, this.ClientRectangle);
+                }
+                using (Graphics graphics = Graphics.FromImage(image)) {
+                    graphics.DrawImageUnscaled(frame, location);
+                }
+            }
+        }
+
         public virtual void Reset() {
             if (this.m_data == null) {
                 throw new InvalidOperationException();

@@ -249,6 +249,16 @@ namespace MiraTo.M3DUI.CustomControls
 				// drawn into as-is.
 				if (m.Msg == WM_PAINT && Paint is not null)
 				{
+					// Mono gives no DC in WParam: its own painting runs first (it keeps the window's
+					// invalid state), and the buttons are drawn over it through the control's Graphics.
+					if (Type.GetType("Mono.Runtime") is not null)
+					{
+						base.WndProc(ref m);
+						using (var monoGraphics = control.CreateGraphics())
+						using (var e = new PaintEventArgs(monoGraphics, control.ClientRectangle))
+							Paint(this, e);
+						return;
+					}
 					// WM_PAINT
 					User32.PAINTSTRUCT ps = new();
 					var needEndPaint = false;
