@@ -157,6 +157,8 @@ namespace MiraTo.M3DUI.D2View
 
         private void D2ViewerCtrl_Resize(object sender, EventArgs e)
         {
+            // Mono's auto scaling resizes inside InitializeComponent, before the viewer exists.
+            if (d2ViewerControl is null) return;
             this.SuspendLayout();
             this.InnerControl.SuspendLayout();
             try

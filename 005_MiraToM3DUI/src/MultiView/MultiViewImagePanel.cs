@@ -80,8 +80,9 @@ namespace MiraTo.M3DUI.MultiView
                     break;
             }
 
-            // A hidden slot cannot keep the selection, so it falls back to pic1.
-            if (!selectedPicture.Visible)
+            // A hidden slot cannot keep the selection, so it falls back to pic1. (Mono's auto
+            // scaling lays out inside InitializeComponent, before a slot is selected.)
+            if (selectedPicture?.Visible == false)
             {
                 selectedPicture = pic1;
             }
