@@ -8,7 +8,8 @@
  *  - plain: GDI drawing on window device contexts (XOR rubber bands, pens, regions, FillRect,
  *    MoveWindow) does nothing and reports success; window subclassing hooks nothing; the screen
  *    is 96 dpi; COM creation fails.
- * The device contexts, bitmaps and fonts of the 3D view are in wgl.c.
+ * The device contexts, bitmaps and fonts of the 3D view are in wgl.c; window longs, system
+ * metrics, painting, icons and cursors in user32.c.
  * Strings: "A" functions and default-marshalled strings are UTF-8 here, "W" ones UTF-16.
  */
 #include <ctype.h>
@@ -401,8 +402,7 @@ int SelectClipRgn(void *hdc, void *rgn) { (void)hdc; return rgn ? 2 : 1; /* SIMP
 BOOL MoveWindow(void *hwnd, int x, int y, int w, int h, BOOL repaint) { (void)hwnd; (void)x; (void)y; (void)w; (void)h; (void)repaint; return 1; }
 
 /* window subclassing: Mono's window handles have no Win32 window procedure, so nothing is hooked
- * (no previous procedure comes back) and no message is passed on */
-intptr_t SetWindowLongA(void *hwnd, int index, intptr_t value) { (void)hwnd; (void)index; (void)value; return 0; }
+ * (SetWindowLongA, in user32.c, only keeps the value) and no message is passed on */
 intptr_t CallWindowProcA(void *proc, void *hwnd, int msg, intptr_t wParam, intptr_t lParam) { (void)proc; (void)hwnd; (void)msg; (void)wParam; (void)lParam; return 0; }
 
 /* pens and regions are handles that are only created and deleted (see wgl.c for the object list) */
