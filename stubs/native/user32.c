@@ -1,8 +1,11 @@
 /*
- * Stand-in for the user32 window calls of 005 (M3DUI) and 011's window hook, in libMiraToWin32.so.
- * Mono's window handles are X11 windows with no Win32 window behind them, so:
+ * Stand-in for the user32 (and gdi32 GetDeviceCaps) calls of 005 (M3DUI), 011's window hook
+ * and of 004 (M3DApp). Mono's window handles are X11 windows with no Win32 window behind them, so:
  *  - GetWindowLong / SetWindowLong keep a value per window and index (SetWindowLong returns the
  *    previous one); ShowScrollBar sets or clears WS_HSCROLL / WS_VSCROLL in the kept style;
+ *    SetProp / RemoveProp keep named values per window;
+ *  - one monitor, the X screen (MonitorFromPoint); a screen DC's GetDeviceCaps gives its size
+ *    and 96 dpi;
  *  - GetSystemMetrics: the X screen's size (1024 x 768 without a display) and the metrics of a
  *    96 dpi Windows 10 window frame; GetSystemMetricsForDpi scales the frame metrics to the dpi;
  *  - SendMessage: there is no common control to answer, so it returns 0 (the trackbar's thumb and
@@ -18,6 +21,7 @@
 #include <dlfcn.h>
 #include <stdint.h>
 #include <stdlib.h>
+#include <string.h>
 
 typedef int32_t BOOL;
 typedef struct { int32_t left, top, right, bottom; } RECT;
@@ -90,6 +94,62 @@ intptr_t SendMessage(void *hwnd, uint32_t msg, intptr_t wParam, intptr_t lParam)
 	if ((msg == TBM_GETTHUMBRECT || msg == TBM_GETCHANNELRECT) && lParam)
 		*(RECT *)lParam = (RECT){ 0, 0, 0, 0 };
 	return 0;
+}
+
+/* window properties (UTF-16 names) */
+typedef struct Prop {
+	struct Prop *next;
+	void *hwnd;
+	uint16_t *name;
+	void *data;
+} Prop;
+
+static Prop *props;
+
+static int same_name(const uint16_t *a, const uint16_t *b)
+{
+	while (*a && *a == *b)
+		a++, b++;
+	return *a == *b;
+}
+
+BOOL SetPropW(void *hwnd, const uint16_t *name, void *data)
+{
+	size_t n = 0;
+	if (!name)
+		return 0;
+	for (Prop *p = props; p; p = p->next)
+		if (p->hwnd == hwnd && same_name(p->name, name)) {
+			p->data = data;
+			return 1;
+		}
+	while (name[n])
+		n++;
+	Prop *p = calloc(1, sizeof *p);
+	if (!p || !(p->name = malloc((n + 1) * sizeof *name))) {
+		free(p);
+		return 0;
+	}
+	memcpy(p->name, name, (n + 1) * sizeof *name);
+	p->hwnd = hwnd;
+	p->data = data;
+	p->next = props;
+	props = p;
+	return 1;
+}
+
+void *RemovePropW(void *hwnd, const uint16_t *name)
+{
+	for (Prop **pp = &props; name && *pp; pp = &(*pp)->next)
+		if ((*pp)->hwnd == hwnd && same_name((*pp)->name, name)) {
+			Prop *p = *pp;
+			void *data = p->data;
+			*pp = p->next;
+			free(p->name);
+			free(p);
+			return data;
+		}
+	return NULL;
 }
 
 /* ---- X11, Xcursor and libgdiplus, loaded on first use ---- */
@@ -196,6 +256,34 @@ int32_t GetSystemMetricsForDpi(int index, uint32_t dpi)
 	if (index == SM_CXSCREEN || index == SM_CYSCREEN)
 		return GetSystemMetrics(index);
 	return (int32_t)(((int64_t)frame_metric(index) * dpi + 48) / 96);
+}
+
+/* one monitor, the X screen: MonitorFromPoint answers it for points on it, and outside it
+ * NULL (MONITOR_DEFAULTTONULL) or the same monitor (nearest / primary) */
+#define PRIMARY_MONITOR ((void *)(intptr_t)1)
+
+typedef struct { int32_t x, y; } POINT;
+
+void *MonitorFromPoint(POINT pt, uint32_t flags)
+{
+	int on = pt.x >= 0 && pt.y >= 0 && pt.x < GetSystemMetrics(SM_CXSCREEN) && pt.y < GetSystemMetrics(SM_CYSCREEN);
+	return on || flags != 0 ? PRIMARY_MONITOR : NULL;
+}
+
+/* device capabilities of a screen DC (GetDC in wgl.c): 96 dpi, as GetDpiForMonitor says */
+enum { HORZRES = 8, VERTRES = 10, BITSPIXEL = 12, PLANES = 14, LOGPIXELSX = 88, LOGPIXELSY = 90 };
+
+int32_t GetDeviceCaps(void *hdc, int index)
+{
+	(void)hdc;
+	switch (index) {
+	case HORZRES: return GetSystemMetrics(SM_CXSCREEN);
+	case VERTRES: return GetSystemMetrics(SM_CYSCREEN);
+	case BITSPIXEL: return 32;
+	case PLANES: return 1;
+	case LOGPIXELSX: case LOGPIXELSY: return 96;
+	default: return 0;
+	}
 }
 
 /* ---- painting ---- */
