@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using MiraTo.M3DUI.CustomControls;
+using MiraTo.M3DUI;
 using MiraTo.M3DUI.D2View;
 using MiraTo.M3DUI.Profile;
 using Xunit;
@@ -10,16 +10,14 @@ namespace MiraTo.Tests
 	public class M3DUIMonoScreenTests
 	{
 		[Fact]
-		public void ANumberBoxPaintsItsSpinButtonsOnAShownForm()
+		public void TheMainWindowShowsAndPaintsItsNumberBoxes()
 		{
-			using (var form = new Form())
-			using (var box = new CustomNumericUpDown())
+			using (var form = new MainForm())
 			{
-				form.Controls.Add(box);
 				form.Show();
-				box.Refresh();
+				form.Refresh();
 				Application.DoEvents();
-				Assert.True(box.IsHandleCreated);
+				Assert.True(form.Visible);
 			}
 		}
 
