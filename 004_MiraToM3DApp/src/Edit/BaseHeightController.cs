@@ -6,7 +6,6 @@ using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp.Special;
 using MiraTo.M3DApp.Common.ViewerModel;
 using System;
-using MiraTo.D2Model.Common;
 using System.Drawing.Drawing2D;
 using System.Drawing;
 using MiraTo.M3DApp.Common.ControlOperation;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using MiraTo.D2Model.Common;
 using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp.Common.Utility;
 using MiraTo.M3DApp.D3View;

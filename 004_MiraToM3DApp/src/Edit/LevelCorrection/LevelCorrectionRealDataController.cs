@@ -9,11 +9,8 @@ using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DUI;
 using MiraTo.M3DUI.CommandComponents;
-using MiraTo.M3DUI.Controls.D2Viewer;
 using MiraTo.M3DUI.D3View;
 using MiraTo.M3DUI.Edit;
-using MiraTo.M3DUI.MatrixEditor.Viewer.InterfaceControl;
-using MiraTo.M3DUI.XyDisplay;
 
 namespace MiraTo.M3DApp.Edit.LevelCorrection
 {

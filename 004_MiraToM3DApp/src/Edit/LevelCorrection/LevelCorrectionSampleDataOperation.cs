@@ -11,7 +11,6 @@ using MiraTo.M3DApp.Common.ControlOperation;
 using MiraTo.M3DApp.Common.ViewerModel;
 using MiraTo.M3DApp.Special;
 using MiraTo.M3DUI.D2View;
-using MiraTo.M3DUI.Viewer;
 
 namespace MiraTo.M3DApp.Edit.LevelCorrection
 {

@@ -12,10 +12,8 @@ using MiraTo.M3DUI.SimpleProfile;
 using MiraTo.M3DApp.SimpleProfile.ProfileLine;
 using MiraTo.M3DApp.SimpleProfile.ProfileChart;
 using MiraTo.M3DApp.SimpleProfile.Measurement.FigureEditor;
-using MiraTo.M3DUI.Base.FigureEditor;
 using MiraTo.M3DApp.Common.Forms;
 using MiraTo.M3DUI.Resources;
-using MiraTo.M3DUI.Properties;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DUI.Profile;
 

@@ -6,7 +6,6 @@ using System.Linq;
 using MiraTo.D2Model;
 using MiraTo.D2Model.Drawing;
 using MiraTo.D2Model.Roi;
-using MiraTo.D2Model.Style;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.D3Measurement.SimpleProfile;
 using MiraTo.D3Viewer.Core;
