@@ -8,7 +8,6 @@ using MiraTo.D3Viewer.Core.D3Model;
 using MiraTo.D3Viewer.Core;
 using System.Windows.Forms;
 using MiraTo.M3DApp.D3View;
-using MiraTo.D3Viewer.Core.D3Util;
 using MiraTo.M3DApp.Common.ViewerModel;
 using MiraTo.M3DApp.Special;
 

@@ -4,7 +4,6 @@ using MiraTo.D2Model;
 using MiraTo.D3Measurement.PointHeightEx;
 using MiraTo.D3Viewer.Core;
 using MiraTo.D3Viewer.Core.D3Model;
-using MiraTo.D3Viewer.Core.PointLines;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.ExcelReport;
 using MiraTo.M3DApp.Common.MeasurementResult;

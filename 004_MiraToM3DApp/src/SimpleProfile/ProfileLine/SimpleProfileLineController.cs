@@ -8,7 +8,6 @@ using MiraTo.M3DApp.SimpleProfile.ProfileLine.D3;
 using MiraTo.M3DUI;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DApp.SimpleProfile.ProfileLine.D2;
-using MiraTo.D3Measurement.Utilities;
 using System.Drawing;
 using MiraTo.M3DApp.Profile;
 using MiraTo.D3Measurement.Profile;

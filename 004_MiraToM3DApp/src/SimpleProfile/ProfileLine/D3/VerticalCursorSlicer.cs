@@ -1,5 +1,4 @@
 using MiraTo.D3Viewer.Core.D3Model;
-using MiraTo.D3Viewer.Core.EventArg;
 using MiraTo.M3DApp.SimpleProfile.ProfileLine.Figure;
 using System;
 using System.Drawing;
