@@ -16,7 +16,6 @@ namespace MiraTo.M3DApp.SimpleProfile.ProfileChart
     using Core = MiraTo.D3Viewer.Core;
     using MiraTo.M3DUI.Profile;
     using MiraTo.M3DApp.Common.ControlOperation;
-    using MiraTo.M3DApp.SimpleProfile.Property;
     using SimpleProfile;
     using MiraTo.M3DApp.M3DProperties;
 
