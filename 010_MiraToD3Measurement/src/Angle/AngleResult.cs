@@ -9,11 +9,11 @@ namespace MiraTo.D3Measurement.Angle
 	public enum ProfileAnglePoints
 	{
 		/// <summary>2 点: 線と水平線</summary>
-		Points2,
+		Points2 = 2,
 		/// <summary>3 点: 頂点を共有する 2 線</summary>
-		Points3,
+		Points3 = 3,
 		/// <summary>4 点: 2 本の線</summary>
-		Points4,
+		Points4 = 4,
 	}
 
 	/// <summary>

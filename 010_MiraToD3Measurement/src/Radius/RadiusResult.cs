@@ -9,9 +9,9 @@ namespace MiraTo.D3Measurement.Radius
 	public enum ProfileRadiusPoints
 	{
 		/// <summary>2 点の間の断面に円を当てはめる</summary>
-		Points2,
+		Points2 = 2,
 		/// <summary>3 点を通る円</summary>
-		Points3,
+		Points3 = 3,
 	}
 
 	/// <summary>
