@@ -418,7 +418,7 @@ namespace MiraTo.M3DApp.Common
         {
             IDisplayMeasurementColumn[] columns = GetColumns();
 
-            if (commands.FilterCommand.SelectedValue == ResultListFilterIndex.ByMeasurementMode)
+            if (commands.FilterCommand.SelectedValue == ResultListFilterIndex.Mode)
             {
                 if (this.MeasurementMode == D3MeasurementMode.Profile)
                 {
@@ -448,7 +448,7 @@ namespace MiraTo.M3DApp.Common
             // With the by-mode filter, columns are narrowed by measurement mode, by roughness
             // enablement, and by profile chart mode. With the All filter, displayColumns is
             // returned unchanged.
-            if (commands.FilterCommand.SelectedValue == ResultListFilterIndex.ByMeasurementMode)
+            if (commands.FilterCommand.SelectedValue == ResultListFilterIndex.Mode)
             {
                 //レスポンス向上のためにdisplayColumnsを再構築しないで取得する
                 //フィルター変更やセーブ→ロード時などのdisplayColumnsを直接変更する可能性のあるタイミングで初期化する
@@ -810,7 +810,7 @@ namespace MiraTo.M3DApp.Common
                 case D3MeasurementMode.Profile:
                     switch ((ProfileChartModeIndex)chartCommands.ModeCommand.SelectedValue)
                     {
-                        case ProfileChartModeIndex.Section:
+                        case ProfileChartModeIndex.Basic:
                             // Section and Comparison split ProfileResult by whether a comparison
                             // profile is attached.
                             return (_result is ProfileResult) && (((ProfileResult)_result).ComparisonProfile == null);
@@ -818,9 +818,9 @@ namespace MiraTo.M3DApp.Common
                             return _result is AngleResult;
                         case ProfileChartModeIndex.Radius:
                             return _result is RadiusResult;
-                        case ProfileChartModeIndex.ZAverage:
+                        case ProfileChartModeIndex.StepHigh:
                             return _result is StepHighResult;
-                        case ProfileChartModeIndex.Extension:
+                        case ProfileChartModeIndex.Extend:
                             return _result is IExtendProfileResult;
                         case ProfileChartModeIndex.Width:
                             return _result is WidthResult;
@@ -1405,10 +1405,10 @@ namespace MiraTo.M3DApp.Common
                         case D3MeasurementMode.Profile:
                             switch ((ProfileChartModeIndex)this.chartCommands.ModeCommand.SelectedValue)
                             {
-                                case ProfileChartModeIndex.Section:
+                                case ProfileChartModeIndex.Basic:
                                     f.Message = ResultListViewMode.ProfileBasic;
                                     break;
-                                case ProfileChartModeIndex.Extension:
+                                case ProfileChartModeIndex.Extend:
                                     f.Message = ResultListViewMode.ProfileExtension;
                                     break;
                                 case ProfileChartModeIndex.Width:
@@ -1420,7 +1420,7 @@ namespace MiraTo.M3DApp.Common
                                 case ProfileChartModeIndex.Radius:
                                     f.Message = ResultListViewMode.ProfileRadius;
                                     break;
-                                case ProfileChartModeIndex.ZAverage:
+                                case ProfileChartModeIndex.StepHigh:
                                     f.Message = ResultListViewMode.ProfileZAverage;
                                     break;
                                 case ProfileChartModeIndex.Comparison:
@@ -1570,7 +1570,7 @@ namespace MiraTo.M3DApp.Common
         private void MeasurementResultListColumns_MeasurementColumnChanged(object sender, D2Model.MD3EventArgs<D3MeasurementMode> e)
         {
             // Changes for another measurement mode are ignored until that mode is shown.
-            if (this.commands.FilterCommand.SelectedValue == ResultListFilterIndex.ByMeasurementMode &&
+            if (this.commands.FilterCommand.SelectedValue == ResultListFilterIndex.Mode &&
                 this.MeasurementMode == e.Data)
             {
                 this.UpdateColumns();
@@ -1585,7 +1585,7 @@ namespace MiraTo.M3DApp.Common
         private void MeasurementResultListColumns_ProfileColumnChanged(object sender, D2Model.MD3EventArgs<ProfileChartModeIndex> e)
         {
             // A profile column change applies only if it targets the chart mode now displayed.
-            if (this.commands.FilterCommand.SelectedValue == ResultListFilterIndex.ByMeasurementMode &&
+            if (this.commands.FilterCommand.SelectedValue == ResultListFilterIndex.Mode &&
                 this.MeasurementMode == D3MeasurementMode.Profile && this.chartCommands.ModeCommand.SelectedValue == e.Data)
             {
                 this.UpdateColumns();

@@ -323,9 +323,9 @@ namespace MiraTo.M3DApp.D2View
                     case D3MeasurementDocumentDisplayMethod.WireFrame:
                         // Wire frame is shown as Surface when the command offers no wire-frame
                         // entry.
-                        if (this.commands.ModeCommand.Values.Any(v => v == D2DispModeIndex.WireFrame))
+                        if (this.commands.ModeCommand.Values.Any(v => v == D2DispModeIndex.Wireframe))
                         {
-                            this.commands.ModeCommand.SelectedValue = D2DispModeIndex.WireFrame;
+                            this.commands.ModeCommand.SelectedValue = D2DispModeIndex.Wireframe;
                         }
                         else
                         {

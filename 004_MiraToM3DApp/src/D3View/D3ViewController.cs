@@ -547,7 +547,7 @@ namespace MiraTo.M3DApp.D3View
                     case D3DispModeIndex.Surface:
                         document.D3DisplayMethod = D3MeasurementDocumentDisplayMethod.Surface;
                         break;
-                    case D3DispModeIndex.WireFrame:
+                    case D3DispModeIndex.Wireframe:
                         document.D3DisplayMethod = D3MeasurementDocumentDisplayMethod.WireFrame;
                         break;
                 }
@@ -578,10 +578,10 @@ namespace MiraTo.M3DApp.D3View
         {
             switch (commands.ExtendControlCommands.ExtendControlCommand.SelectedValue)
             {
-                case D3ExtendControlIndex.Ratio_Z:
+                case D3ExtendControlIndex.RatioZ:
                     BeginControlRatioZ();
                     break;
-                case D3ExtendControlIndex.Color:
+                case D3ExtendControlIndex.D3Color:
                     BeginControlD3Color();
                     break;
                 case D3ExtendControlIndex.Angle:
@@ -930,7 +930,7 @@ namespace MiraTo.M3DApp.D3View
                         commands.ModeCommand.SelectedValue = D3DispModeIndex.Surface;
                         break;
                     case D3MeasurementDocumentDisplayMethod.WireFrame:
-                        commands.ModeCommand.SelectedValue = D3DispModeIndex.WireFrame;
+                        commands.ModeCommand.SelectedValue = D3DispModeIndex.Wireframe;
                         break;
                 }
             }

@@ -277,11 +277,11 @@ namespace MiraTo.M3DApp.Profile
             var modeIndex = (CorrectSlopeModeIndex)form.ModeComboBox.SelectedIndex;
             switch (modeIndex)
             {
-                case CorrectSlopeModeIndex.Lvc:
+                case CorrectSlopeModeIndex.Auto:
                     return CorrectSlope.Mode.LVC;
-                case CorrectSlopeModeIndex.RangeSelect:
+                case CorrectSlopeModeIndex.Manual:
                     return CorrectSlope.Mode.RangeSelect;
-                case CorrectSlopeModeIndex.Multi:
+                case CorrectSlopeModeIndex.MultiRange:
                     return CorrectSlope.Mode.Multi;
                 default:
                     throw new InvalidOperationException();

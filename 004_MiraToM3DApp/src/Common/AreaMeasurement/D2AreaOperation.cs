@@ -43,7 +43,7 @@ namespace MiraTo.M3DApp.Common.AreaMeasurement
                     return RoiIndex.Rectangle;
 
                 if (currentOperation == freeRoiOperation)
-                    return RoiIndex.FreeRoi;
+                    return RoiIndex.Free;
 
                 if (currentOperation == ellipseRoiOperation)
                     return RoiIndex.Ellipse;
@@ -62,7 +62,7 @@ namespace MiraTo.M3DApp.Common.AreaMeasurement
                     case RoiIndex.Ellipse:
                         nextRoi = ellipseRoiOperation;
                         break;
-                    case RoiIndex.FreeRoi:
+                    case RoiIndex.Free:
                         nextRoi = freeRoiOperation;
                         break;
                     default:

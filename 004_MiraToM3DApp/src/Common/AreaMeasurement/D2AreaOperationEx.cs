@@ -479,7 +479,7 @@ namespace MiraTo.M3DApp.Common.AreaMeasurement
                 case RoiIndex.Ellipse:
                     nextRoi = ellipseRoiOperation;
                     break;
-                case RoiIndex.FreeRoi:
+                case RoiIndex.Free:
                     nextRoi = freeRoiOperation;
                     break;
                 default:

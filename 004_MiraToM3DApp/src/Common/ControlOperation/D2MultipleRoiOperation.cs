@@ -140,7 +140,7 @@ namespace MiraTo.M3DApp.Common.ControlOperation
                 }
                 else if (this.defaultOperation is D2FreeRoiOperation)
                 {
-                    return RoiIndex.FreeROI;
+                    return RoiIndex.Free;
                 }
                 else
                 {
@@ -160,7 +160,7 @@ namespace MiraTo.M3DApp.Common.ControlOperation
                     case RoiIndex.CircleROI:
                         selectOperation = this.operations[typeof(EllipseRoi)];
                         break;
-                    case RoiIndex.FreeROI:
+                    case RoiIndex.Free:
                         selectOperation = this.operations[typeof(FreeRoi)];
                         break;
                     default:

@@ -53,7 +53,7 @@ namespace MiraTo.M3DApp.Common.FileIO
             {
                 var tmp = _setting.LoadCsvFileEmptyValue.Split(',');
                 this.EmptyValueMethod = (CsvFileEmptyValueMethod)Enum.Parse(typeof(CsvFileEmptyValueMethod), tmp[0]);
-                if (EmptyValueMethod == CsvFileEmptyValueMethod.Manual)
+                if (EmptyValueMethod == CsvFileEmptyValueMethod.ManualValue)
                 {
                     this.EmptyManualValue = double.Parse(tmp[1]);
                 }
@@ -73,7 +73,7 @@ namespace MiraTo.M3DApp.Common.FileIO
         {
             // NaN is saved as an empty string, which Reload turns back into NaN.
             _setting.LoadCsvFilePicth = double.IsNaN(this.Picth) ? "" : this.Picth.ToString();
-            if (EmptyValueMethod == CsvFileEmptyValueMethod.Manual)
+            if (EmptyValueMethod == CsvFileEmptyValueMethod.ManualValue)
             {
                 _setting.LoadCsvFileEmptyValue = string.Format("{0},{1}", this.EmptyValueMethod.ToString(), this.EmptyManualValue.ToString());
             }

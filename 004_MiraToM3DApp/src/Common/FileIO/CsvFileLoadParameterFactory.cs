@@ -137,7 +137,7 @@ namespace MiraTo.M3DApp.Common.FileIO
                 // is fixed and the empty-value controls are disabled.
                 if (!double.IsNaN(emptyValue))
                 {
-                    form.EmptyValueMethodCommand.SelectedValue = CsvFileEmptyValueMethod.Manual;
+                    form.EmptyValueMethodCommand.SelectedValue = CsvFileEmptyValueMethod.ManualValue;
                     form.EmptyManualValueCommand.Value = Convert.ToDecimal(emptyValue);
                     form.EmptyValueEnabled = false;
                 }
@@ -145,7 +145,7 @@ namespace MiraTo.M3DApp.Common.FileIO
                 {
                     form.EmptyValueEnabled = true;
                     form.EmptyValueMethodCommand.SelectedValue = xyzSettings.EmptyValueMethod;
-                    if (xyzSettings.EmptyValueMethod == CsvFileEmptyValueMethod.Manual)
+                    if (xyzSettings.EmptyValueMethod == CsvFileEmptyValueMethod.ManualValue)
                     {
                         form.EmptyManualValueCommand.Value = Convert.ToDecimal(xyzSettings.EmptyManualValue);
                     }
@@ -166,10 +166,10 @@ namespace MiraTo.M3DApp.Common.FileIO
                     {
                         switch(form.EmptyValueMethodCommand.SelectedValue)
                         {
-                            case CsvFileEmptyValueMethod.Lowest:
+                            case CsvFileEmptyValueMethod.LowestValue:
                                 method = HeightDataEmptyValueMethod.Lowest;
                                 break;
-                            case CsvFileEmptyValueMethod.Manual:
+                            case CsvFileEmptyValueMethod.ManualValue:
                                 method = HeightDataEmptyValueMethod.Manual;
                                 manualValue = Convert.ToDouble(form.EmptyManualValueCommand.Value);
                                 break;
@@ -273,10 +273,10 @@ namespace MiraTo.M3DApp.Common.FileIO
                     xyzSettings.EmptyValueMethod = form.EmptyValueMethodCommand.SelectedValue;
                     switch (form.EmptyValueMethodCommand.SelectedValue)
                     {
-                        case CsvFileEmptyValueMethod.Lowest:
+                        case CsvFileEmptyValueMethod.LowestValue:
                             param.HeightDataCreateParam.EmptyValueMethod = HeightDataEmptyValueMethod.Lowest;
                             break;
-                        case CsvFileEmptyValueMethod.Manual:
+                        case CsvFileEmptyValueMethod.ManualValue:
                             param.HeightDataCreateParam.EmptyValueMethod = HeightDataEmptyValueMethod.Manual;
                             param.HeightDataCreateParam.EmptyManualValue = Convert.ToDouble(form.EmptyManualValueCommand.Value);
                             xyzSettings.EmptyManualValue = param.HeightDataCreateParam.EmptyManualValue;

@@ -94,10 +94,10 @@ namespace MiraTo.M3DApp.Common.FileIO
                         form.EmptyValueMethodCommand.SelectedValue = CsvFileEmptyValueMethod.None;
                         break;
                     case HeightDataEmptyValueMethod.Lowest:
-                        form.EmptyValueMethodCommand.SelectedValue = CsvFileEmptyValueMethod.Lowest;
+                        form.EmptyValueMethodCommand.SelectedValue = CsvFileEmptyValueMethod.LowestValue;
                         break;
                     case HeightDataEmptyValueMethod.Manual:
-                        form.EmptyValueMethodCommand.SelectedValue = CsvFileEmptyValueMethod.Manual;
+                        form.EmptyValueMethodCommand.SelectedValue = CsvFileEmptyValueMethod.ManualValue;
                         form.EmptyManualValueCommand.Value = Convert.ToDecimal(param.EmptyManualValue);
                         break;
                 }
@@ -120,10 +120,10 @@ namespace MiraTo.M3DApp.Common.FileIO
                     case CsvFileEmptyValueMethod.None:
                         param.EmptyValueMethod = HeightDataEmptyValueMethod.None;
                         break;
-                    case CsvFileEmptyValueMethod.Lowest:
+                    case CsvFileEmptyValueMethod.LowestValue:
                         param.EmptyValueMethod = HeightDataEmptyValueMethod.Lowest;
                         break;
-                    case CsvFileEmptyValueMethod.Manual:
+                    case CsvFileEmptyValueMethod.ManualValue:
                         param.EmptyValueMethod = HeightDataEmptyValueMethod.Manual;
                         // A decimal to double cast may lose precision for very large or very fine
                         // values.

@@ -21,19 +21,19 @@ namespace MiraTo.M3DApp.Edit.OptoCombFilter
             // of guessing.
             switch (filterSize)
             {
-                case OptoCombFilterSize.K3:
+                case OptoCombFilterSize.Size3x3:
                     kX = 3;
                     break;
-                case OptoCombFilterSize.K5:
+                case OptoCombFilterSize.Size5x5:
                     kX = 5;
                     break;
-                case OptoCombFilterSize.K7:
+                case OptoCombFilterSize.Size7x7:
                     kX = 7;
                     break;
-                case OptoCombFilterSize.K9:
+                case OptoCombFilterSize.Size9x9:
                     kX = 9;
                     break;
-                case OptoCombFilterSize.K11:
+                case OptoCombFilterSize.Size11x11:
                     kX = 11;
                     break;
                 default:

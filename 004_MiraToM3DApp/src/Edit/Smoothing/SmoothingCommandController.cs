@@ -28,7 +28,7 @@ namespace MiraTo.M3DApp.Edit.Smoothing
             command.SmoothingMethodCommand.Execute += SmoothingMethodCommand_Execute;
             // Only one point list is shown at a time, chosen by the method that is selected now;
             // the handler below keeps this rule when the method changes.
-            if (command.SmoothingMethodCommand.SelectedValue == SmoothingMethods.Exponential)
+            if (command.SmoothingMethodCommand.SelectedValue == SmoothingMethods.ExponentialMovingAverage)
             {
                 command.ExponentialPointCommand.Visible = true;
                 command.WeightPointCommand.Visible = false;
@@ -40,7 +40,7 @@ namespace MiraTo.M3DApp.Edit.Smoothing
             }
             // The dimension always starts at 2D whenever a controller is built, whatever was
             // selected before.
-            command.DimensionalCommand.SelectedValue = SmoothingDimensional._2D;
+            command.DimensionalCommand.SelectedValue = SmoothingDimensional.Two;
         }
 
         #region [IDisposable] メンバ
@@ -86,7 +86,7 @@ namespace MiraTo.M3DApp.Edit.Smoothing
             {
                 // The point count comes from the list that belongs to the current method, not from
                 // whichever list is visible.
-                if (SmoothingMethod == SmoothingMethods.Exponential)
+                if (SmoothingMethod == SmoothingMethods.ExponentialMovingAverage)
                 {
                     return command.ExponentialPointCommand.SelectedValue;
                 }
@@ -128,7 +128,7 @@ namespace MiraTo.M3DApp.Edit.Smoothing
 
             SelectedCommandComponent<int> visibleCommand;
             SelectedCommandComponent<int> hideCommand;
-            if (command.SmoothingMethodCommand.SelectedValue == SmoothingMethods.Exponential)
+            if (command.SmoothingMethodCommand.SelectedValue == SmoothingMethods.ExponentialMovingAverage)
             {
                 visibleCommand = command.ExponentialPointCommand;
                 hideCommand = command.WeightPointCommand;

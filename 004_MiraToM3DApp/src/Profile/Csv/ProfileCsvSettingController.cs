@@ -238,7 +238,7 @@ namespace MiraTo.M3DApp.Profile.Csv
                         break;
                     case ProfileCsvSetting.HeightOffsetType.Min:
                         this.form.BaseHeightCommand.Checked = true;
-                        this.form.BaseHeightTypeCommand.SelectedValue=ProfileCsvSettingForm.BaseHeightType.Min;
+                        this.form.BaseHeightTypeCommand.SelectedValue=ProfileCsvSettingForm.BaseHeightType.Minimum;
                         break;
                     case ProfileCsvSetting.HeightOffsetType.Optional:
                         this.form.BaseHeightCommand.Checked = true;
@@ -341,7 +341,7 @@ namespace MiraTo.M3DApp.Profile.Csv
                 {
                     switch (this.form.BaseHeightTypeCommand.SelectedValue)
                     {
-                        case ProfileCsvSettingForm.BaseHeightType.Min:
+                        case ProfileCsvSettingForm.BaseHeightType.Minimum:
                             this.csvSetting.HeightOffset =
                                 ProfileCsvSetting.HeightOffsetType.Min;
                             break;

@@ -588,11 +588,11 @@ namespace MiraTo.M3DApp.Profile.StepHigh {
 
 		private void StepHighAreasCommand_Execute(object sender, EventArgs e) {
 			switch (chartCommands.StepHighAreasCommand.SelectedValue) {
-			case ProfileStepHighAreasIndex.H2: {
+			case ProfileStepHighAreasIndex.Areas2: {
 				areas.Mode = StepHighAreasMode.Areas2;
 				break;
 			}
-			case ProfileStepHighAreasIndex.H3: {
+			case ProfileStepHighAreasIndex.Areas3: {
 				areas.Mode = StepHighAreasMode.Areas3;
 				break;
 			}

@@ -383,7 +383,7 @@ namespace MiraTo.M3DApp.Profile.Extend.AutoDies
                 {
                     // 山上1測定結果を作成.
 
-                    this.peakTop1 = ExtendPeakTool.MakeMeasureResult(startIndex, endIndex, ExtendProfilePeakTypeIndex.PeakTop, this.currentProfileResult, this.document);
+                    this.peakTop1 = ExtendPeakTool.MakeMeasureResult(startIndex, endIndex, ExtendProfilePeakTypeIndex.Top, this.currentProfileResult, this.document);
                     this.AddResult(this.peakTop1);
 
                     // Each found boundary becomes the start of the next segment, so the three peak
@@ -416,7 +416,7 @@ namespace MiraTo.M3DApp.Profile.Extend.AutoDies
                 {
                     // 山下測定結果を作成.
 
-                    this.peakBottom = ExtendPeakTool.MakeMeasureResult(startIndex, endIndex, ExtendProfilePeakTypeIndex.PeakBottom, this.currentProfileResult, this.document);
+                    this.peakBottom = ExtendPeakTool.MakeMeasureResult(startIndex, endIndex, ExtendProfilePeakTypeIndex.Bottom, this.currentProfileResult, this.document);
                     this.AddResult(this.peakBottom);
 
                     startIndex = endIndex;
@@ -446,7 +446,7 @@ namespace MiraTo.M3DApp.Profile.Extend.AutoDies
                 {
                     // 山上2測定結果を作成.
 
-                    this.peakTop2 = ExtendPeakTool.MakeMeasureResult(startIndex, endIndex, ExtendProfilePeakTypeIndex.PeakTop, this.currentProfileResult, this.document);
+                    this.peakTop2 = ExtendPeakTool.MakeMeasureResult(startIndex, endIndex, ExtendProfilePeakTypeIndex.Top, this.currentProfileResult, this.document);
                     this.AddResult(this.peakTop2);
 
                     startIndex = endIndex;

@@ -101,7 +101,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Circle
             this.extendCommands.CirclePointsCommand.Execute += this.CirclePointsCommand_Execute;
             this.extendCommands.CirculalityCommand.Execute += this.CirculalityCommand_Execute;
 
-            if (this.extendCommands.CirclePointsCommand.SelectedValue == ExtendCirclePointsIndex.Point2)
+            if (this.extendCommands.CirclePointsCommand.SelectedValue == ExtendCirclePointsIndex.Points2)
             {
                 this.activeTool = this.point2Tool;
             }
@@ -149,7 +149,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Circle
         /// <param name="e">イベント引数です。</param>
         private void CirclePointsCommand_Execute(object sender, EventArgs e)
         {
-            if (this.extendCommands.CirclePointsCommand.SelectedValue == ExtendCirclePointsIndex.Point2)
+            if (this.extendCommands.CirclePointsCommand.SelectedValue == ExtendCirclePointsIndex.Points2)
             {
                 // The outgoing tool is uninitialized first. Its handlers and tool operation are
                 // released before the other tool takes over the shared extendOperation.

@@ -86,7 +86,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Peak
                 document.Results.SelectedResult = null;    // 現在のプロファイル波形以外のResultが選択されていたら解除しておく
             }
 
-            if (extendCommands.PeakTypeCommand.SelectedValue == ExtendProfilePeakTypeIndex.OnePointPeak)
+            if (extendCommands.PeakTypeCommand.SelectedValue == ExtendProfilePeakTypeIndex.OnePoint)
             {
                 profileChartControl.ProfileMeasurementControls.ShowExtendMessage(ExtendProfileMessageResource.PeakOnePoint);
             }
@@ -203,7 +203,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Peak
             pointIndices.Clear();
             chartOperator.Invalidate();
 
-            if (extendCommands.PeakTypeCommand.SelectedValue == ExtendProfilePeakTypeIndex.OnePointPeak)
+            if (extendCommands.PeakTypeCommand.SelectedValue == ExtendProfilePeakTypeIndex.OnePoint)
             {
                 profileChartControl.ProfileMeasurementControls.ShowExtendMessage(ExtendProfileMessageResource.PeakOnePoint);
             }
@@ -228,7 +228,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Peak
             {
                 // 名称 "One-Point Peak"のとき はタイプをピークで1点のみ選択させる
                 // Peak, Valleyの時は堪タイプでかつ指定された位置からの最大値、最小値を求める
-                if (extendCommands.PeakTypeCommand.SelectedValue == ExtendProfilePeakTypeIndex.OnePointPeak)
+                if (extendCommands.PeakTypeCommand.SelectedValue == ExtendProfilePeakTypeIndex.OnePoint)
                 {
                     ExtendPeak result = MakeMeasureResult(index, currentProfileResult, document);
 

@@ -61,7 +61,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Serration
 
             // Uninitialize must pick the same child tool that was initialized here, so the method
             // must not change between the two calls except through MethodCommand_Execute.
-            if (commands.MethodCommand.SelectedValue == ExtendSerrationMeasurementMethod.Radius)
+            if (commands.MethodCommand.SelectedValue == ExtendSerrationMeasurementMethod.R)
             {
                 circleTool.Initialize();
             }
@@ -85,7 +85,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Serration
 			resultCollection.SelectChanged -= resultCollection_SelectChanged;
 
             // Mirrors Initialize: only the active child tool is torn down.
-            if (commands.MethodCommand.SelectedValue == ExtendSerrationMeasurementMethod.Radius)
+            if (commands.MethodCommand.SelectedValue == ExtendSerrationMeasurementMethod.R)
             {
                 circleTool.Uninitialize();
             }
@@ -98,7 +98,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Serration
         public override void DrawChart(Steema.TeeChart.Drawing.Graphics3D _g)
         {
             // Only the circle tool draws here; in depth mode nothing is drawn by this method.
-            if (commands.MethodCommand.SelectedValue == ExtendSerrationMeasurementMethod.Radius)
+            if (commands.MethodCommand.SelectedValue == ExtendSerrationMeasurementMethod.R)
             {
                 circleTool.DrawChart(_g);
             }
@@ -129,7 +129,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Serration
         {
             // Tears down the outgoing tool before initializing the incoming one, so their mouse
             // and chart hooks never overlap.
-            if (commands.MethodCommand.SelectedValue == ExtendSerrationMeasurementMethod.Radius)
+            if (commands.MethodCommand.SelectedValue == ExtendSerrationMeasurementMethod.R)
             {
                 depthTool.Uninitialize();
                 circleTool.Initialize();

@@ -165,7 +165,7 @@ namespace MiraTo.M3DApp.Profile.Extend.SyteVex
                     this.currentTool = this.averageTool;
                     break;
 
-                case ExtendSyteVexMethods.Comparison:
+                case ExtendSyteVexMethods.ComparisonProfile:
                     this.currentTool = this.comparisonTool;
                     break;
             }
@@ -246,7 +246,7 @@ namespace MiraTo.M3DApp.Profile.Extend.SyteVex
                     this.currentTool = this.averageTool;
                     break;
 
-                case ExtendSyteVexMethods.Comparison:
+                case ExtendSyteVexMethods.ComparisonProfile:
                     this.currentTool = this.comparisonTool;
                     break;
             }

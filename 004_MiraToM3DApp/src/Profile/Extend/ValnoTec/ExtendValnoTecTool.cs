@@ -82,10 +82,10 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec
 
 			switch((ExtendValnoTecMethods)commands.MethodCommand.SelectedValue)
 			{
-                case ExtendValnoTecMethods.VSI:
+                case ExtendValnoTecMethods.Vsi:
 					currentTool = vsiTool;
 					break;
-                case ExtendValnoTecMethods.Valve:
+                case ExtendValnoTecMethods.valve:
 					currentTool = valveTool;
 					break;
 			}
@@ -131,10 +131,10 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec
 			currentTool.Uninitialize();
 			switch ((ExtendValnoTecMethods)commands.MethodCommand.SelectedValue)
 			{
-                case ExtendValnoTecMethods.VSI:
+                case ExtendValnoTecMethods.Vsi:
 					currentTool = vsiTool;
 					break;
-                case ExtendValnoTecMethods.Valve:
+                case ExtendValnoTecMethods.valve:
 					currentTool = valveTool;
 					break;
 			}

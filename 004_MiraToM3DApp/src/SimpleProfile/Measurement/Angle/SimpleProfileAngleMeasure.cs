@@ -126,16 +126,16 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.Angle
             // Any unrecognised method falls back to approximated lines.
             switch(Commands.MethodCommand.SelectedValue)
             {
-                case SimpleProfileAngleMethodIndex.TwoPoint:
+                case SimpleProfileAngleMethodIndex.Point2:
                     CurrentMeasure = new SimpleProfilePointsAngleMeasure(2, Chart, DrawingFigures, Builder, Editors);
                     break;
-                case SimpleProfileAngleMethodIndex.ThreePoint:
+                case SimpleProfileAngleMethodIndex.Point3:
                     CurrentMeasure = new SimpleProfilePointsAngleMeasure(3, Chart, DrawingFigures, Builder, Editors);
                     break;
-                case SimpleProfileAngleMethodIndex.FourPoint:
+                case SimpleProfileAngleMethodIndex.Point4:
                     CurrentMeasure = new SimpleProfilePointsAngleMeasure(4, Chart, DrawingFigures, Builder, Editors);
                     break;
-                case SimpleProfileAngleMethodIndex.ApproxLines:
+                case SimpleProfileAngleMethodIndex.Lines2:
                 default:
                     CurrentMeasure = new SimpleProfileApproxLinesAngleMeasure(Chart, DrawingFigures, Builder, Editors);
                     break;

@@ -57,10 +57,10 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.Circle {
 			// Any other selected value leaves CurrentMeasure unset, and the subscriptions below
 			// then throw.
 			switch (Commands.MethodCommand.SelectedValue) {
-				case SimpleProfileCircleMethodIndex.TwoPoints:
+				case SimpleProfileCircleMethodIndex.Point2:
 					CurrentMeasure = new SimpleProfile2PointsCircleMeasure(Chart, DrawingFigures, Builder, Editors);
 					break;
-				case SimpleProfileCircleMethodIndex.ThreePoints:
+				case SimpleProfileCircleMethodIndex.Point3:
 					CurrentMeasure = new SimpleProfile3PointsCircleMeasure(Chart, DrawingFigures, Builder, Editors);
 					break;
 			}

@@ -67,10 +67,10 @@ namespace MiraTo.M3DApp.Profile.Extend.SyteVex.Circle
             // throws.
             switch (this.commands.MethodCommand.SelectedValue)
             {
-                case ExtendSyteVexCircleMethods.Circle_Points:
+                case ExtendSyteVexCircleMethods.Points3:
                     this.currentTool = this.pointTool;
                     break;
-                case ExtendSyteVexCircleMethods.Circle_Sections:
+                case ExtendSyteVexCircleMethods.Sections3:
                     this.currentTool = this.sectionTool;
                     break;
             }
@@ -130,10 +130,10 @@ namespace MiraTo.M3DApp.Profile.Extend.SyteVex.Circle
             }
             switch (this.commands.MethodCommand.SelectedValue)
             {
-                case ExtendSyteVexCircleMethods.Circle_Points:
+                case ExtendSyteVexCircleMethods.Points3:
                     this.currentTool = this.pointTool;
                     break;
-                case ExtendSyteVexCircleMethods.Circle_Sections:
+                case ExtendSyteVexCircleMethods.Sections3:
                     this.currentTool = this.sectionTool;
                     break;
             }

@@ -225,7 +225,7 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI {
 
 			this.commands.DisplayCursorCommand.Checked = true;
 			this.commands.UseDefaultOriginalSizeCommand.Checked = settings.UseDefaultOrizinalSize;
-			this.commands.CursorModeCommand.SelectedValue = ExtendValnoTecVsiCommandSet.ExtendVsiMethods.Standard;
+			this.commands.CursorModeCommand.SelectedValue = ExtendValnoTecVsiCommandSet.ExtendVsiMethods.Both;
 
 			this.originWidthCtrlUnit = this.currentProfileResult.XYCalibration.Unit;
 			double origWidth = 0;
@@ -367,15 +367,15 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI {
 		private void BeginCursorMode() {
 			// make cursor mode
 			switch( this.commands.CursorModeCommand.SelectedValue ) {
-				case ExtendValnoTecVsiCommandSet.ExtendVsiMethods.Standard:
+				case ExtendValnoTecVsiCommandSet.ExtendVsiMethods.Both:
 					this.cursorMode = ExtendValnoTecVsiTools.CursorMode.Both;
 					break;
-				case ExtendValnoTecVsiCommandSet.ExtendVsiMethods.OnlyLeft:
-				case ExtendValnoTecVsiCommandSet.ExtendVsiMethods.TwoPointLeft:
+				case ExtendValnoTecVsiCommandSet.ExtendVsiMethods.Left:
+				case ExtendValnoTecVsiCommandSet.ExtendVsiMethods.Left2Point:
 					this.cursorMode = ExtendValnoTecVsiTools.CursorMode.Left;
 					break;
-				case ExtendValnoTecVsiCommandSet.ExtendVsiMethods.OnlyRight:
-				case ExtendValnoTecVsiCommandSet.ExtendVsiMethods.TwoPointRight:
+				case ExtendValnoTecVsiCommandSet.ExtendVsiMethods.Right:
+				case ExtendValnoTecVsiCommandSet.ExtendVsiMethods.Right2Point:
 					this.cursorMode = ExtendValnoTecVsiTools.CursorMode.Right;
 					break;
 			}
@@ -569,8 +569,8 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI {
 		private void NextCommand_Execute( object sender, EventArgs e ) {
 			// In OnlyLeft and OnlyRight, the second slope comes from the slope settings dialog,
 			// worked in normalized units. A NaN result means it was cancelled and nothing changes.
-			if( this.commands.CursorModeCommand.SelectedValue == ExtendValnoTecVsiCommandSet.ExtendVsiMethods.OnlyLeft ||
-				this.commands.CursorModeCommand.SelectedValue == ExtendValnoTecVsiCommandSet.ExtendVsiMethods.OnlyRight ) {
+			if( this.commands.CursorModeCommand.SelectedValue == ExtendValnoTecVsiCommandSet.ExtendVsiMethods.Left ||
+				this.commands.CursorModeCommand.SelectedValue == ExtendValnoTecVsiCommandSet.ExtendVsiMethods.Right ) {
 				var beforeLine = this.FirstLine.LinearFunction;
 				var beforeLineNormalized = this.NormalizeChartLine( beforeLine );
 
@@ -595,8 +595,8 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI {
 			this.BeginOperation( (OperationStatus)((int)this.operationStatus + 1) );
 		}
 		private void BackCommand_Execute( object sender, EventArgs e ) {
-			if( this.commands.CursorModeCommand.SelectedValue == ExtendValnoTecVsiCommandSet.ExtendVsiMethods.OnlyLeft ||
-				this.commands.CursorModeCommand.SelectedValue == ExtendValnoTecVsiCommandSet.ExtendVsiMethods.OnlyRight ) {
+			if( this.commands.CursorModeCommand.SelectedValue == ExtendValnoTecVsiCommandSet.ExtendVsiMethods.Left ||
+				this.commands.CursorModeCommand.SelectedValue == ExtendValnoTecVsiCommandSet.ExtendVsiMethods.Right ) {
 				this.BeginOperation( OperationStatus.OneCursorFirstLine );
 				return;
 			}

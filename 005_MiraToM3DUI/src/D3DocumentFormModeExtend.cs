@@ -3,7 +3,7 @@ namespace MiraTo.M3DUI
     /// <summary>
     /// Tests of the viewer flags of a D3DocumentFormMode.
     /// </summary>
-    public static class D3DocumentFormModeExtensions
+    public static class D3DocumentFormModeExtend
     {
         /// <summary>
         /// True when the mode shows the 3D viewer (ShowD3 or ShowD3D2).
