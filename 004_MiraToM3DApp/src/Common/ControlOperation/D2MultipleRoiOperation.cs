@@ -132,11 +132,11 @@ namespace MiraTo.M3DApp.Common.ControlOperation
             {
                 if (this.defaultOperation is D2RectagnleRoiOperation)
                 {
-                    return RoiIndex.SquareROI;
+                    return RoiIndex.Rectangle;
                 }
                 else if (this.defaultOperation is D2EllipseRoiOperation)
                 {
-                    return RoiIndex.CircleROI;
+                    return RoiIndex.Ellipse;
                 }
                 else if (this.defaultOperation is D2FreeRoiOperation)
                 {
@@ -154,10 +154,10 @@ namespace MiraTo.M3DApp.Common.ControlOperation
                 ID2RoiOperation selectOperation;
                 switch (value)
                 {
-                    case RoiIndex.SquareROI:
+                    case RoiIndex.Rectangle:
                         selectOperation = this.operations[typeof(RectangleRoi)];
                         break;
-                    case RoiIndex.CircleROI:
+                    case RoiIndex.Ellipse:
                         selectOperation = this.operations[typeof(EllipseRoi)];
                         break;
                     case RoiIndex.Free:

@@ -64,7 +64,7 @@ namespace MiraTo.M3DApp.Common.FileIO
             }
             catch
             {
-                this.EmptyValueMethod = CsvFileEmptyValueMethod.None;
+                this.EmptyValueMethod = CsvFileEmptyValueMethod.Interpolated;
                 this.EmptyManualValue = double.NaN;
             }
         }

@@ -152,7 +152,7 @@ namespace MiraTo.M3DApp.Common.FileIO
                 }
                 else
                 {
-                    form.EmptyValueMethodCommand.SelectedValue = CsvFileEmptyValueMethod.None;
+                    form.EmptyValueMethodCommand.SelectedValue = CsvFileEmptyValueMethod.Interpolated;
                     form.EmptyValueEnabled = false;
                 }
 
@@ -167,20 +167,20 @@ namespace MiraTo.M3DApp.Common.FileIO
                         switch(form.EmptyValueMethodCommand.SelectedValue)
                         {
                             case CsvFileEmptyValueMethod.LowestValue:
-                                method = HeightDataEmptyValueMethod.Lowest;
+                                method = HeightDataEmptyValueMethod.LowestValue;
                                 break;
                             case CsvFileEmptyValueMethod.ManualValue:
-                                method = HeightDataEmptyValueMethod.Manual;
+                                method = HeightDataEmptyValueMethod.ManualValue;
                                 manualValue = Convert.ToDouble(form.EmptyManualValueCommand.Value);
                                 break;
                             default:
-                                method = HeightDataEmptyValueMethod.None;
+                                method = HeightDataEmptyValueMethod.Interpolated;
                                 break;
                         }
                     }
                     else
                     {
-                        method = HeightDataEmptyValueMethod.Manual;
+                        method = HeightDataEmptyValueMethod.ManualValue;
                         manualValue = emptyValue;
                     }
                     var zcalib = fileData.CalculateZCalibration(method, manualValue);
@@ -274,21 +274,21 @@ namespace MiraTo.M3DApp.Common.FileIO
                     switch (form.EmptyValueMethodCommand.SelectedValue)
                     {
                         case CsvFileEmptyValueMethod.LowestValue:
-                            param.HeightDataCreateParam.EmptyValueMethod = HeightDataEmptyValueMethod.Lowest;
+                            param.HeightDataCreateParam.EmptyValueMethod = HeightDataEmptyValueMethod.LowestValue;
                             break;
                         case CsvFileEmptyValueMethod.ManualValue:
-                            param.HeightDataCreateParam.EmptyValueMethod = HeightDataEmptyValueMethod.Manual;
+                            param.HeightDataCreateParam.EmptyValueMethod = HeightDataEmptyValueMethod.ManualValue;
                             param.HeightDataCreateParam.EmptyManualValue = Convert.ToDouble(form.EmptyManualValueCommand.Value);
                             xyzSettings.EmptyManualValue = param.HeightDataCreateParam.EmptyManualValue;
                             break;
                         default:
-                            param.HeightDataCreateParam.EmptyValueMethod = HeightDataEmptyValueMethod.None;
+                            param.HeightDataCreateParam.EmptyValueMethod = HeightDataEmptyValueMethod.Interpolated;
                             break;
                     }
                 }
                 else
                 {
-                    param.HeightDataCreateParam.EmptyValueMethod = HeightDataEmptyValueMethod.Manual;
+                    param.HeightDataCreateParam.EmptyValueMethod = HeightDataEmptyValueMethod.ManualValue;
                     param.HeightDataCreateParam.EmptyManualValue = emptyValue;
                 }
 

@@ -42,7 +42,7 @@ namespace MiraTo.M3DApp.Common.FileIO
             }
             catch
             {
-                this.EmptyValueMethod = HeightDataEmptyValueMethod.None;
+                this.EmptyValueMethod = HeightDataEmptyValueMethod.Interpolated;
                 this.EmptyManualValue = 0.0;
             }
         }

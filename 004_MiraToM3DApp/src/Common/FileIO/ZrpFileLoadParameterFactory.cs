@@ -90,13 +90,13 @@ namespace MiraTo.M3DApp.Common.FileIO
                 form.EmptyValueEnabled = true;
                 switch (param.EmptyValueMethod)
                 {
-                    case HeightDataEmptyValueMethod.None:
-                        form.EmptyValueMethodCommand.SelectedValue = CsvFileEmptyValueMethod.None;
+                    case HeightDataEmptyValueMethod.Interpolated:
+                        form.EmptyValueMethodCommand.SelectedValue = CsvFileEmptyValueMethod.Interpolated;
                         break;
-                    case HeightDataEmptyValueMethod.Lowest:
+                    case HeightDataEmptyValueMethod.LowestValue:
                         form.EmptyValueMethodCommand.SelectedValue = CsvFileEmptyValueMethod.LowestValue;
                         break;
-                    case HeightDataEmptyValueMethod.Manual:
+                    case HeightDataEmptyValueMethod.ManualValue:
                         form.EmptyValueMethodCommand.SelectedValue = CsvFileEmptyValueMethod.ManualValue;
                         form.EmptyManualValueCommand.Value = Convert.ToDecimal(param.EmptyManualValue);
                         break;
@@ -117,14 +117,14 @@ namespace MiraTo.M3DApp.Common.FileIO
 
                 switch (form.EmptyValueMethodCommand.SelectedValue)
                 {
-                    case CsvFileEmptyValueMethod.None:
-                        param.EmptyValueMethod = HeightDataEmptyValueMethod.None;
+                    case CsvFileEmptyValueMethod.Interpolated:
+                        param.EmptyValueMethod = HeightDataEmptyValueMethod.Interpolated;
                         break;
                     case CsvFileEmptyValueMethod.LowestValue:
-                        param.EmptyValueMethod = HeightDataEmptyValueMethod.Lowest;
+                        param.EmptyValueMethod = HeightDataEmptyValueMethod.LowestValue;
                         break;
                     case CsvFileEmptyValueMethod.ManualValue:
-                        param.EmptyValueMethod = HeightDataEmptyValueMethod.Manual;
+                        param.EmptyValueMethod = HeightDataEmptyValueMethod.ManualValue;
                         // A decimal to double cast may lose precision for very large or very fine
                         // values.
                         param.EmptyManualValue = (double)form.EmptyManualValueCommand.Value;

@@ -86,7 +86,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
             if (this.form != null && this.form.DialogResult == DialogResult.OK)
             {
                 commandController.SetValueToSettings(settings);
-                if (settings.BaseAreaMethod == LevelCorrectionBaseAreaMethod.BaseArea3PointSpecification)
+                if (settings.BaseAreaMethod == LevelCorrectionBaseAreaMethod.Points3)
                 {
                     // UpdateFormControlEnable keeps OK disabled in 3-point mode until three points
                     // exist, so indexing 0..2 relies on that rule.
@@ -270,7 +270,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
         private void BaseAreaCommand_Execute(object sender, EventArgs e)
         {
             LevelCorrectionBaseAreaMethod method = myForm.CommandSet.BaseAreaCommand.SelectedValue;
-            SetPointOperationEnable(method == LevelCorrectionBaseAreaMethod.BaseArea3PointSpecification);
+            SetPointOperationEnable(method == LevelCorrectionBaseAreaMethod.Points3);
             // Switching the base-area method discards any previewed result, because it was
             // computed with the other method.
             if (dataEditController.FilterEditingType != null)
@@ -291,7 +291,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
 
         private void ResetCommand_Execute(object sender, EventArgs e)
         {
-            if (commandController.BaseAreaMethod == LevelCorrectionBaseAreaMethod.BaseArea3PointSpecification)
+            if (commandController.BaseAreaMethod == LevelCorrectionBaseAreaMethod.Points3)
             {
                 // 3点の座標をリセットする。
                 operation.ResetPoints();
@@ -345,7 +345,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
             // settings. Only OK in Uninitialize writes them.
             var settings = new LevelCorrectionSetting();
             commandController.SetValueToSettings(settings);
-            if (settings.BaseAreaMethod == LevelCorrectionBaseAreaMethod.BaseArea3PointSpecification)
+            if (settings.BaseAreaMethod == LevelCorrectionBaseAreaMethod.Points3)
             {
                 var points = operation.Points;
                 settings.Point1 = points[0];
@@ -471,7 +471,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
                 {
                     reexecute = true;
                 }
-                else if (settings.BaseAreaMethod == LevelCorrectionBaseAreaMethod.BaseArea3PointSpecification)
+                else if (settings.BaseAreaMethod == LevelCorrectionBaseAreaMethod.Points3)
                 {
                     if (lastSettings.PeekSize != settings.PeekSize)
                     {
@@ -587,7 +587,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
             }
 
             var form3 = form as ILevelCorrectionFormWithBaseArea;
-            form3?.ChangeBaseAreaPointOptionEnable(method == LevelCorrectionBaseAreaMethod.BaseArea3PointSpecification);
+            form3?.ChangeBaseAreaPointOptionEnable(method == LevelCorrectionBaseAreaMethod.Points3);
         }
 
         private void SetPointOperationEnable(bool enable)

@@ -168,7 +168,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
 					if( parentForm != null ) parentForm.Update();
 
 					LevelCorrectionExecutor exec;
-					if( settings.BaseAreaMethod == LevelCorrectionBaseAreaMethod.WholeRegion )
+					if( settings.BaseAreaMethod == LevelCorrectionBaseAreaMethod.WholeArea )
 						exec = new LevelCorrectionExecutor( doc.Data, doc.Calibration, doc.GCalibration, settings.LevelCorrectionXyz );
 					else
 						exec = new LevelCorrectionExecutor( doc.Data, doc.Calibration, doc.GCalibration, settings.PeekSize, settings.Point1, settings.Point2, settings.Point3, settings.LevelCorrectionXyz );
@@ -607,7 +607,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
 					{
 						Dib srcHeight = originalData.ModelData.HeightData.DibHeight;
 						FlattenBackgroundXyz exec = null;
-						if (commandController.BaseAreaMethod == LevelCorrectionBaseAreaMethod.WholeRegion )
+						if (commandController.BaseAreaMethod == LevelCorrectionBaseAreaMethod.WholeArea )
 							exec = new FlattenBackgroundXyz( srcHeight, originalXYCalib, originalGCalib );
 						else
 							exec = new FlattenBackgroundXyz( srcHeight, originalXYCalib, originalGCalib, operation.PeekSize, operation.Points[0], operation.Points[1], operation.Points[2] );
