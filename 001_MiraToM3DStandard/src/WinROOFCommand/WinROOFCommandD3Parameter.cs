@@ -167,13 +167,13 @@ namespace MiraTo.M3DStandard.WinROOFCommand
             switch (resolutionIndex)
             {
                 case 0:
-                    this.resolution = ResolutionIndex.Coarse;
+                    this.resolution = ResolutionIndex.Low;
                     break;
                 case 1:
-                    this.resolution = ResolutionIndex.Normal;
+                    this.resolution = ResolutionIndex.Middle;
                     break;
                 case 2:
-                    this.resolution = ResolutionIndex.Fine;
+                    this.resolution = ResolutionIndex.High;
                     break;
                 default:
                     this.resolution = null;
@@ -636,13 +636,13 @@ namespace MiraTo.M3DStandard.WinROOFCommand
             {
                 switch (this.resolution)
                 {
-                    case ResolutionIndex.Coarse:
+                    case ResolutionIndex.Low:
                         parentElement.AddValue(ResolutionElement, 0);
                         break;
-                    case ResolutionIndex.Normal:
+                    case ResolutionIndex.Middle:
                         parentElement.AddValue(ResolutionElement, 1);
                         break;
-                    case ResolutionIndex.Fine:
+                    case ResolutionIndex.High:
                         parentElement.AddValue(ResolutionElement, 2);
                         break;
                 }

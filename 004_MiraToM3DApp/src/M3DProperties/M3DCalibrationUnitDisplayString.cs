@@ -25,30 +25,30 @@ namespace MiraTo.M3DApp.M3DProperties
         {
             switch (unit)
             {
-                case D3ViewerCalibrationUnit.Pixel:
+                case D3ViewerCalibrationUnit.pixel:
                     return "pixel";
 
-                case D3ViewerCalibrationUnit.NanoMeter:
+                case D3ViewerCalibrationUnit.nm:
                     return "nm";
 
                 // Micro units come from the resource class rather than a literal, unlike the other
                 // labels.
-                case D3ViewerCalibrationUnit.MicroMeter:
+                case D3ViewerCalibrationUnit.um:
                     return UnitText.MicroMeter;
 
-                case D3ViewerCalibrationUnit.Mil:
+                case D3ViewerCalibrationUnit.mil:
                     return "mil";
 
-                case D3ViewerCalibrationUnit.MilliMeter:
+                case D3ViewerCalibrationUnit.mm:
                     return "mm";
 
-                case D3ViewerCalibrationUnit.CentiMeter:
+                case D3ViewerCalibrationUnit.cm:
                     return "cm";
 
-                case D3ViewerCalibrationUnit.Inch:
+                case D3ViewerCalibrationUnit.inch:
                     return "inch";
 
-                case D3ViewerCalibrationUnit.MicroInch:
+                case D3ViewerCalibrationUnit.uinch:
                     return UnitText.MicroInch;
 
                 // Units not listed here, including any added to the enum later, get an empty label

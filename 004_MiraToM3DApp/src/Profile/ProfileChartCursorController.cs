@@ -227,12 +227,12 @@ namespace MiraTo.M3DApp.Profile
 				// 任意位置 カーソル1
 				switch (this.hCursorCommands.Cursor1FollowProfileCommand.SelectedValue)
 				{
-					case HorizontalCursorFollowLineIndex.Profile1:
+					case HorizontalCursorFollowLineIndex.Base:
 						{
 							modeInfo.Cursor1AutoFollowMode = (this.hCursorCommands.Cursor1FollowVCursorCommand.SelectedValue == HorizontalCursorFollowVCursorIndex.Left ? HorizontalCursorAutoFollowMode.Profile1Left : HorizontalCursorAutoFollowMode.Profile1Right);
 							break;
 						}
-					case HorizontalCursorFollowLineIndex.Profile2:
+					case HorizontalCursorFollowLineIndex.Subject:
 						{
 							modeInfo.Cursor1AutoFollowMode = (this.hCursorCommands.Cursor1FollowVCursorCommand.SelectedValue == HorizontalCursorFollowVCursorIndex.Left ? HorizontalCursorAutoFollowMode.Profile2Left : HorizontalCursorAutoFollowMode.Profile2Right);
 							break;
@@ -242,12 +242,12 @@ namespace MiraTo.M3DApp.Profile
 				// 任意位置 カーソル2
 				switch (this.hCursorCommands.Cursor2FollowProfileCommand.SelectedValue)
 				{
-					case HorizontalCursorFollowLineIndex.Profile1:
+					case HorizontalCursorFollowLineIndex.Base:
 						{
 							modeInfo.Cursor2AutoFollowMode = (this.hCursorCommands.Cursor2FollowVCursorCommand.SelectedValue == HorizontalCursorFollowVCursorIndex.Left ? HorizontalCursorAutoFollowMode.Profile1Left : HorizontalCursorAutoFollowMode.Profile1Right);
 							break;
 						}
-					case HorizontalCursorFollowLineIndex.Profile2:
+					case HorizontalCursorFollowLineIndex.Subject:
 						{
 							modeInfo.Cursor2AutoFollowMode = (this.hCursorCommands.Cursor2FollowVCursorCommand.SelectedValue == HorizontalCursorFollowVCursorIndex.Left ? HorizontalCursorAutoFollowMode.Profile2Left : HorizontalCursorAutoFollowMode.Profile2Right);
 							break;
@@ -290,62 +290,62 @@ namespace MiraTo.M3DApp.Profile
 				}
 
 				// 任意位置 カーソル1
-				HorizontalCursorFollowLineIndex cursor1FollowLine = HorizontalCursorFollowLineIndex.Profile1;
+				HorizontalCursorFollowLineIndex cursor1FollowLine = HorizontalCursorFollowLineIndex.Base;
 				HorizontalCursorFollowVCursorIndex cursor1FollowVCursor = HorizontalCursorFollowVCursorIndex.Left;
 				switch (value.Cursor1AutoFollowMode)
 				{
 					case HorizontalCursorAutoFollowMode.Profile1Left:
 						{
-							cursor1FollowLine = HorizontalCursorFollowLineIndex.Profile1;
+							cursor1FollowLine = HorizontalCursorFollowLineIndex.Base;
 							cursor1FollowVCursor = HorizontalCursorFollowVCursorIndex.Left;
 							break;
 						}
 					case HorizontalCursorAutoFollowMode.Profile1Right:
 						{
-							cursor1FollowLine = HorizontalCursorFollowLineIndex.Profile1;
+							cursor1FollowLine = HorizontalCursorFollowLineIndex.Base;
 							cursor1FollowVCursor = HorizontalCursorFollowVCursorIndex.Right;
 							break;
 						}
 					case HorizontalCursorAutoFollowMode.Profile2Left:
 						{
-							cursor1FollowLine = HorizontalCursorFollowLineIndex.Profile2;
+							cursor1FollowLine = HorizontalCursorFollowLineIndex.Subject;
 							cursor1FollowVCursor = HorizontalCursorFollowVCursorIndex.Left;
 							break;
 						}
 					case HorizontalCursorAutoFollowMode.Profile2Right:
 						{
-							cursor1FollowLine = HorizontalCursorFollowLineIndex.Profile2;
+							cursor1FollowLine = HorizontalCursorFollowLineIndex.Subject;
 							cursor1FollowVCursor = HorizontalCursorFollowVCursorIndex.Right;
 							break;
 						}
 				}
 
 				// 任意位置 カーソル2
-				HorizontalCursorFollowLineIndex cursor2FollowLine = HorizontalCursorFollowLineIndex.Profile1;
+				HorizontalCursorFollowLineIndex cursor2FollowLine = HorizontalCursorFollowLineIndex.Base;
 				HorizontalCursorFollowVCursorIndex cursor2FollowVCursor = HorizontalCursorFollowVCursorIndex.Right;
 				switch (value.Cursor2AutoFollowMode)
 				{
 					case HorizontalCursorAutoFollowMode.Profile1Left:
 						{
-							cursor2FollowLine = HorizontalCursorFollowLineIndex.Profile1;
+							cursor2FollowLine = HorizontalCursorFollowLineIndex.Base;
 							cursor2FollowVCursor = HorizontalCursorFollowVCursorIndex.Left;
 							break;
 						}
 					case HorizontalCursorAutoFollowMode.Profile1Right:
 						{
-							cursor2FollowLine = HorizontalCursorFollowLineIndex.Profile1;
+							cursor2FollowLine = HorizontalCursorFollowLineIndex.Base;
 							cursor2FollowVCursor = HorizontalCursorFollowVCursorIndex.Right;
 							break;
 						}
 					case HorizontalCursorAutoFollowMode.Profile2Left:
 						{
-							cursor2FollowLine = HorizontalCursorFollowLineIndex.Profile2;
+							cursor2FollowLine = HorizontalCursorFollowLineIndex.Subject;
 							cursor2FollowVCursor = HorizontalCursorFollowVCursorIndex.Left;
 							break;
 						}
 					case HorizontalCursorAutoFollowMode.Profile2Right:
 						{
-							cursor2FollowLine = HorizontalCursorFollowLineIndex.Profile2;
+							cursor2FollowLine = HorizontalCursorFollowLineIndex.Subject;
 							cursor2FollowVCursor = HorizontalCursorFollowVCursorIndex.Right;
 							break;
 						}

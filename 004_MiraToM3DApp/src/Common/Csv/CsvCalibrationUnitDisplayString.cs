@@ -34,7 +34,7 @@ namespace MiraTo.M3DApp.Common.Csv
             var ret = string.Empty;
             switch (unit)
             {
-                case D3ViewerCalibrationUnit.Pixel:
+                case D3ViewerCalibrationUnit.pixel:
                     ret = "pixel"; break;
                 case D3ViewerCalibrationUnit.nm:
                     ret = "nm"; break;
@@ -50,7 +50,7 @@ namespace MiraTo.M3DApp.Common.Csv
                     ret = "cm"; break;
                 case D3ViewerCalibrationUnit.inch:
                     ret = "inch"; break;
-                case D3ViewerCalibrationUnit.uin:
+                case D3ViewerCalibrationUnit.uinch:
                     ret = "μin"; break;
             }
 

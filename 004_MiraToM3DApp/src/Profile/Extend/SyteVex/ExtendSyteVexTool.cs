@@ -269,14 +269,14 @@ namespace MiraTo.M3DApp.Profile.Extend.SyteVex
                 // dialog is mapped straight back into this array after OK.
                 D3ViewerCalibrationUnit[] limitedUnits = new D3ViewerCalibrationUnit[]
                 {
-                    D3ViewerCalibrationUnit.NanoMeter,
-                    D3ViewerCalibrationUnit.Micron,
-                    D3ViewerCalibrationUnit.MilliMeter,
-                    D3ViewerCalibrationUnit.InchMicro,
-                    D3ViewerCalibrationUnit.InchOneThousandth,
+                    D3ViewerCalibrationUnit.nm,
+                    D3ViewerCalibrationUnit.um,
+                    D3ViewerCalibrationUnit.mm,
+                    D3ViewerCalibrationUnit.uinch,
+                    D3ViewerCalibrationUnit.mil,
                     D3ViewerCalibrationUnit.Meter,
-                    D3ViewerCalibrationUnit.Centimeter,
-                    D3ViewerCalibrationUnit.Inch
+                    D3ViewerCalibrationUnit.cm,
+                    D3ViewerCalibrationUnit.inch
                 };
 
                 // コントロールに単位を設定する。

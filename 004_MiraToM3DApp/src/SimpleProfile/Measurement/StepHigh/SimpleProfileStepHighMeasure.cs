@@ -93,12 +93,12 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.StepHigh
             switch (method)
             {
                 // Any unknown method value falls back to the area method.
-                case SimpleProfileStepHighMethodIndex.Area:
+                case SimpleProfileStepHighMethodIndex.Area2:
                 default:
                     this.CurrentMeasure = new SimpleProfileAreaStepHighMeasure(this.Chart, this.DrawingFigures, this.Builder, this.Editors);
                     break;
 
-                case SimpleProfileStepHighMethodIndex.Point:
+                case SimpleProfileStepHighMethodIndex.AreaAndPoint:
                     this.CurrentMeasure = new SimpleProfilePointStepHighMeasure(this.Chart, this.DrawingFigures, this.Builder, this.Editors);
                     break;
             }
