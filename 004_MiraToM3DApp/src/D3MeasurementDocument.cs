@@ -565,7 +565,7 @@ namespace MiraTo.M3DApp
                     switch (this.xyCoordinate.Origin)
                     {
                         case ImageOrigin.TopLeft:
-                            sd.XYAxesOrigin = ImageDataOrigin.UpperLeft;
+                            sd.XYAxesOrigin = ImageDataOrigin.TopLeft;
                             sd.YAxisOffset = xyCalib.GetCalibValue(
                               (double)(this.xyCoordinate.GetCoordinateYValue(0)));
                             break;

@@ -201,11 +201,11 @@ namespace MiraTo.M3DApp.Edit
                 }
                 else if (!heightDataEdited && brightnessDataEdited && !textureEdited)
                 {
-                    this.dataEditController.Document.Data.ModelData.EndUpdate(D3ViewerModelChangedData.Brightness);
+                    this.dataEditController.Document.Data.ModelData.EndUpdate(D3ViewerModelChangedData.DibBrightness);
                 }
                 else if (!heightDataEdited && !brightnessDataEdited && textureEdited)
                 {
-                    this.dataEditController.Document.Data.ModelData.EndUpdate(D3ViewerModelChangedData.Texture);
+                    this.dataEditController.Document.Data.ModelData.EndUpdate(D3ViewerModelChangedData.DibTexture);
                 }
                 else
                 {

@@ -147,7 +147,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Peak
             // valid for AveHeightList.
             double value = _currentProfileResult.AveHeightList[_startIndex];
             int index = _startIndex;
-            if (_type == ExtendProfilePeakTypeIndex.Peak)
+            if (_type == ExtendProfilePeakTypeIndex.Top)
             {
                 for (int i = _startIndex + 1; i <= _endIndex; i++)
                 {
