@@ -10,13 +10,7 @@ namespace MiraTo.M3DUI
     {
         public ColorSelectForm()
         {
-            this.Text = Application.ProductName;
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new Size(300, 120);
+            PaletteLayout.Dialog(this, new Size(300, 120));
             Button btnOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Width = 75 };
             Button btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Width = 75 };
             FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };

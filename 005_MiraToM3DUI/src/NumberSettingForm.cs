@@ -15,13 +15,7 @@ namespace MiraTo.M3DUI
 
         public NumberSettingForm()
         {
-            this.Text = Application.ProductName;
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new Size(300, 160);
+            PaletteLayout.Dialog(this, new Size(300, 160));
             Panel content = new Panel { Dock = DockStyle.Fill };
             FlowLayoutPanel column = PaletteLayout.Column(content);
             this.cmbXYUnit = new CustomControls.CustomComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 100 };

@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace MiraTo.M3DUI
@@ -36,6 +37,20 @@ namespace MiraTo.M3DUI
             }
             row.Controls.AddRange(controls);
             column.Controls.Add(row);
+        }
+
+        /// <summary>
+        /// Makes the form a fixed dialog with the program's name as its title, centred on its owner.
+        /// </summary>
+        public static void Dialog(Form form, Size clientSize)
+        {
+            form.Text = Application.ProductName;
+            form.FormBorderStyle = FormBorderStyle.FixedDialog;
+            form.MaximizeBox = false;
+            form.MinimizeBox = false;
+            form.ShowInTaskbar = false;
+            form.StartPosition = FormStartPosition.CenterParent;
+            form.ClientSize = clientSize;
         }
 
         public static Button Button(string text)

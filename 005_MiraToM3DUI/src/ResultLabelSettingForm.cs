@@ -18,13 +18,7 @@ namespace MiraTo.M3DUI
 
         public ResultLabelSettingForm()
         {
-            this.Text = Application.ProductName;
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new Size(360, 560);
+            PaletteLayout.Dialog(this, new Size(360, 560));
             Panel content = new Panel { Dock = DockStyle.Fill };
             this.column = PaletteLayout.Column(content);
             this.cmbLabelBackColor = new ColorComboBoxCtrl { ColorArray = TextPropertySettingCtrl.StandardColors, ColorColumn = 8 };

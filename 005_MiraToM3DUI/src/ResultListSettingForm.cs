@@ -25,13 +25,7 @@ namespace MiraTo.M3DUI
 
         public ResultListSettingForm()
         {
-            this.Text = Application.ProductName;
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new Size(300, 360);
+            PaletteLayout.Dialog(this, new Size(300, 360));
             this.lstColumns.ItemCheck += (s, e) => this.columnSettings[e.Index].Visible = e.NewValue == CheckState.Checked;
 
             Button btnApply = new Button { Text = "Apply", Width = 75 };

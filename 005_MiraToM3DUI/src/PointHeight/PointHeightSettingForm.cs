@@ -17,13 +17,7 @@ namespace MiraTo.M3DUI.PointHeight
 
         public PointHeightSettingForm()
         {
-            this.Text = Application.ProductName;
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new Size(320, 240);
+            PaletteLayout.Dialog(this, new Size(320, 240));
             Panel content = new Panel { Dock = DockStyle.Fill };
             FlowLayoutPanel column = PaletteLayout.Column(content);
             this.cmbBackColor = new ColorComboBoxCtrl { ColorArray = TextPropertySettingCtrl.StandardColors, ColorColumn = 8 };

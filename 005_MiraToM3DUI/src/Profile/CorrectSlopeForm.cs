@@ -22,13 +22,7 @@ namespace MiraTo.M3DUI.Profile
 
         public CorrectSlopeForm()
         {
-            this.Text = Application.ProductName;
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new Size(640, 420);
+            PaletteLayout.Dialog(this, new Size(640, 420));
 
             // The items follow CorrectSlopeModeIndex, whose order the controller relies on.
             foreach (CorrectSlopeModeIndex mode in Enum.GetValues(typeof(CorrectSlopeModeIndex)))

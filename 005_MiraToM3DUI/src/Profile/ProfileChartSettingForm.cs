@@ -35,13 +35,7 @@ namespace MiraTo.M3DUI.Profile
 
         public ProfileChartSettingForm(IExtendProfileType[] extendProfileMode, bool comparisonProfile)
         {
-            this.Text = Application.ProductName;
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new Size(420, 600);
+            PaletteLayout.Dialog(this, new Size(420, 600));
 
             // 基本
             FlowLayoutPanel basic = PaletteLayout.Column(this.tpgBasic);

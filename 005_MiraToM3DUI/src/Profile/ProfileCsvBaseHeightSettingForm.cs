@@ -31,13 +31,7 @@ namespace MiraTo.M3DUI.Profile
 
         public ProfileCsvBaseHeightSettingForm()
         {
-            this.Text = Application.ProductName;
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new Size(640, 440);
+            PaletteLayout.Dialog(this, new Size(640, 440));
 
             this.followCursor.Active = false;
             this.followCursor.Color = Color.Lime;

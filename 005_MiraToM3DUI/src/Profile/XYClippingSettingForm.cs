@@ -21,13 +21,7 @@ namespace MiraTo.M3DUI.Profile
 
         public XYClippingSettingForm()
         {
-            this.Text = Application.ProductName;
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new Size(320, 190);
+            PaletteLayout.Dialog(this, new Size(320, 190));
             Panel content = new Panel { Dock = DockStyle.Fill };
             FlowLayoutPanel column = PaletteLayout.Column(content);
             this.AddRow(column, "X", this.xCommand, this.lblSrcX);
