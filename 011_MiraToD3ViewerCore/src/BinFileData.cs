@@ -8,7 +8,7 @@ namespace MiraTo.D3Viewer.Core
   /// Holds one loaded data set: the height and brightness buffers in native memory and the parsed
   /// log data. Dispose frees both buffers and the Dib.
   /// </summary>
-  public class BinFileData : ID3FileData
+  public partial class BinFileData : ID3FileData
   {
     private String m_fileName;
     private String m_dataName;

@@ -73,7 +73,7 @@ namespace MiraTo.D3Viewer.Core
 
     public virtual D3ViewerData Load(string strFileName, IFileLoadParameter parameter)
     {
-      ID3FileData fileData = this.LoadD3FileData(strFileName, (string)null);
+      ID3FileData fileData = this.LoadD3FileData(strFileName, (ID3FileDataLoadParameter)null);
       BinD3ViewerDataCreateParameter param = new BinD3ViewerDataCreateParameter();
       // Only the two maximum image sizes are taken from parameter, which must not be null.
       Size d2ImageSize = parameter.D2ImageSize;
