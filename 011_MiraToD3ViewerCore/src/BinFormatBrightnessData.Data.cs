@@ -91,6 +91,33 @@ namespace MiraTo.D3Viewer.Core
     }
 
     /// <summary>
+    /// Writes an image of ImageSize (as GetColorImage gives, edited) back into the raw data: each
+    /// data point takes the grey (mean of R, G, B) of the first image pixel drawn from it, scaled
+    /// back over the range of the data. Points without measurement stay as they are. Call
+    /// UpdateData afterwards.
+    /// </summary>
+    public unsafe void CopyFromColorImage(Dib image)
+    {
+      int[] xMap = new int[m_dataSize.Width];
+      int[] yMap = new int[m_dataSize.Height];
+      Module1.CreateReduceLineMap(m_dataSize, m_imageSize, xMap, yMap);
+      float* raw = (float*)m_rawData.Address.ToPointer();
+      for (int y = 0; y < m_dataSize.Height; y++)
+      {
+        for (int x = 0; x < m_dataSize.Width; x++)
+        {
+          long index = (long)y * m_dataSize.Width + x;
+          if (m_dibData->Data[index] < 0)
+          {
+            continue;
+          }
+          int gray = (image.GetPixel(xMap[x], yMap[y], Dib.Plane.R) + image.GetPixel(xMap[x], yMap[y], Dib.Plane.G) + image.GetPixel(xMap[x], yMap[y], Dib.Plane.B)) / 3;
+          raw[index] = (float)(gray * m_dibDataCalib + m_dibDataMinValue);
+        }
+      }
+    }
+
+    /// <summary>
     /// Copies the raw data, the values, the line maps and the range of src, as far as both hold
     /// them (rows and columns from the top left).
     /// </summary>

@@ -48,6 +48,30 @@ namespace MiraTo.D3Viewer.Core
 			return dib;
 		}
 
+		/// <summary>8 ビット灰色の画像にします。16 ビットの値は上位 8 ビット、カラーは 3 色の平均です。</summary>
+		public Dib ToGRAY8()
+		{
+			Dib dib = new Dib(m_size, ImageTypes.Gray8);
+			byte[] table = (m_iBytes == 2) ? Table16To8bit : null;
+			for (int y = 0; y < m_size.Height; y++)
+			{
+				for (int x = 0; x < m_size.Width; x++)
+				{
+					int value;
+					if (m_iRGBPlane >= 3)
+					{
+						value = (GetPixel(x, y, Plane.R) + GetPixel(x, y, Plane.G) + GetPixel(x, y, Plane.B)) / 3;
+					}
+					else
+					{
+						value = GetPixel(x, y, Plane.Gray);
+					}
+					dib.SetPixel(x, y, Plane.Gray, (table != null) ? table[value] : value);
+				}
+			}
+			return dib;
+		}
+
 		/// <summary>24 ビットのカラー画像にします。灰色は 3 色とも同じ値で、16 ビットは上位 8 ビットです。</summary>
 		public Dib ToRGB24()
 		{

@@ -100,6 +100,48 @@ namespace MiraTo.Tests
 			}
 		}
 
+		[Fact]
+		public void BrightnessWrittenBackFromAnEditedColorImageIsAnalysedAgain()
+		{
+			using (BinFormatBrightnessData data = new BinFormatBrightnessData(CreateRaw(4, 2), new Size(4, 2), new Size(8, 4)))
+			using (Dib image = data.GetColorImage())
+			{
+				Assert.Equal(ImageTypes.RGB24, image.ImageType);
+				// Data point (1, 0) is drawn first at image pixel (2, 0): make it the darkest.
+				foreach (Dib.Plane plane in new[] { Dib.Plane.R, Dib.Plane.G, Dib.Plane.B })
+				{
+					image.SetPixel(2, 0, plane, 0);
+				}
+				data.CopyFromColorImage(image);
+				data.UpdateData();
+				Assert.Equal(0, data.GetPixel(3, 1));
+				Assert.Equal(255, data.GetPixel(7, 3));
+				Assert.Equal((int)Math.Round(12 * 255.0 / 13), data.GetPixel(4, 2));
+			}
+		}
+
+		[Fact]
+		public void GrayEightTakesTheUpperBitsOrTheMeanOfTheColours()
+		{
+			using (Dib gray16 = new Dib(2, 1, ImageTypes.Gray16))
+			using (Dib rgb = new Dib(1, 1, ImageTypes.RGB24))
+			{
+				gray16.SetPixel(0, 0, Dib.Plane.Gray, 1000);
+				gray16.SetPixel(1, 0, Dib.Plane.Gray, 65535);
+				rgb.SetPixel(0, 0, Dib.Plane.R, 30);
+				rgb.SetPixel(0, 0, Dib.Plane.G, 60);
+				rgb.SetPixel(0, 0, Dib.Plane.B, 90);
+				using (Dib a = gray16.ToGRAY8())
+				using (Dib b = rgb.ToGRAY8())
+				{
+					Assert.Equal(ImageTypes.Gray8, a.ImageType);
+					Assert.Equal(3, a.GetPixel(0, 0, Dib.Plane.Gray));
+					Assert.Equal(255, a.GetPixel(1, 0, Dib.Plane.Gray));
+					Assert.Equal(60, b.GetPixel(0, 0, Dib.Plane.Gray));
+				}
+			}
+		}
+
 		private class ToleranceComparer : System.Collections.Generic.IEqualityComparer<float>
 		{
 			private readonly float m_tolerance;
