@@ -88,5 +88,60 @@ namespace MiraTo.Tests
 				Assert.Equal(1000, data.GetHeight(0, 2));
 			}
 		}
+
+		[Fact]
+		public void ExecutorOuterCutsEachEnabledSideWithItsAlgorithm()
+		{
+			// A spike above the upper plane is interpolated, a pit below the lower plane is filled
+			// with the lower cut height.
+			using (var data = Grid((2, 1, 5000), (1, 2, 10)))
+			using (var executor = new NoiseCutExecutor())
+			{
+				var parameter = new NoiseCutParameter
+				{
+					Target = M3DUI.Edit.NoiseCutTarget.Outer,
+					DoCutUpper = true, UpperAlgorithm = M3DUI.Edit.NoiseCutAlgorithm.Interpolation, UpperCutHeight = 2000,
+					DoCutLower = true, LowerAlgorithm = M3DUI.Edit.NoiseCutAlgorithm.Fill, LowerCutHeight = 500,
+				};
+				Assert.True(executor.Execute(data, parameter));
+				Assert.Equal(1000, data.GetHeight(2, 1));
+				Assert.Equal(500, data.GetHeight(1, 2));
+				Assert.Equal(1000, data.GetHeight(0, 0));
+			}
+		}
+
+		[Theory]
+		[InlineData(false, true, 5000, 500)]
+		[InlineData(true, false, 1000, 10)]
+		public void ExecutorOuterLeavesADisabledSideAlone(bool cutUpper, bool cutLower, int expectedSpike, int expectedPit)
+		{
+			using (var data = Grid((2, 1, 5000), (1, 2, 10)))
+			using (var executor = new NoiseCutExecutor())
+			{
+				var parameter = new NoiseCutParameter
+				{
+					Target = M3DUI.Edit.NoiseCutTarget.Outer,
+					DoCutUpper = cutUpper, UpperCutHeight = 2000,
+					DoCutLower = cutLower, LowerAlgorithm = M3DUI.Edit.NoiseCutAlgorithm.Fill, LowerCutHeight = 500,
+				};
+				Assert.True(executor.Execute(data, parameter));
+				Assert.Equal(expectedSpike, data.GetHeight(2, 1));
+				Assert.Equal(expectedPit, data.GetHeight(1, 2));
+			}
+		}
+
+		[Fact]
+		public void ExecutorInnerInterpolatesTheBandBetweenThePlanes()
+		{
+			// Only the height 1500 lies in [1200, 1800]; it is interpolated from its 1000 neighbours.
+			using (var data = Grid((1, 1, 1500), (2, 2, 3000)))
+			using (var executor = new NoiseCutExecutor())
+			{
+				var parameter = new NoiseCutParameter { Target = M3DUI.Edit.NoiseCutTarget.Inner, UpperCutHeight = 1800, LowerCutHeight = 1200 };
+				Assert.True(executor.Execute(data, parameter));
+				Assert.Equal(1000, data.GetHeight(1, 1));
+				Assert.Equal(3000, data.GetHeight(2, 2));
+			}
+		}
 	}
 }

@@ -50,9 +50,9 @@ namespace MiraTo.M3DApp.Edit.NoiseCut
             command.LowerParamControl.ValueCommand.AddAcceleration(2, 500);
             command.LowerParamControl.ValueCommand.Value = min;
             command.LowerParamControl.SetUnitString(gCalibration.UnitString);
-            // The start state enables the parameters only for AreaOfLowSD, while
-            // TargetCommand_Execute disables them only for AllOfUpperAndBelow.
-            if (command.TargetCommand.SelectedValue == NoiseCutTarget.AreaOfLowSD)
+            // The start state enables the parameters only for Outer, while
+            // TargetCommand_Execute disables them only for Inner.
+            if (command.TargetCommand.SelectedValue == NoiseCutTarget.Outer)
             {
                 command.UpperParamControl.SetParameterEnabled(true);
                 command.LowerParamControl.SetParameterEnabled(true);
@@ -120,7 +120,7 @@ namespace MiraTo.M3DApp.Edit.NoiseCut
 
         private void TargetCommand_Execute(object sender, EventArgs e)
         {
-            if (command.TargetCommand.SelectedValue == NoiseCutTarget.AllOfUpperAndBelow)
+            if (command.TargetCommand.SelectedValue == NoiseCutTarget.Inner)
             {
                 command.UpperParamControl.SetParameterEnabled(false);
                 command.LowerParamControl.SetParameterEnabled(false);
