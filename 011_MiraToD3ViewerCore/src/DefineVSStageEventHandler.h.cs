@@ -18,6 +18,10 @@ namespace MiraTo.D3Viewer.Core
         /// <summary>塗りつぶしとフレーム</summary>
         FillFrame,
         /// <summary>隠線処理</summary>
-        Hide
+        Hide,
+        /// <summary>2D: ウィンドウに合わせる (the 2D view condition of a WinROOF start)</summary>
+        FitSize,
+        /// <summary>2D: 実寸表示</summary>
+        ActualSize
     }
 }

@@ -109,7 +109,7 @@ namespace MiraTo.M3DStandard.WinROOFCommand
         public WinROOFCommandD3Parameter(XmlSerializeElement parentElement)
         {
             int displayMethodIndex = parentElement.GetInt32(DisplayMethodElement, -1);
-            // Stored codes are 0 Surface, 1 Mesh and 2 Map. Any other value, including the -1
+            // Stored codes are 0 Surface, 1 Mesh (WireFrame) and 2 Map (Contour). Any other value, including the -1
             // default for a missing element, means no display method is chosen.
             switch (displayMethodIndex)
             {
@@ -117,10 +117,10 @@ namespace MiraTo.M3DStandard.WinROOFCommand
                     this.displayMethod = DisplayMethods.Surface;
                     break;
                 case 1:
-                    this.displayMethod = DisplayMethods.Mesh;
+                    this.displayMethod = DisplayMethods.WireFrame;
                     break;
                 case 2:
-                    this.displayMethod = DisplayMethods.Map;
+                    this.displayMethod = DisplayMethods.Contour;
                     break;
                 default:
                     this.displayMethod = null;
@@ -210,7 +210,8 @@ namespace MiraTo.M3DStandard.WinROOFCommand
                 this.axisColor = null;
             }
             int pseudoIndex = parentElement.GetInt32(PseudoColorIndexElement, -1);
-            // Stored codes map to palettes by position: 0 Rainbow up to 9 RealOrPseudo. Any other
+            // Stored codes 0 to 3 map to Rainbow, Red, Blue and Mono; codes 4 to 9 name palettes
+            // this viewer does not have and read as unset. Any other
             // number, including the -1 default for a missing element, leaves the palette unset
             // (null).
             switch (pseudoIndex)
@@ -225,25 +226,7 @@ namespace MiraTo.M3DStandard.WinROOFCommand
                     this.surfacePseudoColor = PseudoColorIndex.Blue;
                     break;
                 case 3: //grey
-                    this.surfacePseudoColor = PseudoColorIndex.Grey;
-                    break;
-                case 4:
-                    this.surfacePseudoColor = PseudoColorIndex.Viridis;
-                    break;
-                case 5:
-                    this.surfacePseudoColor = PseudoColorIndex.Plasma;
-                    break;
-                case 6:
-                    this.surfacePseudoColor = PseudoColorIndex.Inferno;
-                    break;
-                case 7:
-                    this.surfacePseudoColor = PseudoColorIndex.Magma;
-                    break;
-                case 8:
-                    this.surfacePseudoColor = PseudoColorIndex.Cividis;
-                    break;
-                case 9:
-                    this.surfacePseudoColor = PseudoColorIndex.RealOrPseudo;
+                    this.surfacePseudoColor = PseudoColorIndex.Mono;
                     break;
                 default:
                     surfacePseudoColor = null;
@@ -535,13 +518,13 @@ namespace MiraTo.M3DStandard.WinROOFCommand
                     case DisplayMethods.Surface:
                         parentElement.AddValue(DisplayMethodElement, 0);
                         break;
-                    case DisplayMethods.Mesh:
-                    // SolidModelMode has no code of its own and is stored as 1, the same as Mesh,
-                    // so a saved SolidModelMode reads back as Mesh.
-                    case DisplayMethods.SolidModelMode:
+                    case DisplayMethods.WireFrame:
+                    // FillFrame (solid model) has no code of its own and is stored as 1, the same as
+                    // Mesh, so a saved FillFrame reads back as WireFrame.
+                    case DisplayMethods.FillFrame:
                         parentElement.AddValue(DisplayMethodElement, 1);
                         break;
-                    case DisplayMethods.Map:
+                    case DisplayMethods.Contour:
                         parentElement.AddValue(DisplayMethodElement, 2);
                         break;
                 }
@@ -684,7 +667,7 @@ namespace MiraTo.M3DStandard.WinROOFCommand
             }
             else
             {
-                // These codes, 0 to 9, must stay in step with the switch in the loading
+                // These codes, 0 to 3, must stay in step with the switch in the loading
                 // constructor. A value outside this list writes no element at all.
                 switch (this.surfacePseudoColor) 
                 {
@@ -697,26 +680,8 @@ namespace MiraTo.M3DStandard.WinROOFCommand
                     case PseudoColorIndex.Blue:
                         parentElement.AddValue(PseudoColorIndexElement, 2);
                         break;
-                    case PseudoColorIndex.Grey:
+                    case PseudoColorIndex.Mono:
                         parentElement.AddValue(PseudoColorIndexElement, 3);
-                        break;
-                    case PseudoColorIndex.Viridis:
-                        parentElement.AddValue(PseudoColorIndexElement, 4);
-                        break;
-                    case PseudoColorIndex.Plasma:
-                        parentElement.AddValue(PseudoColorIndexElement, 5);
-                        break;
-                    case PseudoColorIndex.Inferno:
-                        parentElement.AddValue(PseudoColorIndexElement, 6);
-                        break;
-                    case PseudoColorIndex.Magma:
-                        parentElement.AddValue(PseudoColorIndexElement, 7);
-                        break;
-                    case PseudoColorIndex.Cividis:
-                        parentElement.AddValue(PseudoColorIndexElement, 8);
-                        break;
-                    case PseudoColorIndex.RealOrPseudo:
-                        parentElement.AddValue(PseudoColorIndexElement, 9);
                         break;
                 }
             }

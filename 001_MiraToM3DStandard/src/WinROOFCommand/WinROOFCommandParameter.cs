@@ -32,9 +32,9 @@ namespace MiraTo.M3DStandard.WinROOFCommand
         /// order of the entries, so look up by value and never by position.
         /// </summary>
         private static readonly Tuple<D3DocumentFormMode, int>[] D3DocumentFormModeTable
-            = { Tuple.Create(D3DocumentFormMode.D3MeasurementAccuracyFocus, 1)
-              , Tuple.Create(D3DocumentFormMode.D3Standard, 0)
-              , Tuple.Create(D3DocumentFormMode.D3MeasurementDeadAngleFocus, 2) };
+            = { Tuple.Create(D3DocumentFormMode.ShowD2, 1)
+              , Tuple.Create(D3DocumentFormMode.ShowD3, 0)
+              , Tuple.Create(D3DocumentFormMode.ShowD3D2, 2) };
 
         private D3DocumentFormMode displayMode;
         private WinROOFCommandD3Parameter d3Parameter;
@@ -48,7 +48,7 @@ namespace MiraTo.M3DStandard.WinROOFCommand
         /// </summary>
         public WinROOFCommandParameter()
         {
-            displayMode = D3DocumentFormMode.D3MeasurementDeadAngleFocus;
+            displayMode = D3DocumentFormMode.ShowD3D2;
             d2Parameter = new WinROOFCommandD2Parameter();
             d3Parameter = new WinROOFCommandD3Parameter();
         }
@@ -104,7 +104,7 @@ namespace MiraTo.M3DStandard.WinROOFCommand
             var iDisplayMode = root.GetInt32Attribute(DisplayModeAttribute);
             displayMode = D3DocumentFormModeTable
                                   .Where(i => i.Item2 == iDisplayMode)
-                                  .FirstOrDefault()?.Item1 ?? D3DocumentFormMode.D3MeasurementDeadAngleFocus;
+                                  .FirstOrDefault()?.Item1 ?? D3DocumentFormMode.ShowD3D2;
 
             // Each child element is handed whole to the parameter class, which owns the parsing of
             // its own content.
