@@ -14,7 +14,6 @@ using MiraTo.D3Measurement;
 using MiraTo.M3DUI.CommandComponents;
 using MiraTo.M3DApp.M3DProperties;
 using MiraTo.M3DUI.Profile.Extend;
-using MiraTo.M3DApp.Common.Utility.ResourcesIO;
 
 namespace MiraTo.M3DApp.Profile
 {

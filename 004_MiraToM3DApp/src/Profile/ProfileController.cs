@@ -8,7 +8,6 @@ using MiraTo.D2Model;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.MeasurementCondition;
 using MiraTo.M3DApp.Common.MeasurementResult;
-using MiraTo.M3DApp.Common.Roughness;
 using MiraTo.M3DApp.Profile.D3;
 using MiraTo.M3DApp.Profile.ProfileLineCursors;
 using MiraTo.M3DApp.Profile.D2;

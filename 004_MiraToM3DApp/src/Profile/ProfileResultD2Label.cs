@@ -2,7 +2,6 @@ using System.Drawing;
 
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DUI.Profile;
-using MiraTo.M3DApp.Common.Renderer;
 using MiraTo.M3DUI;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;

@@ -7,7 +7,7 @@ using MiraTo.D3Measurement.Profile;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DApp.Profile.ChartDrawing;
-using MiraTo.Logging;
+using Logging;
 
 namespace MiraTo.M3DApp.Profile.BasicProfile
 {

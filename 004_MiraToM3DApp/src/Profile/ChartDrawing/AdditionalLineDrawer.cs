@@ -1,7 +1,7 @@
 using System.Drawing;
 using MiraTo.D2Model;
+using LinearFunction = MiraTo.D2Model.LinearFunction;
 using MiraTo.D2Model.Roi;
-using MiraTo.M3DApp.GlobalSettings;
 using MiraTo.M3DUI;
 
 namespace MiraTo.M3DApp.Profile.ChartDrawing

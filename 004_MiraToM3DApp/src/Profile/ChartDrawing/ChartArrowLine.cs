@@ -4,8 +4,6 @@ using MiraTo.D2Model.Roi;
 using MiraTo.D2Model;
 using MiraTo.D3Measurement;
 using MiraTo.M3DApp.Common.Utility;
-using MiraTo.M3DApp.GlobalSettings;
-using MiraTo.D3Measurement.Analysis.Profile;
 using Tee = Steema.TeeChart;
 namespace MiraTo.M3DApp.Profile.ChartDrawing
 {

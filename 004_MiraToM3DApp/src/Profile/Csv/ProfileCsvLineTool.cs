@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using MiraTo.D2Model.Roi;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
-using MiraTo.D3Viewer.VectorFigureDrawing;
 using MiraTo.M3DApp.Profile.Extend;
 using MiraTo.M3DApp.Profile.Extend.Line;
 using MiraTo.M3DUI.CommandComponents;

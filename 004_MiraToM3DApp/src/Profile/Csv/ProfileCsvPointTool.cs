@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
-using MiraTo.D3Viewer.VectorFigureDrawing;
 using MiraTo.M3DUI.M3DChart;
 using MiraTo.M3DUI.Profile;
 

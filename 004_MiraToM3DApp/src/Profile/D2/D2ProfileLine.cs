@@ -6,7 +6,6 @@ using System.Drawing.Imaging;
 using System.Linq;
 using MiraTo.D2Model;
 using MiraTo.D2Model.Drawing;
-using MiraTo.D2Model.Figure;
 using MiraTo.D2Model.Roi;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;

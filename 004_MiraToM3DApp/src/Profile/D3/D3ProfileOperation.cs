@@ -1,10 +1,8 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using MiraTo.D3Measurement.Common.ResultTextOperation;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.D3Viewer.Core;
-using MiraTo.D3Viewer.Core.CoreOperation;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DApp.Profile.ProfileLineCursors;

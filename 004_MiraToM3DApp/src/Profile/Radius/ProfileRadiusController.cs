@@ -14,7 +14,6 @@ namespace MiraTo.M3DApp.Profile.Radius
 	using MiraTo.M3DUI.Profile.D3;
 	using MiraTo.M3DUI.Profile.Radius;
 	using MiraTo.M3DUI.Resources;
-	using MiraTo.M3DUI.Graph;
 	using MiraTo.M3DApp.Common;
 	using MiraTo.M3DApp.Common.ControlOperation;
 	using MiraTo.M3DApp.Common.Forms;

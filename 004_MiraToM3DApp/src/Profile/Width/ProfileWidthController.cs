@@ -9,7 +9,6 @@ using MiraTo.M3DApp.Common.Forms;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DApp.Profile.ChartDrawing;
 using MiraTo.M3DUI;
-using MiraTo.M3DUI.Forms;
 using MiraTo.M3DUI.M3DChart;
 using MiraTo.M3DUI.Profile;
 using MiraTo.M3DUI.Profile.D2;

@@ -6,7 +6,6 @@ using MiraTo.M3DApp.Profile.ChartDrawing;
 using MiraTo.D2Model;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Width;
-using MiraTo.D3Measurement.WrapUp;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using System.Reflection;
 
