@@ -10,7 +10,6 @@ using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.ControlOperation;
 using MiraTo.M3DApp.Common.MeasurementResult;
-using MiraTo.M3DApp.Common.MeasurementResult.Task;
 using MiraTo.M3DApp.Special;
 using MiraTo.M3DUI.D2View;
 

@@ -9,7 +9,6 @@ using MiraTo.D3Viewer.Core.D3Model;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.ExcelReport;
 using MiraTo.M3DApp.Common.MeasurementResult;
-using MiraTo.M3DApp.Common.Settings;
 using MiraTo.M3DApp.PointHeight;
 using MiraTo.M3DApp.PointHeightEx.LineIntersection;
 using MiraTo.M3DUI;

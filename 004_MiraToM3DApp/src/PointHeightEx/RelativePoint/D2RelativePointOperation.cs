@@ -7,7 +7,6 @@ using MiraTo.M3DApp.Common.ControlOperation;
 using MiraTo.M3DApp.Special;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.D3Viewer.Core;
-using MiraTo.M3DApp.Common.Drawing;
 using MiraTo.D2Model;
 
 namespace MiraTo.M3DApp.PointHeightEx.RelativePoint

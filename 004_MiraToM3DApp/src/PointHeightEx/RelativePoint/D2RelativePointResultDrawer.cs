@@ -6,7 +6,6 @@ using MiraTo.D2Model.Drawing;
 
 using MiraTo.M3DApp.Special;
 
-using MiraTo.M3DApp.Common.Drawing;
 using MiraTo.M3DApp.Common;
 
 namespace MiraTo.M3DApp.PointHeightEx.RelativePoint

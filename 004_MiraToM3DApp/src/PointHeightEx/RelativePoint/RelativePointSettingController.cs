@@ -1,5 +1,4 @@
 using MiraTo.M3DApp.Common;
-using MiraTo.M3DApp.Common.Drawing;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DApp.Special;
 using MiraTo.M3DUI.PointHeightEx.RelativePoint;

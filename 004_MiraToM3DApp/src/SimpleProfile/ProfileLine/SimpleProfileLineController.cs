@@ -15,7 +15,6 @@ using MiraTo.D3Measurement.SimpleProfile;
 using MiraTo.D2Model;
 using MiraTo.D2Model.Roi;
 using MiraTo.D3Measurement.SimpleProfile.Measurement;
-using MiraTo.M3DApp.Common.Internal;
 
 namespace MiraTo.M3DApp.SimpleProfile.ProfileLine
 {

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 
 using MiraTo.M3DApp.Common.Utility;
-using MiraTo.M3DApp.Common.Graphics;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.D2Model;
 

@@ -5,7 +5,6 @@ using MiraTo.D3Measurement.Geometry;
 using MiraTo.D3Measurement.SimpleProfile.Measurement;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DApp.Common.Utility;
-using MiraTo.M3DApp.Common.Graphics;
 using MiraTo.M3DApp.Common;
 
 namespace MiraTo.M3DApp.SimpleProfile.ProfileLine {

@@ -11,6 +11,9 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureBuilder
 
         event EventHandler<SimpleProfileFigureBuiltEventArgs> Built;
 
+        /// <summary>作成中の図形が取り消された</summary>
+        event EventHandler Canceling;
+
         /// <summary>マウス入力の処理を止める (編集中など)</summary>
         void Suspend();
 

@@ -11,6 +11,8 @@ using MiraTo.M3DApp.Profile.ChartDrawing;
 
 namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureDrawer
 {
+    using LinearFunction = MiraTo.D2Model.LinearFunction;
+
     /// <summary>
     /// 線図形描画用クラス。
     /// </summary>

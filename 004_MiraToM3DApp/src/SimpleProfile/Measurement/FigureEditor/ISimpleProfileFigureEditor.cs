@@ -12,6 +12,9 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureEditor
 
         event EventHandler End;
 
+        /// <summary>編集できる図形の型 (クラスか、図形の実装するインターフェイス)</summary>
+        Type FigureType { get; }
+
         /// <summary>編集する図形</summary>
         ISimpleProfileFigure Figure { get; set; }
 

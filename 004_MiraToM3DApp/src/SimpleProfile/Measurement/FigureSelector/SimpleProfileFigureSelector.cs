@@ -16,6 +16,11 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureSelector {
         Type FigureType { get; }
 
         /// <summary>
+        /// チャート設定情報
+        /// </summary>
+        ChartControlSet Chart { get; set; }
+
+        /// <summary>
         /// 指定した座標の近傍にあるかを問い合わせます。
         /// </summary>
         /// <param name="drawer">オブジェクトドローワー</param>

@@ -189,7 +189,7 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.Height
 
                 this.DisposeBuilder1();
 
-                var figure = (ISimpleProfilePoint)e.Figure;
+                var figure = (SimpleProfileSnappingPoint)e.Figure;
                 //エディタ２順目では、移動可能点で表示するため、エディタを作成
                 this.editor1 = new SimpleProfileSnappingPointEditor(this, this.DrawingFigures);
 
