@@ -22,14 +22,22 @@ namespace MiraTo.M3DApp.SurfaceRoughness
 		}
 
 		/// <summary>
-		/// SettingsWrapper に面粗さの値は無いので、描画設定は今の値のまま。
+		/// SettingsWrapper holds one set of area drawing values, the area-height ones; the
+		/// surface-roughness areas are drawn with them.
 		/// </summary>
 		public void Reload(SettingsWrapper setting)
 		{
+			resultArea.BackColor = setting.AreaHeight_ResultBackColor;
+			resultArea.LineColor = setting.AreaHeight_ResultLineColor;
+			resultArea.LineWidth = setting.AreaHeight_ResultLineWidth;
+			selectedArea.BackColor = setting.AreaHeight_SelectedBackColor;
+			selectedArea.LineColor = setting.AreaHeight_SelectedLineColor;
+			selectedArea.LineWidth = setting.AreaHeight_SelectedLineWidth;
 		}
 
 		/// <summary>
-		/// SettingsWrapper に面粗さの値は無いので、保存する値は無い。
+		/// The values read in Reload belong to the area-height setting, which saves them; nothing
+		/// changes them here, so nothing is written back.
 		/// </summary>
 		public void Save(SettingsWrapper setting)
 		{

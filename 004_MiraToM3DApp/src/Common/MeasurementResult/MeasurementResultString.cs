@@ -10,6 +10,7 @@ using MiraTo.D3Measurement.SimpleProfile.Measurement.Width;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Angle;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Roughness;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Circle;
+using MiraTo.D3Measurement.SimpleProfile.Measurement.Comparison;
 using MiraTo.M3DApp.Common.Utility;
 using MiraTo.M3DUI.Resources;
 using MiraTo.M3DApp.Common;

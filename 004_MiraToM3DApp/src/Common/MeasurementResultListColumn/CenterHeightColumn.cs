@@ -20,9 +20,9 @@ namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
         {
             switch (mode)
             {
-                case D3MeasurementMode.PointHeightEx:
-                case D3MeasurementMode.CircleCenterHeight:
-                case D3MeasurementMode.SectionHeight:
+                case D3MeasurementMode.RelativePoint:
+                case D3MeasurementMode.Circle:
+                case D3MeasurementMode.LineIntersection:
                     return true;
                 default:
                     return false;

@@ -74,7 +74,7 @@ namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
         public bool IsVisible(MiraTo.M3DUI.Profile.ProfileChartModeIndex profileChartMode)
         {
             // Of all the profile chart views, Rzjis appears only in the shape-on-line view.
-            return profileChartMode == M3DUI.Profile.ProfileChartModeIndex.ShapeOnLine;
+            return profileChartMode == M3DUI.Profile.ProfileChartModeIndex.Basic;
         }
     }
 }

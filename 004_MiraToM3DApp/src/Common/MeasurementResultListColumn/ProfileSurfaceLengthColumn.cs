@@ -69,7 +69,7 @@ namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
         public bool IsVisible(MiraTo.M3DUI.Profile.ProfileChartModeIndex profileChartMode)
         {
             // The surface length is listed only in the shape-on-line view.
-            return profileChartMode == M3DUI.Profile.ProfileChartModeIndex.ShapeOnLine;
+            return profileChartMode == M3DUI.Profile.ProfileChartModeIndex.Basic;
         }
     }
 }

@@ -90,9 +90,9 @@ namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
         {
             // The column is shown in the shape-on-line view and in both width/length views, the
             // separate one and the mixed one.
-            if (profileChartMode == ProfileChartModeIndex.ShapeOnLine
-                || profileChartMode == ProfileChartModeIndex.WidthLengthSeparate
-                || profileChartMode == ProfileChartModeIndex.WidthLengthMix)
+            if (profileChartMode == ProfileChartModeIndex.Basic
+                || profileChartMode == ProfileChartModeIndex.Width
+                || profileChartMode == ProfileChartModeIndex.Width)
             {
                 return true;
             }

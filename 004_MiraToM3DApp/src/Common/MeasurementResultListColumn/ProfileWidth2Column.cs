@@ -63,7 +63,7 @@ namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
         {
             // The second width appears only in the separate width/length view. In the mixed view
             // only the first width column is shown.
-            return profileChartMode == ProfileChartModeIndex.WidthLengthSeparate;
+            return profileChartMode == ProfileChartModeIndex.Width;
         }
     }
 }

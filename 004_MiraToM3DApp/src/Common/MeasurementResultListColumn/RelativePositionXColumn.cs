@@ -27,7 +27,7 @@ namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
         {
             // This column is shown in the extended point-height, profile and geometry modes. Plain
             // point-height mode hides it.
-            if (mode == D3MeasurementMode.PointHeightEx ||
+            if (mode == D3MeasurementMode.RelativePoint ||
                 mode == D3MeasurementMode.Profile ||
                 mode == D3MeasurementMode.Geometry) return true;
             return false;

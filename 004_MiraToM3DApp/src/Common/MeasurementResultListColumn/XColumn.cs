@@ -1,5 +1,6 @@
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.PointHeight;
+using MiraTo.D3Measurement.PointHeightEx;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DUI.Resources;
 
@@ -28,7 +29,7 @@ namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
             // This is the only column here that is also shown in plain point-height mode, together
             // with the extended point-height, profile and geometry modes.
             if (mode == D3MeasurementMode.PointHeight ||
-            mode == D3MeasurementMode.PointHeightEx ||
+            mode == D3MeasurementMode.RelativePoint ||
             mode == D3MeasurementMode.Profile ||
             mode == D3MeasurementMode.Geometry) return true;
             return false;
@@ -45,6 +46,25 @@ namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
             // This column defines no GetValueString; it supplies the name, the visibility and the
             // location unit, which it shares with YColumn.
             return PointHeightResult.GetLocationUnitString(calib, zCalib);
+        }
+
+        public string GetValueString(IMeasurementResult result)
+        {
+            // Point-height results and the extended point results that measure one point (relative
+            // point, line intersection) fill this cell; circle centres have their own columns.
+            if (result is PointHeightResult)
+            {
+                return MeasurementValueStringMaker.GetMeasurementValueString(((PointHeightResult)result).LocationX.Value);
+            }
+            else if (result is RelativePointResult)
+            {
+                return MeasurementValueStringMaker.GetMeasurementValueString(((RelativePointResult)result).Point.LocationX.Value);
+            }
+            else if (result is LineIntersectionResult)
+            {
+                return MeasurementValueStringMaker.GetMeasurementValueString(((LineIntersectionResult)result).Intersection.LocationX.Value);
+            }
+            return string.Empty;
         }
     }
 }

@@ -1,5 +1,6 @@
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.PointHeight;
+using MiraTo.D3Measurement.PointHeightEx;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DUI.Resources;
 
@@ -27,7 +28,7 @@ namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
         {
             // The same four modes as XColumn, including plain point-height mode.
             if (mode == D3MeasurementMode.PointHeight ||
-                mode == D3MeasurementMode.PointHeightEx ||
+                mode == D3MeasurementMode.RelativePoint ||
                 mode == D3MeasurementMode.Profile ||
                 mode == D3MeasurementMode.Geometry) return true;
             return false;
@@ -44,6 +45,25 @@ namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
             // The unit is shared with XColumn, so both location columns always show the same unit
             // text.
             return PointHeightResult.GetLocationUnitString(calib, zCalib);
+        }
+
+        public string GetValueString(IMeasurementResult result)
+        {
+            // Point-height results and the extended point results that measure one point (relative
+            // point, line intersection) fill this cell; circle centres have their own columns.
+            if (result is PointHeightResult)
+            {
+                return MeasurementValueStringMaker.GetMeasurementValueString(((PointHeightResult)result).LocationY.Value);
+            }
+            else if (result is RelativePointResult)
+            {
+                return MeasurementValueStringMaker.GetMeasurementValueString(((RelativePointResult)result).Point.LocationY.Value);
+            }
+            else if (result is LineIntersectionResult)
+            {
+                return MeasurementValueStringMaker.GetMeasurementValueString(((LineIntersectionResult)result).Intersection.LocationY.Value);
+            }
+            return string.Empty;
         }
     }
 }
