@@ -652,9 +652,9 @@ namespace MiraTo.M3DApp
                         {
                             sd.D3DispMode = DisplayMethods.Texture;
                         }
-                        else if (sd.IsValidD3DispMode(DisplayMethods.LowResolutionTexture))
+                        else if (sd.IsValidD3DispMode(DisplayMethods.Brightness))
                         {
-                            sd.D3DispMode = DisplayMethods.LowResolutionTexture;
+                            sd.D3DispMode = DisplayMethods.Brightness;
                         }
                         break;
                     case D3MeasurementDocumentDisplayMethod.Surface:
@@ -668,9 +668,9 @@ namespace MiraTo.M3DApp
                         }
                         break;
                     case D3MeasurementDocumentDisplayMethod.WireFrame:
-                        // The WireFrame choice in 3D is mapped to DisplayMethods.NotWireFrame,
+                        // The WireFrame choice in 3D is mapped to DisplayMethods.FillFrame,
                         // unlike the 2D setter.
-                        sd.D3DispMode = DisplayMethods.NotWireFrame;
+                        sd.D3DispMode = DisplayMethods.FillFrame;
                         break;
                 }
 
@@ -709,9 +709,9 @@ namespace MiraTo.M3DApp
                         {
                             sd.D2DispMode = DisplayMethods.Texture;
                         }
-                        else if (sd.IsValidD2DispMode(DisplayMethods.LowResolutionTexture))
+                        else if (sd.IsValidD2DispMode(DisplayMethods.Brightness))
                         {
-                            sd.D2DispMode = DisplayMethods.LowResolutionTexture;
+                            sd.D2DispMode = DisplayMethods.Brightness;
                         }
                         break;
                     case D3MeasurementDocumentDisplayMethod.Surface:
@@ -1188,7 +1188,7 @@ namespace MiraTo.M3DApp
                         // data is copied in BackupHeightData.
                         this.backupTexture
                             = new Dib(width, height, data.ModelData.DibTexture.ImageType);
-                        this.backupTexture.Clear(Color.Black);
+                        this.backupTexture.Clear(0);
                     }
                     catch
                     {

@@ -91,6 +91,14 @@ namespace MiraTo.D3Viewer.Core
         }
 
         /// <summary>
+        /// Copies the bits of srcData, a mask of the same size, into this mask.
+        /// </summary>
+        public void Copy(MaskData srcData)
+        {
+            m_data.CopyDibBits(srcData.m_data.DibBits);
+        }
+
+        /// <summary>
         /// The result starts cleared and is rect.Width by rect.Height, with (0,0) mapped from
         /// rect's top-left. It is copied bit by bit.
         /// </summary>

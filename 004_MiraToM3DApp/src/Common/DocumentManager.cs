@@ -403,7 +403,7 @@ namespace MiraTo.M3DApp.Common
 
 				// When the controller restore left the status at Success, Success is reported
 				// again here to finish the restore.
-				if (args.Status == MeasurementConditionRestoreArgs.ResultStatus.Success)
+				if (args.Status == MeasurementConditionRestoreArgs.Statuses.Successed)
 				{
 					args.Success();
 				}

@@ -29,7 +29,7 @@ namespace MiraTo.M3DApp.D3View
         private readonly ApplicationSetting appSetting;
         protected readonly ApplicationState appState;
         protected ID3ViewerControlOperation operation;
-        private LightingOperation lightingOperation;
+        private LightControlOperation lightingOperation;
         private bool initialized = false;
         private bool commandsInitializing = false;
         /// <summary>
@@ -72,7 +72,7 @@ namespace MiraTo.M3DApp.D3View
             this.appSetting = _appSetting;
             this.appState = _appState;
             operation = M3DFactory.Instance.CreateD3ViewOperation(documentForm.D3ViewerControl);
-            lightingOperation = new LightingOperation(documentForm.D3ViewerControl);
+            lightingOperation = new LightControlOperation(documentForm.D3ViewerControl);
             if (windowController.Palettes.XYClippingControl != null)
             {
                 xyClippingController = new XYClippingController(document.Data, windowController.Palettes.XYClippingControl);
@@ -683,14 +683,14 @@ namespace MiraTo.M3DApp.D3View
             // 高さのコマンド
             bool pseudoColorDisabled = false;
             DisplayMethods dispMode = appData.D3DispMode;
-            if (dispMode == DisplayMethods.Surface || dispMode == DisplayMethods.WireFrame || dispMode == DisplayMethods.MixColor)
+            if (dispMode == DisplayMethods.Surface || dispMode == DisplayMethods.WireFrame || dispMode == DisplayMethods.TextureSurfaceBlend)
             {
                 pseudoColorDisabled = true;
             }
             if (document.IsLinkDisplayMethod == false)
             {
                 dispMode = appData.D2DispMode;
-                if (dispMode == DisplayMethods.Surface || dispMode == DisplayMethods.WireFrame || dispMode == DisplayMethods.MixColor)
+                if (dispMode == DisplayMethods.Surface || dispMode == DisplayMethods.WireFrame || dispMode == DisplayMethods.TextureSurfaceBlend)
                 {
                     pseudoColorDisabled = true;
                 }
@@ -699,14 +699,14 @@ namespace MiraTo.M3DApp.D3View
             // 合成割合のコマンド
             bool mixRatioDisabled = false;
             dispMode = appData.D3DispMode;
-            if (dispMode == DisplayMethods.MixColor)
+            if (dispMode == DisplayMethods.TextureSurfaceBlend)
             {
                 mixRatioDisabled = true;
             }
             if (document.IsLinkDisplayMethod == false)
             {
                 dispMode = appData.D2DispMode;
-                if (dispMode == DisplayMethods.MixColor)
+                if (dispMode == DisplayMethods.TextureSurfaceBlend)
                 {
                     mixRatioDisabled = true;
                 }

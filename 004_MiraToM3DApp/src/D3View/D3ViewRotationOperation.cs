@@ -55,7 +55,7 @@ namespace MiraTo.M3DApp.D3View
             this.rotationAngleY = 0;
             this.state = State.None;
             this.control = control;
-            this.rotateAxis = D3RotateAxis.All;
+            this.rotateAxis = D3RotateAxis.Free;
         }
 
         //Disposeされた時
@@ -247,7 +247,7 @@ namespace MiraTo.M3DApp.D3View
                     ModelView rc = control.ModelView;
                     switch (RotateAxis)
                     {
-                        case D3RotateAxis.All:
+                        case D3RotateAxis.Free:
                             // Horizontal mouse movement drives rotation about Y, and vertical
                             // movement drives rotation about X. The Z mode uses horizontal
                             // movement only.
@@ -292,7 +292,7 @@ namespace MiraTo.M3DApp.D3View
             ModelView rc = control.ModelView;
             switch (RotateAxis)
             {
-                case D3RotateAxis.All:
+                case D3RotateAxis.Free:
                     rc.Rotate(rotateY, rotateX); break; //X and Y Dis
                 case D3RotateAxis.X:
                     rc.Rotate(rotateY, 0.0, 0.0); break; //X Dis
@@ -316,7 +316,7 @@ namespace MiraTo.M3DApp.D3View
                 ModelView mv = control.ModelView;
                 switch (RotateAxis)
                 {
-                    case D3RotateAxis.All:
+                    case D3RotateAxis.Free:
                         mv.Rotate(rotationAngleY, rotationAngleX); break; //X and Y Dis
                     case D3RotateAxis.X:
                         mv.Rotate(rotationAngleY, 0.0, 0.0); break; //X Dis

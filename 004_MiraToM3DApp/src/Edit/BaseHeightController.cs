@@ -9,7 +9,6 @@ using System;
 using System.Drawing.Drawing2D;
 using System.Drawing;
 using MiraTo.M3DApp.Common.ControlOperation;
-using MiraTo.M3DApp.Common.Utility.MeasurementUtility;
 
 namespace MiraTo.M3DApp.Edit
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp.Common.Utility;
 using MiraTo.M3DApp.D3View;
-using MiraTo.M3DApp.FloatingTools.Controller;
 using MiraTo.M3DApp.M3DProperties;
 using MiraTo.M3DUI;
 

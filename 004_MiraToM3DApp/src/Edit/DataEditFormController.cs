@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using MiraTo.D3Measurement;
 using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp.Common;
-using MiraTo.M3DApp.Common.Command;
 
 namespace MiraTo.M3DApp.Edit
 {

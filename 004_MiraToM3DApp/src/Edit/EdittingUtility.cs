@@ -8,7 +8,6 @@ using MiraTo.M3DApp.Common.Forms;
 using System.Windows.Forms;
 using MiraTo.M3DApp.Common.Utility;
 using MiraTo.M3DApp.M3DProperties;
-using MiraTo.M3DApp.Common.UserAuthentication;
 using System.Runtime.InteropServices;
 
 namespace MiraTo.M3DApp.Edit

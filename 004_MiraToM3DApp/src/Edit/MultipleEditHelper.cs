@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp.Common;
-using MiraTo.M3DApp.Common.Command;
 using MiraTo.M3DUI;
 
 namespace MiraTo.M3DApp.Edit

@@ -10,7 +10,6 @@ using MiraTo.D2Model.Drawing;
 using MiraTo.D2Model.Roi;
 using MiraTo.M3DUI.Edit;
 using MiraTo.M3DUI.D2View;
-using MiraTo.M3DApp.Common.VolumeTool;
 using MiraTo.M3DApp.D3View;
 using MiraTo.M3DUI.CommandComponents;
 using MiraTo.M3DApp.Common.Forms;
@@ -20,7 +19,6 @@ using MiraTo.M3DApp.Common.MeasurementResult;
 using System.Windows.Forms;
 using MiraTo.D3Measurement;
 using MiraTo.M3DApp.M3DProperties;
-using MiraTo.M3DApp.Common.UserAuthentication;
 
 namespace MiraTo.M3DApp.Edit
 {

@@ -49,7 +49,7 @@ namespace MiraTo.M3DApp.M3DProperties
 			/// <summary>
 			/// 解像度
 			/// </summary>
-			public const ResolutionIndex Resolution = ResolutionIndex.R640;
+			public const ResolutionIndex Resolution = ResolutionIndex.High;
 			/// <summary>
 			/// 3Dビュー表示拡大率(XYサイズ(cm単位)に掛ける)
 			/// </summary>
@@ -61,7 +61,7 @@ namespace MiraTo.M3DApp.M3DProperties
 			/// <summary>
 			/// 形状描画方式
 			/// </summary>
-			public const SurfaceDrawingMethods SurfaceDrawingMethod = SurfaceDrawingMethods.Mesh;
+			public const SurfaceDrawingMethods SurfaceDrawingMethod = SurfaceDrawingMethods.VertexColor;
 			/// <summary>
 			/// 軸目盛文字オートムーブ
 			/// </summary>
@@ -73,7 +73,7 @@ namespace MiraTo.M3DApp.M3DProperties
 			/// <summary>
 			/// カラーガイドスタイル
 			/// </summary>
-			public const ColorGuideStyle ColorGuideStyleValue = ColorGuideStyle.Narrow;
+			public const ColorGuideStyle ColorGuideStyleValue = ColorGuideStyle.D3;
 			/// <summary>
 			/// 最大解像度
 			/// </summary>

@@ -14,6 +14,7 @@ using MiraTo.M3DApp.Profile.Extend;
 using System.Windows.Forms;
 using MiraTo.M3DApp.Profile;
 using MiraTo.M3DApp.Common.ControlOperation;
+using MeasurementResultListColumn = MiraTo.M3DApp.Common.MeasurementResultListColumn;
 
 namespace MiraTo.M3DApp.Special
 {

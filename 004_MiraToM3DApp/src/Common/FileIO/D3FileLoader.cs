@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using MiraTo.D3Viewer.Core;
 
 using MiraTo.M3DApp.M3DProperties;
 
@@ -31,5 +33,21 @@ namespace MiraTo.M3DApp.Common.FileIO
         /// refuses null.
         /// </summary>
         static IFileLoadParameterFactoryCreator parameterFactoryCreator = new FileLoadParameterFactoryCreator();
+
+        /// <summary>
+        /// ファイルを読み込む: the load parameter comes from the factory the creator picks for the
+        /// file type, the reader from the file type. Null when no parameter is made (a cancelled
+        /// setting) or the reader gives no data.
+        /// </summary>
+        public static D3ViewerData Load(string fileName, ApplicationSetting appSetting, Size d2ImageSize, int d3TextureImageSize)
+        {
+            IFileLoadParameterFactory factory = parameterFactoryCreator.Create(fileName);
+            IFileLoadParameter parameter = factory.CreateFileLoadParameter(AppProperties.M3DConfig.FileLoadSetting, appSetting, d2ImageSize, d3TextureImageSize);
+            if (parameter == null)
+            {
+                return null;
+            }
+            return FilePersisterFactory.GetInstance(fileName).Load(fileName, parameter);
+        }
     }
 }

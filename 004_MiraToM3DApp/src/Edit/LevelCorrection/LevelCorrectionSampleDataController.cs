@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using MiraTo.D3Measurement;
 using MiraTo.D3Viewer.Core;
 using MiraTo.D3Viewer.Core.Utility;
-using MiraTo.M3DApp.Add;
 using MiraTo.M3DApp.Common.Utility;
 using MiraTo.M3DApp.D3View;
 using MiraTo.M3DUI;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using MiraTo.D3Measurement;
 using MiraTo.M3DApp.Common.Forms;
-using MiraTo.M3DApp.Utility;
 using MiraTo.M3DUI;
 using MiraTo.M3DUI.Edit.OptoComb;
 using MiraTo.M3DUI.Resources;

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using MiraTo.D2Model.Roi;
 using MiraTo.D3Measurement;
+using MiraTo.D3Measurement.Profile;
 using MiraTo.M3DApp.Profile.ChartDrawing;
 using MiraTo.M3DUI;
 using MiraTo.M3DUI.M3DChart;

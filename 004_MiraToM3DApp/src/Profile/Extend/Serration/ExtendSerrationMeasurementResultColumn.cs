@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using MiraTo.D3Measurement;
-using MiraTo.D3Measurement.ResultsFile;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DApp.Common.MeasurementResultListColumn;
 using MiraTo.M3DUI.Profile;
