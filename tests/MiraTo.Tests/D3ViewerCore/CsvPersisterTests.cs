@@ -76,6 +76,32 @@ namespace MiraTo.Tests
 		}
 
 		[Fact]
+		public void SavedXyzLinesLoadBackAsTheSameHeights()
+		{
+			D3ViewerData data = new D3ViewerData(new Size(3, 2));
+			data.ModelData.Calibration = 0.5;
+			data.ModelData.GCalibration = 0.01;
+			data.ModelData.Offset = 1.0;
+			for (int i = 0; i < 6; i++)
+			{
+				data.ModelData.HeightData.SetHeight(100 * i, i % 3, i / 3);
+			}
+			string csv = Path.Combine(m_dir, "saved.csv");
+			CsvFilePersister persister = new CsvFilePersister();
+			persister.Save(csv, data);
+
+			D3ViewerData loaded = persister.Load(csv, Parameter());
+			Assert.Equal(3, loaded.ModelData.ImageWidth);
+			Assert.Equal(2, loaded.ModelData.ImageHeight);
+			Assert.Equal(0.5, loaded.ModelData.Calibration, 6);
+			for (int i = 0; i < 6; i++)
+			{
+				double z = loaded.ModelData.HeightData.GetHeight(i % 3, i / 3) * loaded.ModelData.GCalibration + loaded.ModelData.Offset;
+				Assert.Equal(1.0 + i, z, 3);
+			}
+		}
+
+		[Fact]
 		public void AGridWithAPointWithoutZBecomesPointData()
 		{
 			string csv = Write("empty.csv",
