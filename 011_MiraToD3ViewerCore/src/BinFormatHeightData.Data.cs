@@ -79,6 +79,25 @@ namespace MiraTo.D3Viewer.Core
         }
 
         /// <summary>
+        /// Copies the image and, from BIN data, its data size, range, step and line maps (Clone
+        /// rests on this); raw heights are not copied.
+        /// </summary>
+        public override void Copy(HeightData srcData)
+        {
+            base.Copy(srcData);
+            BinFormatHeightData src = srcData as BinFormatHeightData;
+            if (src != null)
+            {
+                m_dataSize = src.m_dataSize;
+                m_dataMinValue = src.m_dataMinValue;
+                m_dataMaxValue = src.m_dataMaxValue;
+                m_dataCalib = src.m_dataCalib;
+                m_imageXLineMap = (src.m_imageXLineMap != null) ? (int[])src.m_imageXLineMap.Clone() : null;
+                m_imageYLineMap = (src.m_imageYLineMap != null) ? (int[])src.m_imageYLineMap.Clone() : null;
+            }
+        }
+
+        /// <summary>
         /// Rebuilds the raw heights (RawData) from the image, one per data point, if they are not
         /// held: step * DataCalibration + DataMinValue. Release them with ReleaseRawData.
         /// </summary>

@@ -51,7 +51,7 @@ namespace MiraTo.Tests
 		}
 
 		[Fact]
-		public void ResizingScalesTheDataSizeWithTheImageAndAnalysisFollowsTheRawData()
+		public void ResizeAndCloneKeepTheDataAttributesAndAnalysisFollowsTheRawData()
 		{
 			using (BinFormatHeightData data = new BinFormatHeightData(CreateRaw(4, 2), new Size(4, 2), new Size(8, 4)))
 			{
@@ -59,6 +59,14 @@ namespace MiraTo.Tests
 				{
 					Assert.Equal(new Size(2, 1), half.DataSize);
 					Assert.Equal(data.DataCalibration, half.DataCalibration);
+				}
+				using (BinFormatHeightData copy = (BinFormatHeightData)data.Clone())
+				{
+					Assert.Equal(new Size(4, 2), copy.DataSize);
+					Assert.Equal(13f, copy.DataMaxValue);
+					copy.RestoreRawData();
+					Assert.Equal(13f, RawOf(copy)[7], 2);
+					copy.ReleaseRawData();
 				}
 
 				// An edit of the raw data (as the data-process filters do) is analysed again.
