@@ -116,6 +116,20 @@ namespace MiraTo.Tests
 			Assert.Equal(4.0, Z(data, 2, 3), 3);
 		}
 
+		[Fact]
+		public void LoadOpensTheDataSetWithTheDefaultSpacing()
+		{
+			string bin = WriteDataSet(null);
+			FileLoadParameter parameter = new FileLoadParameter();
+			parameter.D2ImageSize = new Size(64, 64);
+			parameter.D3TextureImageSize = 64;
+			D3ViewerData data = new BinFilePersister().Load(Path.Combine(m_dir, "sample_light.dat"), parameter);
+			Assert.Equal(new Size(3, 2), new Size(data.ModelData.ImageWidth, data.ModelData.ImageHeight));
+			Assert.Equal(0.1, data.ModelData.Calibration, 6);
+			Assert.Equal(DisplayMethods.Brightness, data.ApplicationData.D2DispMode);
+			Assert.Equal(2.0, Z(data, 1, 0), 3);
+		}
+
 		[Theory]
 		[InlineData("sample.bin")]
 		[InlineData("sample_height.dat")]
