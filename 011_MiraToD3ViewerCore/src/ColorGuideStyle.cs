@@ -6,6 +6,8 @@ namespace MiraTo.D3Viewer.Core
         /// <summary>D3式</summary>
         D3,
         /// <summary>D2式</summary>
-        D2
+        D2,
+        /// <summary>表示しない</summary>
+        None
     }
 }

@@ -339,6 +339,11 @@ namespace MiraTo.D3Viewer.Core.D3Model
 		public override unsafe void Render()
 		{
 			D3ViewerApplicationData app = m_data.ApplicationData;
+			// The band belongs to the D3 style; the D2 style draws the flat guide (D3ColorGuide), None neither.
+			if (app.ColorGuideStyle != ColorGuideStyle.D3)
+			{
+				return;
+			}
 			if (app.D3DispMode != DisplayMethods.Surface && app.D3DispMode != DisplayMethods.WireFrame)
 			{
 				return;

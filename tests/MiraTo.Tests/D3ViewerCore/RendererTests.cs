@@ -40,5 +40,56 @@ namespace MiraTo.Tests
 				Assert.True(renderer.GetD3PositionS(new Point(1, 1)).IsEmpty);
 			}
 		}
+
+		[Fact]
+		public void TheColourBandIsDrawnOnlyInTheD3GuideStyle()
+		{
+			D3ViewerData data = new D3ViewerData(new Size(21, 21));
+			data.ModelData.Calibration = 1.0;
+			data.ModelData.GCalibration = 20.0 / 65535;
+			using (Form form = new Form())
+			using (D3ViewerControl control = new D3ViewerControl())
+			{
+				form.ClientSize = new Size(200, 200);
+				control.Size = new Size(200, 200);
+				form.Controls.Add(control);
+				form.Show();
+				control.SetData(data);
+				control.AdjustEyeDistance(1.0);
+				// The D3 style adds the band to the frame that no guide leaves plain.
+				Assert.True(CountDifferentPixels(control, data, ColorGuideStyle.D3) > 0);
+			}
+		}
+
+		/// <summary>Pixels that differ between the frame with the given style and the frame without any guide.</summary>
+		private static int CountDifferentPixels(D3ViewerControl control, D3ViewerData data, ColorGuideStyle style)
+		{
+			using (Bitmap plain = Frame(control, data, ColorGuideStyle.None))
+			using (Bitmap styled = Frame(control, data, style))
+			{
+				int count = 0;
+				for (int y = 0; y < plain.Height; y++)
+				{
+					for (int x = 0; x < plain.Width; x++)
+					{
+						if (plain.GetPixel(x, y) != styled.GetPixel(x, y))
+						{
+							count++;
+						}
+					}
+				}
+				return count;
+			}
+		}
+
+		private static Bitmap Frame(D3ViewerControl control, D3ViewerData data, ColorGuideStyle style)
+		{
+			data.ApplicationData.ColorGuideStyle = style;
+			control.Render();
+			control.Renderer.Render(control.ModelView);
+			Bitmap frame = new Bitmap(200, 200);
+			control.DrawImage(frame, Point.Empty, new Rectangle(0, 0, 200, 200));
+			return frame;
+		}
 	}
 }
