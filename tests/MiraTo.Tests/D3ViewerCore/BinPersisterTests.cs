@@ -94,6 +94,14 @@ namespace MiraTo.Tests
 			Assert.Equal(-1, light.GetPixel(5, 0));
 			Assert.Equal(0, light.GetPixel(0, 1));
 			Assert.Equal(255, light.GetPixel(2, 0));
+
+			// The 2D brightness image reads the data through its stream: one colour per data
+			// point, the invalid-value colour where there is no measurement.
+			Bitmap image = data.Current2DImage;
+			Assert.Equal(new Size(6, 2), image.Size);
+			Assert.Equal(image.GetPixel(0, 0), image.GetPixel(1, 0));
+			Assert.NotEqual(image.GetPixel(0, 1), image.GetPixel(2, 0));
+			Assert.Equal(data.GetD2InvalidValueColor().ToArgb(), image.GetPixel(5, 0).ToArgb());
 		}
 
 		[Fact]
