@@ -592,7 +592,8 @@ namespace MiraTo.M3DApp
 			{
 				using (AboutForm form = this.factory.CreateAboutForm())
 				{
-					form.VersionInfo = AppProperties.M3DConfig.ApplicationVersionInfo;
+					form.ApplicationName = AppProperties.M3DConfig.ApplicationVersionInfo.ApplicationName;
+					form.Copyright = AppProperties.M3DConfig.ApplicationVersionInfo.Copyright;
 					form.ShowDialog(this.MainForm);
 				}
 			};

@@ -14,7 +14,7 @@ namespace MiraTo.M3DApp.Geometry
     /// <summary>
     /// A class that controls the processing of two-dimensional plan view. 
     /// </summary>
-    internal class D2GeometryOperation : IGeometryOperation
+    internal class D2GeometryOperation : IGeometryOperation, ID2ViewerControlOperation
     {
         //===========================================================================
         #region Constants
