@@ -19,9 +19,9 @@ namespace MiraTo.D3Viewer.Core
         FillFrame,
         /// <summary>隠線処理</summary>
         Hide,
-        /// <summary>2D: ウィンドウに合わせる (the 2D view condition of a WinROOF start)</summary>
+        /// <summary>2D: ウィンドウに合わせた大きさ</summary>
         FitSize,
-        /// <summary>2D: 実寸表示</summary>
+        /// <summary>2D: 実寸</summary>
         ActualSize
     }
 }
