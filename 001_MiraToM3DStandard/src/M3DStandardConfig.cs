@@ -3,7 +3,6 @@ using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp;
 using MiraTo.M3DApp.Common.Transfer;
 using MiraTo.M3DApp.M3DProperties;
-using MiraTo.M3DApp.OutputData;
 using MiraTo.M3DUI;
 
 namespace MiraTo.M3DStandard

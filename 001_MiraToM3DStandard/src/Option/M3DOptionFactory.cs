@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using MiraTo.M3DUI.ProgressForm_Sub;
 
 using MiraTo.D3Viewer.Core;
 
@@ -11,18 +10,10 @@ using MiraTo.M3DApp;
 using MiraTo.M3DApp.Special;
 using MiraTo.M3DApp.Profile;
 using MiraTo.M3DApp.Profile.Extend;
-using MiraTo.M3DApp.Setting;
 using MiraTo.M3DApp.D3View;
 using MiraTo.M3DApp.Common;
-using MiraTo.M3DApp.Batch;
-using MiraTo.Logging;
-using MiraTo.M3DApp.Setting.DocumentView;
-using MiraTo.M3DApp.Setting.D3View;
-using MiraTo.M3DApp.CommonDialog;
 using MiraTo.M3DApp.Common.ControlOperation;
-using MiraTo.M3DApp.CommonDialog.File;
 using MiraTo.M3DUI;
-using MiraTo.M3DUI.Setting;
 using MiraTo.M3DUI.D3View;
 using MiraTo.M3DUI.Geometry;
 using MiraTo.M3DUI.PointHeight;
@@ -31,7 +22,6 @@ using MiraTo.M3DUI.PointHeightEx.Circle;
 using MiraTo.M3DUI.PointHeightEx.LineIntersection;
 using MiraTo.M3DUI.PointHeightEx.RelativePoint;
 using MiraTo.M3DApp.Edit;
-using MiraTo.M3DApp.Profile.CSV;
 
 namespace MiraTo.M3DStandard.Option
 {

@@ -1,6 +1,5 @@
 using MiraTo.M3DUI.Profile;
 using MiraTo.M3DUI.Profile.Extend;
-using MiraTo.M3DApp.MeasurementObject;
 using MiraTo.M3DApp;
 using MiraTo.M3DApp.Special;
 using MiraTo.M3DApp.Profile;

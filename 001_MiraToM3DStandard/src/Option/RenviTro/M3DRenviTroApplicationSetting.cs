@@ -1,4 +1,3 @@
-using MiraTo.M3DApp.Setting;
 
 namespace MiraTo.M3DStandard.Option.RenviTro
 {

@@ -4,11 +4,9 @@ using MiraTo.M3DUI.Profile.Extend;
 using MiraTo.M3DApp;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.MeasurementResultListColumn;
-using MiraTo.M3DApp.MeasurementObject;
 using MiraTo.M3DApp.Profile;
 using MiraTo.M3DApp.Profile.Extend;
 using MiraTo.M3DApp.Profile.Extend.Serration;
-using MiraTo.M3DApp.Profile.MineralLayer;
 using MiraTo.M3DApp.Special;
 using MiraTo.M3DApp.Common.WindowLayout;
 

@@ -1,12 +1,10 @@
 using System.IO;
 
 using MiraTo.M3DApp;
-using MiraTo.M3DApp.Messages;
 using MiraTo.M3DApp.M3DProperties;
 using MiraTo.M3DApp.Profile.Extend.SyteVex;
 using MiraTo.M3DApp.Special;
 using MiraTo.M3DStandard.ProductInfo;
-using MiraTo.Messages;
 
 namespace MiraTo.M3DStandard.Option.SyteVex
 {

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 
-using MiraTo.D3Viewer.Core.Rendering;
 using MiraTo.M3DApp;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.MeasurementResultListColumn;
 using MiraTo.M3DApp.Common.WindowLayout;
-using MiraTo.M3DApp.Messages;
 using MiraTo.M3DApp.Profile;
 using MiraTo.M3DApp.Profile.Extend;
 using MiraTo.M3DApp.Profile.Extend.SyteVex;
@@ -13,7 +11,6 @@ using MiraTo.M3DApp.Special;
 using MiraTo.M3DUI;
 using MiraTo.M3DUI.Profile;
 using MiraTo.M3DUI.Profile.Extend;
-using MiraTo.Messages;
 
 namespace MiraTo.M3DStandard.Option.SyteVex
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using MiraTo.D3Viewer.Core.Rendering;
 using MiraTo.M3DApp;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.MeasurementResultListColumn;

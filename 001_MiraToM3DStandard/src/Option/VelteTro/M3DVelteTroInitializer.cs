@@ -1,6 +1,5 @@
 using MiraTo.M3DApp;
 using MiraTo.M3DApp.Common.MeasurementResultListColumn;
-using MiraTo.M3DApp.Messages;
 using MiraTo.M3DApp.M3DProperties;
 using MiraTo.M3DApp.Profile.Extend.VelteTro;
 using MiraTo.M3DApp.Profile.Extend.Persister;

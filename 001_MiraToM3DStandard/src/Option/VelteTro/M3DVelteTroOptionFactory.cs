@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 
-using MiraTo.D3Viewer.Core.Rendering;
 using MiraTo.M3DApp;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.MeasurementResultListColumn;
-using MiraTo.M3DApp.Messages;
 using MiraTo.M3DApp.Profile;
 using MiraTo.M3DApp.Profile.Extend;
 using MiraTo.M3DApp.Profile.Extend.VelteTro;
