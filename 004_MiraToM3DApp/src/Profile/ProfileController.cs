@@ -491,6 +491,17 @@ namespace MiraTo.M3DApp.Profile
             d3Controller.SetCurrentResult(d2Controller.CurrentResult);
         }
 
+        /// <summary>
+        /// Parallel lines are shown only while the 2D profile line is vertical, as set in Initialize.
+        /// </summary>
+        private void D2Controller_LineModeChanged(object sender, EventArgs e)
+        {
+            using (renderer.SuspendRender())
+            {
+                profileResultModelController.ParallelLines = D2Controller.LineMode == D2ProfileController.ProfileLineMode.Vertical;
+            }
+        }
+
         private void D3Controller_SlicerMoving(object sender, MD3EventArgs<ProfileLineRoi> e)
         {
             // The 2D change handler is detached while the slicer drives the 2D line; otherwise

@@ -8,7 +8,7 @@ namespace MiraTo.M3DApp.Profile.D2
     /// <summary>
     /// 2Dビューでプロファイル線を描いて計測する操作です（平行線、非平行線、円の中心、割り込み操作）。
     /// </summary>
-    internal interface ID2ProfileOperation
+    internal interface ID2ProfileOperation : ID2ViewerControlOperation
     {
         /// <summary>測定操作のサブモード</summary>
         ProfileEditMode Mode { get; set; }
@@ -39,19 +39,6 @@ namespace MiraTo.M3DApp.Profile.D2
 
         /// <summary>線の本数</summary>
         int LineCount { set; }
-
-        /// <summary>操作を開始する。</summary>
-        void Initialize();
-
-        /// <summary>操作を終了する。</summary>
-        void Uninitialize();
-
-        void MouseDownOnModel(object sender, D2MouseEventArgs e);
-        void MouseUpOnModel(object sender, D2MouseEventArgs e);
-        void MouseMoveOnModel(object sender, D2MouseEventArgs e);
-        void MouseWheelOnModel(object sender, D2MouseEventArgs e);
-        void MouseEnterOnModel(object sender, EventArgs e);
-        void MouseLeaveOnModel(object sender, EventArgs e);
 
         /// <summary>計測結果を追加する。</summary>
         bool AddResult(ProfileResult result);
