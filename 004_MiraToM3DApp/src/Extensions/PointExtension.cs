@@ -35,6 +35,15 @@ namespace MiraTo.M3DApp.Extensions
             return ret;
         }
 
+        /// <summary>
+        /// Whether the point lies in the bounds, edges included (Right and Bottom are the last
+        /// pixels, as PutPointInBounds takes them).
+        /// </summary>
+        public static bool Contains(this System.Drawing.Point pos, System.Drawing.Rectangle bounds)
+        {
+            return pos.X >= bounds.Left && pos.X <= bounds.Right && pos.Y >= bounds.Top && pos.Y <= bounds.Bottom;
+        }
+
         public static System.Drawing.Point PutPointInBounds(this System.Drawing.Point srcPos, System.Drawing.Rectangle bounds)
         {
             System.Drawing.Point p = srcPos;

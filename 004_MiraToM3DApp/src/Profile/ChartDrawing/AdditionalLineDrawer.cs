@@ -1,11 +1,12 @@
 using System.Drawing;
 using MiraTo.D2Model;
-using LinearFunction = MiraTo.D2Model.LinearFunction;
 using MiraTo.D2Model.Roi;
 using MiraTo.M3DUI;
 
 namespace MiraTo.M3DApp.Profile.ChartDrawing
 {
+    using LinearFunction = MiraTo.D2Model.LinearFunction;
+
     /// <summary>
     /// チャートの線を補助する線の座標を計算して取得する機能を提供します。
     /// </summary>

@@ -48,7 +48,7 @@ namespace MiraTo.M3DApp.Profile.D2
 		private bool bSelect = false;
 		private bool bVisibleProflie = false;
 		private bool bVisibleCursor = true;
-		private ProfileLineRoi roiProf = null;
+		private ProfileLineRoi roiProf = ProfileLineRoi.Empty;
 		private Color color = Color.Red;
 		private Color selectedColor = Color.Blue;
 		private Color profileColor = Color.Aqua;

@@ -2,6 +2,7 @@ using System.Drawing;
 using MiraTo.D2Model;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.M3DApp.Common.Utility;
+using MiraTo.M3DApp.Extensions;
 
 namespace MiraTo.M3DApp.Profile.Extensions
 {
