@@ -12,7 +12,6 @@ using MiraTo.M3DApp.Special;
 using MiraTo.M3DUI.Profile;
 using MiraTo.M3DUI.Profile.D2;
 using MiraTo.M3DUI.Profile.Extend;
-using Logging=MiraTo.Logging;
 using M3DResource=MiraTo.M3DUI.Resources;
 using Steema.TeeChart.Drawing;
 using Steema.TeeChart;

@@ -127,7 +127,7 @@ namespace MiraTo.M3DApp.Profile.Extend
 
       // 他のオペレーションに優先して文字をクリック可能とするためここでクリックされた文字を拾う。
       // クリック対象となる文字の判定は各オペレーションに任せる。
-      foreach (var result in this.document.Results) {
+      foreach (IMeasurementResult result in this.document.Results) {
 
         // 同じ文字を他の図形が持つことはないため、2重に判定されることはない。
         var operated = false;
@@ -166,7 +166,7 @@ namespace MiraTo.M3DApp.Profile.Extend
       }
 
       // マウスカーソルの形状を決めて返す
-      foreach (var result in this.document.Results) {
+      foreach (IMeasurementResult result in this.document.Results) {
 
         var operated = false;
         foreach (var op in this.operations) {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using MiraTo.M3DApp.Profile.ChartDrawing;
-using MiraTo.M3DApp.ViewerTool;
 
 namespace MiraTo.M3DApp.Profile.Extend
 {

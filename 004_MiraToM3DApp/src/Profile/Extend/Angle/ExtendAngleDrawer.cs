@@ -1,18 +1,16 @@
 using System;
 using System.Drawing;
 using Steema.TeeChart.Drawing;
-using MiraTo.D2Model.Common;
 using MiraTo.D2Model.Roi;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.M3DApp.Common.Utility;
-using MiraTo.M3DApp.Document;
 using MiraTo.M3DApp.Profile.Extend.Circle;
 using MiraTo.M3DApp.Profile.Extend.Line;
 using MiraTo.M3DUI.Profile;
 using MiraTo.M3DUI.M3DChart;
 using MiraTo.M3DUI.Resources;
-using MiraTo.Logging;
+using Logging;
 
 
 namespace MiraTo.M3DApp.Profile.Extend.Angle {

@@ -279,7 +279,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Angle {
             
             // This local value is never read below; the limit uses only the directions of the
             // rays.
-            double angle = _angle.Angle;
+            double angle = _angle.Angle.Value;
 
             try {
                 // Throws or yields a degenerate point for parallel lines; the catch logs it and

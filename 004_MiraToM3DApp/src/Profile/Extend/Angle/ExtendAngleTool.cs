@@ -9,8 +9,8 @@ using MiraTo.D3Measurement.Profile;
 using MiraTo.M3DApp.Common.Forms;
 using MiraTo.M3DApp.Common.Utility;
 using MiraTo.M3DApp.Profile.Extend.Line;
+using MiraTo.M3DUI.Profile;
 using MiraTo.M3DUI.Profile.Extend;
-using MiraTo.M3DUI.Profile.Extend.Perimeter;
 using MiraTo.M3DUI.Resources;
 
 namespace MiraTo.M3DApp.Profile.Extend.Angle {

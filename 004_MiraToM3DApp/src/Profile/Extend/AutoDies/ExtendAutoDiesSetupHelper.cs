@@ -28,7 +28,7 @@ namespace MiraTo.M3DApp.Profile.Extend.AutoDies
         /// <summary>
         /// ExtendProfileToolToolSetに対してAutoDiesExt用ツールを追加する
         /// </summary>
-        public static void SetupExtendProfileToolSet(ExtendProfileToolSet toolSet, D3Measurement.D3MeasurementDocument document, IProfileChartControl profileChartControl, ExtendProfileCommandSet extendCommands, ProfileChartOperator chartOperator)
+        public static void SetupExtendProfileToolSet(ExtendProfileToolSet toolSet, D3MeasurementDocument document, IProfileChartControl profileChartControl, ExtendProfileCommandSet extendCommands, ProfileChartOperator chartOperator)
         {
             // AutoDies ツールを生成して登録
             ExtendProfileToolBase extendTool = new ExtendAutoDiesTool(document, (ExtendAutoDiesCommandSet)extendCommands.GetOptionCommandSet(ExtendAutoDiesOptionType.Instance), chartOperator, profileChartControl);

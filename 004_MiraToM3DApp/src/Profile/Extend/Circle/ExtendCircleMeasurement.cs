@@ -1,10 +1,8 @@
 using System;
 using System.Drawing;
 using MiraTo.D2Model;
-using MiraTo.D2Model.Algorithm;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
-using MiraTo.M3DApp.Common.Algorithm;
 
 namespace MiraTo.M3DApp.Profile.Extend.Circle
 {

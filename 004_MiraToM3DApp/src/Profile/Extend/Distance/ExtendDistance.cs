@@ -8,17 +8,10 @@ using MiraTo.D2Model;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.D3Viewer.Core;
-using MiraTo.D3Viewer.Core.FileIO;
-using MiraTo.D3Viewer.Core.Measurement;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.FileIO;
-using MiraTo.M3DApp.Common.Measurement;
-using MiraTo.M3DApp.Data;
-using MiraTo.M3DApp.Presentation.Measurement;
 using MiraTo.M3DApp.Profile.Extend.Persister;
-using MiraTo.M3DUI.Common.UI.Base;
 using MiraTo.M3DUI.Profile.Extend;
-using MiraTo.M3DUI.Profile.Normal;
 using MiraTo.M3DUI.Resources;
 
 namespace MiraTo.M3DApp.Profile.Extend.Distance

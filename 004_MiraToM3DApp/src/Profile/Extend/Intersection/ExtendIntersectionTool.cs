@@ -1,13 +1,11 @@
 using System.Drawing;
 using MiraTo.M3DApp.Common.Forms;
-using MiraTo.M3DApp.Measurement;
 
 namespace MiraTo.M3DApp.Profile.Extend.Intersection
 {
     using System;
     using System.Windows.Forms;
 
-    using MiraTo.M3DApp.Control.Dialog;
     using MiraTo.M3DUI;
     using MiraTo.M3DUI.Resources;
     using MiraTo.M3DUI.Profile;
@@ -15,7 +13,6 @@ namespace MiraTo.M3DApp.Profile.Extend.Intersection
     using Steema.TeeChart.Drawing;
     using MiraTo.D3Measurement;
     using MiraTo.D3Measurement.Profile;
-    using MiraTo.D3Viewer.Object;
     using MiraTo.M3DApp.Profile.Extend.Circle;
     using MiraTo.M3DApp.Profile.Extend.Line;
 

@@ -17,10 +17,10 @@ using MiraTo.M3DUI.Profile.Extend;
 using MiraTo.M3DUI.M3DChart;
 using MiraTo.M3DUI.Resources;
 using MiraTo.M3DApp.Common.Forms;
-using MiraTo.M3DApp.Project;
 
 namespace MiraTo.M3DApp.Profile.Extend.Line
 {
+    using LinearFunction = MiraTo.D2Model.LinearFunction;
     /// <summary>
     /// 延伸断面用直線計測ツールオブジェクトクラス
     /// </summary>

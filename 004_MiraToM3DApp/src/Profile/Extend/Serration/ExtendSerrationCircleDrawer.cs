@@ -4,14 +4,11 @@ using Steema.TeeChart;
 using Steema.TeeChart.Drawing;
 using Steema.TeeChart.Tools;
 using MiraTo.D3Measurement.Profile;
-using MiraTo.M3DApp.CommandFramework.UI;
 using MiraTo.M3DApp.Profile.Extend.SyteVex;
 using MiraTo.M3DUI;
 using MiraTo.D3Measurement;
 using MiraTo.M3DUI.Profile;
-using MiraTo.D3Measurement.Profile.Detector;
 using MiraTo.D2Model.Roi;
-using MiraTo.D3Measurement.Utility;
 
 namespace MiraTo.M3DApp.Profile.Extend.Serration
 {

@@ -178,7 +178,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Serration
 
             // BeginDrag fires once per drag because isDrag is set here and cleared only on MouseUp
             // or Initialize.
-            if (!isDrag && _e.Button == MouseButtons.Left && beforeMousePos.HasValue && beforeMousePos.Value.IsDragSizeMoved(_e.Location))
+            if (!isDrag && _e.Button == MouseButtons.Left && beforeMousePos.HasValue && MouseOperationUtility.IsDragSizeMoved(beforeMousePos.Value, _e.Location))
             {
                 isDrag = true;
 

@@ -171,7 +171,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Serration
             if (currentProfileResult == null)
                 return false;
 
-            if (!isDrag && _e.Button == MouseButtons.Left && beforeMousePos.HasValue && beforeMousePos.Value.IsDragSizeMoved(_e.Location))
+            if (!isDrag && _e.Button == MouseButtons.Left && beforeMousePos.HasValue && MouseOperationUtility.IsDragSizeMoved(beforeMousePos.Value, _e.Location))
             {
                 // 少しマウスが動いたとき
                 isDrag = true;

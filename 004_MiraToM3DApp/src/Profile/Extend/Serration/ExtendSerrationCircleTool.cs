@@ -3,7 +3,6 @@ using Steema.TeeChart.Drawing;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.M3DApp.Common.Utility;
-using MiraTo.M3DApp.Common.View;
 using MiraTo.M3DUI.Profile;
 
 namespace MiraTo.M3DApp.Profile.Extend.Serration

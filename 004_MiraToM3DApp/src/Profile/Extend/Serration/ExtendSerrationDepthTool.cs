@@ -1,6 +1,5 @@
 using Steema.TeeChart.Drawing;
 using MiraTo.D3Measurement.Profile;
-using MiraTo.M3DApp.Common.View;
 using MiraTo.M3DUI.M3DChart;
 using MiraTo.M3DUI.Profile;
 using MiraTo.M3DUI.Profile.Extend.Serration;

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using MiraTo.D3Measurement;
-using MiraTo.D3Measurement.ResultsFile;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DApp.Common.MeasurementResultListColumn;
 using MiraTo.M3DUI.Profile;
@@ -76,9 +75,9 @@ namespace MiraTo.M3DApp.Profile.Extend.Serration
         /// <returns>表示するときはTrue</returns>
         public bool IsVisible(ProfileChartModeIndex profileChartMode)
         {
-            // Even in profile mode, the column is shown only while the serration chart mode is
+            // Even in profile mode, the column is shown only while the extended-tool chart mode is
             // active.
-            return profileChartMode == ProfileChartModeIndex.ExtendSerrationMeasure;
+            return profileChartMode == ProfileChartModeIndex.Extend;
         }
     }
 
@@ -147,7 +146,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Serration
         /// <returns>表示するときはTrue</returns>
         public bool IsVisible(ProfileChartModeIndex profileChartMode)
         {
-            return profileChartMode == ProfileChartModeIndex.ExtendSerrationMeasure;
+            return profileChartMode == ProfileChartModeIndex.Extend;
         }
     }
 
@@ -215,7 +214,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Serration
         /// <returns>表示するときはTrue</returns>
         public bool IsVisible(ProfileChartModeIndex profileChartMode)
         {
-            return profileChartMode == ProfileChartModeIndex.ExtendSerrationMeasure;
+            return profileChartMode == ProfileChartModeIndex.Extend;
         }
     }
 
@@ -283,8 +282,8 @@ namespace MiraTo.M3DApp.Profile.Extend.Serration
         /// <returns>表示するときはTrue</returns>
         public bool IsVisible(ProfileChartModeIndex profileChartMode)
         {
-            // Shown only in the serration chart mode, like the other serration columns.
-            return profileChartMode == ProfileChartModeIndex.ExtendSerrationMeasure;
+            // Shown only in the extended-tool chart mode, like the other serration columns.
+            return profileChartMode == ProfileChartModeIndex.Extend;
         }
     }
 }

@@ -2,14 +2,9 @@ using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.M3DApp.Common.MeasurementResultListColumn;
 using MiraTo.M3DApp.Common.Utility;
-using MiraTo.M3DApp.Common.View;
-using MiraTo.M3DUI.FileControl;
 using MiraTo.M3DUI.Profile;
 using MiraTo.M3DUI.Profile.Extend;
-using MiraTo.M3DUI.Profile.Extend.Sectional90;
 using MiraTo.M3DUI.Profile.Extend.Serration;
-using MiraTo.D3Measurement.ResultsFile;
-using MiraTo.M3DUI.Profile.Extend.Circle;
 
 namespace MiraTo.M3DApp.Profile.Extend.Serration
 {

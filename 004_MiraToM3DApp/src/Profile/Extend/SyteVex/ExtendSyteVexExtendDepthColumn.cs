@@ -85,7 +85,7 @@ namespace MiraTo.M3DApp.Profile.Extend.SyteVex
         {
             // This overload decides visibility by chart mode and is separate from the
             // measurement-mode overload above; both must allow the column before it appears.
-            return profileChartMode == ProfileChartModeIndex.Ext_SyteVex;
+            return profileChartMode == ProfileChartModeIndex.Extend;
         }
         #endregion
     }

@@ -71,7 +71,7 @@ namespace MiraTo.M3DApp.Profile.Extend.SyteVex
 
             //高低
             ExtendProfileToolBase solarTool = new ExtendSyteVexTool(document,
-                (Extend.SyteVex.ExtendSyteVexCommandSet)extendCommands.GetOptionCommandSet(ExtendSyteVexOptionType.Instance),
+                (ExtendSyteVexCommandSet)extendCommands.GetOptionCommandSet(ExtendSyteVexOptionType.Instance),
                 chartOperator,
                 extendOperation,
                 measurementController,

@@ -274,7 +274,6 @@ namespace MiraTo.M3DApp.Profile.Extend.SyteVex
                     D3ViewerCalibrationUnit.mm,
                     D3ViewerCalibrationUnit.uinch,
                     D3ViewerCalibrationUnit.mil,
-                    D3ViewerCalibrationUnit.Meter,
                     D3ViewerCalibrationUnit.cm,
                     D3ViewerCalibrationUnit.inch
                 };
@@ -321,7 +320,7 @@ namespace MiraTo.M3DApp.Profile.Extend.SyteVex
                     // IndexOf returns -1 when the chosen text is not in unitList, and
                     // limitedUnits[-1] would throw IndexOutOfRangeException.
                     int u = unitList.IndexOf(settingForm.EffectiveValueUnit);
-                    ownSettings.EffectiveConcaveConvexValueUnit = Calibration.ParseUnit(limitedUnits[u]);
+                    ownSettings.EffectiveConcaveConvexValueUnit = Calibration.ParseUnit(limitedUnits[u].ToString());
                 }
             }
         }

@@ -52,7 +52,7 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec
 
         public bool IsVisible(ProfileChartModeIndex profileChartMode)
         {
-            return profileChartMode == ProfileChartModeIndex.ExtendValnoTec;
+            return profileChartMode == ProfileChartModeIndex.Extend;
         }
 
         #endregion

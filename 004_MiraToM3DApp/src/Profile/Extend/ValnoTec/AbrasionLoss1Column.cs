@@ -60,8 +60,8 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec {
         /// <param name="profileChartMode">チャートのモード</param>
         /// <returns>表示対象である場合はtrue</returns>
         public bool IsVisible(M3DUI.Profile.ProfileChartModeIndex profileChartMode) {
-            // In the profile chart the column is shown only in wear-loss-area mode.
-            return profileChartMode == M3DUI.Profile.ProfileChartModeIndex.WearLossArea;
+            // In the profile chart the column is shown only in the extended-tool mode.
+            return profileChartMode == M3DUI.Profile.ProfileChartModeIndex.Extend;
         }
     }
 }

@@ -54,7 +54,7 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec
         /// </summary>
         public bool IsVisible(ProfileChartModeIndex profileChartMode)
         {
-            return profileChartMode == ProfileChartModeIndex.ExtendValnoTec;
+            return profileChartMode == ProfileChartModeIndex.Extend;
         }
 
         #endregion

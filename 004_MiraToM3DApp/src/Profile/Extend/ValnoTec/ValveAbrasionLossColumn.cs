@@ -53,7 +53,7 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec
         /// </summary>
         public bool IsVisible(ProfileChartModeIndex profileChartMode)
         {
-            return profileChartMode == ProfileChartModeIndex.ExtendValnoTec;
+            return profileChartMode == ProfileChartModeIndex.Extend;
         }
 
         #endregion

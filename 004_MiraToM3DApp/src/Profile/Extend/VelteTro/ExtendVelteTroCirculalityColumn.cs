@@ -46,7 +46,7 @@ namespace MiraTo.M3DApp.Profile.Extend.VelteTro
 
 		public bool IsVisible(ProfileChartModeIndex profileChartMode)
 		{
-			return profileChartMode == ProfileChartModeIndex.ExtendVelteTro;
+			return profileChartMode == ProfileChartModeIndex.Extend;
 		}
 
 		#endregion
@@ -103,8 +103,8 @@ namespace MiraTo.M3DApp.Profile.Extend.VelteTro
 
 		public bool IsVisible(ProfileChartModeIndex profileChartMode)
 		{
-			// Stays visible wherever the wrapped column is, and also in VelteTro mode.
-			return baseColumn.IsVisible(profileChartMode) || profileChartMode == ProfileChartModeIndex.ExtendVelteTro;
+			// Stays visible wherever the wrapped column is, and also in the extended-tool mode.
+			return baseColumn.IsVisible(profileChartMode) || profileChartMode == ProfileChartModeIndex.Extend;
 		}
 
 		#endregion

@@ -2,7 +2,6 @@ using System;
 using MiraTo.M3DUI.Profile;
 using Steema.TeeChart.Drawing;
 using MiraTo.M3DApp.Profile.Extend.Circle;
-using MiraTo.D3Viewer.Core.MeasureParameter;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
 using System.Windows.Forms;

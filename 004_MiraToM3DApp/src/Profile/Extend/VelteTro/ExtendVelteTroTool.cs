@@ -144,7 +144,7 @@ namespace MiraTo.M3DApp.Profile.Extend.VelteTro
         private void StartMeasurement()
         {
             //計測方法 ライン2本計測の場合は、展開データ保持リストをクリア
-            if (this.commands.MethodCommand.SelectedValue == ExtendVelteTroCommandSet.Method.LineCircles)
+            if (this.commands.MethodCommand.SelectedValue == ExtendVelteTroCommandSet.Method.Sphericity)
             {
                 // Starting a two-line run discards any first line already measured, so a new run
                 // always needs two fresh measurements.
@@ -189,7 +189,7 @@ namespace MiraTo.M3DApp.Profile.Extend.VelteTro
             }
 
             // 計測方法 クロスカーソルの場合
-            if (this.commands.MethodCommand.SelectedValue == ExtendVelteTroCommandSet.Method.CrossCursor)
+            if (this.commands.MethodCommand.SelectedValue == ExtendVelteTroCommandSet.Method.Circulality)
             {
                 // In cross-cursor mode one measurement is complete on its own: the circle and
                 // circularity are added at once and the circularity is selected.
@@ -283,7 +283,7 @@ namespace MiraTo.M3DApp.Profile.Extend.VelteTro
 
             //計測、クリアボタンの有効・無効
             this.commands.MeasureCommand.Enabled = this.commands.DisplayCursorCommand.Checked;
-            this.commands.ClearCommand.Enabled = ( this.commands.MethodCommand.SelectedValue == ExtendVelteTroCommandSet.Method.LineCircles );
+            this.commands.ClearCommand.Enabled = ( this.commands.MethodCommand.SelectedValue == ExtendVelteTroCommandSet.Method.Sphericity );
         }
 
         /// <summary>
@@ -297,11 +297,11 @@ namespace MiraTo.M3DApp.Profile.Extend.VelteTro
             {
                 this.profileMeasurementControls.ShowExtendMessage(VelteTroResource.MessageDisplayCursor);
             }
-            else if( commands.MethodCommand.SelectedValue == ExtendVelteTroCommandSet.Method.CrossCursor )
+            else if( commands.MethodCommand.SelectedValue == ExtendVelteTroCommandSet.Method.Circulality )
             {
                 this.profileMeasurementControls.ShowExtendMessage( VelteTroResource.MessageMeasureGuide );
             }
-            else if( commands.MethodCommand.SelectedValue == ExtendVelteTroCommandSet.Method.LineCircles )
+            else if( commands.MethodCommand.SelectedValue == ExtendVelteTroCommandSet.Method.Sphericity )
             {
                 int count = datas.Count;
                 // Only counts 0 and 1 occur here, because the list is reset as soon as the second

@@ -7,10 +7,8 @@ using MiraTo.D3Measurement.Profile;
 using MiraTo.M3DUI.Profile.Extend.SyteVex;
 using MiraTo.M3DUI.Profile;
 using MiraTo.D3Viewer.Core;
-using MiraTo.M3DUI.ControlParts.TeeChartControlParts;
 using MiraTo.M3DUI;
 using MiraTo.M3DApp.Profile.Extend.Component;
-using MiraTo.M3DApp.Document;
 using MiraTo.M3DApp.Profile.Extend.Depth;
 
 namespace MiraTo.M3DApp.Profile.Extend.SyteVex.Average

@@ -5,9 +5,7 @@ using MiraTo.M3DApp.Common.Forms;
 using MiraTo.M3DApp.Profile;
 using MiraTo.M3DApp.Profile.Extend.Component;
 using MiraTo.M3DApp.Profile.Extend.Depth;
-using MiraTo.M3DUI.Messages;
 using MiraTo.M3DUI.Profile;
-using MiraTo.M3DUI.Profile.Commands;
 using MiraTo.M3DUI.Profile.Extend.SyteVex;
 using MiraTo.M3DUI.Resources;
 

@@ -15,6 +15,7 @@ using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
 
 namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI {
+	using LinearFunction = MiraTo.D2Model.LinearFunction;
 	/// <summary>
 	/// Interactive tool that fits two sloped lines to the current profile with two cursor pairs and
 	/// turns them into a wear-loss result. cursors1/line1ChartDrawer are the left pair and line,
@@ -116,7 +117,7 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI {
 			_extendOperation.AddLabelEdittingOperation( editingOperation );
 			// Results that already exist get figures now, because Results_Added fires only for
 			// later additions.
-			foreach( var result in _document.Results )
+			foreach( IMeasurementResult result in _document.Results )
 				this.AddNewFigure( result );
 
 			// The upper bound matches SafeSetOriginWidthCtrl, which clamps converted widths to

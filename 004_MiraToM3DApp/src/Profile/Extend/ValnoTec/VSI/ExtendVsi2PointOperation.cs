@@ -8,6 +8,7 @@ using MiraTo.M3DUI.Profile;
 
 namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI
 {
+    using LinearFunction = MiraTo.D2Model.LinearFunction;
     /// <summary>
     /// VSI2యOy[VB
     /// </summary>

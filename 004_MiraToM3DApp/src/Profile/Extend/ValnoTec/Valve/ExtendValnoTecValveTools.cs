@@ -15,6 +15,7 @@ using Steema.TeeChart.Drawing;
 
 namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.Valve
 {
+	using LinearFunction = MiraTo.D2Model.LinearFunction;
 	/// <summary>
 	/// Valve wear tool: cursor pairs 1 and 2 each bracket a peak, the centre pair marks the band to
 	/// measure, and a reference line is drawn between the two peaks.
