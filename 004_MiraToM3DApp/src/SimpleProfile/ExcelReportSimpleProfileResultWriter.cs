@@ -11,8 +11,8 @@ namespace MiraTo.M3DApp.SimpleProfile
     /// </summary>
     class ExcelReportSimpleProfileResultWriter : IExcelReportMeasurementResultWriter
     {
-        private MeasurementResult.MeasurementResultString measurementResultString;
-        public ExcelReportSimpleProfileResultWriter(MeasurementResult.MeasurementResultString measurementResultString)
+        private Common.MeasurementResult.MeasurementResultString measurementResultString;
+        public ExcelReportSimpleProfileResultWriter(Common.MeasurementResult.MeasurementResultString measurementResultString)
         {
             this.measurementResultString = measurementResultString;
         }

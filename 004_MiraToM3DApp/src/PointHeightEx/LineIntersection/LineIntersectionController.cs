@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using MiraTo.D2Model;
+using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.PointHeight;
 using MiraTo.D3Measurement.PointHeightEx;
 using MiraTo.D3Viewer.Core;
@@ -34,7 +35,7 @@ namespace MiraTo.M3DApp.PointHeightEx.LineIntersection
         private D3LineIntersectionResultDrawer d3ResultDrawer;
         private D2LineIntersectionResultDrawer d2ResultDrawer;
 
-        public LineIntersectionController(D3MeasurementDocument _document, MiraTo.M3DUI.ICommandSet _commands, IDocumentForm _documentForm, IMeasurementResultListController _resultController, MeasurementResult.ResultCountManager _resultCountManager, ILineIntersectionControl _palette, LineIntersectionState _appState, ApplicationSetting _appSetting, MeasurementResultTextSet _d3ResultTextSet, MeasurementResultTextSet _d2ResultTextSet)
+        public LineIntersectionController(D3MeasurementDocument _document, MiraTo.M3DUI.ICommandSet _commands, IDocumentForm _documentForm, IMeasurementResultListController _resultController, Common.MeasurementResult.ResultCountManager _resultCountManager, ILineIntersectionControl _palette, LineIntersectionState _appState, ApplicationSetting _appSetting, MeasurementResultTextSet _d3ResultTextSet, MeasurementResultTextSet _d2ResultTextSet)
             : base(_document, _commands, _documentForm, _resultController, _resultCountManager, _appSetting, _d3ResultTextSet, _d2ResultTextSet)
         {
             this.appState = _appState;

@@ -1,0 +1,176 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using MiraTo.D3Measurement;
+using MiraTo.D3Measurement.Profile;
+using MiraTo.D3Measurement.SimpleProfile;
+using MiraTo.D3Measurement.SimpleProfile.Measurement.Circle;
+using MiraTo.D3Measurement.SimpleProfile.Measurement.Height;
+using MiraTo.D3Measurement.SimpleProfile.Measurement.StepHigh;
+using MiraTo.M3DApp.SimpleProfile.Measurement;
+using MiraTo.M3DApp.SimpleProfile.Measurement.Circle;
+using MiraTo.M3DApp.SimpleProfile.Measurement.Height;
+using MiraTo.M3DApp.SimpleProfile.Measurement.StepHigh;
+using MiraTo.M3DUI.M3DChart;
+using MiraTo.M3DUI.Profile;
+using MiraTo.M3DUI.SimpleProfile;
+using Xunit;
+
+namespace MiraTo.Tests
+{
+	/// <summary>
+	/// The simple-profile measures as the chart drives them: clicks on a laid-out chart (X axis in μm,
+	/// heights in nm) go to the active figure builder, and the measure reports its result.
+	/// </summary>
+	public class SimpleProfileMeasureTests
+	{
+		private sealed class ChartRig : IDisposable
+		{
+			public readonly M3DChartControl Control = new M3DChartControl();
+			public readonly ChartControlSet Chart;
+			public readonly SimpleProfileDrawingFigureCollection Figures = new SimpleProfileDrawingFigureCollection();
+			public readonly SimpleProfileFigureBuilder Builder = new SimpleProfileFigureBuilder();
+			public readonly SimpleProfileFigureEditorCollection Editors = new SimpleProfileFigureEditorCollection();
+
+			public ChartRig()
+			{
+				Chart = new ChartControlSet(Control, null, null, null, null, null);
+				Control.Axes.Bottom.Automatic = false;
+				Control.Axes.Bottom.Minimum = 0;
+				Control.Axes.Bottom.Maximum = 12;
+				Control.Axes.Left.Automatic = false;
+				Control.Axes.Left.Minimum = -1000;
+				Control.Axes.Left.Maximum = 6000;
+				Control.Size = new Size(800, 400);
+				// The measures queue their redraws on the chart's window.
+				Assert.NotEqual(IntPtr.Zero, Control.Handle);
+			}
+
+			/// <summary>A left click at <paramref name="xNm"/> on the line.</summary>
+			public void Click(double xNm)
+			{
+				int x = Control.Axes.Bottom.CalcXPosValue(xNm / 1000);
+				int y = Control.Axes.Left.CalcYPosValue(0);
+				var e = new SimpleProfileChartMouseEventArgs(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0), CalibrationUnit.um, CalibrationUnit.nm, Chart);
+				var builder = Builder.ActiveBuilder;
+				Assert.True(builder.MouseDown(this, e));
+				Assert.True(builder.MouseUp(this, e));
+			}
+
+			public void Dispose()
+			{
+				Control.Dispose();
+			}
+		}
+
+		/// <summary>A line with samples 1 μm apart and heights in nm.</summary>
+		private static SimpleProfileLine Line(params int[] heights)
+		{
+			var location = new ProfileLineRoi(new Point(0, 0), new Point(heights.Length - 1, 0), false);
+			var sd = new[] { ProfileTests.Section(heights) };
+			return new SimpleProfileLine
+			{
+				Location = location,
+				SectionData = sd,
+				SectionDataNm = SectionDataNm.Create(location, sd, new Calibration(1, CalibrationUnit.um), new Calibration(1, CalibrationUnit.nm), null),
+			};
+		}
+
+		[Fact]
+		public void MaxMinHeightIsTakenBetweenTwoClickedLinesInEitherOrder()
+		{
+			using (var rig = new ChartRig())
+			{
+				var line = Line(0, 4000, 1000, 3000, 200, 2500, 5000, 0);
+				var commands = new SimpleProfileHeightCommandSet();
+				var measure = new SimpleProfileHeightMeasure(commands, rig.Chart, rig.Figures, rig.Builder, rig.Editors)
+				{
+					Method = SimpleProfileHeightMeasure.MeasurementMethod.MaxMin,
+					ProfileLine = line,
+				};
+				var results = new System.Collections.Generic.List<SimpleProfileMeasuredEventArgs>();
+				measure.Measured += (s, e) => results.Add(e);
+				measure.Initialize();
+
+				// The second line is placed left of the first; clicks snap to the nearest sample.
+				rig.Click(5100);
+				rig.Click(1900);
+
+				var result = Assert.IsType<SimpleProfileMaxMinHeightResult>(Assert.Single(results).Result);
+				Assert.Same(line, result.ProfileLine);
+				// Samples 2..5 (1000, 3000, 200, 2500): highest minus lowest.
+				Assert.Equal(2800, result.Height.Value, 6);
+				// The measuring segment stands midway between the lines.
+				Assert.Equal(3500, result.MeasurementSegment.X, 6);
+				Assert.Same(result.Height, Assert.Single(Assert.Single(results[0].Labels).MeasurementItems));
+
+				// The measure starts again at once: two more clicks give a second result.
+				rig.Click(0);
+				rig.Click(7000);
+				Assert.Equal(2, results.Count);
+				Assert.Equal(5000, ((SimpleProfileHeightResult)results[1].Result).Height.Value, 6);
+				measure.Uninitialize();
+				Assert.Null(rig.Builder.ActiveBuilder);
+			}
+		}
+
+		[Fact]
+		public void TwoLineCircleFitsTheArcBetweenTheLines()
+		{
+			using (var rig = new ChartRig())
+			{
+				// An arc of radius 20 μm centred at 6 μm, its top at 5 μm height.
+				var heights = Enumerable.Range(0, 13).Select(i => (int)Math.Round(1000 * (Math.Sqrt(20.0 * 20 - (i - 6) * (i - 6)) - 15))).ToArray();
+				var commands = new SimpleProfileCircleCommandSet();
+				var buttons = new[] { new RadioButton { Checked = true }, new RadioButton() };
+				commands.MethodCommand.AddControl(buttons, SimpleProfileCircleMethodIndex.Point2, SimpleProfileCircleMethodIndex.Point3);
+				var measure = new SimpleProfileCircleMeasure(commands, rig.Chart, rig.Figures, rig.Builder, rig.Editors) { ProfileLine = Line(heights) };
+				SimpleProfileMeasuredEventArgs measured = null;
+				measure.Measured += (s, e) => measured = e;
+				measure.Initialize();
+
+				rig.Click(1000);
+				rig.Click(11000);
+
+				var result = Assert.IsType<SimpleProfileApproxCircleResult>(measured.Result);
+				Assert.InRange(result.Radius.Value, 19900, 20100);
+				Assert.InRange(result.Circle.Circle.Center.X, 5900, 6100);
+				Assert.Same(result.Radius, Assert.Single(Assert.Single(measured.Labels).MeasurementItems));
+			}
+		}
+
+		[Fact]
+		public void AreaStepHighMeasuresTheMeasuredSectionAgainstTheBaseSection()
+		{
+			using (var rig = new ChartRig())
+			{
+				var commands = new SimpleProfileStepHighCommandSet();
+				var buttons = new[] { new RadioButton { Checked = true }, new RadioButton() };
+				commands.MethodCommand.AddControl(buttons, SimpleProfileStepHighMethodIndex.Area2, SimpleProfileStepHighMethodIndex.AreaAndPoint);
+				var measure = new SimpleProfileStepHighMeasure(commands, rig.Chart, rig.Figures, rig.Builder, rig.Editors)
+				{
+					ProfileLine = Line(100, 100, 100, 100, 900, 4000, 4000, 4200, 4200, 4000),
+				};
+				SimpleProfileMeasuredEventArgs measured = null;
+				int measuring = 0;
+				measure.Measuring += (s, e) => measuring++;
+				measure.Measured += (s, e) => measured = e;
+				measure.Initialize();
+
+				// Base section over samples 0..3, then the measured section over samples 5..9.
+				rig.Click(0);
+				rig.Click(3000);
+				Assert.Null(measured);
+				rig.Click(5000);
+				rig.Click(9000);
+
+				var result = Assert.IsType<SimpleProfileAreaStepHighResult>(measured.Result);
+				// Mean of 4000, 4000, 4200, 4200, 4000 over the base at 100.
+				Assert.Equal(3980, result.StepHigh.Value, 6);
+				Assert.Equal(1, measuring);
+				Assert.Same(result.StepHigh, Assert.Single(Assert.Single(measured.Labels).MeasurementItems));
+			}
+		}
+	}
+}
