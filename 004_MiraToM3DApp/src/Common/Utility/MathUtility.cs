@@ -82,14 +82,14 @@ namespace MiraTo.M3DApp.Common.Utility
             return Math.Sqrt(dx * dx + dy * dy);
         }
 
-        /// <summary>2点の距離が <paramref name="distance"/> 以内かどうか</summary>
-        public static bool IsNear(Point p1, Point p2, int distance)
+        /// <summary>2点の距離が <paramref name="distance"/> 以内かどうか（点の拡張メソッドとしても呼ばれます）</summary>
+        public static bool IsNear(this Point p1, Point p2, int distance)
         {
             return GetDistance(p1, p2) <= distance;
         }
 
         /// <summary>点から線分（始点～終点）までの距離が <paramref name="distance"/> 以内かどうか</summary>
-        public static bool IsNearLine(Point point, Point start, Point end, int distance)
+        public static bool IsNearLine(this Point point, Point start, Point end, int distance)
         {
             double dx = end.X - start.X, dy = end.Y - start.Y;
             double lengthSquared = dx * dx + dy * dy;
