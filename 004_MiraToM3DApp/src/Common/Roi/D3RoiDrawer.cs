@@ -54,7 +54,7 @@ namespace MiraTo.M3DApp.Common.Roi
 			foreach (D3FigureBase figure in this.figures)
 			{
 				figure.Color = this.DefaultDrawingSettings.Color;
-				figure.Width = this.DefaultDrawingSettings.Width;
+				figure.Width = M3DApplicationScale.GetLineDrawingWidthF(this.DefaultDrawingSettings.Width);
 				figure.Dotted = this.DefaultDrawingSettings.DashStyle != DashStyle.Solid;
 				figure.Render();
 			}

@@ -30,7 +30,7 @@ namespace MiraTo.M3DApp.Edit.NoiseCut
                 editingData.ApplicationData.ClippingData.ClipZ = false;
             }
 
-            editingData.ApplicationData.ColorGuideStyle = D3Viewer.Core.ColorGuideStyle.VerticalSolidBothEnds;
+            editingData.ApplicationData.ColorGuideStyle = D3Viewer.Core.ColorGuideStyle.D2;
             editingData.ApplicationData.D3DispAxes = true;
             editingData.ApplicationData.D3DispScaleLine = true;
         }
