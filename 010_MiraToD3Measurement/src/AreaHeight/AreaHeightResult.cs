@@ -31,6 +31,23 @@ namespace MiraTo.D3Measurement.AreaHeight
 		/// <summary>計測したときの XY クリッピング領域 (画像全体のときは画像の矩形)</summary>
 		public Rectangle ClippingArea { get; }
 
+		/// <summary>
+		/// 計測領域の中心: the centre of the ROI's outer rectangle cut to the clipping area, where
+		/// the result label is placed.
+		/// </summary>
+		public Point Center
+		{
+			get
+			{
+				Rectangle area = Roi.OuterRectangle;
+				if (!ClippingArea.IsEmpty && area.IntersectsWith(ClippingArea))
+				{
+					area.Intersect(ClippingArea);
+				}
+				return new Point(area.Left + area.Width / 2, area.Top + area.Height / 2);
+			}
+		}
+
 		public MeasurementValue Max => Value(zCalib.GetCalibValue(max));
 
 		public MeasurementValue Min => Value(zCalib.GetCalibValue(min));

@@ -1,173 +1,164 @@
 using System;
 using System.Drawing;
-using MiraTo.D2Model.Roi;
-using MiraTo.D3Measurement;
 using MiraTo.D3Viewer.Core;
 
 namespace MiraTo.M3DApp.Common.Utility
 {
-	/// <summary>
-	/// 3Dビューアデータ (D3ViewerData) の画素・高さ・クリッピングについての処理です。
-	/// </summary>
-	public static class D3ViewerUtility
-	{
-		/// <summary>
-		/// 画素位置が画像の内側にあるか
-		/// </summary>
-		public static bool IsValidPoint(D3ViewerData data, Point point)
-		{
-			return point.X >= 0 && point.Y >= 0
-				&& point.X < data.ModelData.ImageWidth && point.Y < data.ModelData.ImageHeight;
-		}
+    /// <summary>
+    /// Tests and look-ups on the 3D viewer data shared by the measurement operations: image
+    /// points, the XY clipping, the mask, heights and the Z clipping range.
+    /// </summary>
+    public static class D3ViewerUtility
+    {
+        /// <summary>
+        /// True when the point lies on the image.
+        /// </summary>
+        public static bool IsValidPoint(D3ViewerData data, Point point)
+        {
+            Size size = data.ModelData.ImageSize;
+            return point.X >= 0 && point.Y >= 0 && point.X < size.Width && point.Y < size.Height;
+        }
 
-		/// <summary>
-		/// 画素位置が画像の内側にあり、マスクがあればその有効画素であるか
-		/// </summary>
-		public static bool IsValidData(D3ViewerData data, Point point)
-		{
-			if (!IsValidPoint(data, point))
-			{
-				return false;
-			}
-			MaskData mask = data.ModelData.MaskData;
-			return mask == null || mask.GetValue(point.X, point.Y);
-		}
+        /// <summary>
+        /// True when the point lies on the image and holds a height: without mask data every image
+        /// point does, with it only the points the mask keeps.
+        /// </summary>
+        public static bool IsValidData(D3ViewerData data, Point point)
+        {
+            if (!IsValidPoint(data, point))
+            {
+                return false;
+            }
+            MaskData mask = data.ModelData.MaskData;
+            return mask == null || mask.GetValue(point.X, point.Y);
+        }
 
-		/// <summary>
-		/// 画素位置が XY クリッピングの範囲内にあり、Z クリッピング中はその高さが Z の範囲内にあるか
-		/// </summary>
-		public static bool IsPointInClippingArea(D3ViewerData data, Point point)
-		{
-			D3ViewerClippingData clipping = data.ApplicationData.ClippingData;
-			if (clipping.ClipX && (point.X < clipping.MinX || point.X > clipping.MaxX))
-			{
-				return false;
-			}
-			if (clipping.ClipY && (point.Y < clipping.MinY || point.Y > clipping.MaxY))
-			{
-				return false;
-			}
-			if (clipping.ClipZ && IsValidPoint(data, point))
-			{
-				int height = data.ModelData.HeightData.GetHeight(point);
-				if (height < clipping.MinZ || height > clipping.MaxZ)
-				{
-					return false;
-				}
-			}
-			return true;
-		}
+        /// <summary>
+        /// True when the point lies on the image and inside the XY clipping of the axes that are
+        /// clipped (the clipping bounds are included).
+        /// </summary>
+        public static bool IsPointInClippingArea(D3ViewerData data, Point point)
+        {
+            if (!IsValidPoint(data, point))
+            {
+                return false;
+            }
+            D3ViewerClippingData clipping = data.ApplicationData.ClippingData;
+            if (clipping.ClipX && (point.X < clipping.MinX || point.X > clipping.MaxX))
+            {
+                return false;
+            }
+            if (clipping.ClipY && (point.Y < clipping.MinY || point.Y > clipping.MaxY))
+            {
+                return false;
+            }
+            return true;
+        }
 
-		/// <summary>
-		/// 中心と大きさで指定した矩形 (画像内に限る) の有効画素の平均の高さ。有効画素がなければ中心の高さ。
-		/// </summary>
-		public static int GetAverageHeight(D3ViewerData data, Point center, Size size)
-		{
-			Rectangle rect = new Rectangle(center.X - size.Width / 2, center.Y - size.Height / 2,
-				Math.Max(size.Width, 1), Math.Max(size.Height, 1));
-			rect.Intersect(new Rectangle(Point.Empty, data.ModelData.ImageSize));
-			HeightData heightData = data.ModelData.HeightData;
-			long sum = 0;
-			int count = 0;
-			for (int y = rect.Top; y < rect.Bottom; y++)
-			{
-				for (int x = rect.Left; x < rect.Right; x++)
-				{
-					if (IsValidData(data, new Point(x, y)))
-					{
-						sum += heightData.GetHeight(x, y);
-						count++;
-					}
-				}
-			}
-			if (count == 0)
-			{
-				return heightData.GetHeight(center);
-			}
-			return (int)Math.Round((double)sum / count, MidpointRounding.AwayFromZero);
-		}
+        /// <summary>
+        /// Model position (image point and 16-bit height) of what the 3D view shows at the given
+        /// point of the control.
+        /// </summary>
+        public static Point3 GetModelPosition(Point screenPoint, D3ViewerControl control)
+        {
+            IRenderer renderer = control.Renderer;
+            return renderer.D3ToModel(renderer.GetD3Position(screenPoint));
+        }
 
-		/// <summary>
-		/// 有効画素の高さ (生値) の最小値と最大値。有効画素がなければ高さの全範囲。
-		/// </summary>
-		public static void GetExistHeight(D3ViewerData data, out int min, out int max)
-		{
-			HeightData heightData = data.ModelData.HeightData;
-			int width = data.ModelData.ImageWidth;
-			int height = data.ModelData.ImageHeight;
-			MaskData mask = data.ModelData.MaskData;
-			min = int.MaxValue;
-			max = int.MinValue;
-			for (int y = 0; y < height; y++)
-			{
-				for (int x = 0; x < width; x++)
-				{
-					if (mask != null && !mask.GetValue(x, y))
-					{
-						continue;
-					}
-					int h = heightData.GetHeight(x, y);
-					if (h < min)
-					{
-						min = h;
-					}
-					if (h > max)
-					{
-						max = h;
-					}
-				}
-			}
-			if (min > max)
-			{
-				min = HeightData.MinValue;
-				max = HeightData.MaxValue;
-			}
-		}
+        /// <summary>
+        /// Mean of the heights that hold data in a box of the given size centred on the point,
+        /// cut to the image, rounded to the nearest height. With no such height the point's own
+        /// height is returned.
+        /// </summary>
+        public static int GetAverageHeight(D3ViewerData data, Point center, Size size)
+        {
+            int left = center.X - size.Width / 2;
+            int top = center.Y - size.Height / 2;
+            double sum = 0;
+            int count = 0;
+            for (int y = top; y < top + Math.Max(size.Height, 1); y++)
+            {
+                for (int x = left; x < left + Math.Max(size.Width, 1); x++)
+                {
+                    Point p = new Point(x, y);
+                    if (IsValidData(data, p))
+                    {
+                        sum += data.ModelData.HeightData.GetHeight(p);
+                        count++;
+                    }
+                }
+            }
+            if (count == 0)
+            {
+                return data.ModelData.HeightData.GetHeight(center);
+            }
+            return (int)Math.Round(sum / count, MidpointRounding.AwayFromZero);
+        }
 
-		/// <summary>
-		/// 画面上の位置にある点のモデル座標 (X,Y は画素位置、Z は高さの生値)
-		/// </summary>
-		public static Point3 GetModelPosition(Point screenPoint, D3ViewerControl control)
-		{
-			IRenderer renderer = control.Renderer;
-			return renderer.D3ToModel(renderer.GetD3Position(screenPoint));
-		}
+        /// <summary>
+        /// Lowest and highest height that holds data. Without any, min is HeightData.MaxValue
+        /// and max HeightData.MinValue.
+        /// </summary>
+        public static void GetExistHeight(D3ViewerData data, out int min, out int max)
+        {
+            min = HeightData.MaxValue;
+            max = HeightData.MinValue;
+            Size size = data.ModelData.ImageSize;
+            MaskData mask = data.ModelData.MaskData;
+            HeightData heights = data.ModelData.HeightData;
+            for (int y = 0; y < size.Height; y++)
+            {
+                for (int x = 0; x < size.Width; x++)
+                {
+                    if (mask == null || mask.GetValue(x, y))
+                    {
+                        int h = heights.GetHeight(x, y);
+                        if (h < min) min = h;
+                        if (h > max) max = h;
+                    }
+                }
+            }
+        }
 
-		/// <summary>
-		/// Z クリッピングを有効画素の高さの範囲にします。
-		/// </summary>
-		/// <returns>クリッピングが変わったか</returns>
-		public static bool ClipZAxisRange(D3ViewerData data)
-		{
-			int min, max;
-			GetExistHeight(data, out min, out max);
-			return SetZClipping(data, min, max);
-		}
+        /// <summary>
+        /// Clips Z to the range of the heights that hold data. Returns whether the clipping
+        /// changed; without any height it is left as it is.
+        /// </summary>
+        public static bool ClipZAxisRange(D3ViewerData data)
+        {
+            int min, max;
+            GetExistHeight(data, out min, out max);
+            if (min > max)
+            {
+                return false;
+            }
+            return SetZClipping(data.ApplicationData.ClippingData, min, max);
+        }
 
-		/// <summary>
-		/// Z クリッピングを高さ (キャリブレーション値) の範囲にします。
-		/// </summary>
-		/// <returns>クリッピングが変わったか</returns>
-		public static bool ClipZAxisRange(D3ViewerData data, double bottom, double top)
-		{
-			D3ViewerModelData model = data.ModelData;
-			Calibration zCalib = new Calibration(model.GCalibration, model.Offset, model.GCalibrationUnit);
-			double z1 = zCalib.CalcOriginalValueD(bottom);
-			double z2 = zCalib.CalcOriginalValueD(top);
-			int min = (int)Math.Round(Math.Max(Math.Min(Math.Min(z1, z2), HeightData.MaxValue), HeightData.MinValue), MidpointRounding.AwayFromZero);
-			int max = (int)Math.Round(Math.Max(Math.Min(Math.Max(z1, z2), HeightData.MaxValue), HeightData.MinValue), MidpointRounding.AwayFromZero);
-			return SetZClipping(data, min, max);
-		}
+        /// <summary>
+        /// Clips Z to the range between two calibrated heights (in the data's own height
+        /// calibration, with its offset), cut to the 16-bit height range. Returns whether the
+        /// clipping changed.
+        /// </summary>
+        public static bool ClipZAxisRange(D3ViewerData data, double bottom, double top)
+        {
+            double slope = data.ModelData.GCalibration;
+            double offset = data.ModelData.Offset;
+            double z1 = (bottom - offset) / slope;
+            double z2 = (top - offset) / slope;
+            int min = (int)Math.Round(Math.Max(Math.Min(z1, z2), HeightData.MinValue));
+            int max = (int)Math.Round(Math.Min(Math.Max(z1, z2), HeightData.MaxValue));
+            return SetZClipping(data.ApplicationData.ClippingData, min, max);
+        }
 
-		private static bool SetZClipping(D3ViewerData data, int min, int max)
-		{
-			D3ViewerClippingData clipping = data.ApplicationData.ClippingData;
-			if (clipping.ClipZ && clipping.MinZ == min && clipping.MaxZ == max)
-			{
-				return false;
-			}
-			clipping.SetZClipping(min, max);
-			return true;
-		}
-	}
+        private static bool SetZClipping(D3ViewerClippingData clipping, int min, int max)
+        {
+            if (clipping.ClipZ && clipping.MinZ == min && clipping.MaxZ == max)
+            {
+                return false;
+            }
+            clipping.SetZClipping(min, max);
+            return true;
+        }
+    }
 }

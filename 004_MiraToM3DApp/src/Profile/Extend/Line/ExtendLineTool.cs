@@ -20,6 +20,7 @@ using MiraTo.M3DApp.Common.Forms;
 
 namespace MiraTo.M3DApp.Profile.Extend.Line
 {
+    using LinearFunction = MiraTo.D2Model.LinearFunction;
     /// <summary>
     /// 延伸断面用直線計測ツールオブジェクトクラス
     /// </summary>

@@ -75,9 +75,9 @@ namespace MiraTo.M3DApp.Profile.Extend.Serration
         /// <returns>表示するときはTrue</returns>
         public bool IsVisible(ProfileChartModeIndex profileChartMode)
         {
-            // Even in profile mode, the column is shown only while the serration chart mode is
+            // Even in profile mode, the column is shown only while the extended-tool chart mode is
             // active.
-            return profileChartMode == ProfileChartModeIndex.ExtendSerrationMeasure;
+            return profileChartMode == ProfileChartModeIndex.Extend;
         }
     }
 
@@ -146,7 +146,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Serration
         /// <returns>表示するときはTrue</returns>
         public bool IsVisible(ProfileChartModeIndex profileChartMode)
         {
-            return profileChartMode == ProfileChartModeIndex.ExtendSerrationMeasure;
+            return profileChartMode == ProfileChartModeIndex.Extend;
         }
     }
 
@@ -214,7 +214,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Serration
         /// <returns>表示するときはTrue</returns>
         public bool IsVisible(ProfileChartModeIndex profileChartMode)
         {
-            return profileChartMode == ProfileChartModeIndex.ExtendSerrationMeasure;
+            return profileChartMode == ProfileChartModeIndex.Extend;
         }
     }
 
@@ -282,8 +282,8 @@ namespace MiraTo.M3DApp.Profile.Extend.Serration
         /// <returns>表示するときはTrue</returns>
         public bool IsVisible(ProfileChartModeIndex profileChartMode)
         {
-            // Shown only in the serration chart mode, like the other serration columns.
-            return profileChartMode == ProfileChartModeIndex.ExtendSerrationMeasure;
+            // Shown only in the extended-tool chart mode, like the other serration columns.
+            return profileChartMode == ProfileChartModeIndex.Extend;
         }
     }
 }
