@@ -6,7 +6,7 @@ namespace MiraTo.D3Viewer.Core
     /// <summary>
     /// All Save overloads and IsNeedsTexture throw NotSupportedException.
     /// </summary>
-    class FrnFilePersister : IFilePersister
+    partial class FrnFilePersister : IFilePersister
     {
         /// <summary>
         /// Static, so a single value is shared by every instance. It starts out null.

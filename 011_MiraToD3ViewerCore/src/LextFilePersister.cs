@@ -2,7 +2,7 @@ using System;
 
 namespace MiraTo.D3Viewer.Core
 {
-    class LextFilePersister : IFilePersister, ID3FileDataPersister
+    partial class LextFilePersister : IFilePersister, ID3FileDataPersister
     {
         public LextFilePersister()
         {

@@ -7,7 +7,7 @@ namespace MiraTo.D3Viewer.Core
     /// Every Save overload is unsupported. IsNeedsTexture also throws, so callers must not query it
     /// for this format.
     /// </summary>
-    class OlsFilePersister : IFilePersister
+    partial class OlsFilePersister : IFilePersister
     {
         public OlsFilePersister()
         {

@@ -4,7 +4,7 @@ using MiraTo.D3Viewer.Core.Logging;
 
 namespace MiraTo.D3Viewer.Core
 {
-    class RawFilePersister : IFilePersister
+    partial class RawFilePersister : IFilePersister
     {
         public RawFilePersister()
         {

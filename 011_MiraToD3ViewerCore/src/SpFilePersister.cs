@@ -8,7 +8,7 @@ namespace MiraTo.D3Viewer.Core
     /// All Save overloads and IsNeedsTexture throw NotSupportedException, so the format is only
     /// read.
     /// </summary>
-    class SpFilePersister : IFilePersister
+    partial class SpFilePersister : IFilePersister
     {
         public SpFilePersister()
         {

@@ -9,7 +9,7 @@ namespace MiraTo.D3Viewer.Core
     /// <summary>
     /// IsNeedsTexture is always true, and saving through a background worker is unsupported.
     /// </summary>
-    class TdrFilePersister : IFilePersister, ITdrFilePersister
+    partial class TdrFilePersister : IFilePersister, ITdrFilePersister
     {
         //MaskData作成時にエッジの外側何画素までマスクデータにするか
         private int m_maskEdgeSize;

@@ -8,7 +8,7 @@ namespace MiraTo.D3Viewer.Core
     /// Base for VK3 loading. Vk4FilePersister reuses it and changes only the header sign and the
     /// table offset.
     /// </summary>
-    class Vk3FilePersister : IFilePersister
+    partial class Vk3FilePersister : IFilePersister
     {
         protected uint m_headerSign;
         protected uint m_measCondTableOffset;

@@ -9,7 +9,7 @@ namespace MiraTo.D3Viewer.Core
     /// All Save overloads and IsNeedsTexture throw NotSupportedException, so this format is
     /// load-only and callers must not ask it about textures.
     /// </summary>
-    class Vv3FilePersister : IFilePersister
+    partial class Vv3FilePersister : IFilePersister
     {
         public Vv3FilePersister()
         {

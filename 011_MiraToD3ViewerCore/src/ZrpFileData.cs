@@ -7,7 +7,7 @@ namespace MiraTo.D3Viewer.Core
     /// Holds a loaded height map. The heights and mask are unmanaged buffers owned by this object,
     /// and the texture is a Dib.
     /// </summary>
-    public class ZrpFileData : ID3FileData
+    public partial class ZrpFileData : ID3FileData
     {
         // For Constructor
         unsafe public ZrpFileData()

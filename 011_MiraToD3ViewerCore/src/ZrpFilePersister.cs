@@ -2,7 +2,7 @@ using System;
 
 namespace MiraTo.D3Viewer.Core
 {
-    class ZrpFilePersister : IFilePersister, ID3FileDataPersister
+    partial class ZrpFilePersister : IFilePersister, ID3FileDataPersister
     {
         public ZrpFilePersister()
         {

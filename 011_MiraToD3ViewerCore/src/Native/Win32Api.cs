@@ -81,7 +81,7 @@ namespace MiraTo.D3Viewer.Core
 	/// <summary>
 	/// Unmanaged memory for the vertex, normal, colour and texture-coordinate buffers of the shapes.
 	/// </summary>
-	internal static unsafe class NativeMethods
+	internal static unsafe partial class NativeMethods
 	{
 		public static void* Allocate(ulong size)
 		{
