@@ -565,7 +565,7 @@ namespace MiraTo.M3DApp.Profile
 
             // If history display is on with no history to show, it is turned off in both the
             // command and the saved setting before any handler is attached.
-            if (commands.ModeCommand.SelectedValue == ProfileChartModeIndex.PROFILE_OFF
+            if (commands.ModeCommand.SelectedValue == ProfileChartModeIndex.Basic
                 && commands.ShowHistoryCommand.Checked
                 && !new ProfileResultHistoryHelper().CanDisplayProfileHistory(document.Results))
             {
@@ -937,7 +937,7 @@ namespace MiraTo.M3DApp.Profile
                 // Only the basic profile-off mode colours measurement figures per result. This
                 // applies with several results, or when history is shown, so each figure matches
                 // its line colour.
-                if (commands.ModeCommand.SelectedValue == MiraTo.M3DUI.Profile.ProfileChartModeIndex.PROFILE_OFF)
+                if (commands.ModeCommand.SelectedValue == MiraTo.M3DUI.Profile.ProfileChartModeIndex.Basic)
                 {
                     if(_results.Length>=2 || commands.ShowHistoryCommand.Checked)
                     {
@@ -1330,7 +1330,7 @@ namespace MiraTo.M3DApp.Profile
 
                 // Only reports success when no sub controller restore changed the status. A failed
                 // status is left for the caller to handle.
-                if (args.Status == MeasurementConditionRestoreStatus.SUCCESS)
+                if (args.Status == MeasurementConditionRestoreArgs.Statuses.Successed)
                 {
                     args.Success();
                 }
@@ -1862,7 +1862,7 @@ namespace MiraTo.M3DApp.Profile
                 bool applyActivatedSubController = activeSubController == null && !isComparisonMode;
 
                 // 履歴表示可能かチェック（現在をプロフィールOFFモードから切り替えて比較プロフィールモードにする可能性もあるためここで＆InvokeLater前にチェック）
-                if (commands.ModeCommand.SelectedValue == ProfileChartModeIndex.PROFILE_OFF
+                if (commands.ModeCommand.SelectedValue == ProfileChartModeIndex.Basic
                     && commands.ShowHistoryCommand.Checked
                     && !new ProfileResultHistoryHelper().CanDisplayProfileHistory(document.Results))
                 {
@@ -1906,7 +1906,7 @@ namespace MiraTo.M3DApp.Profile
                 }
                 switch (commands.ModeCommand.SelectedValue)
                 {
-                    case ProfileChartModeIndex.PROFILE_OFF:
+                    case ProfileChartModeIndex.Basic:
                         // 今、こっちより先にモード切り替えコマンド自身の処理が走って、モードの書き換えに支障が出ている。
 
                         if (activeSubController != null)
@@ -2152,7 +2152,7 @@ namespace MiraTo.M3DApp.Profile
             {
                 switch (commands.ModeCommand.SelectedValue)
                 {
-                    case ProfileChartModeIndex.PROFILE_OFF:
+                    case ProfileChartModeIndex.Basic:
                         this.basicProfileFigure.DrawChart(g, this.currentResult.XYCalibration.Unit, this.currentResult.ZCalibration.Unit);
                         break;
                     case ProfileChartModeIndex.Comparison:
@@ -2196,7 +2196,7 @@ namespace MiraTo.M3DApp.Profile
 
             // プロフィールOFFモードの場合はサブコントローラの図形を無理やり出す
             if (commands.ShowMeasureFigureCommand.Checked &&
-                commands.ModeCommand.SelectedValue == ProfileChartModeIndex.PROFILE_OFF && beforeSubController != null)
+                commands.ModeCommand.SelectedValue == ProfileChartModeIndex.Basic && beforeSubController != null)
             {
                 beforeSubController.DrawChart(g);
             }
@@ -2562,8 +2562,8 @@ namespace MiraTo.M3DApp.Profile
             chartCursors.CursorCaptionVisible = false;
 
             // 非表示に戻す
-            windowController.Palettes.D2ProfileControl.ShowValueControl(ProfileChartModeIndex.PROFILE_OFF);
-            windowController.Palettes.D3ProfileControl.ShowValueControl(ProfileChartModeIndex.PROFILE_OFF);
+            windowController.Palettes.D2ProfileControl.ShowValueControl(ProfileChartModeIndex.Basic);
+            windowController.Palettes.D3ProfileControl.ShowValueControl(ProfileChartModeIndex.Basic);
 
             d2ProfileCommands.ParallelLinesCommand.Enabled = true;
 

@@ -197,27 +197,27 @@ namespace MiraTo.M3DApp.Profile
 				HorizontalCursorMaxMinModeIndex index = this.hCursorCommands.MaxMinModeCommand.SelectedValue;
 				switch (index)
 				{
-					case HorizontalCursorMaxMinModeIndex.ProfileHeight:
+					case HorizontalCursorMaxMinModeIndex.SubjectMaxMin:
 						{
 							modeInfo.MaxMinMode = HorizontalCursorMaxMinMode.ProfileHeight;
 							break;
 						}
-					case HorizontalCursorMaxMinModeIndex.Profile1Height:
+					case HorizontalCursorMaxMinModeIndex.BaseMaxMin:
 						{
 							modeInfo.MaxMinMode = HorizontalCursorMaxMinMode.Profile1Height;
 							break;
 						}
-					case HorizontalCursorMaxMinModeIndex.Profile2Height:
+					case HorizontalCursorMaxMinModeIndex.BothMaxMin:
 						{
 							modeInfo.MaxMinMode = HorizontalCursorMaxMinMode.Profile2Height;
 							break;
 						}
-					case HorizontalCursorMaxMinModeIndex.Profile1Profile2Height:
+					case HorizontalCursorMaxMinModeIndex.Max:
 						{
 							modeInfo.MaxMinMode = HorizontalCursorMaxMinMode.Profile1Profile2Height;
 							break;
 						}
-					case HorizontalCursorMaxMinModeIndex.Profile2Profile1Height:
+					case HorizontalCursorMaxMinModeIndex.Min:
 						{
 							modeInfo.MaxMinMode = HorizontalCursorMaxMinMode.Profile2Profile1Height;
 							break;
@@ -259,32 +259,32 @@ namespace MiraTo.M3DApp.Profile
 			set
 			{
 				// 最大 最小カーソル
-				HorizontalCursorMaxMinModeIndex maxMinModeIndex = HorizontalCursorMaxMinModeIndex.ProfileHeight;
+				HorizontalCursorMaxMinModeIndex maxMinModeIndex = HorizontalCursorMaxMinModeIndex.SubjectMaxMin;
 				switch (value.MaxMinMode)
 				{
 					case HorizontalCursorMaxMinMode.ProfileHeight:
 						{
-							maxMinModeIndex = HorizontalCursorMaxMinModeIndex.ProfileHeight;
+							maxMinModeIndex = HorizontalCursorMaxMinModeIndex.SubjectMaxMin;
 							break;
 						}
 					case HorizontalCursorMaxMinMode.Profile1Height:
 						{
-							maxMinModeIndex = HorizontalCursorMaxMinModeIndex.Profile1Height;
+							maxMinModeIndex = HorizontalCursorMaxMinModeIndex.BaseMaxMin;
 							break;
 						}
 					case HorizontalCursorMaxMinMode.Profile2Height:
 						{
-							maxMinModeIndex = HorizontalCursorMaxMinModeIndex.Profile2Height;
+							maxMinModeIndex = HorizontalCursorMaxMinModeIndex.BothMaxMin;
 							break;
 						}
 					case HorizontalCursorMaxMinMode.Profile1Profile2Height:
 						{
-							maxMinModeIndex = HorizontalCursorMaxMinModeIndex.Profile1Profile2Height;
+							maxMinModeIndex = HorizontalCursorMaxMinModeIndex.Max;
 							break;
 						}
 					case HorizontalCursorMaxMinMode.Profile2Profile1Height:
 						{
-							maxMinModeIndex = HorizontalCursorMaxMinModeIndex.Profile2Profile1Height;
+							maxMinModeIndex = HorizontalCursorMaxMinModeIndex.Min;
 							break;
 						}
 				}

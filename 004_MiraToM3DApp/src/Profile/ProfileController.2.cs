@@ -1,6 +1,7 @@
 using System;
 using MiraTo.D2Model;
 using MiraTo.D3Measurement.Profile;
+using MiraTo.M3DUI;
 
 namespace MiraTo.M3DApp.Profile
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.MeasurementCondition;
 using MiraTo.M3DApp.Common.Forms;
+using MiraTo.D3Measurement.Radius;
 using MiraTo.M3DApp.Profile.Radius;
 using MiraTo.M3DUI.Profile;
 using MiraTo.M3DUI.Resources;

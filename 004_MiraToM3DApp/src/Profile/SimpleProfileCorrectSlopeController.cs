@@ -33,7 +33,7 @@ namespace MiraTo.M3DApp.Profile {
         Calibration calib;
         Calibration zCalib;
 
-        CorrectSlope.Mode enmMode = CorrectSlope.Mode.MinSquare;
+        CorrectSlope.Mode enmMode = CorrectSlope.Mode.LVC;
         double[] xdata;
         double[] ydata;
         /// <summary>
@@ -119,11 +119,11 @@ namespace MiraTo.M3DApp.Profile {
                         modeIndex = 0;
                         break;
 
-                    case CorrectSlope.Mode.BothEnds:
+                    case CorrectSlope.Mode.RangeSelect:
                         modeIndex = 1;
                         break;
 
-                    case CorrectSlope.Mode.MultiRange:
+                    case CorrectSlope.Mode.Multi:
                         modeIndex = 2;
                         break;
                 }
@@ -254,14 +254,14 @@ namespace MiraTo.M3DApp.Profile {
         /// <returns></returns>
         CorrectSlope.Mode GetMode () {
             switch ((CorrectSlopeModeIndex)form.ModeComboBox.SelectedIndex) {
-                case CorrectSlopeModeIndex.MinSquare:
-                    return CorrectSlope.Mode.MinSquare;
+                case CorrectSlopeModeIndex.Auto:
+                    return CorrectSlope.Mode.LVC;
 
-                case CorrectSlopeModeIndex.BothEnds:
-                    return CorrectSlope.Mode.BothEnds;
+                case CorrectSlopeModeIndex.Manual:
+                    return CorrectSlope.Mode.RangeSelect;
 
                 case CorrectSlopeModeIndex.MultiRange:
-                    return CorrectSlope.Mode.MultiRange;
+                    return CorrectSlope.Mode.Multi;
 
                 default:
                     // Thrown when nothing is selected (index -1) or when the index has no mode.
@@ -293,7 +293,7 @@ namespace MiraTo.M3DApp.Profile {
             double[] yDatas = null;
 
             switch (enmMode) {
-                case CorrectSlope.Mode.MinSquare:
+                case CorrectSlope.Mode.LVC:
                     xDatas = new double[xData.Length];
                     Array.Copy(xData, xDatas, xDatas.Length);
                     yDatas = new double[yData.Length];
@@ -302,7 +302,7 @@ namespace MiraTo.M3DApp.Profile {
 
                 // Two points give a straight line through the cursor heights, so the least-squares
                 // fit is exact here.
-                case CorrectSlope.Mode.BothEnds:
+                case CorrectSlope.Mode.RangeSelect:
                     xDatas = new double[2];
                     xDatas[0] = xData[iCursor1];
                     xDatas[1] = xData[iCursor2];
@@ -311,7 +311,7 @@ namespace MiraTo.M3DApp.Profile {
                     yDatas[1] = yData[iCursor2];
                     break;
 
-                case CorrectSlope.Mode.MultiRange:
+                case CorrectSlope.Mode.Multi:
                     xDatas = GetMultiRangeDatas(pointIndices, xData);
                     yDatas = GetMultiRangeDatas(pointIndices, yData);
                     break;
@@ -382,7 +382,7 @@ namespace MiraTo.M3DApp.Profile {
         }
 
         void ChartControl_MouseClick (object sender, MouseEventArgs e) {
-            if (GetMode() != CorrectSlope.Mode.MultiRange) {
+            if (GetMode() != CorrectSlope.Mode.Multi) {
                 return;
             }
 
@@ -405,7 +405,7 @@ namespace MiraTo.M3DApp.Profile {
         }
 
         void ChartControl_AfterDraw (object sender, Graphics3D g) {
-            if (GetMode() != CorrectSlope.Mode.MultiRange) {
+            if (GetMode() != CorrectSlope.Mode.Multi) {
                 return;
             }
 
@@ -452,7 +452,7 @@ namespace MiraTo.M3DApp.Profile {
             }
 
         void UpdateControls () {
-            if (GetMode() == CorrectSlope.Mode.BothEnds) {
+            if (GetMode() == CorrectSlope.Mode.RangeSelect) {
                 form.Cursor1.Active = true;
                 form.Cursor2.Active = true;
             } else {
@@ -460,13 +460,13 @@ namespace MiraTo.M3DApp.Profile {
                 form.Cursor2.Active = false;
             }
 
-            if (GetMode() == CorrectSlope.Mode.MultiRange) {
+            if (GetMode() == CorrectSlope.Mode.Multi) {
                 form.ClearRangesButton.Enabled = true;
             } else {
                 form.ClearRangesButton.Enabled = false;
             }
 
-            if (GetMode() == CorrectSlope.Mode.MultiRange) {
+            if (GetMode() == CorrectSlope.Mode.Multi) {
                 // OK requires at least one complete pair and no pending half range.
                 if (pointIndices.Count == 0 || (pointIndices.Count % 2) != 0) {
                     form.OKButton.Enabled = false;
@@ -501,7 +501,7 @@ namespace MiraTo.M3DApp.Profile {
         }
 
         BaseLine CreateChartLine () {
-            ChartLineStyle lineStyle = AppProperties.M3DConfig.ProfileConfig.ChartLineStyle;
+            ProfileChartLineStyle lineStyle = AppProperties.M3DConfig.ProfileConfig.ChartLineStyle;
             return lineStyle.CreateLine();
         }
     }

@@ -21,6 +21,12 @@ namespace MiraTo.D3Measurement.Profile
 		/// <summary>縦カーソル２の点番号</summary>
 		public int VerticalCursor2 { get; set; }
 
+		/// <summary>横カーソル１の高さ (高さデータの値, 0～65535)</summary>
+		public int HorizontalCursor1 { get; set; }
+
+		/// <summary>横カーソル２の高さ (高さデータの値, 0～65535)</summary>
+		public int HorizontalCursor2 { get; set; }
+
 		/// <summary>平均する断面線の本数 (ProfileResult が断面データの数を入れる)</summary>
 		public int LineWidth { get; internal set; } = 1;
 

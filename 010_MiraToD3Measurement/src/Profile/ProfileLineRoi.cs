@@ -48,6 +48,19 @@ namespace MiraTo.D3Measurement.Profile
 		/// <summary>画像上の線</summary>
 		public LineRoi Line => line;
 
+		/// <summary>X 方向の幅 (pixel)</summary>
+		public int Width => line.Width;
+
+		/// <summary>Y 方向の高さ (pixel)</summary>
+		public int Height => line.Height;
+
+		/// <summary>線の中点</summary>
+		public Point Center => line.Center;
+
+		public bool IsVertical => line.IsVertical;
+
+		public bool IsHorizontal => line.IsHorizontal;
+
 		public bool IsNear(Point point, Size nearSize) => line.IsNear(point, nearSize);
 
 		public bool IsNearStart(Point point, Size nearSize) => line.IsNearStart(point, nearSize);

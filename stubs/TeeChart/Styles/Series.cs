@@ -80,6 +80,17 @@ namespace Steema.TeeChart.Styles
 			return XValues.Count - 1;
 		}
 
+		/// <summary>Adds the points (x[i], y[i]) in order, repainting once.</summary>
+		public void Add(double[] xValues, double[] yValues)
+		{
+			for (int i = 0; i < xValues.Length; i++)
+			{
+				XValues.Add(xValues[i]);
+				YValues.Add(yValues[i]);
+			}
+			Changed();
+		}
+
 		public void Clear()
 		{
 			XValues.Clear();

@@ -24,6 +24,8 @@ using MiraTo.M3DUI.Resources;
 
 namespace MiraTo.M3DApp.Profile.Angle
 {
+    using LinearFunction = MiraTo.D2Model.LinearFunction;
+
 #pragma warning disable CA1001
   /// <summary>
   /// 角度測定のコントローラ
@@ -191,8 +193,8 @@ namespace MiraTo.M3DApp.Profile.Angle
 
     public void Uninitialize()
     {
-      d2ProfileControl.ShowValueControl(ProfileChartModeIndex.None);
-      d3ProfileControl.ShowValueControl(ProfileChartModeIndex.None);
+      d2ProfileControl.ShowValueControl(ProfileChartModeIndex.Basic);
+      d3ProfileControl.ShowValueControl(ProfileChartModeIndex.Basic);
 
       chartCommands.AnglePointsCommand.Execute -= AnglePointsCommand_Execute;
       chartCommands.ClearAnglePointsCommand.Execute -= ClearPointsCommand_Execute;
@@ -341,8 +343,8 @@ namespace MiraTo.M3DApp.Profile.Angle
     {
       if (currentResult != null)
       {
-        d2ProfileControl.ShowAngleResult(currentResult.Angle.GetMeasurementString());
-        d3ProfileControl.ShowAngleResult(currentResult.Angle.GetMeasurementString());
+        d2ProfileControl.ShowAngleResult(MeasurementValueStringMaker.GetMeasurementString(currentResult.Angle));
+        d3ProfileControl.ShowAngleResult(MeasurementValueStringMaker.GetMeasurementString(currentResult.Angle));
       }
       else
       {

@@ -14,6 +14,8 @@ using MiraTo.M3DUI.D2View;
 
 namespace MiraTo.M3DApp.Profile.D2
 {
+	using LinearFunction = MiraTo.D2Model.LinearFunction;
+
 	/// <summary>
 	/// 断面計測操作クラスの基底クラスです。
 	/// </summary>

@@ -206,6 +206,7 @@ namespace MiraTo.M3DApp.Profile.D2
             profileCommands.Visible = true;
             commands.SetNewBaseLineCommand.Enabled = LineMode == ProfileLineMode.Vertical;
             chartController.Initialize();
+            chartController.ProfileHistoryDisplayChanged += ChartController_ProfileHistoryDisplayChanged;
 
             // The last line of the document is drawn again, so the chart shows it at once.
             if (document.LastProfileLine != null)
@@ -247,6 +248,7 @@ namespace MiraTo.M3DApp.Profile.D2
             operation.CurrentResultChanged -= Operation_CurrentResultChanged;
 
             profileCommands.Visible = false;
+            chartController.ProfileHistoryDisplayChanged -= ChartController_ProfileHistoryDisplayChanged;
             chartController.Uninitialize();
             resultTextRenderer.Uninitialize();
             documentForm.D2ViewerControl.SetOperation(null);
@@ -308,7 +310,7 @@ namespace MiraTo.M3DApp.Profile.D2
 
         /// <summary>
         /// プロファイル線 (平行線のときは全ての線) の断面を高さデータから取り、平均した断面を計測結果にします。
-        /// 縦カーソルは線の両端から 5% 内側に置かれます。傾き補正が有効なら中心の断面から補正関数を求めます。
+        /// 縦カーソルは線の両端から 5% 内側に、横カーソルは高さの範囲の 5% と 95% に置かれます。傾き補正が有効なら中心の断面から補正関数を求めます。
         /// </summary>
         internal static ProfileResult Measure(D3MeasurementDocument document, ProfileLineRoi location, ProfileLineRoi[] rois,
             CorrectSlopeController correctSlope, ProfileRouchnessCutoffValue cutoff)
@@ -325,7 +327,8 @@ namespace MiraTo.M3DApp.Profile.D2
             {
                 correctFunction = correctSlope.GetFunction(sectionDatas[sectionDatas.Length / 2], zCalib);
             }
-            return new ProfileResult(new ProfileLine(location, vCursor1, vCursor2), sectionDatas, xyCalib, zCalib,
+            var profileLine = new ProfileLine(location, vCursor1, vCursor2) { HorizontalCursor1 = hCursor1, HorizontalCursor2 = hCursor2 };
+            return new ProfileResult(profileLine, sectionDatas, xyCalib, zCalib,
                 correctFunction, true, GetCutoffNm(cutoff, location, xyCalib));
         }
 
@@ -371,15 +374,30 @@ namespace MiraTo.M3DApp.Profile.D2
         private void UpdateChart(bool initializeAxes)
         {
             var shown = DisplayResult;
-            if (shown == null)
+            ShowChart(shown, initializeAxes);
+            ShowResult(shown);
+        }
+
+        /// <summary>
+        /// 結果をチャートに出します。基本モードで履歴表示が入っているときは、結果リストのプロファイル
+        /// (履歴) に重ねて出します。
+        /// </summary>
+        private void ShowChart(ProfileResult shown, bool initializeAxes)
+        {
+            var results = shown == null ? new ProfileResult[0] : new[] { shown };
+            if (chartCommands.ModeCommand.SelectedValue == ProfileChartModeIndex.Basic && chartCommands.ShowHistoryCommand.Checked)
+            {
+                var history = new ProfileResultHistoryHelper().GetProfileHistory(document.Results);
+                results = history.Contains(shown) || shown == null ? history : history.Concat(results).ToArray();
+            }
+            if (results.Length == 0)
             {
                 chartController.EmptyChart();
             }
             else
             {
-                chartController.SetValue(new[] { shown }, initializeAxes, shown);
+                chartController.SetValue(results, initializeAxes, shown);
             }
-            ShowResult(shown);
         }
 
         private void ShowResult(ProfileResult result)
@@ -453,6 +471,11 @@ namespace MiraTo.M3DApp.Profile.D2
         }
 
         #region event handlers
+
+        private void ChartController_ProfileHistoryDisplayChanged(object sender, EventArgs e)
+        {
+            ShowChart(DisplayResult, false);
+        }
 
         private void Operation_CurrentResultChanged(object sender, EventArgs e)
         {

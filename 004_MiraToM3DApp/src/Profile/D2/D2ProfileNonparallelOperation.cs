@@ -11,6 +11,8 @@ using MiraTo.M3DUI;
 using MiraTo.M3DUI.D2View;
 
 namespace MiraTo.M3DApp.Profile.D2 {
+    using LinearFunction = MiraTo.D2Model.LinearFunction;
+
     internal class D2ProfileNonparallelOperation : AbstractProfileOperation {
         private Point oldMousePoint = new Point( int.MinValue, int.MinValue );
         private D2ProfileModelDrawer modelDrawer;

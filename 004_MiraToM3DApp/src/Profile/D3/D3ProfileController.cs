@@ -186,6 +186,7 @@ namespace MiraTo.M3DApp.Profile.D3
                 document.Results.SelectChanged += Results_SelectChanged;
                 profileCommands.Visible = true;
                 chartController.Initialize();
+            chartController.ProfileHistoryDisplayChanged += ChartController_ProfileHistoryDisplayChanged;
 
                 if (document.LastProfileLine != null)
                 {
@@ -207,7 +208,8 @@ namespace MiraTo.M3DApp.Profile.D3
                 profileCommands.ProfileLineVerticalCommand.Execute -= ProfileLineVerticalCommand_Execute;
                 profileCommands.ProfileLineHorizontalCommand.Execute -= ProfileLineHorizontalCommand_Execute;
                 profileCommands.Visible = false;
-                chartController.Uninitialize();
+                chartController.ProfileHistoryDisplayChanged -= ChartController_ProfileHistoryDisplayChanged;
+            chartController.Uninitialize();
                 resultCtrler.Uninitialize();
             }
             commands.SettingCommand.Execute -= SettingCommand_Execute;
@@ -282,15 +284,30 @@ namespace MiraTo.M3DApp.Profile.D3
                 document.SetLastProfileLine(currentResult.ProfileLine);
             }
             var shown = DisplayResult;
-            if (shown == null)
+            ShowChart(shown, initializeAxes);
+            ShowResult(shown);
+        }
+
+        /// <summary>
+        /// 結果をチャートに出します。基本モードで履歴表示が入っているときは、結果リストのプロファイル
+        /// (履歴) に重ねて出します。
+        /// </summary>
+        private void ShowChart(ProfileResult shown, bool initializeAxes)
+        {
+            var results = shown == null ? new ProfileResult[0] : new[] { shown };
+            if (chartCommands.ModeCommand.SelectedValue == ProfileChartModeIndex.Basic && chartCommands.ShowHistoryCommand.Checked)
+            {
+                var history = new ProfileResultHistoryHelper().GetProfileHistory(document.Results);
+                results = history.Contains(shown) || shown == null ? history : history.Concat(results).ToArray();
+            }
+            if (results.Length == 0)
             {
                 chartController.EmptyChart();
             }
             else
             {
-                chartController.SetValue(new[] { shown }, initializeAxes, shown);
+                chartController.SetValue(results, initializeAxes, shown);
             }
-            ShowResult(shown);
         }
 
         private void ShowResult(ProfileResult result)
@@ -324,6 +341,11 @@ namespace MiraTo.M3DApp.Profile.D3
         }
 
         #region event handlers
+
+        private void ChartController_ProfileHistoryDisplayChanged(object sender, EventArgs e)
+        {
+            ShowChart(DisplayResult, false);
+        }
 
         private void Operation_MovedSlicer(object sender, EventArgs e)
         {
@@ -433,14 +455,7 @@ namespace MiraTo.M3DApp.Profile.D3
                 operation.SetSlicerLocation(selected.ProfileLine.Location);
             }
             var shown = DisplayResult;
-            if (shown == null)
-            {
-                chartController.EmptyChart();
-            }
-            else
-            {
-                chartController.SetValue(new[] { shown }, true, shown);
-            }
+            ShowChart(shown, true);
             ShowResult(shown);
         }
 

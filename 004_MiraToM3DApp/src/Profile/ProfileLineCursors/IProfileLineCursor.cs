@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using MiraTo.D3Measurement.Profile;
 
 namespace MiraTo.M3DApp.Profile.ProfileLineCursors
@@ -13,6 +14,9 @@ namespace MiraTo.M3DApp.Profile.ProfileLineCursors
 
         /// <summary>カーソルが位置を示すプロファイル</summary>
         ProfileResult CurrentProfileResult { get; set; }
+
+        /// <summary>カーソルの色 (2D・3D ビューのプロファイル線にもこの色で描かれます)</summary>
+        Color Color { get; set; }
 
         /// <summary>元のチャート部品</summary>
         object Control { get; }

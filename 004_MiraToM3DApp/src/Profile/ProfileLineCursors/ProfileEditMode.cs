@@ -1,4 +1,4 @@
-namespace MiraTo.M3DApp.Profile.ProfileLineCursors
+namespace MiraTo.M3DApp.Profile
 {
     /// <summary>
     /// プロファイル線の編集方向の拘束です。

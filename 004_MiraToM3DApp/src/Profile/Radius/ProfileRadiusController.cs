@@ -295,8 +295,8 @@ namespace MiraTo.M3DApp.Profile.Radius
                     }
                 }
 
-                d2ProfileControl.ShowValueControl(ProfileChartModeIndex.None);
-                d3ProfileControl.ShowValueControl(ProfileChartModeIndex.None);
+                d2ProfileControl.ShowValueControl(ProfileChartModeIndex.Basic);
+                d3ProfileControl.ShowValueControl(ProfileChartModeIndex.Basic);
 
                 chartCommands.RadiusPointsCommand.Execute -= new EventHandler(RadiusPointsCommand_Execute);
                 chartCommands.ClearRadiusPointsCommand.Execute -= new EventHandler(ClearPointsCommand_Execute);

@@ -302,7 +302,7 @@ namespace MiraTo.M3DApp.Profile.Radius
       return new LineRoiD(centerOnChart, measurementLineEnd);
     }
 
-    private static PointD CalculateLabelLocation(RectangleD boundsOnChart)
+    private PointD CalculateLabelLocation(RectangleD boundsOnChart)
     {
       return boundsOnChart.Location;
     }

@@ -205,8 +205,8 @@ namespace MiraTo.M3DApp.Profile.StepHigh {
 			profileLineStepHighResultCursors?.Dispose(cursors);
 			profileLineStepHighResultCursors = null;
 
-			d2ProfileControl.ShowValueControl(ProfileChartModeIndex.Normal);
-			d3ProfileControl.ShowValueControl(ProfileChartModeIndex.Normal);
+			d2ProfileControl.ShowValueControl(ProfileChartModeIndex.Basic);
+			d3ProfileControl.ShowValueControl(ProfileChartModeIndex.Basic);
 
 			chartCommands.StepHighAreasCommand.Execute -= StepHighAreasCommand_Execute;
 			chartCommands.ClearStepHighAreasCommand.Execute -= ClearStepHighAreasCommand_Execute;

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using MiraTo.D3Measurement.StepHigh;
 using MiraTo.M3DApp.Common.ControlOperation;
 using MiraTo.M3DApp.Profile.ChartDrawing;
 using MiraTo.M3DApp.Profile.ProfileLineCursors;

@@ -219,8 +219,8 @@ namespace MiraTo.M3DApp.Profile.Width {
 			chartOperator.Invalidate();
 		}
 		public void Uninitialize() {
-			d2ProfileControl.ShowValueControl(ProfileChartModeIndex.Profile);
-			d3ProfileControl.ShowValueControl(ProfileChartModeIndex.Profile);
+			d2ProfileControl.ShowValueControl(ProfileChartModeIndex.Basic);
+			d3ProfileControl.ShowValueControl(ProfileChartModeIndex.Basic);
 
 			this.isInitialized = false;
 
