@@ -61,7 +61,7 @@ namespace MiraTo.M3DApp.Profile.StepHigh
 			figureOperation = new MeasurementValueFigureOperation(_chartControl, _figureManager);
 			stepHighAreas = _stepHighAreas;
 			followCursor = new M3DChartCursor();
-			followCursor.Style = M3DChartCursor.CursorStyle.VerticalLine;
+			followCursor.Style = M3DChartCursor.CursorStyle.Vertical;
 			followCursor.Width = chartControl.FollowLine.Width;
 			followCursor.FollowMouse = true;
 			// Stays hidden until the mouse moves or enters the chart; Initialize only arms it
