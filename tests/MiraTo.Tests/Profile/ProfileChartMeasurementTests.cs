@@ -1,0 +1,105 @@
+using System.Drawing;
+using System.Linq;
+using MiraTo.D3Measurement;
+using MiraTo.D3Measurement.Profile;
+using MiraTo.D3Measurement.StepHigh;
+using MiraTo.M3DApp.Profile.Extensions;
+using MiraTo.M3DApp.Profile.ProfileLineCursors;
+using MiraTo.M3DApp.Profile.StepHigh;
+using MiraTo.M3DUI.M3DChart;
+using Xunit;
+
+namespace MiraTo.Tests
+{
+	public class ProfileChartMeasurementTests
+	{
+		/// <summary>A chart with its window, which redraws through BeginInvoke.</summary>
+		private static M3DChartControl Chart()
+		{
+			var chart = new M3DChartControl();
+			Assert.NotEqual(System.IntPtr.Zero, chart.Handle);
+			return chart;
+		}
+
+		/// <summary>Profile along row 0: 2 μm per pixel, 1 nm per height step.</summary>
+		private static ProfileResult Profile(params int[] heights)
+		{
+			var line = new ProfileLineRoi(new Point(0, 0), new Point(heights.Length - 1, 0), false);
+			return new ProfileResult(new ProfileLine(line, 0, heights.Length - 1), new[] { ProfileTests.Section(heights) },
+				new Calibration(2, CalibrationUnit.um), new Calibration(1, CalibrationUnit.nm), null, true, 80000);
+		}
+
+		[Fact]
+		public void TwoAreaStepHeightIsTheMeasuredAreaOverTheBaseAreaWithLinesOnSamples()
+		{
+			using (var chart = Chart())
+			using (var cursors = new ProfileLineCursorController(null))
+			using (var areas = new StepHighAreas(chart, cursors))
+			{
+				areas.CurrentProfileResult = Profile(0, 0, 0, 0, 5, 5, 5, 5);
+				areas.Mode = StepHighAreasMode.Areas2;
+				Assert.Equal(StepHighMeasurementScene.Areas2Base, areas.Scene);
+
+				// 4.9 μm lies between samples 2 (4 μm) and 3 (6 μm); the line is put on sample 2.
+				areas.AddLine(0);
+				areas.AddLine(4.9);
+				Assert.Equal(StepHighMeasurementScene.Areas2Measure, areas.Scene);
+				Assert.Null(areas.StepHighResult);
+
+				areas.AddLine(10);
+				areas.AddLine(14);
+				Assert.Equal(StepHighMeasurementScene.Measured, areas.Scene);
+				Assert.Equal(new double[] { 0, 4, 10, 14 }, areas.LineValues.ToArray());
+				Assert.Equal(new[] { 0, 2 }, areas.StepHighResult.BaseIndices);
+				Assert.Equal(5, areas.StepHighResult.StepHigh.Value, 9);
+
+				// A new mode starts over.
+				areas.Mode = StepHighAreasMode.Areas3;
+				Assert.False(areas.IsMeasuring);
+				Assert.Null(areas.StepHighResult);
+			}
+		}
+
+		[Fact]
+		public void ThreeAreaStepHeightTakesTheBaseBetweenTheOuterAreasAtTheMiddleArea()
+		{
+			// A slope of 1 nm per sample with a 10 nm bump at samples 5 and 6.
+			var heights = Enumerable.Range(0, 12).Select(i => i + (i == 5 || i == 6 ? 10 : 0)).ToArray();
+			using (var chart = Chart())
+			using (var cursors = new ProfileLineCursorController(null))
+			using (var areas = new StepHighAreas(chart, cursors))
+			{
+				areas.CurrentProfileResult = Profile(heights);
+				areas.Mode = StepHighAreasMode.Areas3;
+				// Base, measured area, base: samples 0-2, 5-6, 9-11.
+				foreach (var x in new double[] { 0, 4, 10, 12, 18, 22 })
+				{
+					areas.AddLine(x);
+				}
+				Assert.Equal(StepHighMeasurementScene.Measured, areas.Scene);
+				// The bases average 1 and 10 nm at samples 1 and 10; at 5.5 the base is 5.5 nm and the
+				// area averages 15.5 nm.
+				Assert.Equal(new[] { 5, 6 }, areas.StepHighResult.MeasureIndices);
+				Assert.Equal(5.5, areas.StepHighResult.BaseHeight, 9);
+				Assert.Equal(10, areas.StepHighResult.StepHigh.Value, 9);
+			}
+		}
+
+		[Theory]
+		// Both ends inside: the line stays.
+		[InlineData(1, 1, 8, 3, false, 1, 1, 8, 3)]
+		// One end outside: each coordinate is clipped to the bounds.
+		[InlineData(2, 2, 15, -4, true, 2, 2, 9, 0)]
+		// Both ends outside: the centre line along the longer side (9 wide, 4 high).
+		[InlineData(-3, 7, 12, 9, true, 0, 2, 9, 2)]
+		public void ProfileLineIsPutInsideTheImageBounds(int x1, int y1, int x2, int y2, bool moved, int ex1, int ey1, int ex2, int ey2)
+		{
+			var bounds = new Rectangle(0, 0, 9, 4);
+			var line = new ProfileLineRoi(new Point(x1, y1), new Point(x2, y2), false);
+
+			Assert.Equal(moved, line.PutLineInBounds(bounds, out var result));
+			Assert.Equal(new Point(ex1, ey1), result.Start);
+			Assert.Equal(new Point(ex2, ey2), result.End);
+		}
+	}
+}
