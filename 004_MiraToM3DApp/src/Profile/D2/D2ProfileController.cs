@@ -61,7 +61,7 @@ namespace MiraTo.M3DApp.Profile.D2
         private ProfileResult currentResult;
         private bool initialized;
 
-        public D2ProfileController(
+        internal D2ProfileController(
             D3MeasurementDocument _document,
             D2ProfileCommandSet _commands,
             ProfileChartCommandSet _chartCommands,
@@ -176,12 +176,13 @@ namespace MiraTo.M3DApp.Profile.D2
             resultCtrler.Initilize(D3MeasurementMode.Profile);
 
             operation.Parallel = LineMode == ProfileLineMode.Vertical;
-            operation.LineCount = (int)commands.LineCountCommand.Value;
             operation.Mode = ToEditMode(commands.EditModeCommand.SelectedValue);
             operation.AutoAdd = resultListCommands.AutoAddCommand.Checked;
             snapping.Initialize();
             // The viewer initializes the operation when it is set, and uninitializes it when it is replaced.
             documentForm.D2ViewerControl.SetOperation(operation);
+            // The line count goes to the active line operation, which exists from here on.
+            operation.LineCount = (int)commands.LineCountCommand.Value;
             resultTextRenderer.Initialize(renderer);
 
             operation.CurrentResultChanged += Operation_CurrentResultChanged;

@@ -51,7 +51,7 @@ namespace MiraTo.M3DApp.Profile.D3
         private int slicerAlpha;
         private Color slicerColor;
 
-        public D3ProfileController(
+        internal D3ProfileController(
             D3MeasurementDocument _document,
             D3ProfileCommandSet _commands,
             ProfileChartCommandSet _chartCommands,
@@ -165,8 +165,8 @@ namespace MiraTo.M3DApp.Profile.D3
             this.linkedWithD2 = linkedWithD2;
 
             operation.ProfileMark = commands.ShowProfileMarkCommand.Checked;
+            // The viewer initializes the operation (the slicer becomes active) when it is set.
             documentForm.D3ViewerControl.SetOperation(operation);
-            operation.EnabledSlicer = true;
             resultTextRenderer.Initialize(renderer);
 
             operation.MovedSlicer += Operation_MovedSlicer;
@@ -220,7 +220,6 @@ namespace MiraTo.M3DApp.Profile.D3
             operation.MovedSlicer -= Operation_MovedSlicer;
 
             resultTextRenderer.Uninitialize();
-            operation.EnabledSlicer = false;
             documentForm.D3ViewerControl.SetOperation(null);
         }
 
