@@ -525,7 +525,7 @@ namespace MiraTo.M3DApp
 			window.CascadeCommand.Execute += (sender, e) => this.MainForm.LayoutMdi(MdiLayout.Cascade);
 			window.TileCommand.Execute += (sender, e) => this.MainForm.LayoutMdi(MdiLayout.TileHorizontal);
 			window.LineUpAllCommand.Execute += (sender, e) => this.windowController.LineUpAll();
-			window.LineUpSubCommand.Execute += (sender, e) => this.windowController.LineUpSubWindows();
+			window.LineUpSubCommand.Execute += (sender, e) => this.windowController.LineupSubWindows();
 			window.AutoLineUpCommand.Execute += (sender, e) => this.windowController.AutoLineUp = window.AutoLineUpCommand.Checked;
 			window.ProfileChartCommand.Execute += (sender, e) => this.windowController.ProfileChartVisible = window.ProfileChartCommand.Checked;
 			window.ResultListCommand.Execute += (sender, e) => this.windowController.ResultListVisible = window.ResultListCommand.Checked;

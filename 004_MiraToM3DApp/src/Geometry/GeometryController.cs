@@ -51,6 +51,12 @@ namespace MiraTo.M3DApp.Geometry
 		private bool initialized;
 
 		/// <summary>
+		/// Set while the two cutting position commands are brought in step, so their Execute
+		/// events do not cut again.
+		/// </summary>
+		private bool settingCuttingHeight;
+
+		/// <summary>
 		/// コンストラクタ
 		/// </summary>
 		public GeometryController(D3MeasurementDocument _document, ICommandSet _commands, IDocumentForm _documentForm,
@@ -205,9 +211,21 @@ namespace MiraTo.M3DApp.Geometry
 		/// </summary>
 		public void SetCuttingHeight(int _rawHeight)
 		{
-			this.commands.CuttingTrackCommand.Value = _rawHeight;
-			decimal calibrated = (decimal)this.document.GCalibration.GetCalibValue(_rawHeight);
-			this.commands.CuttingSpinCommand.Value = Math.Max(this.commands.CuttingSpinCommand.Minimum, Math.Min(this.commands.CuttingSpinCommand.Maximum, calibrated));
+			if (this.settingCuttingHeight)
+			{
+				return;
+			}
+			this.settingCuttingHeight = true;
+			try
+			{
+				this.commands.CuttingTrackCommand.Value = _rawHeight;
+				decimal calibrated = (decimal)this.document.GCalibration.GetCalibValue(_rawHeight);
+				this.commands.CuttingSpinCommand.Value = Math.Max(this.commands.CuttingSpinCommand.Minimum, Math.Min(this.commands.CuttingSpinCommand.Maximum, calibrated));
+			}
+			finally
+			{
+				this.settingCuttingHeight = false;
+			}
 			this.UpdateObjects();
 		}
 
