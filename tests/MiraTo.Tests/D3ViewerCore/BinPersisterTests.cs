@@ -94,6 +94,14 @@ namespace MiraTo.Tests
 			Assert.Equal(-1, light.GetPixel(5, 0));
 			Assert.Equal(0, light.GetPixel(0, 1));
 			Assert.Equal(255, light.GetPixel(2, 0));
+
+			// The 2D brightness image reads the data through its stream: one colour per data
+			// point, the invalid-value colour where there is no measurement.
+			Bitmap image = data.Current2DImage;
+			Assert.Equal(new Size(6, 2), image.Size);
+			Assert.Equal(image.GetPixel(0, 0), image.GetPixel(1, 0));
+			Assert.NotEqual(image.GetPixel(0, 1), image.GetPixel(2, 0));
+			Assert.Equal(data.GetD2InvalidValueColor().ToArgb(), image.GetPixel(5, 0).ToArgb());
 		}
 
 		[Fact]
@@ -114,6 +122,20 @@ namespace MiraTo.Tests
 			Assert.Equal(3.0, Z(data, 0, 0), 3);
 			Assert.Equal(1.0, Z(data, 2, 1), 3);
 			Assert.Equal(4.0, Z(data, 2, 3), 3);
+		}
+
+		[Fact]
+		public void LoadOpensTheDataSetWithTheDefaultSpacing()
+		{
+			string bin = WriteDataSet(null);
+			FileLoadParameter parameter = new FileLoadParameter();
+			parameter.D2ImageSize = new Size(64, 64);
+			parameter.D3TextureImageSize = 64;
+			D3ViewerData data = new BinFilePersister().Load(Path.Combine(m_dir, "sample_light.dat"), parameter);
+			Assert.Equal(new Size(3, 2), new Size(data.ModelData.ImageWidth, data.ModelData.ImageHeight));
+			Assert.Equal(0.1, data.ModelData.Calibration, 6);
+			Assert.Equal(DisplayMethods.Brightness, data.ApplicationData.D2DispMode);
+			Assert.Equal(2.0, Z(data, 1, 0), 3);
 		}
 
 		[Theory]
