@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using MiraTo.D3Measurement.StepHigh;
 using MiraTo.M3DApp.Common.ControlOperation;
 using MiraTo.M3DApp.Profile.ChartDrawing;
 using MiraTo.M3DApp.Profile.ProfileLineCursors;
@@ -60,7 +61,7 @@ namespace MiraTo.M3DApp.Profile.StepHigh
 			figureOperation = new MeasurementValueFigureOperation(_chartControl, _figureManager);
 			stepHighAreas = _stepHighAreas;
 			followCursor = new M3DChartCursor();
-			followCursor.Style = M3DChartCursor.CursorStyle.VerticalLine;
+			followCursor.Style = M3DChartCursor.CursorStyle.Vertical;
 			followCursor.Width = chartControl.FollowLine.Width;
 			followCursor.FollowMouse = true;
 			// Stays hidden until the mouse moves or enters the chart; Initialize only arms it
