@@ -1,12 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.Xml;
+using MiraTo.D3Viewer.Core;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.M3DApp.Profile;
 using MiraTo.M3DApp.Profile.Extend.Angle;
 using MiraTo.M3DApp.Profile.Extend.Circle;
 using MiraTo.M3DApp.Profile.Extend.Intersection;
+using MiraTo.M3DApp.Profile.Extend;
 using MiraTo.M3DApp.Profile.Extend.Line;
+using MiraTo.M3DApp.Profile.Extend.Persister;
 using Xunit;
 
 namespace MiraTo.Tests
@@ -120,6 +125,46 @@ namespace MiraTo.Tests
 			var exact = (LinearFunction)new MethodOfLeastSquares(MethodOfLeastSquares.Type.Straight, new double[] { 1, 2, 4 }, new double[] { 3, 5, 9 }).Function;
 			Assert.Equal(2, exact.Slope, 9);
 			Assert.Equal(1, exact.Intercept, 9);
+		}
+
+		[Fact]
+		public void DprElementsOfAnAngleAndItsLinesRestoreTheLinesTheAngleAndTheirProfileFromTheData()
+		{
+			var data = new D3ViewerData(new Size(8, 2));
+			for (int x = 0; x < 8; x++)
+				data.ModelData.HeightData.SetHeight(x * 10, x, 0);
+			data.ModelData.Calibration = 2;
+			data.ModelData.CalibrationUnit = D3ViewerCalibrationUnit.um;
+			data.ModelData.GCalibration = 1;
+			data.ModelData.GCalibrationUnit = D3ViewerCalibrationUnit.nm;
+
+			var profile = Profile(0, 10, 20, 30, 40, 50, 60, 70);
+			var rising = new ExtendLine(new LinearFunction(1, 0), profile);
+			var level = new ExtendLine(new LinearFunction(0, 5), profile);
+			var angle = new ExtendAngle(rising, level, new PointF(10, 10), new PointF(10, 5), 100, profile);
+			var saved = new IExtendProfileResult[] { rising, level, angle };
+			var ids = new Dictionary<IExtendProfileResult, Guid>();
+			foreach (var result in saved)
+				ids[result] = Guid.NewGuid();
+			var doc = new XmlDocument();
+			var elements = Array.ConvertAll(saved, r => r.CreateXmlElement(doc, ids));
+
+			// Lines first, as the persister orders its restorers: the angle finds them by their ids.
+			var restorers = new[] { ExtendLine.DprRestorer, ExtendAngle.DprRestorer };
+			var table = new Dictionary<Guid, IExtendProfileResult>();
+			var restored = Array.ConvertAll(elements, e => Array.Find(restorers, r => r.CheckXmlElement(e)).FromXml(e, table, data));
+
+			var restoredAngle = Assert.IsType<ExtendAngle>(restored[2]);
+			Assert.Same(restored[0], restoredAngle.Line1);
+			Assert.Same(restored[1], restoredAngle.Line2);
+			Assert.Equal(5, restoredAngle.Line2.Func.Intercept, 9);
+			Assert.Equal(angle.Angle.Value, restoredAngle.Angle.Value, 5);
+			var source = restoredAngle.SourceProfile;
+			Assert.Equal(new Point(0, 0), source.ProfileLine.Location.Start);
+			Assert.Equal(new Point(7, 0), source.ProfileLine.Location.End);
+			Assert.Equal(CalibrationUnit.um, source.XYCalibration.Unit);
+			Assert.Equal(70, source.AveHeightList[7], 9);
+			Assert.False(ExtendLine.DprRestorer.CheckXmlElement(elements[2]));
 		}
 	}
 }
