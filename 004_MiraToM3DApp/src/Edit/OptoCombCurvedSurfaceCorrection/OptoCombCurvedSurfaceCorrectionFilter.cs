@@ -89,6 +89,9 @@ namespace MiraTo.M3DApp.Edit.OptoCombCurvedSurfaceCorrection
 									}
 								}
 							}
+							// Mono's GDI+ keeps the drawing in its own surface until the bits are locked,
+							// so the lock brings it into roiptr.
+							image.UnlockBits(image.LockBits(new Rectangle(0, 0, xsize, ysize), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb));
 							// Bitmap画素値→マスク値変換
 							unsafe
 							{
