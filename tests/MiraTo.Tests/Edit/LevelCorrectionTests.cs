@@ -96,5 +96,50 @@ namespace MiraTo.Tests
 					Assert.Equal(first, (ushort)Marshal.ReadInt16(dest.DibBits, i * 2));
 			}
 		}
+
+		// A D3ViewerData of n x n with h(x, y) = 1000 + 10x + 20y.
+		static D3ViewerData TiltedData(int n)
+		{
+			var data = new D3ViewerData(new Size(n, n));
+			for (int y = 0; y < n; y++)
+				for (int x = 0; x < n; x++)
+					data.ModelData.HeightData.SetHeight(1000 + 10 * x + 20 * y, x, y);
+			return data;
+		}
+
+		[Fact]
+		public void ExecutorLevelsTheDocumentHeightsOverTheWholeArea()
+		{
+			using (D3ViewerData data = TiltedData(4))
+			{
+				var executor = new LevelCorrectionExecutor(data, new Calibration(1.0, CalibrationUnit.um), new Calibration(0.01, CalibrationUnit.um), false);
+				Assert.True(executor.IsExecutable());
+				executor.Execute(out int baseHeight, out Calibration newZ);
+				Assert.Equal(1045, baseHeight);
+				Assert.Null(newZ);
+				for (int y = 0; y < 4; y++)
+					for (int x = 0; x < 4; x++)
+						Assert.InRange(data.ModelData.HeightData.GetHeight(x, y), 1044, 1045);
+			}
+		}
+
+		[Fact]
+		public void XyzExecutorWithThreePointsFlattensAndLeavesAMaskOnTheModel()
+		{
+			using (D3ViewerData data = TiltedData(8))
+			{
+				Assert.Null(data.ModelData.MaskData);
+				var executor = new LevelCorrectionExecutor(data, new Calibration(1.0, CalibrationUnit.um), new Calibration(0.01, CalibrationUnit.um),
+					1, new Point(0, 0), new Point(7, 0), new Point(0, 7), true);
+				Assert.True(executor.IsExecutable());
+				executor.Execute(out int baseHeight, out Calibration newZ);
+				Assert.NotNull(newZ);
+				Assert.NotNull(data.ModelData.MaskData);
+				int first = data.ModelData.HeightData.GetHeight(0, 0);
+				for (int y = 0; y < 8; y++)
+					for (int x = 0; x < 8; x++)
+						Assert.InRange(data.ModelData.HeightData.GetHeight(x, y), first - 1, first + 1);
+			}
+		}
 	}
 }

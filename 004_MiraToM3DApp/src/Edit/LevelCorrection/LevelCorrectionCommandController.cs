@@ -54,9 +54,9 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
     public DisplayMethods? DisplayMethod { get { return this.commands.DisplayMethodCommand?.SelectedValue; } }
 
     /// <summary>
-    /// With no base-area command the method falls back to Method4Point.
+    /// With no base-area command the method falls back to Points3.
     /// </summary>
-    public LevelCorrectionBaseAreaMethod BaseAreaMethod { get { return this.commands.BaseAreaCommand?.SelectedValue ?? LevelCorrectionBaseAreaMethod.Method4Point; } }
+    public LevelCorrectionBaseAreaMethod BaseAreaMethod { get { return this.commands.BaseAreaCommand?.SelectedValue ?? LevelCorrectionBaseAreaMethod.Points3; } }
 
     public void SetValueToSettings(LevelCorrectionSetting settings)
     {

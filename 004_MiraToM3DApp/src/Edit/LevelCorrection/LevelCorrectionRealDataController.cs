@@ -359,7 +359,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
             try
             {
                 LevelCorrectionExecutor executor;
-                if (settings.BaseAreaMethod == LevelCorrectionBaseAreaMethod.BaseAreaDesignation)
+                if (settings.BaseAreaMethod == LevelCorrectionBaseAreaMethod.WholeArea)
                 {
                     executor = new LevelCorrectionExecutor(document.Data, document.Calibration, document.GCalibration
                         , settings.LevelCorrectionXyz);
@@ -567,7 +567,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
             // With no base-area selector, method is null, so the 3-point rules apply. That matches
             // form_Load enabling point operation in that case.
             LevelCorrectionBaseAreaMethod? method = commandSet.BaseAreaCommand?.SelectedValue ?? null;
-            if (method == LevelCorrectionBaseAreaMethod.BaseAreaDesignation)
+            if (method == LevelCorrectionBaseAreaMethod.WholeArea)
             {
                 commandSet.PreviewCommand.Enabled = true;
                 commandSet.OKCommand.Enabled = true;

@@ -562,7 +562,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
 				using( ID3PreviewForm prevForm = previewFormFactory.Create() )
 				{
 					Point[] orgPt = null;
-					if( commandController.BaseAreaMethod == LevelCorrectionBaseAreaMethod.RegionAppointment ) orgPt = EditingPointToOriginal( operation.Points );
+					if( commandController.BaseAreaMethod == LevelCorrectionBaseAreaMethod.Points3 ) orgPt = EditingPointToOriginal( operation.Points );
 
 					double edtRatio;
 					DisplayMethods edtDispMode;
