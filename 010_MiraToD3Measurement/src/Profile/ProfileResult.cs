@@ -153,6 +153,12 @@ namespace MiraTo.D3Measurement.Profile
 			}
 		}
 
+		/// <summary>あらさを求めるか (構築時の指定。あらさ・うねり曲線の回帰成分除去もこれに従う)</summary>
+		public bool EnableRoughness => enableRegress;
+
+		/// <summary>あらさのカットオフ波長 [nm]</summary>
+		public double RoughnessCutoff => roughnessCutoff;
+
 		/// <summary>算術平均あらさ: mean |r| of the roughness curve between the cursors</summary>
 		public MeasurementValue RoughnessRa
 		{

@@ -77,8 +77,8 @@ namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
 
         public bool IsVisible(ProfileChartModeIndex profileChartMode)
         {
-            return profileChartMode == ProfileChartModeIndex.Cross ||
-                   profileChartMode == ProfileChartModeIndex.Rectangle;
+            return profileChartMode == ProfileChartModeIndex.Extend ||
+                   profileChartMode == ProfileChartModeIndex.Angle;
         }
     }
 }

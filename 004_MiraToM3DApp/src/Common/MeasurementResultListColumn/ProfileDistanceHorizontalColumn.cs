@@ -53,7 +53,7 @@ namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
 
         public bool IsVisible(ProfileChartModeIndex profileChartMode)
         {
-            return profileChartMode == ProfileChartModeIndex.Cross;
+            return profileChartMode == ProfileChartModeIndex.Extend;
         }
     }
 }

@@ -79,8 +79,8 @@ namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
         public bool IsVisible(MiraTo.M3DUI.Profile.ProfileChartModeIndex profileChartMode)
         {
             // The radius appears in both the area-on-plane view and the fitting-line view.
-            if (profileChartMode == M3DUI.Profile.ProfileChartModeIndex.AreaOnPlane
-                || profileChartMode == M3DUI.Profile.ProfileChartModeIndex.FittingLine)
+            if (profileChartMode == M3DUI.Profile.ProfileChartModeIndex.Radius
+                || profileChartMode == M3DUI.Profile.ProfileChartModeIndex.Extend)
             {
                 return true;
             }

@@ -69,7 +69,7 @@ namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
         public bool IsVisible(MiraTo.M3DUI.Profile.ProfileChartModeIndex profileChartMode)
         {
             // X is listed only in the fitting-line chart view.
-            return profileChartMode == M3DUI.Profile.ProfileChartModeIndex.FittingLine;
+            return profileChartMode == M3DUI.Profile.ProfileChartModeIndex.Extend;
         }
     }
 }

@@ -106,7 +106,7 @@ namespace MiraTo.M3DApp.Common.ViewerModel
 		{
 			foreach (Point pt in Vertexes)
 			{
-				Roi.Point3D d3pt = renderer.ModelToD3(new Roi.Point3(pt.X, pt.Y, height));
+				Point3D d3pt = renderer.ModelToD3(new Point3(pt.X, pt.Y, height));
 				Point ptD2 = renderer.GetD2Position(d3pt);
 				if (MathUtility.IsNear(_ptMouse, ptD2, NearDistance))
 				{
@@ -124,7 +124,7 @@ namespace MiraTo.M3DApp.Common.ViewerModel
 		{
 			foreach (Point pt in Vertexes)
 			{
-				Roi.Point3D d3pt = renderer.ModelToD3(new Roi.Point3(pt.X, pt.Y, height));
+				Point3D d3pt = renderer.ModelToD3(new Point3(pt.X, pt.Y, height));
 				Point ptD2 = renderer.GetD2Position(d3pt);
 				if (MathUtility.IsNear(_ptMouse, ptD2, NearDistance))
 				{
@@ -140,15 +140,15 @@ namespace MiraTo.M3DApp.Common.ViewerModel
 		public override void Render()
 		{
 			Point[] vertexes = Vertexes;
-			this.cutter1.Points = new Roi.Point3[]{
-						new Roi.Point3(vertexes[0].X, vertexes[0].Y, this.Height),
-						new Roi.Point3(vertexes[1].X, vertexes[1].Y, this.Height),
-						new Roi.Point3(vertexes[2].X, vertexes[2].Y, this.Height)
+			this.cutter1.Points = new Point3[]{
+						new Point3(vertexes[0].X, vertexes[0].Y, this.Height),
+						new Point3(vertexes[1].X, vertexes[1].Y, this.Height),
+						new Point3(vertexes[2].X, vertexes[2].Y, this.Height)
 					};
-			this.cutter2.Points = new Roi.Point3[]{
-						new Roi.Point3(vertexes[0].X, vertexes[0].Y, this.Height),
-						new Roi.Point3(vertexes[3].X, vertexes[3].Y, this.Height),
-						new Roi.Point3(vertexes[2].X, vertexes[2].Y, this.Height)
+			this.cutter2.Points = new Point3[]{
+						new Point3(vertexes[0].X, vertexes[0].Y, this.Height),
+						new Point3(vertexes[3].X, vertexes[3].Y, this.Height),
+						new Point3(vertexes[2].X, vertexes[2].Y, this.Height)
 					};
 
 			this.cutter1.Render();

@@ -110,7 +110,7 @@ namespace MiraTo.M3DApp.Common.ViewerModel
 		{
 			foreach (PointD pt in Vertexes)
 			{
-				Roi.Point3D d3pt = renderer.ModelToD3(new Roi.Point3D(pt.X, pt.Y, height),false,false);
+				Point3D d3pt = renderer.ModelToD3(new Point3D(pt.X, pt.Y, height),false,false);
 				Point ptD2 = renderer.GetD2Position(d3pt);
 				if (MathUtility.IsNear(_ptMouse, ptD2, NearDistance))
 				{
@@ -128,7 +128,7 @@ namespace MiraTo.M3DApp.Common.ViewerModel
 		{
 			foreach (PointD pt in Vertexes)
 			{
-				Roi.Point3D d3pt = renderer.ModelToD3(new Roi.Point3D(pt.X, pt.Y, height),false,false);
+				Point3D d3pt = renderer.ModelToD3(new Point3D(pt.X, pt.Y, height),false,false);
 				Point ptD2 = renderer.GetD2Position(d3pt);
 				if (MathUtility.IsNear(_ptMouse, ptD2, NearDistance))
 				{
@@ -145,15 +145,15 @@ namespace MiraTo.M3DApp.Common.ViewerModel
 		public override void Render()
 		{
 			PointD[] vertexes = Vertexes;
-			this.cutter1.Points = new Roi.Point3D[]{
-						new Roi.Point3D(vertexes[0].X, vertexes[0].Y, this.Height),
-						new Roi.Point3D(vertexes[1].X, vertexes[1].Y, this.Height),
-						new Roi.Point3D(vertexes[2].X, vertexes[2].Y, this.Height)
+			this.cutter1.Points = new Point3D[]{
+						new Point3D(vertexes[0].X, vertexes[0].Y, this.Height),
+						new Point3D(vertexes[1].X, vertexes[1].Y, this.Height),
+						new Point3D(vertexes[2].X, vertexes[2].Y, this.Height)
 					};
-			this.cutter2.Points = new Roi.Point3D[]{
-						new Roi.Point3D(vertexes[0].X, vertexes[0].Y, this.Height),
-						new Roi.Point3D(vertexes[3].X, vertexes[3].Y, this.Height),
-						new Roi.Point3D(vertexes[2].X, vertexes[2].Y, this.Height)
+			this.cutter2.Points = new Point3D[]{
+						new Point3D(vertexes[0].X, vertexes[0].Y, this.Height),
+						new Point3D(vertexes[3].X, vertexes[3].Y, this.Height),
+						new Point3D(vertexes[2].X, vertexes[2].Y, this.Height)
 					};
 
 			this.cutter1.Render();

@@ -17,6 +17,11 @@ namespace MiraTo.M3DApp.Profile.Extend
         ProfileResult SourceProfile { get; }
 
         /// <summary>
+        /// 計測結果の名前。
+        /// </summary>
+        string Name { get; }
+
+        /// <summary>
         /// ポインタが位置するかどうか。
         /// </summary>
         bool Pointed { get; set; }
