@@ -161,9 +161,9 @@ namespace MiraTo.M3DApp.Common.MeasurementResult
 
         private void ApplicationData_Change(object sender, D3ViewerApplicationDataChangedEventArgs e)
         {
-            // This is an equality test, not a flag test, so it reacts only when exactly these two
-            // change flags are set together.
-            if (e.ChangedData == (D3ViewerApplicationChangedData.ClippingChanged | D3ViewerApplicationChangedData.ModelDispPositionChanged))
+            // A change of the XY clipping moves the shown part of the model, so each text is
+            // checked again against the clipping.
+            if (e.ChangedData == D3ViewerApplicationChangedData.XYClippingData)
             {
                 // Rendering is suspended while every text is re-evaluated and resumed in finally,
                 // so a failure still resumes it.
