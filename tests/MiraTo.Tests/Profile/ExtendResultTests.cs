@@ -5,12 +5,16 @@ using System.Xml;
 using MiraTo.D3Viewer.Core;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
+using MiraTo.M3DApp.Common.Csv;
 using MiraTo.M3DApp.Profile;
 using MiraTo.M3DApp.Profile.Extend.Angle;
 using MiraTo.M3DApp.Profile.Extend.Circle;
+using MiraTo.M3DApp.Profile.Extend.Distance;
 using MiraTo.M3DApp.Profile.Extend.Intersection;
 using MiraTo.M3DApp.Profile.Extend;
+using MiraTo.M3DApp.Profile.Extend.AbrasionLoss;
 using MiraTo.M3DApp.Profile.Extend.Line;
+using MiraTo.M3DApp.Profile.Extend.Peak;
 using MiraTo.M3DApp.Profile.Extend.Persister;
 using Xunit;
 
@@ -106,6 +110,57 @@ namespace MiraTo.Tests
 			Assert.True(onCircle[0].IsDepended(circle));
 
 			Assert.Null(ExtendIntersection.Create(circle, new ExtendCircle(1, new PointF(0, 0), profile), profile));
+		}
+
+		[Fact]
+		public void DistanceBetweenTwoPeaksHasItsLegsInTheAxisUnitsAndTheNormalInTheAdjustedUnit()
+		{
+			var profile = Profile(0, 3000, 0, 0, 7000, 0);
+			// Peak positions are chart values: X in μm, Y in nm.
+			var peak1 = new ExtendPeak(new PointF(2, 3000), profile, 1, null);
+			var peak2 = new ExtendPeak(new PointF(8, 7000), profile, 4, null);
+			var distance = new ExtendDistance(peak2, peak1, true, true, true, profile);
+			Assert.Equal(6, distance.HorizontalDistance.Value, 6);
+			Assert.Equal(4000, distance.VerticalDistance.Value, 6);
+			// The normal length is taken in the smaller unit, nm: 6 μm and 4000 nm make sqrt(6000² + 4000²).
+			Assert.Equal(Math.Sqrt(6000.0 * 6000 + 4000.0 * 4000), distance.NormalDistance.Value, 6);
+			Assert.True(distance.IsDepended(peak1));
+		}
+
+		/// <summary>A tip of flanks y = x and y = 20 - x worn down to 7 (6 at its middle); 1 μm per pixel and per height step.</summary>
+		private static ProfileResult WornTip()
+		{
+			var heights = new int[21];
+			for (int x = 0; x <= 20; x++)
+				heights[x] = Math.Min(Math.Min(x, 20 - x), 7);
+			heights[10] = 6;
+			var line = new ProfileLineRoi(new Point(0, 0), new Point(20, 0), false);
+			return new ProfileResult(new ProfileLine(line, 0, 20), new[] { ProfileTests.Section(heights) },
+				new Calibration(1, CalibrationUnit.um), new Calibration(1, CalibrationUnit.um) { UnitDisplayString = new CsvCalibrationUnitDisplayString() },
+				null, true, 80000);
+		}
+
+		[Fact]
+		public void VsiAbrasionLossIsMeasuredFromTheOriginalWidthLineDownToTheWornTip()
+		{
+			// The flanks in either order; the original width 4 lies where the unworn tip was 4 wide, at height 8.
+			var loss = new ExtendVsiAbrasionLoss(WornTip(), new LinearFunction(-1, 20), new LinearFunction(1, 0), 4);
+			Assert.Equal(1, loss.AbrasionLoss1.Value, 6);       // at the left end, x 8
+			Assert.Equal(2, loss.AbrasionLoss2.Value, 6);       // at the middle, x 10
+			Assert.Equal(1, loss.AbrasionLoss3.Value, 6);       // at the right end, x 12
+			Assert.Equal(4 / 3.0, loss.AbrasionLossAverage.Value, 6);
+			Assert.Equal(6, loss.Abrasion.Value, 6);            // the worn flat from x 7 to 13
+			Assert.Equal(4, loss.OriginAbrasion.Value, 6);
+		}
+
+		[Theory]
+		[InlineData(1, 2, 4)]      // both flanks rising
+		[InlineData(0, -1, 4)]     // a level line
+		[InlineData(1, -1, 0)]     // no original width
+		[InlineData(1, -1, 4, 30)] // the falling flank lies above the whole profile
+		public void VsiAbrasionLossRejectsLinesOrWidthsThatMakeNoWornTip(double slope1, double slope2, double width, double intercept2 = 20)
+		{
+			Assert.Throws<ArgumentException>(() => new ExtendVsiAbrasionLoss(WornTip(), new LinearFunction(slope1, 0), new LinearFunction(slope2, intercept2), width));
 		}
 
 		[Fact]
