@@ -16,6 +16,7 @@ using MiraTo.M3DApp.Profile.Extend.AbrasionLoss;
 using MiraTo.M3DApp.Profile.Extend.Line;
 using MiraTo.M3DApp.Profile.Extend.Peak;
 using MiraTo.M3DApp.Profile.Extend.Persister;
+using MiraTo.M3DApp.Profile.Extend.Serration;
 using Xunit;
 
 namespace MiraTo.Tests
@@ -161,6 +162,33 @@ namespace MiraTo.Tests
 		public void VsiAbrasionLossRejectsLinesOrWidthsThatMakeNoWornTip(double slope1, double slope2, double width, double intercept2 = 20)
 		{
 			Assert.Throws<ArgumentException>(() => new ExtendVsiAbrasionLoss(WornTip(), new LinearFunction(slope1, 0), new LinearFunction(slope2, intercept2), width));
+		}
+
+		[Fact]
+		public void SerrationTakesWidthAndDepthsBelowTheBaseHeightBetweenTheCursors()
+		{
+			var profile = Profile(100, 40, 30, 60, 20, 50, 100);
+			// Samples 1..5 at or below 50 nm: 40, 30, 20 and 50 (60 stands above and is left out).
+			var serration = new ExtendSerration(5, 1, 50, profile);
+			Assert.Equal(8, serration.Width.Value, 9);
+			Assert.Equal(0, serration.DepthMin.Value, 9);
+			Assert.Equal(30, serration.DepthMax.Value, 9);
+			Assert.Equal(15, serration.DepthAvg.Value, 9);
+
+			// Cursors past the profile are held to its ends.
+			Assert.Equal(12, new ExtendSerration(-3, 20, 50, profile).Width.Value, 9);
+		}
+
+		[Theory]
+		[InlineData(3, 3, 50, false)]   // both cursors on one sample
+		[InlineData(1, 5, 10, true)]    // nothing between them lies at or below the base
+		public void SerrationWithoutARangeOrWithoutASampleBelowTheBaseHasNoDepths(int cursor1, int cursor2, int baseHeight, bool hasWidth)
+		{
+			var serration = new ExtendSerration(cursor1, cursor2, baseHeight, Profile(100, 40, 30, 60, 20, 50, 100));
+			Assert.Equal(hasWidth, !serration.Width.IsEmpty);
+			Assert.True(serration.DepthMin.IsEmpty);
+			Assert.True(serration.DepthMax.IsEmpty);
+			Assert.True(serration.DepthAvg.IsEmpty);
 		}
 
 		[Fact]
