@@ -230,7 +230,7 @@ namespace MiraTo.M3DApp.SimpleProfile {
             _setting.SimpleProfileDisplay_D3ProfileMarkSize = this.D3ProfileMarkSize;
 
             _setting.SimpleProfileDisplay_D2ProfileLineWidth = this.D2ProfileLineWidth;
-            // D2ProfileLineColor is not written here, although Reload and Copy both read it.
+            _setting.SimpleProfileDisplay_D2ProfileLineColor = this.D2ProfileLineColor;
             _setting.SimpleProfileDisplay_D2ProfileSelectedLineColor = this.D2ProfileSelectedLineColor;
             _setting.SimpleProfileDisplay_ProfileLineVisible = this.ProfileLineVisible;
 

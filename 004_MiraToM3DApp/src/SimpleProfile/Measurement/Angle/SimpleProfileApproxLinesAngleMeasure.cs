@@ -321,8 +321,7 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.Angle
                     if (step == Points - 1)
                     {
                         var workX = Calibration.Convert(e.Mouse.XValue, e.Mouse.XUnit, CalibrationUnit.Microns);
-                        // The Y value is converted using the X unit, as the code stands.
-                        var workY = Calibration.Convert(e.Mouse.YValue, e.Mouse.XUnit, CalibrationUnit.Microns);
+                        var workY = Calibration.Convert(e.Mouse.YValue, e.Mouse.YUnit, CalibrationUnit.Microns);
 
                         var line1Section = new SimpleProfileHorizontalSection(editors[0].Figure, editors[1].Figure);
                         var line2Section = new SimpleProfileHorizontalSection(editors[2].Figure, figure);
