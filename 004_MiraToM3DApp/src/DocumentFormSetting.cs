@@ -11,7 +11,7 @@ namespace MiraTo.M3DApp
         /// <summary>
         /// ドキュメント表示モードを取得、設定します。
         /// </summary>
-        public D3DocumentFormMode D3DocumentFormMode { get; set; } = D3DocumentFormMode.Right3D;
+        public D3DocumentFormMode D3DocumentFormMode { get; set; } = D3DocumentFormMode.ShowD3D2;
 
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace MiraTo.M3DApp
         public void Reload(SettingsWrapper _setting)
         {
             // Zero or negative stored values keep the current mode, so an unset store leaves the
-            // Right3D default.
+            // ShowD3D2 default.
             if (0 < _setting.D3DocumentFormMode)
             {
                 this.D3DocumentFormMode = (D3DocumentFormMode)_setting.D3DocumentFormMode;

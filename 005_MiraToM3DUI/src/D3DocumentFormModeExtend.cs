@@ -28,5 +28,13 @@ namespace MiraTo.M3DUI
         {
             return (mode & D3DocumentFormMode.ShowD3D2) == D3DocumentFormMode.ShowD3D2;
         }
+
+        /// <summary>
+        /// True when the mode shows the 2D viewer alone (ShowD2).
+        /// </summary>
+        public static bool IsShowD2Only(this D3DocumentFormMode mode)
+        {
+            return (mode & D3DocumentFormMode.ShowD3D2) == D3DocumentFormMode.ShowD2;
+        }
     }
 }

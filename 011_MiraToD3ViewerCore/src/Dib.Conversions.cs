@@ -129,6 +129,33 @@ namespace MiraTo.D3Viewer.Core
 		/// <summary>
 		/// 画像を RGBA (1 画素 4 バイト、赤・緑・青・透明度の順) の画像にします。テクスチャに転送する形です。
 		/// </summary>
+		/// <summary>画像から RGB24 の Dib を作ります (GetBitmap の逆)。</summary>
+		public static unsafe Dib FromImage(Bitmap image)
+		{
+			Dib dib = new Dib(image.Size, ImageTypes.RGB24);
+			BitmapData data = image.LockBits(new Rectangle(Point.Empty, image.Size), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+			try
+			{
+				sbyte* bits = (sbyte*)dib.m_pDibBits.ToPointer();
+				for (int y = 0; y < image.Height; y++)
+				{
+					byte* line = (byte*)data.Scan0 + (long)y * data.Stride;
+					for (int x = 0; x < image.Width; x++)
+					{
+						for (int plane = 0; plane < 3; plane++)
+						{
+							dib.PokePixel(bits, x, y, plane, line[x * 3 + 2 - plane]);
+						}
+					}
+				}
+			}
+			finally
+			{
+				image.UnlockBits(data);
+			}
+			return dib;
+		}
+
 		public static unsafe Dib FromImageToRgba32(Bitmap image)
 		{
 			Dib dib = new Dib(image.Size, ImageTypes.RGBA32);

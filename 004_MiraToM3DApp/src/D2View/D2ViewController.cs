@@ -129,7 +129,7 @@ namespace MiraTo.M3DApp.D2View
             // Texture mode is offered if the data supports either texture or default display.
             this.commands.ModeCommand.SetEnabled(
                 D2DispModeIndex.Texture,
-                data.ApplicationData.IsValidD2DispMode(DisplayMethods.Texture) || data.ApplicationData.IsValidD2DispMode(DisplayMethods.Default));
+                data.ApplicationData.IsValidD2DispMode(DisplayMethods.Texture) || data.ApplicationData.IsValidD2DispMode(DisplayMethods.Brightness));
 
             // update disp mode
             this.UpdateDispModeCommand();

@@ -217,7 +217,7 @@ namespace MiraTo.M3DApp.D3View
                     D3ViewerData data = document.Data;
                     // The texture mode is offered only if the data supports a texture or a
                     // single-colour display.
-                    bool enableD3DispMode = data.ApplicationData.IsValidD3DispMode(DisplayMethods.Texture) || data.ApplicationData.IsValidD3DispMode(DisplayMethods.MonoColor);
+                    bool enableD3DispMode = data.ApplicationData.IsValidD3DispMode(DisplayMethods.Texture) || data.ApplicationData.IsValidD3DispMode(DisplayMethods.Brightness);
                     commands.ModeCommand.SetEnabled(D3DispModeIndex.Texture, enableD3DispMode);
                     UpdateDispModeCommand();
                     if (documentForm.AsForm is DocumentFormDoubleView)
@@ -380,9 +380,9 @@ namespace MiraTo.M3DApp.D3View
 
                 // The corner at x 0 and y at the last image row is projected at both ends of the Z
                 // band. The band is the full 0..65535 span unless Z clipping narrows it.
-                var _registedPointMaxZ = r.ModelZRangeToD3(new MiraTo.D2Model.Roi.Point3(0, imageHeight - 1, min));
+                var _registedPointMaxZ = r.ModelZRangeToD3(new Point3(0, imageHeight - 1, min));
                 var _registedD2PointMaxZ = r.GetD2Position(_registedPointMaxZ);
-                var _registedPointMinZ = r.ModelZRangeToD3(new MiraTo.D2Model.Roi.Point3(0, imageHeight - 1, max));
+                var _registedPointMinZ = r.ModelZRangeToD3(new Point3(0, imageHeight - 1, max));
 
                 // If, at the trial ratio, the projected screen distance between the min and max Z
                 // of one corner point is taller than the control, the Z axis would not fit on
@@ -853,7 +853,7 @@ namespace MiraTo.M3DApp.D3View
                     windowController.Palettes.SetHeightPseudoColor(document.Data.ApplicationData.PseudoColor, document.Data.ApplicationData.PseudoPalette);
                     break;
                 // ライティングカラー
-                case D3ViewerApplicationChangedData.LightingColor:
+                case D3ViewerApplicationChangedData.LightData:
                     documentForm.Render();
                     break;
             } // switch (e.ChangedData)

@@ -18,18 +18,18 @@ namespace MiraTo.M3DApp.D3View
         {
             D3ViewerData data = document.Data;
             //0～10：輝度表示
-            if (colorIndex != PseudoColorIndex.FALSE)
+            if (colorIndex != PseudoColorIndex.White)
             {
                 string argName = colorIndex.ToString();
                 PseudoColors newPseudoColor =
                     (PseudoColors)Enum.Parse(typeof(PseudoColors), argName);
                 data.ApplicationData.PseudoColor = newPseudoColor;
             }
-            else//FALSE：プロファイル表示
+            else//White：プロファイル表示
             {
                 // Profile display uses a single white palette entry.
                 data.ApplicationData.PseudoPalette = new System.Drawing.Color[] { System.Drawing.Color.White };
-                data.ApplicationData.PseudoColor = PseudoColors.PROFILE;
+                data.ApplicationData.PseudoColor = PseudoColors.User;
             }
         }
 
@@ -37,10 +37,10 @@ namespace MiraTo.M3DApp.D3View
         public static PseudoColorIndex ConvertToPseudoColorIndex(D3MeasurementDocument document)
         {
             PseudoColors pColor = document.Data.ApplicationData.PseudoColor;
-            if (pColor == PseudoColors.PROFILE)
-                return PseudoColorIndex.FALSE;
+            if (pColor == PseudoColors.User)
+                return PseudoColorIndex.White;
             string argName = pColor.ToString();
-            // PseudoColors names other than PROFILE must exist in PseudoColorIndex, or Enum.Parse
+            // PseudoColors names other than User must exist in PseudoColorIndex, or Enum.Parse
             // throws.
             return (PseudoColorIndex)Enum.Parse(typeof(PseudoColorIndex), argName);
         }

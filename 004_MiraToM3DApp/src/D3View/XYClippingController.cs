@@ -183,10 +183,8 @@ namespace MiraTo.M3DApp.D3View
 
         void ApplicationData_Change(object sender, D3ViewerApplicationDataChangedEventArgs e)
         {
-            // The comparison is for exact equality with this combined flag set, not a test of any
-            // single bit.
-            if (e.ChangedData == (D3ViewerApplicationChangedData.ClippingX
-                | D3ViewerApplicationChangedData.ClippingY | D3ViewerApplicationChangedData.RebuildingData))
+            // The viewer data reports an XY clipping change as XYClippingData.
+            if (e.ChangedData == D3ViewerApplicationChangedData.XYClippingData)
             {
                 this.Update();
             }

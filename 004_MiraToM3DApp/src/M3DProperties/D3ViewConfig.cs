@@ -69,7 +69,7 @@ namespace MiraTo.M3DApp.M3DProperties
 			/// <summary>
 			/// 軸目盛文字フォント
 			/// </summary>
-			public readonly static Font AxesScaleFont = new Font(M3D.ApplicationFontName, 11);
+			public readonly static Font AxesScaleFont = new Font(M3DUIControlFont.DefaultFont.Name, 11);
 			/// <summary>
 			/// カラーガイドスタイル
 			/// </summary>

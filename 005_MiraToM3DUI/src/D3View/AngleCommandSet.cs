@@ -13,7 +13,7 @@ namespace MiraTo.M3DUI.D3View
 		private readonly DecimalValuedCommandComponent angleYCommand;
 		private readonly DecimalValuedCommandComponent angleZCommand;
 		private readonly DecimalValuedCommandComponent zoomCommand;
-		private readonly IndexedCommandComponent angleZoomSelectCommand;
+		private readonly ListSelectedCommandComponent angleZoomSelectCommand;
 		private readonly CheckedCommandComponent rotationAxisFixedCommand;
 		private readonly CommandComponent registrationCommand;
 
@@ -27,7 +27,7 @@ namespace MiraTo.M3DUI.D3View
 			angleYCommand = new DecimalValuedCommandComponent();
 			angleZCommand = new DecimalValuedCommandComponent();
 			zoomCommand = new DecimalValuedCommandComponent();
-			angleZoomSelectCommand = new IndexedCommandComponent();
+			angleZoomSelectCommand = new ListSelectedCommandComponent();
 			rotationAxisFixedCommand = new CheckedCommandComponent();
 			registrationCommand = new CommandComponent();
 		}
@@ -67,7 +67,7 @@ namespace MiraTo.M3DUI.D3View
 		public DecimalValuedCommandComponent AngleYCommand => angleYCommand;
 		public DecimalValuedCommandComponent AngleZCommand => angleZCommand;
 		public DecimalValuedCommandComponent ZoomCommand => zoomCommand;
-		public IndexedCommandComponent AngleZoomSelectCommand => angleZoomSelectCommand;
+		public ListSelectedCommandComponent AngleZoomSelectCommand => angleZoomSelectCommand;
 		public CheckedCommandComponent RotationAxisFixedCommand => rotationAxisFixedCommand;
 		public CommandComponent RegistrationCommand => registrationCommand;
 	}

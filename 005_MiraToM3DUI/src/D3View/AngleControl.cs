@@ -3,7 +3,7 @@ using System.Windows.Forms;
 namespace MiraTo.M3DUI.D3View
 {
     /// <summary>
-    /// 3D表示の角度のパレット：X/Y/Z軸回りの角度とズーム、マウス操作の対象（角度／ズーム）、
+    /// 3D表示の角度のパレット：X/Y/Z軸回りの角度とズーム、登録した角度/ズームの選択、
     /// 角度固定、回転軸固定、角度の登録
     /// </summary>
     public class AngleControl : UserControl, IAngleControl, IControlPalette
@@ -12,8 +12,7 @@ namespace MiraTo.M3DUI.D3View
         private readonly CustomControls.CustomNumericUpDown nudAngleY;
         private readonly CustomControls.CustomNumericUpDown nudAngleZ;
         private readonly CustomControls.CustomNumericUpDown nudZoom;
-        private readonly RadioButton radAngle;
-        private readonly RadioButton radZoom;
+        private readonly CustomControls.CustomComboBox cmbAngleZoom;
         private readonly CheckBox chkFixed;
         private readonly CheckBox chkRotationAxisFixed;
         private readonly Button btnRegistration;
@@ -25,8 +24,7 @@ namespace MiraTo.M3DUI.D3View
             this.nudAngleY = PaletteLayout.Number(-360, 360, 1);
             this.nudAngleZ = PaletteLayout.Number(-360, 360, 1);
             this.nudZoom = PaletteLayout.Number(0, 100000, 2);
-            this.radAngle = PaletteLayout.RadioButton("Angle");
-            this.radZoom = PaletteLayout.RadioButton("Zoom");
+            this.cmbAngleZoom = new CustomControls.CustomComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 120 };
             this.chkFixed = PaletteLayout.CheckBox("Fix angle");
             this.chkRotationAxisFixed = PaletteLayout.CheckBox("Fix rotation axis");
             this.btnRegistration = PaletteLayout.Button("Register");
@@ -34,7 +32,7 @@ namespace MiraTo.M3DUI.D3View
             PaletteLayout.Row(column, "Y", this.nudAngleY);
             PaletteLayout.Row(column, "Z", this.nudAngleZ);
             PaletteLayout.Row(column, "Zoom", this.nudZoom);
-            PaletteLayout.Row(column, null, this.radAngle, this.radZoom);
+            PaletteLayout.Row(column, null, this.cmbAngleZoom);
             PaletteLayout.Row(column, null, this.chkFixed, this.chkRotationAxisFixed);
             PaletteLayout.Row(column, null, this.btnRegistration);
         }
@@ -45,8 +43,8 @@ namespace MiraTo.M3DUI.D3View
             _commands.AngleYCommand.Add(this.nudAngleY);
             _commands.AngleZCommand.Add(this.nudAngleZ);
             _commands.ZoomCommand.Add(this.nudZoom);
-            // Index 0 is the angle, 1 the zoom.
-            _commands.AngleZoomSelectCommand.AddControl(new RadioButton[] { this.radAngle, this.radZoom });
+            // The drop-down lists the registered angle/zoom presets.
+            _commands.AngleZoomSelectCommand.AddControl(this.cmbAngleZoom);
             _commands.FixedCommand.Add(this.chkFixed);
             _commands.RotationAxisFixedCommand.Add(this.chkRotationAxisFixed);
             _commands.RegistrationCommand.Add(this.btnRegistration);

@@ -26,6 +26,15 @@ namespace MiraTo.M3DApp.Common.FileIO
                 BasePixelSize = fileLoadSetting.CsvFileBasePixelSize,
             };
         }
+
+        /// <summary>
+        /// CSV files are read in two stages (the conditions need the file's data), so the
+        /// one-stage parameter carries only the image sizes, as for BIN files.
+        /// </summary>
+        public IFileLoadParameter CreateFileLoadParameter(IFileLoadSetting fileLoadSetting, ApplicationSetting appSetting, Size d2ImageSize, int d3TextureImageSize)
+        {
+            return new FileLoadParameterFactory().CreateFileLoadParameter(fileLoadSetting, appSetting, d2ImageSize, d3TextureImageSize);
+        }
         
         /// <summary>
         /// Asks the user for CSV load conditions and returns null when the dialog is cancelled; any

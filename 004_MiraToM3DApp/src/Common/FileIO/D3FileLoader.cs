@@ -35,19 +35,39 @@ namespace MiraTo.M3DApp.Common.FileIO
         static IFileLoadParameterFactoryCreator parameterFactoryCreator = new FileLoadParameterFactoryCreator();
 
         /// <summary>
-        /// ファイルを読み込む: the load parameter comes from the factory the creator picks for the
-        /// file type, the reader from the file type. Null when no parameter is made (a cancelled
-        /// setting) or the reader gives no data.
+        /// ファイルを読み込む: the factory the creator picks for the file type gives the load
+        /// parameters. A reader that loads file data first (CSV, BIN, ZRP) is driven in two stages,
+        /// so the conditions can be asked with the file's data at hand; other readers load at once.
+        /// Null when a condition is cancelled (no parameter) or the reader gives no data.
         /// </summary>
         public static D3ViewerData Load(string fileName, ApplicationSetting appSetting, Size d2ImageSize, int d3TextureImageSize)
         {
+            IFileLoadSetting fileLoadSetting = AppProperties.M3DConfig.FileLoadSetting;
             IFileLoadParameterFactory factory = parameterFactoryCreator.Create(fileName);
-            IFileLoadParameter parameter = factory.CreateFileLoadParameter(AppProperties.M3DConfig.FileLoadSetting, appSetting, d2ImageSize, d3TextureImageSize);
+            IFilePersister persister = FilePersisterFactory.GetInstance(fileName);
+
+            ID3FileDataPersister fileDataPersister = persister as ID3FileDataPersister;
+            if (fileDataPersister != null)
+            {
+                ID3FileData fileData = fileDataPersister.LoadD3FileData(fileName, factory.CreateD3FileDataLoadParameter(fileLoadSetting));
+                if (fileData == null)
+                {
+                    return null;
+                }
+                ID3ViewerDataCreateParameter createParameter = factory.CreateD3ViewerDataCreateParameter(fileData, fileLoadSetting, appSetting, d2ImageSize, d3TextureImageSize);
+                if (createParameter == null)
+                {
+                    return null;
+                }
+                return fileData.CreateD3ViewerData(createParameter);
+            }
+
+            IFileLoadParameter parameter = factory.CreateFileLoadParameter(fileLoadSetting, appSetting, d2ImageSize, d3TextureImageSize);
             if (parameter == null)
             {
                 return null;
             }
-            return FilePersisterFactory.GetInstance(fileName).Load(fileName, parameter);
+            return persister.Load(fileName, parameter);
         }
     }
 }

@@ -108,7 +108,7 @@ namespace MiraTo.M3DApp.D3View.OperationDevice.D3connexion
 			}
 
 			D3D.D3xMouseEventTypes e1 = e.EventType;
-			if (e1 == D3D.D3xMouseEventTypes.Button)
+			if (e1 == D3D.D3xMouseEventTypes.ButtonPresse)
 			{
 				if (e.ButtonData.Number >= 13 && e.ButtonData.Number <= 16)
 				{
