@@ -58,7 +58,7 @@ namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
             {
                 // In Degree mode the value is shown as decimal degrees. Any other display type
                 // gives a degrees/minutes/seconds string.
-                if (setting.ExtendProfile.AngleDisplayType == ExtendProfileAngleDisplayType.Degree)
+                if (setting.ExtendProfile.AngleDisplayType == ValueDisplayType.Degree)
                 {
                     return ExtendProfileUtility.GetAngleMeasurementListString(extendAngle.Angle);
                 }
