@@ -17,7 +17,7 @@ namespace MiraTo.M3DApp.Common.DataPersister
         /// </summary>
         private int lineSize;
         private Size imageSize;
-        private ImageTypes imageType = ImageTypes.None;
+        private ImageTypes imageType = ImageTypes.NotImage;
         private string exportFile = null;
 
         public void Dispose()

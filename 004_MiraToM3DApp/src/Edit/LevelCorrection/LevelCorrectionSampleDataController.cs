@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using MiraTo.D3Measurement;
 using MiraTo.D3Viewer.Core;
 using MiraTo.D3Viewer.Core.Utility;
-using MiraTo.M3DApp.Add;
 using MiraTo.M3DApp.Common.Utility;
 using MiraTo.M3DApp.D3View;
 using MiraTo.M3DUI;
@@ -562,7 +561,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
 				using( ID3PreviewForm prevForm = previewFormFactory.Create() )
 				{
 					Point[] orgPt = null;
-					if( commandController.BaseAreaMethod == LevelCorrectionBaseAreaMethod.RegionAppointment ) orgPt = EditingPointToOriginal( operation.Points );
+					if( commandController.BaseAreaMethod == LevelCorrectionBaseAreaMethod.Points3 ) orgPt = EditingPointToOriginal( operation.Points );
 
 					double edtRatio;
 					DisplayMethods edtDispMode;
