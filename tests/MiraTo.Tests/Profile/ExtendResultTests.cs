@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Xml;
+using MiraTo.D2Model;
 using MiraTo.D3Viewer.Core;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
@@ -9,6 +10,7 @@ using MiraTo.M3DApp.Common.Csv;
 using MiraTo.M3DApp.Profile;
 using MiraTo.M3DApp.Profile.Extend.Angle;
 using MiraTo.M3DApp.Profile.Extend.Circle;
+using MiraTo.M3DApp.Profile.Extend.Depth;
 using MiraTo.M3DApp.Profile.Extend.Distance;
 using MiraTo.M3DApp.Profile.Extend.Intersection;
 using MiraTo.M3DApp.Profile.Extend;
@@ -189,6 +191,19 @@ namespace MiraTo.Tests
 			Assert.True(serration.DepthMin.IsEmpty);
 			Assert.True(serration.DepthMax.IsEmpty);
 			Assert.True(serration.DepthAvg.IsEmpty);
+		}
+
+		[Theory]
+		[InlineData(-5, "2000:-5000;8000:1000;14000:-5000")]   // centre below the profile: the upper arc is the base
+		[InlineData(5, "2000:5000;8000:-1000;14000:5000")]     // centre above it: the lower arc
+		public void DepthsAgainstABaseCircleInAnotherUnitAreTakenOnTheArcFacingTheProfile(double centerY, string expected)
+		{
+			// A level profile at 0 nm over 0..16 μm and a circle of radius 6 μm around (8, centerY) μm, converted
+			// to nm for the measurement: the arc facing the profile reaches 1 μm past it at x 8 μm and lies 5 μm
+			// off it at its ends. Each region between crossings gives its deepest point (x and depth in nm),
+			// dips of the profile below the base positive, bulges above it negative.
+			var depths = new ExtendDepthCircle(6, new PointD(8, centerY), CalibrationUnit.um).MeasureDepth(Profile(0, 0, 0, 0, 0, 0, 0, 0, 0));
+			Assert.Equal(expected, string.Join(";", Array.ConvertAll(depths, d => Math.Round(d.MeasurementPosX) + ":" + Math.Round(d.Depth.Value))));
 		}
 
 		[Fact]

@@ -55,11 +55,11 @@ namespace MiraTo.M3DApp.Profile.Extend.Depth
 				data.ConvertUnit( desUnit, desUnit );
 			}
 
-			List<double> xList = this.GetMeasureX( sectionData );
+			List<double> xList = data.GetMeasureX( sectionData );
 			xList.Sort();
 			double[] xArray2 = xList.ToArray();
 
-			this.BeginMeasurement( sectionData );  //データが変更されたり計測に使うデータの特定範囲が変更されても最初に与えた計測断面データとサイズが同じなら影響は受けない
+			data.BeginMeasurement( sectionData );  //データが変更されたり計測に使うデータの特定範囲が変更されても最初に与えた計測断面データとサイズが同じなら影響は受けない
 			try {
 				ExtendDepthSectionData measSectionData = new ExtendDepthSectionData( sectionData ); //一応コピー 上記理由により最初に作れば作り直さなくて良い(たぶん)
 				DepthMeasurementValue[] minus = MeasureDepth( measSectionData, data, xArray2 );
@@ -79,7 +79,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Depth
 				return sortList.ToArray();
 			}
 			finally {
-				this.EndMeasurement();
+				data.EndMeasurement();
 			}
 		}
 
