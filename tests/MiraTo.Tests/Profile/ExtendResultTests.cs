@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Xml;
 using MiraTo.D2Model;
 using MiraTo.D3Viewer.Core;
@@ -18,7 +19,9 @@ using MiraTo.M3DApp.Profile.Extend.AbrasionLoss;
 using MiraTo.M3DApp.Profile.Extend.Line;
 using MiraTo.M3DApp.Profile.Extend.Peak;
 using MiraTo.M3DApp.Profile.Extend.Persister;
+using MiraTo.M3DApp.Profile.Extend.Component;
 using MiraTo.M3DApp.Profile.Extend.Serration;
+using MiraTo.M3DApp.Profile.Extend.SyteVex.Comparison;
 using Xunit;
 
 namespace MiraTo.Tests
@@ -204,6 +207,42 @@ namespace MiraTo.Tests
 			// dips of the profile below the base positive, bulges above it negative.
 			var depths = new ExtendDepthCircle(6, new PointD(8, centerY), CalibrationUnit.um).MeasureDepth(Profile(0, 0, 0, 0, 0, 0, 0, 0, 0));
 			Assert.Equal(expected, string.Join(";", Array.ConvertAll(depths, d => Math.Round(d.MeasurementPosX) + ":" + Math.Round(d.Depth.Value))));
+		}
+
+		[Fact]
+		public void ComparisonBasisProfilesAreStoredOnePerFileReadBackAndDeleted()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "p4ext-basis-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				var list = new ExtendSyteVexComparisonSectionDataList(new ExtendSyteVexComparisonSectionDataPersister(folder));
+				Assert.Equal(0, list.Count);
+				ExtendDepthSectionData Section(double y) =>
+					new ExtendDepthSectionData(new ExtendSectionData(new[] { 0.0, 1.5, 3.0 }, new[] { y, -0.25, 2 * y }, CalibrationUnit.um, CalibrationUnit.nm));
+				list.Add(new ExtendSyteVexComparisonSectionData(null, "Part", Section(7)));
+				list.Add(new ExtendSyteVexComparisonSectionData(null, "Part(1)", Section(9)));
+				Assert.Equal(2, Directory.GetFiles(folder, "*.bsd").Length);
+				// A file that does not parse is passed over.
+				File.WriteAllText(Path.Combine(folder, "broken.bsd"), "Broken\nMicroFurlong\n");
+
+				var reloaded = new ExtendSyteVexComparisonSectionDataList(new ExtendSyteVexComparisonSectionDataPersister(folder));
+				Assert.Equal(2, reloaded.Count);
+				var part = reloaded.GetData("Part").SectionData;
+				Assert.Equal(CalibrationUnit.um, part.XUnit);
+				Assert.Equal(CalibrationUnit.nm, part.YUnit);
+				Assert.Equal(new[] { 0.0, 1.5, 3.0 }, part.SectionData.XValues);
+				Assert.Equal(new[] { 7.0, -0.25, 14.0 }, part.SectionData.YValues);
+
+				reloaded.RemoveAt("Part");
+				Assert.False(reloaded.ContainsName("Part"));
+				Assert.Equal(2, Directory.GetFiles(folder, "*.bsd").Length);   // Part(1) and the broken one
+				Assert.Equal("Part(1)", Assert.Single(new ExtendSyteVexComparisonSectionDataPersister(folder).LoadAll()).Name);
+			}
+			finally
+			{
+				if (Directory.Exists(folder))
+					Directory.Delete(folder, true);
+			}
 		}
 
 		[Fact]
