@@ -108,9 +108,9 @@ namespace MiraTo.M3DApp.Edit.OptoCombFilter
 				p.BoundaryBottom = heightData.DataMinValue;
 			}
 
-			// Any filter type other than All is passed on as SaltAndPepper.
-			p.FilterType = settings.InvalidValueRemovalFilterType == OptoCombInvalidValueRemovalFilterType.All ?
-				OptoCombInvalidValueRemovalFilter.FilterType.All : OptoCombInvalidValueRemovalFilter.FilterType.SaltAndPepper;
+			// Any filter type other than Mean is passed on as Median.
+			p.FilterType = settings.InvalidValueRemovalFilterType == OptoCombInvalidValueRemovalFilterType.Mean ?
+				OptoCombInvalidValueRemovalFilter.FilterType.Mean : OptoCombInvalidValueRemovalFilter.FilterType.Median;
 			p.RemoveAll = settings.InvalidValueRemovalAll;
 
 			return p;
