@@ -192,5 +192,67 @@ namespace MiraTo.Tests
 				Assert.InRange(result[35], (withRoi ? 40f : 0f) - 0.01f, (withRoi ? 40f : 0f) + 0.01f);
 			}
 		}
+
+		// A BIN data set of 4 x 2 (heights 0..13) with the given pitches and no log.
+		private static D3ViewerData BinData(float xPitch, float yPitch)
+		{
+			var size = new Size(4, 2);
+			var values = new float[8];
+			for (int i = 0; i < 8; i++)
+				values[i] = 10 * (i / 4) + i % 4;
+			var data = new D3ViewerData(size);
+			data.ModelData.HeightData = Heights(values, size);
+			data.FormatDependentData = new BinFormatDependentData { XCalibration = xPitch, YCalibration = yPitch };
+			return data;
+		}
+
+		[Fact]
+		public void GaussianControllerScalesSigmaYByThePitchesAndBoundsByTheData()
+		{
+			using (D3ViewerData data = BinData(1.5f, 3f))
+			using (var form = new M3DUI.Edit.OptoComb.OptoCombFilterForm())
+			{
+				var commands = form.Commands.GausianCommand;
+				var controller = new OptoCombGaussianFilerController(data, new OptoCombFilterSettings { GaussianSigmaX = 2 }, commands);
+				OptoCombFilterEventArgs args = null;
+				controller.DoFilter += (sender, e) => args = e;
+				commands.ExecuteCommand.PerformClick();
+
+				Assert.IsType<OptoCombGaussianFilter>(args.Filter);
+				var parameter = (OptoCombGaussianFilter.Parameter)args.FilterParameter;
+				Assert.Equal(2f, parameter.SigmaX);
+				Assert.Equal(1f, parameter.SigmaY);
+				Assert.Equal(13f, parameter.BoundaryTop);
+				Assert.Equal(0f, parameter.BoundaryBottom);
+			}
+		}
+
+		[Theory]
+		[InlineData(false, M3DUI.Edit.OptoComb.OptoCombFilterSize.Size5x5, 2f, 3)]
+		[InlineData(true, M3DUI.Edit.OptoComb.OptoCombFilterSize.Size3x3, 4f, 1)]
+		public void InvalidValueRemovalControllerTurnsTheDialogIntoKernelsOfTheSameLength(bool median, M3DUI.Edit.OptoComb.OptoCombFilterSize size, float yPitch, int expectedKy)
+		{
+			using (D3ViewerData data = BinData(1f, yPitch))
+			using (var form = new M3DUI.Edit.OptoComb.OptoCombFilterForm())
+			{
+				var commands = form.Commands.InvalidValueRemovalCommand;
+				var settings = new OptoCombFilterSettings
+				{
+					InvalidValueRemovalFilterType = median ? M3DUI.Edit.OptoComb.OptoCombInvalidValueRemovalFilterType.Median : M3DUI.Edit.OptoComb.OptoCombInvalidValueRemovalFilterType.Mean,
+					InvalidValueRemovalFilterSize = size,
+					InvalidValueRemovalAll = median,
+				};
+				var controller = new OptoCombInvalidValueRemovalFilterController(data, settings, commands);
+				OptoCombFilterEventArgs args = null;
+				controller.DoFilter += (sender, e) => args = e;
+				commands.ExecuteCommand.PerformClick();
+
+				var parameter = (OptoCombInvalidValueRemovalFilter.Parameter)args.FilterParameter;
+				Assert.Equal(median ? OptoCombInvalidValueRemovalFilter.FilterType.Median : OptoCombInvalidValueRemovalFilter.FilterType.Mean, parameter.FilterType);
+				Assert.Equal(median, parameter.RemoveAll);
+				Assert.Equal(size == M3DUI.Edit.OptoComb.OptoCombFilterSize.Size5x5 ? 5 : 3, parameter.Kx);
+				Assert.Equal(expectedKy, parameter.Ky);
+			}
+		}
 	}
 }
