@@ -1,4 +1,6 @@
 using System.Drawing;
+using MiraTo.D3Measurement;
+using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp.Edit.NoiseCut;
 using Xunit;
 
@@ -141,6 +143,42 @@ namespace MiraTo.Tests
 				Assert.True(executor.Execute(data, parameter));
 				Assert.Equal(1000, data.GetHeight(1, 1));
 				Assert.Equal(3000, data.GetHeight(2, 2));
+			}
+		}
+
+		[Fact]
+		public void TheDialogKeepsTheLowerPlaneAtOrBelowTheUpperOne()
+		{
+			using (var data = new D3ViewerData(new Size(4, 4)))
+			using (var form = new M3DUI.Edit.NoiseCutForm(new D3ViewerControl()))
+			using (var upper = new MiraTo.M3DApp.Common.ViewerModel.D3Cutter(form.D3Control.Renderer, data))
+			using (var lower = new MiraTo.M3DApp.Common.ViewerModel.D3Cutter(form.D3Control.Renderer, data))
+			{
+				var calibration = new Calibration(0.01, CalibrationUnit.um);
+				new NoiseCutInitializer(false).InitializeForm(form, data, calibration);
+				var commands = form.CommandSet;
+				using (var ui = new NoiseCutUIController(commands, form.ThresholdSlider, upper, lower, calibration, 2))
+				{
+					// Nothing is cut at first: the planes sit at the ends of the height range.
+					Assert.Equal(65535, upper.Height);
+					Assert.Equal(HeightData.MinValue, lower.Height);
+
+					commands.LowerParamControl.ValueCommand.Value = 1000;
+					Assert.Equal(1000, lower.Height);
+					Assert.Equal(1000, form.ThresholdSlider.Lower);
+
+					// An upper height below the lower one stops at the lower one.
+					commands.UpperParamControl.ValueCommand.Value = 500;
+					Assert.Equal(1000, upper.Height);
+					Assert.Equal(1000, form.ThresholdSlider.Upper);
+
+					var parameter = new NoiseCutParameter();
+					ui.SetValueToSettings(parameter);
+					Assert.Equal(M3DUI.Edit.NoiseCutTarget.Outer, parameter.Target);
+					Assert.Equal(1000, parameter.UpperCutHeight);
+					Assert.Equal(1000, parameter.LowerCutHeight);
+					Assert.True(parameter.DoCutUpper);
+				}
 			}
 		}
 	}
