@@ -184,6 +184,14 @@ namespace MiraTo.D3Viewer.Core
             // The smoothed result is written into the buffer allocated by the constructor.
             return Smooth(method, dimensional, points, m_smoothedData, progress, cancelRequest);
         }
+
+        /// <summary>
+        /// Replaces the heights with the result of the last MakeSmoothedData.
+        /// </summary>
+        public void ApplySmooth()
+        {
+            m_dib.CopyDibBits(m_smoothedData);
+        }
         #endregion
 
         #region Public Member Functions(Accessing High information)

@@ -119,6 +119,26 @@ namespace MiraTo.D3Viewer.Core
         }
 
         /// <summary>
+        /// Nearest-neighbour copy scaled to size: bit (i, j) of the result is bit
+        /// (i * Width / size.Width, j * Height / size.Height) of this mask.
+        /// </summary>
+        public MaskData Resize(Size size)
+        {
+            MaskData md = new MaskData(size.Width, size.Height, false);
+
+            for (int j = 0; j < size.Height; j++)
+            {
+                int y = j * m_height / size.Height;
+                for (int i = 0; i < size.Width; i++)
+                {
+                    md.SetValue(i, j, GetValue(i * m_width / size.Width, y));
+                }
+            }
+
+            return md;
+        }
+
+        /// <summary>
         /// Returns the set bit nearest the top-left corner by Euclidean distance in pixel steps, or
         /// (-1,-1) when none is set. Ties keep the first found in row order. Example: bits at
         /// offsets (3,0) and (2,2) give distances 3 and 2.83, so (2,2) wins.

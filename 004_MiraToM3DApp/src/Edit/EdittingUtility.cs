@@ -69,7 +69,7 @@ namespace MiraTo.M3DApp.Edit
             // original has none. Height data is always resized, so it must be present.
             if (_original.ModelData.DibTexture != null)
             {
-                texture = _original.ModelData.DibTexture.Resize(editSize);
+                texture = D3Utility.Resize(_original.ModelData.DibTexture, editSize);
             }
             IBrightnessData brightnessData = null;
             if (_original.ModelData.DibBrightness != null)

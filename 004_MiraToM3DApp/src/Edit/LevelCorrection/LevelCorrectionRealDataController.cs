@@ -587,7 +587,10 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
             }
 
             var form3 = form as ILevelCorrectionFormWithBaseArea;
-            form3?.ChangeBaseAreaPointOptionEnable(method == LevelCorrectionBaseAreaMethod.Points3);
+            if (form3 != null)
+            {
+                form3.BaseArea3DPointOptionEnable = method == LevelCorrectionBaseAreaMethod.Points3;
+            }
         }
 
         private void SetPointOperationEnable(bool enable)

@@ -351,7 +351,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
 				}
 				else
 				{
-					edtApp.D3DispMode = DisplayMethods.D2_ONLY;
+					edtApp.D3DispMode = DisplayMethods.Surface;
 				}
 			}
 			else
@@ -653,7 +653,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
 					try
 					{
 						// 表示方法コマンドが無い場合は平面表示に
-						if( myForm.CommandSet.DisplayMethodCommand == null ) edittingData.ApplicationData.D3DispMode = DisplayMethods.D2_ONLY;
+						if( myForm.CommandSet.DisplayMethodCommand == null ) edittingData.ApplicationData.D3DispMode = DisplayMethods.Surface;
 
 						prevForm.D3ViewerControl.SetData( edittingData );
 						myForm.D2ViewerControl.Render();
@@ -746,9 +746,9 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
 		private void DisplayMethodCommand_Execute( object sender, EventArgs e )
 		{
 			DisplayMethods mode = commandController.DisplayMethod.Value;
-			// A display mode the edit data cannot show falls back to 2D, the same rule as in
+			// A display mode the edit data cannot show falls back to Surface, the same rule as in
 			// Initialize.
-			if( !edittingData.ApplicationData.IsValidD3DispMode( mode ) ) mode = DisplayMethods.D2_ONLY;
+			if( !edittingData.ApplicationData.IsValidD3DispMode( mode ) ) mode = DisplayMethods.Surface;
 			edittingData.ApplicationData.D3DispMode = mode;
 		}
 

@@ -254,7 +254,7 @@ namespace MiraTo.M3DApp.Edit.NoiseCut
             }
             if (destHeightData == null)
             {
-                destHeightData = new Dib(document.Data.ModelData.ImageSize, ImageTypes.HeightGray);
+                destHeightData = new Dib(document.Data.ModelData.ImageSize, ImageTypes.Gray16);
             }
         }
 

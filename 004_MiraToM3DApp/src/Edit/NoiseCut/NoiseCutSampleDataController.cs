@@ -517,7 +517,7 @@ namespace MiraTo.M3DApp.Edit.NoiseCut
 
             if (null == this.destHeightData)
             {
-                this.destHeightData = new Dib(this.srcData.ModelData.ImageSize, ImageTypes.FloatHeight);
+                this.destHeightData = new Dib(this.srcData.ModelData.ImageSize, ImageTypes.Gray16);
             }
         }
 
@@ -628,7 +628,7 @@ namespace MiraTo.M3DApp.Edit.NoiseCut
 
                 D3ViewerUtility.ClipZAxisRange(this.editingData);
 
-                this.editingData.ApplicationData.D3DispMode = DisplayMethods.AxesHidden;
+                this.editingData.ApplicationData.D3DispMode = DisplayMethods.Hide;
                 this.editingData.ApplicationData.D3AxesHideText = false;
                 // These display settings belong to editingData, which the main view shares, so
                 // they are restored in the finally block below.

@@ -114,7 +114,7 @@ namespace MiraTo.M3DApp.Edit.OptoCombCurvedSurfaceCorrection
 		{
 			get
 			{
-				return D3DocumentFormMode.GraphImage3D;
+				return D3DocumentFormMode.ShowD3;
 			}
 		}
 

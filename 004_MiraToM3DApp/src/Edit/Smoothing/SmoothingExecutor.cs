@@ -60,19 +60,18 @@ namespace MiraTo.M3DApp.Edit.Smoothing
                         /**  XからYの取得により取得した高さデータの値を  ***/
                         /**  もとにして、データを次元により差を変える  ***/
                         /******************************************************/
-                        SmoothingDimensionals dimen = SmoothingDimensionals._3D;
-                        // Auto picks 1D when width is at least height, else 2D. Example: 640×480
-                        // gives 1D, 480×640 gives 2D. Every other choice becomes 3D because the
-                        // mapping starts from _3D.
-                        if (dimensional == SmoothingDimensional.Auto)
+                        SmoothingDimensionals dimen = SmoothingDimensionals.DimensionalXY;
+                        // One smooths along X when width is at least height, else along Y.
+                        // Example: 640×480 gives X, 480×640 gives Y. Two smooths along both.
+                        if (dimensional == SmoothingDimensional.One)
                         {
                             if (data.ModelData.ImageWidth >= data.ModelData.ImageHeight)
                             {
-                                dimen = SmoothingDimensionals._1D;
+                                dimen = SmoothingDimensionals.DimensionalX;
                             }
                             else
                             {
-                                dimen = SmoothingDimensionals._2D;
+                                dimen = SmoothingDimensionals.DimensionalY;
                             }
                         }
                         // A sample run writes to the application data; a real run fills the

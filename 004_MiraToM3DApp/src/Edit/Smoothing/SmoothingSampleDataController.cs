@@ -257,11 +257,11 @@ namespace MiraTo.M3DApp.Edit.Smoothing
             D3ViewerData data = dataEditController.Document.Data;
 
             // The mode is saved only at the first preview; later previews would otherwise record
-            // WireMesh as the original.
+            // WireFrame as the original.
             if( oldDisplayMethod == null )
             {
                 oldDisplayMethod = data.ApplicationData.D3DispMode;
-                data.ApplicationData.D3DispMode = DisplayMethods.WireMesh;
+                data.ApplicationData.D3DispMode = DisplayMethods.WireFrame;
             }
             ColorGuideStyle oldColorGuideStyle = data.ApplicationData.ColorGuideStyle;
             try {
