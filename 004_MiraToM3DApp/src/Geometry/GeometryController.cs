@@ -9,6 +9,7 @@ using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.Forms;
 using MiraTo.M3DApp.Common.MeasurementResult;
+using MiraTo.M3DApp.D3View;
 using MiraTo.M3DApp.Special;
 using MiraTo.M3DUI;
 using MiraTo.M3DUI.Geometry;
