@@ -22,6 +22,7 @@ using MiraTo.M3DApp.Profile.Extend.Persister;
 using MiraTo.M3DApp.Profile.Extend.Component;
 using MiraTo.M3DApp.Profile.Extend.Serration;
 using MiraTo.M3DApp.Profile.Extend.SyteVex.Comparison;
+using MiraTo.M3DApp.Profile.Extend.VelteTro;
 using Xunit;
 
 namespace MiraTo.Tests
@@ -243,6 +244,20 @@ namespace MiraTo.Tests
 				if (Directory.Exists(folder))
 					Directory.Delete(folder, true);
 			}
+		}
+
+		[Fact]
+		public void SphericityOfTheCrossingLinesIsTheLargestCircularityOfTheirCircles()
+		{
+			var profile = Profile(0, 1, 2, 3, 4, 5, 6, 7);
+			var alongX = new ExtendVelteTroCirculality(10, 9.8, 10.1, new PointF(4, 0), profile);
+			var alongY = new ExtendVelteTroCirculality(10, 9.7, 10.2, new PointF(4, 0), profile);
+			Assert.Equal(0.3, alongX.Circulality.Value, 9);
+
+			var spheres = ExtendVelteTroSphericity.Create(new[] { alongX, alongY });
+			Assert.Equal(2, spheres.Length);
+			Assert.All(spheres, s => Assert.Equal(0.5, s.Sphericity.Value, 9));
+			Assert.Equal(0.3, spheres[0].Circulality.Value, 9);
 		}
 
 		[Fact]
