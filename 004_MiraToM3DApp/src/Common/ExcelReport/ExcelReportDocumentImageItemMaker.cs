@@ -109,6 +109,75 @@ namespace MiraTo.M3DApp.Common.ExcelReport
         }
 
         /// <summary>
+        /// Renders the two-pane view: each viewer is rendered at its share of imageSize and put
+        /// where it stands in the view, on the splitter colour. A side of imageSize that is 0 or
+        /// less follows the view's aspect. A form without the two-pane view gives the 3D image.
+        /// </summary>
+        private static Image Make3D2DDocumentImage(IDocumentForm documentForm, Size imageSize, IMeasurementResultText[] d3MeasResultTexts, IMeasurementResultText[] d2MeasResultTexts, IExcelReportD3Figure[] d3Figures)
+        {
+            IDocumentFormDoubleView doubleView = documentForm.AsForm as IDocumentFormDoubleView;
+            if (doubleView == null)
+            {
+                return ExcelReportDocumentImageItemMaker.Make3DDocumentImage(documentForm, imageSize, d3MeasResultTexts, d3Figures);
+            }
+
+            Rectangle viewBounds = doubleView.ViewerControlBounds;
+            if (viewBounds.Width <= 0 || viewBounds.Height <= 0)
+            {
+                return null;
+            }
+            if (imageSize.Width <= 0 && imageSize.Height <= 0)
+            {
+                imageSize = viewBounds.Size;
+            }
+            else if (imageSize.Width <= 0)
+            {
+                imageSize.Width = (int)Math.Round((double)imageSize.Height * viewBounds.Width / viewBounds.Height);
+            }
+            else if (imageSize.Height <= 0)
+            {
+                imageSize.Height = (int)Math.Round((double)imageSize.Width * viewBounds.Height / viewBounds.Width);
+            }
+            double rx = (double)imageSize.Width / viewBounds.Width;
+            double ry = (double)imageSize.Height / viewBounds.Height;
+            Func<Rectangle, Rectangle> toImage = r => new Rectangle(
+                (int)Math.Round((r.X - viewBounds.X) * rx), (int)Math.Round((r.Y - viewBounds.Y) * ry),
+                (int)Math.Round(r.Width * rx), (int)Math.Round(r.Height * ry));
+
+            Bitmap documentImage = new Bitmap(imageSize.Width, imageSize.Height);
+            using (Graphics g = Graphics.FromImage(documentImage))
+            {
+                g.Clear(doubleView.SplitterColor);
+
+                Rectangle d3Bounds = toImage(doubleView.D3ViewerImageDrawingBounds);
+                if (d3Bounds.Width > 0 && d3Bounds.Height > 0)
+                {
+                    using (Image d3Image = ExcelReportDocumentImageItemMaker.Make3DDocumentImage(documentForm, d3Bounds.Size, d3MeasResultTexts, d3Figures))
+                    {
+                        if (d3Image != null)
+                        {
+                            g.DrawImage(d3Image, d3Bounds.Location);
+                        }
+                    }
+                }
+
+                Rectangle d2Bounds = toImage(doubleView.D2ViewerImageDrawingBounds);
+                if (d2Bounds.Width > 0 && d2Bounds.Height > 0)
+                {
+                    Size d2Size = d2Bounds.Size;
+                    using (Image d2Image = ExcelReportDocumentImageItemMaker.Make2DDocumentImage(documentForm, ref d2Size, d2MeasResultTexts))
+                    {
+                        if (d2Image != null)
+                        {
+                            g.DrawImage(d2Image, d2Bounds.Location);
+                        }
+                    }
+                }
+            }
+            return documentImage;
+        }
+
+        /// <summary>
         /// Renders the 2D view at imageSize. Label fonts, label offsets and the application
         /// magnification are changed for the render and always put back in the finally block.
         /// </summary>
