@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Drawing;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.PointHeight;
@@ -44,6 +46,30 @@ namespace MiraTo.Tests
 			Assert.Equal(4.7m, doc.ZAxisRangeTop);
 			Assert.Equal(ResolutionIndex.High, doc.D3Resolution);
 			Assert.Equal(new Size(4, 3), doc.Data.ApplicationData.D3ViewResolution.GetResolution(new Size(4, 3)));
+		}
+
+		[Fact]
+		public void AFileIsOpenedThroughTheReaderOfItsType()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "p4core-doc-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			try
+			{
+				string fileName = Path.Combine(dir, "grid.tdv");
+				FilePersisterFactory.GetInstance(fileName).Save(fileName, Grid());
+
+				var doc = D3MeasurementDocument.Load(fileName, new ApplicationSetting(), new Size(64, 64), 64, null);
+
+				Assert.Equal("grid.tdv", doc.DisplayName);
+				Assert.Equal(new Size(4, 3), doc.Data.ModelData.ImageSize);
+				Assert.Equal(260, doc.Data.ModelData.HeightData.GetHeight(2, 1));
+				Assert.Equal(0.01, doc.GCalibration.Slope, 9);
+				doc.Dispose();
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
 		}
 
 		[Fact]
