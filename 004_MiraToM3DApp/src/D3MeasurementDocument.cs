@@ -646,7 +646,7 @@ namespace MiraTo.M3DApp
                 switch (d3DisplayMethod)
                 {
                     case D3MeasurementDocumentDisplayMethod.Texture:
-                        // Texture falls back to the low-resolution texture. If neither is valid,
+                        // Texture falls back to the brightness image. If neither is valid,
                         // the 3D mode is left unchanged.
                         if (sd.IsValidD3DispMode(DisplayMethods.Texture))
                         {
