@@ -761,8 +761,7 @@ namespace MiraTo.M3DApp.AreaHeight
         /// </summary>
         private void ApplicationData_Change(object sender, D3ViewerApplicationDataChangedEventArgs e)
         {
-            if (e.ChangedData != (D3ViewerApplicationChangedData.ViewBounds
-                | D3ViewerApplicationChangedData.ClippingArea))
+            if (e.ChangedData != D3ViewerApplicationChangedData.XYClippingData)
             {
                 return;
             }

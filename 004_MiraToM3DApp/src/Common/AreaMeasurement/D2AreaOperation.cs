@@ -333,7 +333,6 @@ namespace MiraTo.M3DApp.Common.AreaMeasurement
             switch (currentOperation.Operating)
             {
                 case D2RoiOperationType.Edit:
-                case D2RoiOperationType.Mmove:
                     currentOperation.Drawer.Enabled = true;
                     currentOperation.Drawer.BackColor = Color.Transparent;
                     break;

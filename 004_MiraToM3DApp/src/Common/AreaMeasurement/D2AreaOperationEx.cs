@@ -406,7 +406,6 @@ namespace MiraTo.M3DApp.Common.AreaMeasurement
             switch (activeOperation.Operating)
             {
                 case D2RoiOperationType.Edit:
-                case D2RoiOperationType.Mmove:
                     activeOperation.Drawer.Enabled = true;
                     activeOperation.Drawer.BackColor = Color.Transparent;
                     break;
