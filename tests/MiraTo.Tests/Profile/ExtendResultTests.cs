@@ -1,17 +1,27 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Xml;
+using MiraTo.D2Model;
 using MiraTo.D3Viewer.Core;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
+using MiraTo.M3DApp.Common.Csv;
 using MiraTo.M3DApp.Profile;
 using MiraTo.M3DApp.Profile.Extend.Angle;
 using MiraTo.M3DApp.Profile.Extend.Circle;
+using MiraTo.M3DApp.Profile.Extend.Depth;
+using MiraTo.M3DApp.Profile.Extend.Distance;
 using MiraTo.M3DApp.Profile.Extend.Intersection;
 using MiraTo.M3DApp.Profile.Extend;
+using MiraTo.M3DApp.Profile.Extend.AbrasionLoss;
 using MiraTo.M3DApp.Profile.Extend.Line;
+using MiraTo.M3DApp.Profile.Extend.Peak;
 using MiraTo.M3DApp.Profile.Extend.Persister;
+using MiraTo.M3DApp.Profile.Extend.Component;
+using MiraTo.M3DApp.Profile.Extend.Serration;
+using MiraTo.M3DApp.Profile.Extend.SyteVex.Comparison;
 using Xunit;
 
 namespace MiraTo.Tests
@@ -106,6 +116,133 @@ namespace MiraTo.Tests
 			Assert.True(onCircle[0].IsDepended(circle));
 
 			Assert.Null(ExtendIntersection.Create(circle, new ExtendCircle(1, new PointF(0, 0), profile), profile));
+		}
+
+		[Fact]
+		public void DistanceBetweenTwoPeaksHasItsLegsInTheAxisUnitsAndTheNormalInTheAdjustedUnit()
+		{
+			var profile = Profile(0, 3000, 0, 0, 7000, 0);
+			// Peak positions are chart values: X in μm, Y in nm.
+			var peak1 = new ExtendPeak(new PointF(2, 3000), profile, 1, null);
+			var peak2 = new ExtendPeak(new PointF(8, 7000), profile, 4, null);
+			var distance = new ExtendDistance(peak2, peak1, true, true, true, profile);
+			Assert.Equal(6, distance.HorizontalDistance.Value, 6);
+			Assert.Equal(4000, distance.VerticalDistance.Value, 6);
+			// The normal length is taken in the smaller unit, nm: 6 μm and 4000 nm make sqrt(6000² + 4000²).
+			Assert.Equal(Math.Sqrt(6000.0 * 6000 + 4000.0 * 4000), distance.NormalDistance.Value, 6);
+			Assert.True(distance.IsDepended(peak1));
+		}
+
+		/// <summary>A tip of flanks y = x and y = 20 - x worn down to 7 (6 at its middle); 1 μm per pixel and per height step.</summary>
+		private static ProfileResult WornTip()
+		{
+			var heights = new int[21];
+			for (int x = 0; x <= 20; x++)
+				heights[x] = Math.Min(Math.Min(x, 20 - x), 7);
+			heights[10] = 6;
+			var line = new ProfileLineRoi(new Point(0, 0), new Point(20, 0), false);
+			return new ProfileResult(new ProfileLine(line, 0, 20), new[] { ProfileTests.Section(heights) },
+				new Calibration(1, CalibrationUnit.um), new Calibration(1, CalibrationUnit.um) { UnitDisplayString = new CsvCalibrationUnitDisplayString() },
+				null, true, 80000);
+		}
+
+		[Fact]
+		public void VsiAbrasionLossIsMeasuredFromTheOriginalWidthLineDownToTheWornTip()
+		{
+			// The flanks in either order; the original width 4 lies where the unworn tip was 4 wide, at height 8.
+			var loss = new ExtendVsiAbrasionLoss(WornTip(), new LinearFunction(-1, 20), new LinearFunction(1, 0), 4);
+			Assert.Equal(1, loss.AbrasionLoss1.Value, 6);       // at the left end, x 8
+			Assert.Equal(2, loss.AbrasionLoss2.Value, 6);       // at the middle, x 10
+			Assert.Equal(1, loss.AbrasionLoss3.Value, 6);       // at the right end, x 12
+			Assert.Equal(4 / 3.0, loss.AbrasionLossAverage.Value, 6);
+			Assert.Equal(6, loss.Abrasion.Value, 6);            // the worn flat from x 7 to 13
+			Assert.Equal(4, loss.OriginAbrasion.Value, 6);
+		}
+
+		[Theory]
+		[InlineData(1, 2, 4)]      // both flanks rising
+		[InlineData(0, -1, 4)]     // a level line
+		[InlineData(1, -1, 0)]     // no original width
+		[InlineData(1, -1, 4, 30)] // the falling flank lies above the whole profile
+		public void VsiAbrasionLossRejectsLinesOrWidthsThatMakeNoWornTip(double slope1, double slope2, double width, double intercept2 = 20)
+		{
+			Assert.Throws<ArgumentException>(() => new ExtendVsiAbrasionLoss(WornTip(), new LinearFunction(slope1, 0), new LinearFunction(slope2, intercept2), width));
+		}
+
+		[Fact]
+		public void SerrationTakesWidthAndDepthsBelowTheBaseHeightBetweenTheCursors()
+		{
+			var profile = Profile(100, 40, 30, 60, 20, 50, 100);
+			// Samples 1..5 at or below 50 nm: 40, 30, 20 and 50 (60 stands above and is left out).
+			var serration = new ExtendSerration(5, 1, 50, profile);
+			Assert.Equal(8, serration.Width.Value, 9);
+			Assert.Equal(0, serration.DepthMin.Value, 9);
+			Assert.Equal(30, serration.DepthMax.Value, 9);
+			Assert.Equal(15, serration.DepthAvg.Value, 9);
+
+			// Cursors past the profile are held to its ends.
+			Assert.Equal(12, new ExtendSerration(-3, 20, 50, profile).Width.Value, 9);
+		}
+
+		[Theory]
+		[InlineData(3, 3, 50, false)]   // both cursors on one sample
+		[InlineData(1, 5, 10, true)]    // nothing between them lies at or below the base
+		public void SerrationWithoutARangeOrWithoutASampleBelowTheBaseHasNoDepths(int cursor1, int cursor2, int baseHeight, bool hasWidth)
+		{
+			var serration = new ExtendSerration(cursor1, cursor2, baseHeight, Profile(100, 40, 30, 60, 20, 50, 100));
+			Assert.Equal(hasWidth, !serration.Width.IsEmpty);
+			Assert.True(serration.DepthMin.IsEmpty);
+			Assert.True(serration.DepthMax.IsEmpty);
+			Assert.True(serration.DepthAvg.IsEmpty);
+		}
+
+		[Theory]
+		[InlineData(-5, "2000:-5000;8000:1000;14000:-5000")]   // centre below the profile: the upper arc is the base
+		[InlineData(5, "2000:5000;8000:-1000;14000:5000")]     // centre above it: the lower arc
+		public void DepthsAgainstABaseCircleInAnotherUnitAreTakenOnTheArcFacingTheProfile(double centerY, string expected)
+		{
+			// A level profile at 0 nm over 0..16 μm and a circle of radius 6 μm around (8, centerY) μm, converted
+			// to nm for the measurement: the arc facing the profile reaches 1 μm past it at x 8 μm and lies 5 μm
+			// off it at its ends. Each region between crossings gives its deepest point (x and depth in nm),
+			// dips of the profile below the base positive, bulges above it negative.
+			var depths = new ExtendDepthCircle(6, new PointD(8, centerY), CalibrationUnit.um).MeasureDepth(Profile(0, 0, 0, 0, 0, 0, 0, 0, 0));
+			Assert.Equal(expected, string.Join(";", Array.ConvertAll(depths, d => Math.Round(d.MeasurementPosX) + ":" + Math.Round(d.Depth.Value))));
+		}
+
+		[Fact]
+		public void ComparisonBasisProfilesAreStoredOnePerFileReadBackAndDeleted()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "p4ext-basis-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				var list = new ExtendSyteVexComparisonSectionDataList(new ExtendSyteVexComparisonSectionDataPersister(folder));
+				Assert.Equal(0, list.Count);
+				ExtendDepthSectionData Section(double y) =>
+					new ExtendDepthSectionData(new ExtendSectionData(new[] { 0.0, 1.5, 3.0 }, new[] { y, -0.25, 2 * y }, CalibrationUnit.um, CalibrationUnit.nm));
+				list.Add(new ExtendSyteVexComparisonSectionData(null, "Part", Section(7)));
+				list.Add(new ExtendSyteVexComparisonSectionData(null, "Part(1)", Section(9)));
+				Assert.Equal(2, Directory.GetFiles(folder, "*.bsd").Length);
+				// A file that does not parse is passed over.
+				File.WriteAllText(Path.Combine(folder, "broken.bsd"), "Broken\nMicroFurlong\n");
+
+				var reloaded = new ExtendSyteVexComparisonSectionDataList(new ExtendSyteVexComparisonSectionDataPersister(folder));
+				Assert.Equal(2, reloaded.Count);
+				var part = reloaded.GetData("Part").SectionData;
+				Assert.Equal(CalibrationUnit.um, part.XUnit);
+				Assert.Equal(CalibrationUnit.nm, part.YUnit);
+				Assert.Equal(new[] { 0.0, 1.5, 3.0 }, part.SectionData.XValues);
+				Assert.Equal(new[] { 7.0, -0.25, 14.0 }, part.SectionData.YValues);
+
+				reloaded.RemoveAt("Part");
+				Assert.False(reloaded.ContainsName("Part"));
+				Assert.Equal(2, Directory.GetFiles(folder, "*.bsd").Length);   // Part(1) and the broken one
+				Assert.Equal("Part(1)", Assert.Single(new ExtendSyteVexComparisonSectionDataPersister(folder).LoadAll()).Name);
+			}
+			finally
+			{
+				if (Directory.Exists(folder))
+					Directory.Delete(folder, true);
+			}
 		}
 
 		[Fact]
