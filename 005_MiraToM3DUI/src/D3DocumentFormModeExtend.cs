@@ -30,6 +30,14 @@ namespace MiraTo.M3DUI
         }
 
         /// <summary>
+        /// True when the mode shows the 3D viewer alone (ShowD3).
+        /// </summary>
+        public static bool IsShowD3Only(this D3DocumentFormMode mode)
+        {
+            return (mode & D3DocumentFormMode.ShowD3D2) == D3DocumentFormMode.ShowD3;
+        }
+
+        /// <summary>
         /// True when the mode shows the 2D viewer alone (ShowD2).
         /// </summary>
         public static bool IsShowD2Only(this D3DocumentFormMode mode)

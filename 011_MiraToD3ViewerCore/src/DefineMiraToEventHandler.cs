@@ -148,7 +148,11 @@ namespace MiraTo.D3Viewer.Core
         /// <summary>画像塗りつぶし比率変更</summary>
         TextureSurfaceBlendRatio,
         /// <summary>数値表示変更</summary>
-        DecimalDigits
+        DecimalDigits,
+        /// <summary>印刷状態変更</summary>
+        PrintMode,
+        /// <summary>輝度統計の変更</summary>
+        IntensityStatistics
     }
 
     /// <summary>

@@ -15,7 +15,7 @@ namespace MiraTo.M3DApp.PointHeight
     /// <summary>
     /// 2Dの基本高さ操作を行う
     /// </summary>
-    class D2BaseHeightOperation : IBaseHeightOperation
+    class D2BaseHeightOperation : IBaseHeightOperation, ID2ViewerControlOperation
     {
         #region 宣言
 

@@ -14,7 +14,7 @@ namespace MiraTo.M3DApp.PointHeight
     /// <summary>
     /// 3Dの基本高さ操作を行う
     /// </summary>
-    class D3BaseHeightOperation : IBaseHeightOperation
+    class D3BaseHeightOperation : IBaseHeightOperation, ID3ViewerControlOperation
     {
         /// <summary> 表示コントロール </summary>
         private D3ViewerControl d3Control;

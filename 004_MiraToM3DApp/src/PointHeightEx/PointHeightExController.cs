@@ -377,7 +377,7 @@ namespace MiraTo.M3DApp.PointHeightEx
             return renderer.SuspendRender();
         }
 
-        protected void Render(object lockObj)
+        protected void Render(object lockObj = null)
         {
             if (!isInitialized)
             {

@@ -15,6 +15,8 @@ using MiraTo.M3DUI.D2View;
 
 namespace MiraTo.M3DApp.PointHeightEx.LineIntersection
 {
+    using LinearFunction = MiraTo.D2Model.LinearFunction;
+
     internal class D2LineIntersectionOperation : ID2PointHeightExOperation
     {
         private const int Near = 5;

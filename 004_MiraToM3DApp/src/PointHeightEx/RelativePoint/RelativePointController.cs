@@ -512,6 +512,47 @@ namespace MiraTo.M3DApp.PointHeightEx.RelativePoint
         }
 
         /// <summary>
+        /// 基準点から相対位置（XY キャリブレーションの単位で、座標系の向き: 原点が左上でなければ Y は上向き）
+        /// にある点の高さを計測します。基準点がないとき、またはその点で高さを測れないときは null です。
+        /// </summary>
+        private RelativePointResult Measure()
+        {
+            PointD basePosition;
+            if (this.basePoint is IPointHeightExResult)
+            {
+                basePosition = ((IPointHeightExResult)this.basePoint).PointHeight.Location;
+            }
+            else if (this.basePoint is PointHeightResult)
+            {
+                var location = ((PointHeightResult)this.basePoint).Location;
+                basePosition = new PointD(location.X, location.Y);
+            }
+            else
+            {
+                return null;
+            }
+
+            double relativePositionX = (double)this.command.RelativePositionXCommand.Value;
+            double relativePositionY = (double)this.command.RelativePositionYCommand.Value;
+            double slope = this.document.Calibration.Slope;
+            double dy = relativePositionY / slope;
+            if (this.document.XYCoordinate != null && this.document.XYCoordinate.Origin != ImageOrigin.TopLeft)
+            {
+                dy = -dy;
+            }
+            var point = new PointD(basePosition.X + relativePositionX / slope, basePosition.Y + dy);
+
+            int height;
+            System.Drawing.Point heightPosition;
+            if (!this.MeasurePointHeight(point, out height, out heightPosition))
+            {
+                return null;
+            }
+            var pointHeight = new PointHeightExPoint(point, height, heightPosition, this.document.GCalibration, this.document.Calibration, this.document.XYCoordinate);
+            return new RelativePointResult(this.basePoint, relativePositionX, relativePositionY, pointHeight);
+        }
+
+        /// <summary>
         /// 相対点の図形を更新します。
         /// </summary>
         private void UpdateRelatevePointDrawing()

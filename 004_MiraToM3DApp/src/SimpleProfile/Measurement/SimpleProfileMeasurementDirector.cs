@@ -533,11 +533,11 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement
             switch (this.mode)
             {
                 case SimpleProfileMeasurementModeIndex.Height:
-                case SimpleProfileMeasurementModeIndex.PtoPHeight:
-                    // Height and PtoPHeight share one measure class and differ only in Method.
+                case SimpleProfileMeasurementModeIndex.HeightMaxMin:
+                    // Height and HeightMaxMin share one measure class and differ only in Method.
                     this.CurrentMeasure = new SimpleProfileHeightMeasure(this.heightCommandSet, this.chart, this.drawingFigures, this.bulder, this.editors)
                     {
-                        Method = this.mode == SimpleProfileMeasurementModeIndex.PtoPHeight ? SimpleProfileHeightMeasure.MeasurementMethod.PointToPoint : SimpleProfileHeightMeasure.MeasurementMethod.Datum
+                        Method = this.mode == SimpleProfileMeasurementModeIndex.HeightMaxMin ? SimpleProfileHeightMeasure.MeasurementMethod.MaxMin : SimpleProfileHeightMeasure.MeasurementMethod.Free
                     };
                     break;
                 case SimpleProfileMeasurementModeIndex.StepHigh:

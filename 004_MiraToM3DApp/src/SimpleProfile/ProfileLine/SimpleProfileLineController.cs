@@ -360,12 +360,12 @@ namespace MiraTo.M3DApp.SimpleProfile.ProfileLine
                  imageBounds.Width > imageBounds.Height))
             {
                 int y = imageBounds.Height / 2 + imageBounds.Top;
-                roi = Utilities.SimpleProfileLineUtility.CreateProfileLineRoi(new Point(imageBounds.Left, y), new Point(imageBounds.Right, y), false);
+                roi = SimpleProfileLineUtility.CreateProfileLineRoi(new Point(imageBounds.Left, y), new Point(imageBounds.Right, y), false);
             }
             else
             {
                 int x = imageBounds.Width / 2 + imageBounds.Left;
-                roi = Utilities.SimpleProfileLineUtility.CreateProfileLineRoi(new Point(x, imageBounds.Top), new Point(x, imageBounds.Bottom), false);
+                roi = SimpleProfileLineUtility.CreateProfileLineRoi(new Point(x, imageBounds.Top), new Point(x, imageBounds.Bottom), false);
             }
 
             bool found = false;

@@ -193,13 +193,13 @@ namespace MiraTo.M3DApp.SimpleProfile.ProfileLine.D3
 			}
 			// Result texts may take the press only when no cursor is being moved, so a drag in
 			// progress keeps priority.
-			if (d3Line.MovingTarget == SimpleProfileLineCursorType.Undefined && resultTextOperation.MouseDown(sender, e))
+			if (d3Line.MovingTarget == SimpleProfileLineMovingTarget.None && resultTextOperation.MouseDown(sender, e))
 			{
 				return;
 			}
 			d3Line.MouseDown(sender, e);
 			// View rotation and panning get the press only when the line did not take it.
-			if (d3Line.MovingTarget == SimpleProfileLineCursorType.Undefined)
+			if (d3Line.MovingTarget == SimpleProfileLineMovingTarget.None)
 			{
 				controlOperation.MouseDown(sender, e);
 			}
@@ -218,7 +218,7 @@ namespace MiraTo.M3DApp.SimpleProfile.ProfileLine.D3
 				return;
 			}
 			d3Line.MouseUp(sender, e);
-			if (d3Line.MovingTarget == SimpleProfileLineCursorType.Undefined)
+			if (d3Line.MovingTarget == SimpleProfileLineMovingTarget.None)
 			{
 				controlOperation.MouseUp(sender, e);
 				// Profile marks are redrawn only after a view operation, not while a cursor is
@@ -254,7 +254,7 @@ namespace MiraTo.M3DApp.SimpleProfile.ProfileLine.D3
 			else
 			{
 				d3Line.MouseMove(sender, e);
-				if (d3Line.MovingTarget == SimpleProfileLineCursorType.Undefined)
+				if (d3Line.MovingTarget == SimpleProfileLineMovingTarget.None)
 				{
 					controlOperation.MouseMove(sender, e);
 				}
@@ -264,7 +264,7 @@ namespace MiraTo.M3DApp.SimpleProfile.ProfileLine.D3
 		public void MouseWheel(object sender, MouseEventArgs e)
 		{
 			// Zooming is blocked while a cursor is being dragged.
-			if (control.Ready && d3Line.MovingTarget == SimpleProfileLineCursorType.Undefined)
+			if (control.Ready && d3Line.MovingTarget == SimpleProfileLineMovingTarget.None)
 			{
 				controlOperation.MouseWheel(sender, e);
 			}
