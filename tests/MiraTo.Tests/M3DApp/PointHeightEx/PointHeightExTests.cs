@@ -10,6 +10,7 @@ using MiraTo.M3DApp;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DApp.PointHeightEx.CircleMeasurement;
+using MiraTo.M3DApp.PointHeightEx.LineIntersection;
 using MiraTo.M3DApp.PointHeightEx.RelativePoint;
 using MiraTo.M3DApp.Special;
 using MiraTo.M3DUI;
@@ -79,11 +80,12 @@ namespace MiraTo.Tests
 
 			public ICommandSet Commands => Windows.MainForm.CommandSet;
 
-			/// <summary>A left click on the 2D view at the image pixel.</summary>
+			/// <summary>The pointer moves to the image pixel on the 2D view and clicks there.</summary>
 			public void ClickOn2D(int x, int y)
 			{
 				var operation = DocumentForm.D2ViewerControl.Operation;
 				Point screen = DocumentForm.D2ViewerControl.InnerControl.ModelToScreen(new Point(x, y));
+				operation.MouseMoveOnModel(this, new D2MouseEventArgs(new MouseEventArgs(MouseButtons.None, 0, screen.X, screen.Y, 0), x, y));
 				var e = new D2MouseEventArgs(new MouseEventArgs(MouseButtons.Left, 1, screen.X, screen.Y, 0), x, y);
 				operation.MouseDownOnModel(this, e);
 				operation.MouseUpOnModel(this, e);
@@ -156,6 +158,36 @@ namespace MiraTo.Tests
 				// The radius is in the XY unit (0.5 μm a pixel), the height that of the centre pixel.
 				Assert.Equal(1.0, result.Radius.Value, 6);
 				Assert.Equal(4300, result.PointHeight.Value.Value, 6);
+				controller.Uninitialize();
+				controller.Dispose();
+			}
+		}
+			[Fact]
+		public void CrossingOfTwoClickedSegmentsIsMeasured()
+		{
+			using (var rig = new Rig())
+			{
+				var document = rig.Document;
+				var controller = new LineIntersectionController(document, rig.Commands, rig.DocumentForm, rig.ResultList, rig.Manager.ResultCountManager,
+					rig.Windows.Palettes.LineIntersectionControl, new LineIntersectionState(), rig.Setting, rig.D3Texts, rig.D2Texts);
+				controller.Initialize(null);
+
+				// Each segment takes two clicks: its start, then its end.
+				rig.ClickOn2D(1, 1);
+				rig.ClickOn2D(5, 5);
+				rig.ClickOn2D(1, 5);
+				Assert.False(rig.Commands.ResultListCommands.AddCommand.Enabled);
+				rig.ClickOn2D(5, 1);
+				rig.Commands.ResultListCommands.AddCommand.PerformClick();
+
+				var result = document.Results.OfType<LineIntersectionResult>().Single();
+				Assert.Equal(3, result.Intersection.Location.X, 6);
+				Assert.Equal(3, result.Intersection.Location.Y, 6);
+				Assert.Equal(new Point(3, 3), result.Intersection.HeightMeasurementPosition);
+				Assert.Equal(3300, result.Intersection.Value.Value, 6);
+				// In the coordinate system (origin bottom left, 0.5 μm a pixel) the crossing is at (1.5, 1).
+				Assert.Equal(1.5, result.Intersection.LocationX.Value, 6);
+				Assert.Equal(1.0, result.Intersection.LocationY.Value, 6);
 				controller.Uninitialize();
 				controller.Dispose();
 			}
