@@ -9,6 +9,7 @@ using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.MeasurementResult;
+using MiraTo.M3DApp.PointHeight;
 using MiraTo.M3DApp.PointHeightEx.CircleMeasurement;
 using MiraTo.M3DApp.PointHeightEx.LineIntersection;
 using MiraTo.M3DApp.PointHeightEx.RelativePoint;
@@ -188,6 +189,31 @@ namespace MiraTo.Tests
 				// In the coordinate system (origin bottom left, 0.5 μm a pixel) the crossing is at (1.5, 1).
 				Assert.Equal(1.5, result.Intersection.LocationX.Value, 6);
 				Assert.Equal(1.0, result.Intersection.LocationY.Value, 6);
+				controller.Uninitialize();
+				controller.Dispose();
+			}
+		}
+			[Fact]
+		public void ClickOnTheGridAddsThePointHeightThere()
+		{
+			using (var rig = new Rig())
+			{
+				var document = rig.Document;
+				var controller = new PointHeightController(document, rig.Commands, rig.DocumentForm, rig.ResultList, rig.Manager.ResultCountManager,
+					rig.Windows.Palettes.PointHeightControl, rig.Setting, rig.D3Texts, rig.D2Texts);
+				controller.Initialize(null);
+
+				rig.ClickOn2D(6, 2);
+				rig.ClickOn2D(1, 4);
+
+				var results = document.Results.OfType<PointHeightResult>().ToArray();
+				Assert.Equal(2, results.Length);
+				Assert.Equal(new Point(6, 2), results[0].Location);
+				Assert.Equal(6200, results[0].Value.Value, 6);
+				// 6 pixels right of the origin and 3 rows above it, 0.5 μm a pixel.
+				Assert.Equal(3.0, results[0].LocationX.Value, 6);
+				Assert.Equal(1.5, results[0].LocationY.Value, 6);
+				Assert.Equal(1400, results[1].Value.Value, 6);
 				controller.Uninitialize();
 				controller.Dispose();
 			}
