@@ -49,7 +49,7 @@ namespace MiraTo.M3DApp.SimpleProfile {
         public ExcelReportChartMeasurementItem Make() {
             ExcelReportChartMeasurementItem resultItem = null;
             try {
-                IExcelReportMeasurementItem measurementItem =
+                ExcelReportMeasurementItem measurementItem =
                     new ExcelReportMeasurementItemMaker(document, documentForm, resultListControl, currentResult, d3MeasResultTexts, d2MeasResultTexts, d3Figures).Make();
 
                 //make excel chart item
