@@ -27,13 +27,26 @@ namespace MiraTo.M3DApp.Common.AreaMeasurement
 
 		private ITexture texture;
 		private readonly List<Area> areas = new List<Area>();
+		private Size imageSize;
+		// Set when the areas, the image size or the texture changed since the last transfer, so a
+		// render with nothing changed does not repaint the texture.
+		private bool changed = true;
 
 		/// <summary>Size of the image the area coordinates refer to.</summary>
-		public Size ImageSize { get; set; }
+		public Size ImageSize
+		{
+			get { return imageSize; }
+			set
+			{
+				imageSize = value;
+				changed = true;
+			}
+		}
 
 		public void Clear()
 		{
 			areas.Clear();
+			changed = true;
 		}
 
 		/// <summary>
@@ -42,18 +55,20 @@ namespace MiraTo.M3DApp.Common.AreaMeasurement
 		public void Add(IRoi roi, Rectangle clip, Color color)
 		{
 			areas.Add(new Area() { Roi = roi, Clip = clip, Color = color });
+			changed = true;
 		}
 
 		/// <summary>
 		/// Transfers the texture with the areas painted over it, or the plain texture when there is
-		/// nothing to paint.
+		/// nothing to paint. Nothing is done when nothing changed since the last transfer.
 		/// </summary>
 		public void Update()
 		{
-			if (texture == null)
+			if (texture == null || !changed)
 			{
 				return;
 			}
+			changed = false;
 
 			Dib original = texture.DibTexture;
 			if (areas.TrueForAll(a => a.Color.A == 0 || a.Roi == null || a.Roi.IsEmpty) || ImageSize.IsEmpty)
@@ -131,6 +146,7 @@ namespace MiraTo.M3DApp.Common.AreaMeasurement
 		public void Attached(ITexture texture)
 		{
 			this.texture = texture;
+			changed = true;
 			Update();
 		}
 
@@ -139,10 +155,12 @@ namespace MiraTo.M3DApp.Common.AreaMeasurement
 			// The plain texture is restored so no area stays painted on it.
 			texture.TransferImage(texture.DibTexture);
 			this.texture = null;
+			changed = true;
 		}
 
 		public void OnSetImage()
 		{
+			changed = true;
 			Update();
 		}
 
