@@ -1,5 +1,11 @@
 using System.Drawing;
+using System.Linq;
 using MiraTo.D2Model.Roi;
+using MiraTo.D3Measurement.SurfaceRoughness;
+using MiraTo.D3Viewer.Core;
+using MiraTo.M3DApp;
+using MiraTo.M3DApp.Common.MeasurementResult;
+using MiraTo.M3DUI;
 using MiraTo.M3DApp.M3DProperties;
 using MiraTo.M3DApp.SurfaceRoughness;
 using Xunit;
@@ -44,5 +50,25 @@ namespace MiraTo.Tests.M3DApp.Common
 			Assert.Equal(Color.Blue, setting.SelectedAreaDrawing.LineColor);
 			Assert.Equal(5, setting.SelectedAreaDrawing.LineWidth);
 		}
-	}
+	
+
+		[Fact]
+		public void ResultsGetANumberedLabelAtTheCentreOfTheirRegion()
+		{
+			var analyzer = new SurfaceRoughnessAnalyzer(new D3ViewerData(new Size(40, 40)));
+			var results = new ResultCollection();
+			var d3Side = new MeasurementResultD2LabelCollection(results);
+			var d2Side = new MeasurementResultD2LabelCollection(results);
+			var texts = new ComplexedMeasurementResultTextCollection(d3Side, d2Side,
+				new SurfaceRoughnessResultTextGroup<SurfaceRoughnessResultD2Label>(), new SurfaceRoughnessResultTextGroup<SurfaceRoughnessResultD2Label>());
+			texts.Initialize(D3DocumentFormMode.ShowD3D2);
+			texts.TextGroupEnabled = true;
+
+			results.Add(analyzer.CalculateFilter(new RectangleRoi(10, 4, 20, 30), 2500, 800000));
+			var label = d2Side.Texts.Cast<SurfaceRoughnessResultD2Label>().Single();
+			label.UpdateText();
+			Assert.Equal("[1]", label.Text);
+			Assert.Equal(new Point(20, 19), label.D2LabelModel.D2Model.Location);
+		}
+}
 }
