@@ -3,6 +3,8 @@ using System.Linq;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.D3Measurement.StepHigh;
+using MiraTo.D2Model;
+using MiraTo.M3DApp.Profile.Angle;
 using MiraTo.M3DApp.Profile.Extensions;
 using MiraTo.M3DApp.Profile.ProfileLineCursors;
 using MiraTo.M3DApp.Profile.StepHigh;
@@ -83,6 +85,33 @@ namespace MiraTo.Tests
 				Assert.Equal(5.5, areas.StepHighResult.BaseHeight, 9);
 				Assert.Equal(10, areas.StepHighResult.StepHigh.Value, 9);
 			}
+		}
+
+		[Theory]
+		// Two points: the slope against the horizontal through the lower point, 1 μm across and
+		// 1000 nm up. (A point at the origin counts as not placed.)
+		[InlineData(new double[] { 2, 2000, 1, 1000 }, 45)]
+		// Three points: the angle at the middle point.
+		[InlineData(new double[] { 1, 2000, 2, 1000, 3, 2000 }, 90)]
+		// Four points: between the lines from point 2 to point 1 and from point 3 to point 4.
+		[InlineData(new double[] { 1, 1000, 2, 2000, 3, 1000, 4, 1000 }, 135)]
+		public void AngleOnTheProfileChartIsTakenInOneUnitOnBothAxes(double[] xy, double degrees)
+		{
+			var profile = Profile(0, 0, 0, 0, 0, 0);
+			var p = Enumerable.Range(0, xy.Length / 2).Select(i => new PointD(xy[2 * i], xy[2 * i + 1])).ToArray();
+			var lines = p.Length == 2 ? new ProfileAngleLines(p[0], p[1], profile)
+				: p.Length == 3 ? new ProfileAngleLines(p[0], p[1], p[2], profile)
+				: new ProfileAngleLines(p[0], p[1], p[2], p[3], profile);
+
+			Assert.True(lines.Check());
+			Assert.Equal(degrees, lines.MakeAngleResult().Angle.Value, 4);
+		}
+
+		[Fact]
+		public void ParallelLinesGiveNoAngle()
+		{
+			var lines = new ProfileAngleLines(new PointD(1, 1000), new PointD(2, 2000), new PointD(3, 1000), new PointD(4, 2000), Profile(0, 0, 0));
+			Assert.False(lines.Check());
 		}
 
 		[Theory]
