@@ -1,0 +1,103 @@
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using MiraTo.D3Measurement.Profile;
+using MiraTo.D3Viewer.Core;
+using MiraTo.M3DApp;
+using MiraTo.M3DApp.Common;
+using MiraTo.M3DApp.Common.MeasurementResult;
+using MiraTo.M3DApp.Profile;
+using MiraTo.M3DApp.Special;
+using MiraTo.M3DUI;
+using Xunit;
+
+namespace MiraTo.Tests
+{
+	public class ProfileControllerTests
+	{
+		private class Factory : M3DFactoryBase
+		{
+			public override IMainForm CreateMainForm()
+			{
+				return new MainForm();
+			}
+		}
+
+		/// <summary>
+		/// The profile mode of one document as the program joins it (window, controller set), on a
+		/// 6 x 3 grid: 2 μm per pixel, 1 nm per height step, height 100·x + 10·y.
+		/// </summary>
+		[Theory]
+		[InlineData(D3DocumentFormMode.ShowD2)]
+		[InlineData(D3DocumentFormMode.ShowD3)]
+		[InlineData(D3DocumentFormMode.ShowD3D2)]
+		public void ProfileLineSetInTheViewIsMeasuredAndAddedToTheResults(D3DocumentFormMode mode)
+		{
+			IM3DFactory old = M3DFactory.Instance;
+			M3DFactory.Initialize(new Factory());
+			try
+			{
+				var factory = M3DFactory.Instance;
+				var data = new D3ViewerData(new Size(6, 3));
+				for (int y = 0; y < 3; y++)
+				{
+					for (int x = 0; x < 6; x++)
+					{
+						data.ModelData.HeightData.SetHeight(100 * x + 10 * y, x, y);
+					}
+				}
+				data.ModelData.Calibration = 2;
+				data.ModelData.CalibrationUnit = D3ViewerCalibrationUnit.um;
+				data.ModelData.GCalibration = 1;
+				data.ModelData.GCalibrationUnit = D3ViewerCalibrationUnit.nm;
+
+				var appSetting = factory.CreateApplicationSetting();
+				appSetting.Reload();
+				var appState = factory.CreateApplicationState();
+				var documentManager = new DocumentManager();
+				var window = new WindowController(documentManager);
+				using (var main = (Form)window.MainForm)
+				using (var document = D3MeasurementDocument.FromData(data, appSetting, null))
+				{
+					var form = factory.CreateDocumentForm();
+					form.Mode = mode;
+					form.AsForm.MdiParent = main;
+					form.SetData(document.Data);
+					// The views take their windows first: the 3D slicer asks its view to redraw.
+					main.Show();
+					form.AsForm.Show();
+					Application.DoEvents();
+					var commands = window.MainForm.CommandSet;
+					// The label sets and the list as ControllerSet joins them for every mode.
+					var drawing = new MeasurementResultDrawingData();
+					MeasurementResultTextCollection d3Texts = new MeasurementResultD3FlagCollection(form.D3ViewerControl, document.Results);
+					var d3TextSet = new MeasurementResultTextSet(d3Texts, new MeasurementResultD3FlagOperation(d3Texts),
+						new MeasurementResultD3FlagRenderer(form.D3ViewerControl, d3Texts, drawing, appSetting.MeasurementResultLabel, document.Results));
+					MeasurementResultTextCollection d2Texts = new MeasurementResultD2LabelCollection(document.Results);
+					var d2TextSet = new MeasurementResultTextSet(d2Texts, new MeasurementResultD2LabelOperation(d2Texts),
+						new MeasurementResultD2LabelRenderer(form.D2ViewerControl, d2Texts, drawing, appSetting.MeasurementResultLabel, document.Results));
+					var resultList = factory.CreateResultListController(document, commands, documentManager, window, appSetting);
+					var profile = new ProfileController(document, commands, form, window, resultList, documentManager.ResultCountManager,
+						new MeasurementController(documentManager), window.Palettes.D3ProfileControl, window.Palettes.D2ProfileControl,
+						appState.Profile, appSetting, drawing, d3TextSet, d2TextSet);
+					profile.Initialize(null);
+
+					profile.SetProfileLinePosition(new Point(0, 1), new Point(5, 1), false);
+					Assert.Equal(new Point(5, 1), document.LastProfileLine.Location.End);
+
+					commands.ResultListCommands.AddCommand.PerformClick();
+					var added = Assert.Single(document.Results.OfType<ProfileResult>());
+					Assert.Equal(new double[] { 10, 110, 210, 310, 410, 510 }, added.AveHeightList);
+					Assert.Same(added, document.Results.SelectedResult);
+
+					profile.Uninitialize();
+					profile.Dispose();
+				}
+			}
+			finally
+			{
+				M3DFactory.Initialize(old);
+			}
+		}
+	}
+}
