@@ -1,0 +1,125 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using MiraTo.D3Viewer.Core;
+using MiraTo.M3DApp;
+using MiraTo.M3DApp.Edit;
+using MiraTo.M3DApp.Edit.HeightDistortionCorrection;
+using MiraTo.M3DApp.Edit.NoiseCut;
+using MiraTo.M3DApp.M3DProperties;
+using MiraTo.M3DApp.Special;
+using MiraTo.M3DUI;
+using MiraTo.M3DUI.Edit;
+using Xunit;
+
+namespace MiraTo.Tests
+{
+	/// <summary>
+	/// The data-process dialogs on a document, as the main window joins them: the controller is
+	/// initialised with the dialog and a DataEditController of the document and its window.
+	/// </summary>
+	public class EditControllerTests
+	{
+		private class Factory : M3DFactoryBase
+		{
+			public override IMainForm CreateMainForm()
+			{
+				return new MainForm();
+			}
+		}
+
+		/// <summary>Runs the body on an open document of the data, shown in 3D in its window.</summary>
+		private static void OnDocument(D3ViewerData data, Action<D3MeasurementDocument, DataEditController> body)
+		{
+			IM3DFactory old = M3DFactory.Instance;
+			M3DFactory.Initialize(new Factory());
+			try
+			{
+				using (var documentForm = new DocumentForm(new DocumentFormView()))
+				{
+					var document = D3MeasurementDocument.FromData(data, new ApplicationSetting(), null);
+					documentForm.Mode = D3DocumentFormMode.ShowD3;
+					documentForm.SetData(document.Data);
+					body(document, new DataEditController(AppProperties.M3DConfig.D3ViewConfig, document, documentForm));
+				}
+			}
+			finally
+			{
+				M3DFactory.Initialize(old);
+			}
+		}
+
+		// 1 um per pixel, 0.01 um per raw height step.
+		private static D3ViewerData Data(int width, int height, Func<int, int, int> heights)
+		{
+			var data = new D3ViewerData(new Size(width, height));
+			data.ModelData.Calibration = 1.0;
+			data.ModelData.CalibrationUnit = D3ViewerCalibrationUnit.um;
+			data.ModelData.GCalibration = 0.01;
+			data.ModelData.GCalibrationUnit = D3ViewerCalibrationUnit.um;
+			for (int y = 0; y < height; y++)
+				for (int x = 0; x < width; x++)
+					data.ModelData.HeightData.SetHeight(heights(x, y), x, y);
+			return data;
+		}
+
+		[Fact]
+		public void HeightDistortionDialogFlattensTheBowlAndOkKeepsItsValues()
+		{
+			// The sag of the sphere 1 um high 10 um from the centre (5, 5) over a flat 1000.
+			D3ViewerData data = Data(11, 11, (x, y) =>
+				1000 + (int)Math.Round((50.5 - Math.Sqrt(50.5 * 50.5 - (x - 5) * (x - 5) - (y - 5) * (y - 5))) / 0.01));
+			OnDocument(data, (document, edit) =>
+			{
+				using (var form = new HeightDistortionCorrectionForm())
+				{
+					var setting = new HeightDistortionCorrectionSetting();
+					var controller = new HeightDistortionCorrectionRealDataController();
+					controller.SetSetting(setting);
+					Assert.True(controller.Initialize((Form)form, edit));
+					var commands = form.CommandSet;
+					// The dialog starts at the centre of the image.
+					Assert.Equal(5, commands.CenterX.ValueInputControl.Value);
+					Assert.Equal(5, commands.CenterY.ValueInputControl.Value);
+
+					commands.Distance.ValueInputControl.Value = 10;
+					commands.Aberration.ValueInputControl.Value = 1;
+					commands.OKCommand.PerformClick();
+
+					Assert.Equal(DialogResult.OK, form.DialogResult);
+					HeightData heights = document.Data.ModelData.HeightData;
+					for (int y = 0; y < 11; y++)
+						for (int x = 0; x < 11; x++)
+							Assert.InRange(heights.GetHeight(x, y), 999, 1001);
+					Assert.Equal(new Point(5, 5), setting.Center);
+					Assert.Equal(10.0, setting.Distance);
+					Assert.Equal(1.0, setting.Aberration);
+					controller.Uninitialize();
+					Assert.True(document.IsNeedToSave);
+				}
+			});
+		}
+
+		[Fact]
+		public void NoiseCutDialogCutsTheDocumentsSpikeOnOk()
+		{
+			D3ViewerData data = Data(5, 5, (x, y) => x == 2 && y == 2 ? 9000 : 1000);
+			OnDocument(data, (document, edit) =>
+			{
+				using (var form = new NoiseCutForm(new D3ViewerControl()))
+				{
+					var controller = new NoiseCutRealDataController();
+					Assert.True(controller.Initialize((Form)form, edit));
+					// The upper plane at 2000 cuts the spike, interpolated from its neighbours.
+					form.CommandSet.UpperParamControl.ValueCommand.Value = 2000;
+					form.CommandSet.OKCommand.PerformClick();
+
+					Assert.Equal(DialogResult.OK, form.DialogResult);
+					Assert.Equal(1000, document.Data.ModelData.HeightData.GetHeight(2, 2));
+					Assert.Equal(1000, document.Data.ModelData.HeightData.GetHeight(0, 0));
+					controller.Uninitialize();
+				}
+			});
+		}
+	}
+}
