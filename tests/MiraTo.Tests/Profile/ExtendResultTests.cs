@@ -7,6 +7,7 @@ using MiraTo.D2Model;
 using MiraTo.D3Viewer.Core;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
+using MiraTo.M3DApp;
 using MiraTo.M3DApp.Common.Csv;
 using MiraTo.M3DApp.Profile;
 using MiraTo.M3DApp.Profile.Extend.Angle;
@@ -23,6 +24,7 @@ using MiraTo.M3DApp.Profile.Extend.Component;
 using MiraTo.M3DApp.Profile.Extend.Serration;
 using MiraTo.M3DApp.Profile.Extend.SyteVex.Comparison;
 using MiraTo.M3DApp.Profile.Extend.VelteTro;
+using MiraTo.M3DUI.Profile.Extend;
 using Xunit;
 
 namespace MiraTo.Tests
@@ -258,6 +260,37 @@ namespace MiraTo.Tests
 			Assert.Equal(2, spheres.Length);
 			Assert.All(spheres, s => Assert.Equal(0.5, s.Sphericity.Value, 9));
 			Assert.Equal(0.3, spheres[0].Circulality.Value, 9);
+		}
+
+		[Fact]
+		public void LineToolFitsTheLineToTheMarkedRangesInTheSmallerUnit()
+		{
+			// Heights 10 i + 5 nm at x = 2 i μm, except samples 0 and 4 that lie off the line.
+			var profile = Profile(999, 15, 25, 35, -999, 55, 65, 75);
+			// Ranges 1..4 and 7..5 (end index left out) hold samples 1, 2, 3, 5 and 6; the unpaired 0 is ignored.
+			var line = ExtendLineTool.MakeMeasureResult(new List<int> { 1, 4, 7, 5, 0 }, profile);
+			Assert.Equal(10 / 2000.0, line.Func.Slope, 9);
+			Assert.Equal(5, line.Func.Intercept, 6);
+			Assert.Same(profile, line.SourceProfile);
+
+			Assert.Null(ExtendLineTool.MakeMeasureResult(new List<int> { 3 }, profile));
+		}
+
+		[Theory]
+		[InlineData(ExtendProfilePeakTypeIndex.Top, 3, 190)]      // the first of the two highest samples
+		[InlineData(ExtendProfilePeakTypeIndex.Bottom, 2, 80)]     // the first of the two lowest
+		public void PeakToolTakesTheHighestOrLowestSampleOfTheRangeAndReusesAPeakAlreadyThere(ExtendProfilePeakTypeIndex type, int index, int height)
+		{
+			var data = new D3ViewerData(new Size(8, 1));
+			var document = D3MeasurementDocument.FromData(data, new ApplicationSetting(), null);
+			var profile = Profile(500, 110, 80, 190, 190, 80, 140, 0);
+
+			var peak = ExtendPeakTool.MakeMeasureResult(1, 6, type, profile, document);
+			Assert.Equal(new PointF(2 * index, height), peak.Position);
+			Assert.NotSame(peak, ExtendPeakTool.MakeMeasureResult(1, 6, type, profile, document));
+
+			document.Results.Add(peak);
+			Assert.Same(peak, ExtendPeakTool.MakeMeasureResult(1, 6, type, profile, document));
 		}
 
 		[Fact]
