@@ -24,14 +24,11 @@ namespace MiraTo.Tests
 		}
 
 		/// <summary>
-		/// The profile mode of one document as the program joins it (window, controller set), on a
-		/// 6 x 3 grid: 2 μm per pixel, 1 nm per height step, height 100·x + 10·y.
+		/// Runs the profile mode of one document as the program joins it (window, label sets,
+		/// result list, ProfileController) on a 6 x 3 grid: 2 μm per pixel, 1 nm per height step,
+		/// height 100·x + 10·y.
 		/// </summary>
-		[Theory]
-		[InlineData(D3DocumentFormMode.ShowD2)]
-		[InlineData(D3DocumentFormMode.ShowD3)]
-		[InlineData(D3DocumentFormMode.ShowD3D2)]
-		public void ProfileLineSetInTheViewIsMeasuredAndAddedToTheResults(D3DocumentFormMode mode)
+		private static void InProfileMode(D3DocumentFormMode mode, System.Action<ProfileController, D3MeasurementDocument, ICommandSet, WindowController> test)
 		{
 			IM3DFactory old = M3DFactory.Instance;
 			M3DFactory.Initialize(new Factory());
@@ -81,15 +78,7 @@ namespace MiraTo.Tests
 						new MeasurementController(documentManager), window.Palettes.D3ProfileControl, window.Palettes.D2ProfileControl,
 						appState.Profile, appSetting, drawing, d3TextSet, d2TextSet);
 					profile.Initialize(null);
-
-					profile.SetProfileLinePosition(new Point(0, 1), new Point(5, 1), false);
-					Assert.Equal(new Point(5, 1), document.LastProfileLine.Location.End);
-
-					commands.ResultListCommands.AddCommand.PerformClick();
-					var added = Assert.Single(document.Results.OfType<ProfileResult>());
-					Assert.Equal(new double[] { 10, 110, 210, 310, 410, 510 }, added.AveHeightList);
-					Assert.Same(added, document.Results.SelectedResult);
-
+					test(profile, document, commands, window);
 					profile.Uninitialize();
 					profile.Dispose();
 				}
@@ -98,6 +87,51 @@ namespace MiraTo.Tests
 			{
 				M3DFactory.Initialize(old);
 			}
+		}
+
+		[Theory]
+		[InlineData(D3DocumentFormMode.ShowD2)]
+		[InlineData(D3DocumentFormMode.ShowD3)]
+		[InlineData(D3DocumentFormMode.ShowD3D2)]
+		public void ProfileLineSetInTheViewIsMeasuredAndAddedToTheResults(D3DocumentFormMode mode)
+		{
+			InProfileMode(mode, (profile, document, commands, window) =>
+			{
+				profile.SetProfileLinePosition(new Point(0, 1), new Point(5, 1), false);
+				Assert.Equal(new Point(5, 1), document.LastProfileLine.Location.End);
+
+				commands.ResultListCommands.AddCommand.PerformClick();
+				var added = Assert.Single(document.Results.OfType<ProfileResult>());
+				Assert.Equal(new double[] { 10, 110, 210, 310, 410, 510 }, added.AveHeightList);
+				Assert.Same(added, document.Results.SelectedResult);
+			});
+		}
+
+		[Fact]
+		public void TwoDimensionalCommandsSpreadTheLineTurnItAndShowTheHistory()
+		{
+			InProfileMode(D3DocumentFormMode.ShowD2, (profile, document, commands, window) =>
+			{
+				var chart = window.ProfileChartControl.ChartControls.Chart;
+				profile.SetProfileLinePosition(new Point(0, 1), new Point(5, 1), false);
+
+				// Three lines around the drawn one: rows 0, 1 and 2 are averaged.
+				commands.D2ProfileCommands.LineCountCommand.Value = 3;
+				commands.ResultListCommands.AddCommand.PerformClick();
+				var first = Assert.Single(document.Results.OfType<ProfileResult>());
+				Assert.Equal(3, first.ProfileLine.LineWidth);
+				commands.D2ProfileCommands.LineCountCommand.Value = 1;
+
+				// A slanted line turned horizontal inside the image.
+				profile.SetProfileLinePosition(new Point(0, 0), new Point(5, 2), false);
+				commands.ProfileCommands.ProfileLineHorizontalCommand.PerformClick();
+				Assert.True(document.LastProfileLine.Location.IsHorizontal);
+
+				// With the history the chart shows the added profile beside the current one.
+				int series = chart.Series.Count;
+				commands.ProfileChartCommands.ShowHistoryCommand.Checked = true;
+				Assert.Equal(series + 1, chart.Series.Count);
+			});
 		}
 	}
 }

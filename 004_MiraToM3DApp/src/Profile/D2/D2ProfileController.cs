@@ -212,8 +212,9 @@ namespace MiraTo.M3DApp.Profile.D2
             // The last line of the document is drawn again, so the chart shows it at once.
             if (document.LastProfileLine != null)
             {
-                var location = document.LastProfileLine.Location;
-                SetProfileLinePosition(location.Start, location.End, location.FixedDirection);
+                operation.VisibleDrawingRoi = true;
+                operation.CurrentRoi = document.LastProfileLine.Location;
+                Measure(true);
             }
             else
             {
@@ -273,10 +274,11 @@ namespace MiraTo.M3DApp.Profile.D2
         }
 
         /// <summary>
-        /// 線を指定の位置に引いて計測し、チャートを更新します。
+        /// 線を指定の位置に引いて計測し、チャートを更新します。線を動かしたときと同じく、結果の選択は外れます。
         /// </summary>
         public void SetProfileLinePosition(System.Drawing.Point pt1, System.Drawing.Point pt2, bool fixedDirection)
         {
+            document.Results.SelectedResult = null;
             operation.VisibleDrawingRoi = true;
             operation.CurrentRoi = new ProfileLineRoi(pt1, pt2, fixedDirection);
             Measure(true);
@@ -287,6 +289,7 @@ namespace MiraTo.M3DApp.Profile.D2
         /// </summary>
         public void MoveProfileLine(ProfileLineRoi lineRoi)
         {
+            document.Results.SelectedResult = null;
             operation.VisibleDrawingRoi = true;
             operation.CurrentRoi = lineRoi;
             chartController.ProfileLineChanging = true;

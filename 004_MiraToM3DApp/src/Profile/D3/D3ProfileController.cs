@@ -253,10 +253,11 @@ namespace MiraTo.M3DApp.Profile.D3
         }
 
         /// <summary>
-        /// スライサーを指定の線に置いて計測し、チャートを更新します。
+        /// スライサーを指定の線に置いて計測し、チャートを更新します。スライサーを動かしたときと同じく、結果の選択は外れます。
         /// </summary>
         public void SetProfileLinePosition(Point pt1, Point pt2, bool fixedDirection)
         {
+            document.Results.SelectedResult = null;
             operation.SetSlicerLocation(new ProfileLineRoi(pt1, pt2, fixedDirection));
             Measure(true);
         }
