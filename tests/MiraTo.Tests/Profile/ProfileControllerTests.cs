@@ -9,6 +9,7 @@ using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DApp.Profile;
 using MiraTo.M3DApp.Special;
 using MiraTo.M3DUI;
+using MiraTo.M3DUI.Profile;
 using Xunit;
 
 namespace MiraTo.Tests
@@ -104,6 +105,27 @@ namespace MiraTo.Tests
 				var added = Assert.Single(document.Results.OfType<ProfileResult>());
 				Assert.Equal(new double[] { 10, 110, 210, 310, 410, 510 }, added.AveHeightList);
 				Assert.Same(added, document.Results.SelectedResult);
+			});
+		}
+
+		[Theory]
+		[InlineData(ProfileChartModeIndex.Angle)]
+		[InlineData(ProfileChartModeIndex.Radius)]
+		[InlineData(ProfileChartModeIndex.StepHigh)]
+		[InlineData(ProfileChartModeIndex.Width)]
+		public void ChartModeShowsItsValuesAndGivesTheProfileBack(ProfileChartModeIndex chartMode)
+		{
+			InProfileMode(D3DocumentFormMode.ShowD3D2, (profile, document, commands, window) =>
+			{
+				profile.SetProfileLinePosition(new Point(0, 1), new Point(5, 1), false);
+				commands.ProfileChartCommands.ModeCommand.PerformChangeSelectedValue(chartMode);
+				// In a measuring mode the list's add command belongs to that mode.
+				commands.ResultListCommands.AddCommand.PerformClick();
+				Assert.Empty(document.Results.OfType<ProfileResult>());
+
+				commands.ProfileChartCommands.ModeCommand.PerformChangeSelectedValue(ProfileChartModeIndex.Basic);
+				commands.ResultListCommands.AddCommand.PerformClick();
+				Assert.Single(document.Results.OfType<ProfileResult>());
 			});
 		}
 
