@@ -5,7 +5,9 @@ using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp;
 using MiraTo.M3DApp.Edit;
 using MiraTo.M3DApp.Edit.HeightDistortionCorrection;
+using MiraTo.M3DApp.Edit.LevelCorrection;
 using MiraTo.M3DApp.Edit.NoiseCut;
+using MiraTo.M3DApp.Edit.Smoothing;
 using MiraTo.M3DApp.M3DProperties;
 using MiraTo.M3DApp.Special;
 using MiraTo.M3DUI;
@@ -117,6 +119,59 @@ namespace MiraTo.Tests
 					Assert.Equal(DialogResult.OK, form.DialogResult);
 					Assert.Equal(1000, document.Data.ModelData.HeightData.GetHeight(2, 2));
 					Assert.Equal(1000, document.Data.ModelData.HeightData.GetHeight(0, 0));
+					controller.Uninitialize();
+				}
+			});
+		}
+
+		[Fact]
+		public void LevelCorrectionDialogLevelsTheWholeAreaOnOk()
+		{
+			D3ViewerData data = Data(4, 4, (x, y) => 1000 + 10 * x + 20 * y);
+			OnDocument(data, (document, edit) =>
+			{
+				using (var form = new LevelCorrectionForm())
+				{
+					var controller = new LevelCorrectionRealDataController();
+					var setting = new LevelCorrectionSetting { BaseAreaMethod = LevelCorrectionBaseAreaMethod.WholeArea };
+					controller.SetSetting(setting, new ApplicationSetting().MeasurementResultLabel);
+					Assert.True(controller.Initialize((Form)form, edit));
+					// As the main window shows a data-process dialog: the controller ends when the
+					// dialog has closed.
+					form.FormClosed += (sender, e) => controller.Uninitialize();
+					form.Show();
+					form.CommandSet.OKCommand.PerformClick();
+
+					Assert.Equal(DialogResult.OK, form.DialogResult);
+					for (int y = 0; y < 4; y++)
+						for (int x = 0; x < 4; x++)
+							Assert.InRange(document.Data.ModelData.HeightData.GetHeight(x, y), 1044, 1045);
+				}
+			});
+		}
+
+		[Theory]
+		[InlineData(SmoothingDimensional.Two)]
+		[InlineData(SmoothingDimensional.One)]
+		public void SmoothingDialogSmoothsTheDocumentOnOk(SmoothingDimensional dimensional)
+		{
+			// A single spike on a wide image: One smooths along X only (the image is wider than
+			// high), so the rows above and below stay untouched.
+			D3ViewerData data = Data(9, 5, (x, y) => x == 4 && y == 2 ? 5000 : 1000);
+			OnDocument(data, (document, edit) =>
+			{
+				using (var form = new SmoothingForm())
+				{
+					var controller = new SmoothingRealDataController();
+					Assert.True(controller.Initialize((Form)form, edit));
+					form.CommandSet.DimensionalCommand.SelectedValue = dimensional;
+					form.CommandSet.OKCommand.PerformClick();
+
+					Assert.Equal(DialogResult.OK, form.DialogResult);
+					HeightData heights = document.Data.ModelData.HeightData;
+					Assert.InRange(heights.GetHeight(4, 2), 1001, 4999);
+					Assert.True(heights.GetHeight(3, 2) > 1000);
+					Assert.Equal(dimensional == SmoothingDimensional.One, heights.GetHeight(4, 1) == 1000);
 					controller.Uninitialize();
 				}
 			});
