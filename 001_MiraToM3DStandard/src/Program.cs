@@ -175,7 +175,7 @@ namespace MiraTo.M3DStandard
 				IM3DHaspChecker checker = null;
 				try
 				{
-					checker = HaspCheckerFactory.Create(usePrimary: true, useSecondary: false);
+					checker = HaspCheckerFactory.Create(checkUsb: true, checkNetProtectKey: false);
 					StandardProductInfo.CheckProductInfo(checker, standardAvailableModeChecker);
 
 					// プロテクトキー無しスタンドアロン版もしくはフリーライセンスで起動されたらネットライセンスキーのチェックを行う
@@ -184,7 +184,7 @@ namespace MiraTo.M3DStandard
 						// The primary checker is disposed before it is replaced so it is not
 						// leaked; the finally block disposes only the one held last.
 						checker.Dispose();
-						checker = HaspCheckerFactory.Create(usePrimary: false, useSecondary: true);
+						checker = HaspCheckerFactory.Create(checkUsb: false, checkNetProtectKey: true);
 
 						StandardProductInfo.CheckProductInfo(checker, standardAvailableModeChecker);
 						if (StandardProductInfo.AvailableMode != AvailableModes.None)

@@ -61,10 +61,11 @@ namespace MiraTo.M3DApp
 		/// <param name="_args">コマンドライン引数</param>
 		public static void PrepareApplication(CommandLineArgs _args)
 		{
-			// The trace log is written only when /log is given.
+			// The trace log is written only when /log is given, to the user's local application
+			// data folder.
 			if (_args.OutputLog)
 			{
-				M3DLogInitializer.InitializeFile(Path.Combine(ApplicationDataFolder.Path, "M3D.log"));
+				M3DLogInitializer.InitializeFile(Path.Combine(Application.LocalUserAppDataPath, "M3D.log"));
 			}
 			Application.ThreadException += (sender, e) => TraceLog.WriteExceptionInfo(e.Exception);
 		}

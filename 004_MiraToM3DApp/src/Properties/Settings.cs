@@ -84,7 +84,7 @@ namespace MiraTo.M3DApp.Properties
 		[UserScopedSetting] public bool ProfileWidth2Visible { get { return (bool)this["ProfileWidth2Visible"]; } set { this["ProfileWidth2Visible"] = value; } }
 		[UserScopedSetting] public double ProfileWidth1 { get { return (double)this["ProfileWidth1"]; } set { this["ProfileWidth1"] = value; } }
 		[UserScopedSetting] public double ProfileWidth2 { get { return (double)this["ProfileWidth2"]; } set { this["ProfileWidth2"] = value; } }
-		[UserScopedSetting, DefaultSettingValue("")] public string ProfileWidthUnit { get { return (string)this["ProfileWidthUnit"]; } set { this["ProfileWidthUnit"] = value; } }
+		[UserScopedSetting, DefaultSettingValue("Micrometer")] public string ProfileWidthUnit { get { return (string)this["ProfileWidthUnit"]; } set { this["ProfileWidthUnit"] = value; } }
 		[UserScopedSetting] public bool ProfileCompAreaPaint { get { return (bool)this["ProfileCompAreaPaint"]; } set { this["ProfileCompAreaPaint"] = value; } }
 		[UserScopedSetting] public Color ProfileCompUpperAreaColor { get { return (Color)this["ProfileCompUpperAreaColor"]; } set { this["ProfileCompUpperAreaColor"] = value; } }
 		[UserScopedSetting] public int ProfileCompUpperAreaAlpha { get { return (int)this["ProfileCompUpperAreaAlpha"]; } set { this["ProfileCompUpperAreaAlpha"] = value; } }
@@ -92,9 +92,9 @@ namespace MiraTo.M3DApp.Properties
 		[UserScopedSetting] public int ProfileCompLowerAreaAlpha { get { return (int)this["ProfileCompLowerAreaAlpha"]; } set { this["ProfileCompLowerAreaAlpha"] = value; } }
 		[UserScopedSetting] public double ProfileVCursor1 { get { return (double)this["ProfileVCursor1"]; } set { this["ProfileVCursor1"] = value; } }
 		[UserScopedSetting] public double ProfileVCursor2 { get { return (double)this["ProfileVCursor2"]; } set { this["ProfileVCursor2"] = value; } }
-		[UserScopedSetting, DefaultSettingValue("")] public string ProfileVCursorUnit { get { return (string)this["ProfileVCursorUnit"]; } set { this["ProfileVCursorUnit"] = value; } }
+		[UserScopedSetting, DefaultSettingValue("Micrometer")] public string ProfileVCursorUnit { get { return (string)this["ProfileVCursorUnit"]; } set { this["ProfileVCursorUnit"] = value; } }
 		[UserScopedSetting] public double ProfileFixedWidth { get { return (double)this["ProfileFixedWidth"]; } set { this["ProfileFixedWidth"] = value; } }
-		[UserScopedSetting, DefaultSettingValue("")] public string ProfileFixedWidthUnit { get { return (string)this["ProfileFixedWidthUnit"]; } set { this["ProfileFixedWidthUnit"] = value; } }
+		[UserScopedSetting, DefaultSettingValue("Micrometer")] public string ProfileFixedWidthUnit { get { return (string)this["ProfileFixedWidthUnit"]; } set { this["ProfileFixedWidthUnit"] = value; } }
 		[UserScopedSetting] public bool ProfileVerCursorFixedWidth { get { return (bool)this["ProfileVerCursorFixedWidth"]; } set { this["ProfileVerCursorFixedWidth"] = value; } }
 		[UserScopedSetting] public Color ProfileCursor_VerticalColor { get { return (Color)this["ProfileCursor_VerticalColor"]; } set { this["ProfileCursor_VerticalColor"] = value; } }
 		[UserScopedSetting] public Color ProfileCursor_HorizontalColor { get { return (Color)this["ProfileCursor_HorizontalColor"]; } set { this["ProfileCursor_HorizontalColor"] = value; } }

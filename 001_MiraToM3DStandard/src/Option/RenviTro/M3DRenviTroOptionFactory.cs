@@ -25,9 +25,9 @@ namespace MiraTo.M3DStandard.Option.RenviTro
         {
             var controller = base.CreateWindowController(_documentManager);
 
-            // Only the Roughness mode is given the horizontal tile layout. Other modes keep the
+            // Only the SurfaceRoughness mode is given the horizontal tile layout. Other modes keep the
             // layout from the base controller.
-            controller.SetWindowLayout(D3MeasurementMode.Roughness
+            controller.SetWindowLayout(D3MeasurementMode.SurfaceRoughness
                 , new TileHorizontallyWindowLayout());
 
             return controller;

@@ -33,8 +33,8 @@ namespace MiraTo.M3DStandard.Option.SyteVex
         {
             var controller = base.CreateWindowController(_documentManager);
 
-            // In Macro mode the windows are tiled vertically. Other modes keep the base layout.
-            controller.SetWindowLayout(D3MeasurementMode.Macro, new TileVerticallyLayout());
+            // In Profile mode (where the extended profile tools measure) the windows are tiled vertically. Other modes keep the base layout.
+            controller.SetWindowLayout(D3MeasurementMode.Profile, new TileVerticallyLayout());
             return controller;
         }
 

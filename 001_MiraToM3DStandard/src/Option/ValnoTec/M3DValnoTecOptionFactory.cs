@@ -34,8 +34,9 @@ namespace MiraTo.M3DStandard.Option.ValnoTec
         {
             var controller = base.CreateWindowController(_documentManager);
 
-            // In Macro mode the windows are tiled horizontally, unlike the depth option.
-            controller.SetWindowLayout(D3MeasurementMode.Macro, new TileHorizontallyWindowLayout());
+            // In Profile mode (where the extended profile tools measure) the windows are tiled
+            // horizontally, unlike the depth option.
+            controller.SetWindowLayout(D3MeasurementMode.Profile, new TileHorizontallyWindowLayout());
             return controller;
         }
 

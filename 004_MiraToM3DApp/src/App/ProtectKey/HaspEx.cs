@@ -37,8 +37,8 @@ namespace MiraTo.M3DApp.App.ProtectKey {
 		#region HaspFeature列挙値型
 
 		/// <summary>
-		/// The values are passed to the HaspType property and must match the loaded type's bit
-		/// values.
+		/// The values are passed to the HaspType property as the loaded type's own enum (same
+		/// bits), which Mono's reflection needs.
 		/// </summary>
 		[Flags]
 		private enum JaldanixHaspTypes : uint{
@@ -67,13 +67,13 @@ namespace MiraTo.M3DApp.App.ProtectKey {
 		public HaspEx( bool checkUsb, bool checkNetProtectKey ) {
 			obj = Activator.CreateInstance( type );
 			if ( checkUsb & checkNetProtectKey ) {
-				HaspEx.haspType.SetValue( obj, HaspEx.JaldanixHaspTypes.All, null );
+				HaspEx.haspType.SetValue( obj, Enum.ToObject( HaspEx.haspType.PropertyType, HaspEx.JaldanixHaspTypes.All ), null );
 			}
 			else if ( checkUsb ) {
-				HaspEx.haspType.SetValue( obj, HaspEx.JaldanixHaspTypes.USB, null );
+				HaspEx.haspType.SetValue( obj, Enum.ToObject( HaspEx.haspType.PropertyType, HaspEx.JaldanixHaspTypes.USB ), null );
 			}
 			else if ( checkNetProtectKey ) {
-				HaspEx.haspType.SetValue( obj, HaspEx.JaldanixHaspTypes.Net, null );
+				HaspEx.haspType.SetValue( obj, Enum.ToObject( HaspEx.haspType.PropertyType, HaspEx.JaldanixHaspTypes.Net ), null );
 			}
 		}
 
