@@ -92,8 +92,13 @@ namespace MiraTo.M3DApp
 				this.resultListController, resultCountManager, this.palettes.LineIntersectionControl, _appState.LineIntersection, _appSetting, this.d3ResultTextSet, this.d2ResultTextSet);
 			this.modeControllers[D3MeasurementMode.RelativePoint] = new RelativePointController(_document, _commands, _documentForm,
 				this.resultListController, resultCountManager, this.palettes.RelativePointControl, _appState.RelativePoint, _appSetting, this.d3ResultTextSet, this.d2ResultTextSet);
-			this.modeControllers[D3MeasurementMode.SurfaceRoughness] = new SurfaceRoughnessController(_document, _commands, _documentForm,
-				this.resultListController, resultCountManager, _appSetting, this.d3ResultTextSet, this.d2ResultTextSet);
+			// A main form without the surface roughness commands (the standard one passes null)
+			// has no such mode.
+			if (_commands.SurfaceRoughnessCommands != null)
+			{
+				this.modeControllers[D3MeasurementMode.SurfaceRoughness] = new SurfaceRoughnessController(_document, _commands, _documentForm,
+					this.resultListController, resultCountManager, _appSetting, this.d3ResultTextSet, this.d2ResultTextSet);
+			}
 		}
 
 		#region IControllerSet
@@ -143,6 +148,14 @@ namespace MiraTo.M3DApp
 			this.currentController = this.modeControllers[_mode];
 			this.currentController.Initialize(_param);
 			this.initialized = true;
+		}
+
+		/// <summary>
+		/// Shows the 3D view the first time; it must follow Initialize, which joins the view commands.
+		/// </summary>
+		public void ShowInit(D3ViewInitParameter _parameter)
+		{
+			this.d3ViewController.ShowInit(_parameter);
 		}
 
 		/// <summary>

@@ -12,6 +12,8 @@ using MiraTo.M3DApp.App.ProtectKey;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.Forms;
 using MiraTo.M3DApp.Common.MeasurementResult;
+using MiraTo.M3DApp.D3View;
+using MiraTo.M3DApp.D3View.OperationDevice;
 using MiraTo.M3DApp.DocumentCondition;
 using MiraTo.M3DApp.Edit;
 using MiraTo.M3DApp.Edit.OptoCombCurvedSurfaceCorrection;
@@ -272,6 +274,8 @@ namespace MiraTo.M3DApp
 			form.FormClosing += this.MainForm_FormClosing;
 			form.FormClosed += this.MainForm_FormClosed;
 			form.MdiChildActivate += this.MainForm_MdiChildActivate;
+			// The 3D mouse reads the main window's messages; without a device it stays off.
+			D3ViewOperationDeviceManager.Initialize(new MainWrapperWindow(form, Application.ProductName));
 
 			this.paletteSet.BindCommands();
 
@@ -669,7 +673,7 @@ namespace MiraTo.M3DApp
 				}
 			}
 
-			IControllerSet controllers = new ControllerSet(_document, docForm, this.commands, this.documentManager,
+			ControllerSet controllers = new ControllerSet(_document, docForm, this.commands, this.documentManager,
 				this.windowController, this.appSetting, this.appState, this.factory);
 			DataEditController dataEditController = new DataEditController(AppProperties.M3DConfig.D3ViewConfig, _document, docForm);
 			this.documentManager.AddDocument(_document, docForm, controllers, dataEditController);
@@ -697,7 +701,31 @@ namespace MiraTo.M3DApp
 
 			form.Show();
 			this.documentManager.CurrentForm = docForm;
+			controllers.ShowInit(this.CreateD3ViewInitParameter());
 			this.ApplySelectionViewerFrame();
+		}
+
+		/// <summary>
+		/// The first 3D view of a document takes the start condition's angles, zoom, Z ratio and
+		/// position; without one every value is NaN (the configured defaults).
+		/// </summary>
+		private D3ViewInitParameter CreateD3ViewInitParameter()
+		{
+			D3ViewInitParameter parameter = new D3ViewInitParameter();
+			ID3ViewCondition condition = this.initD3ViewCondition;
+			if (condition != null)
+			{
+				parameter.AngleX = condition.AngleX;
+				parameter.AngleY = condition.AngleY;
+				parameter.AngleZ = condition.AngleZ;
+				parameter.Zoom = condition.Zoom;
+				parameter.ZRatio = condition.ZRatio;
+				parameter.ZRatioOption = condition.ZRatioOption;
+				parameter.PositionX = condition.PositionX;
+				parameter.PositionY = condition.PositionY;
+				parameter.AngleZoomId = condition.AngleZoomId;
+			}
+			return parameter;
 		}
 
 		private void CloseDocument(IDocumentForm _docForm)
@@ -1026,5 +1054,16 @@ namespace MiraTo.M3DApp
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The main window as the 3D mouse sees it, tagged with the given property name.
+		/// </summary>
+		private sealed class MainWrapperWindow : D3MMainWrapperWindow
+		{
+			public MainWrapperWindow(Form _mainForm, string _propName)
+				: base(_mainForm, _propName)
+			{
+			}
+		}
 	}
 }
