@@ -6,6 +6,10 @@ using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp;
 using MiraTo.M3DApp.Profile;
 using MiraTo.M3DApp.Profile.Csv;
+using MiraTo.M3DApp.Common.ExcelReport;
+using MiraTo.M3DApp.Common.MeasurementResult;
+using MiraTo.M3DApp.Excel;
+using MiraTo.M3DUI.Resources;
 using MiraTo.M3DApp.Profile.D2;
 using MiraTo.M3DUI.Profile;
 using Xunit;
@@ -121,6 +125,30 @@ namespace MiraTo.Tests
 			finally
 			{
 				File.Delete(file);
+			}
+		}
+
+		[Theory]
+		// Height, width, area, diagonal and surface length, then Ra, Rz and Rzjis; the row of the
+		// last item is returned.
+		[InlineData(false, 9, "ProfileRoughnessRzjis")]
+		// Without roughness the five lengths are written and the row after them is returned.
+		[InlineData(true, 7, "ProfileSurfaceLength")]
+		public void ProfileReportWritesTheMeasurementsOfTheProfileWithOrWithoutRoughness(bool roughnessHidden, int returnedRow, string lastItem)
+		{
+			using (var document = Document())
+			using (var excel = new ExcelApp())
+			using (var helper = new ExcelReportHelper(excel))
+			{
+				var line = Line(0, 1, 5, 1);
+				var result = D2ProfileController.Measure(document, line, new[] { line }, null, new ProfileRouchnessCutoffValue(false, 0.08));
+
+				Assert.Equal(returnedRow, new ExcelReportProfileResultWriter(roughnessHidden).OutputResult(helper, result, 2, 1));
+				var sheet = excel.ActiveSheet.Sheet;
+				Assert.Equal(ExcelReportText.ProfileHeight, sheet.Cells[2, 1].Value);
+				Assert.Equal(MeasurementValueStringMaker.GetMeasurementValueString(500), sheet.Cells[2, 2].Value);
+				Assert.Equal(typeof(ExcelReportText).GetProperty(lastItem).GetValue(null), sheet.Cells[roughnessHidden ? 6 : 9, 1].Value);
+				Assert.Null(sheet.Cells[roughnessHidden ? 7 : 10, 1].Value);
 			}
 		}
 
