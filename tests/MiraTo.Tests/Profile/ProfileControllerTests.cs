@@ -129,6 +129,24 @@ namespace MiraTo.Tests
 			});
 		}
 
+		[Theory]
+		[InlineData(D3DocumentFormMode.ShowD3)]
+		[InlineData(D3DocumentFormMode.ShowD3D2)]
+		public void SlicerPositionIsRememberedAndPutBack(D3DocumentFormMode mode)
+		{
+			InProfileMode(mode, (profile, document, commands, window) =>
+			{
+				profile.SetProfileLinePosition(new Point(0, 1), new Point(5, 1), false);
+				commands.D3ProfileCommands.MemoryCommand.PerformClick();
+				profile.SetProfileLinePosition(new Point(2, 0), new Point(2, 2), false);
+				Assert.Equal(new Point(2, 0), document.LastProfileLine.Location.Start);
+
+				commands.D3ProfileCommands.RestoreCommand.PerformClick();
+				Assert.Equal(new Point(0, 1), document.LastProfileLine.Location.Start);
+				Assert.Equal(new Point(5, 1), document.LastProfileLine.Location.End);
+			});
+		}
+
 		[Fact]
 		public void TwoDimensionalCommandsSpreadTheLineTurnItAndShowTheHistory()
 		{
