@@ -171,6 +171,12 @@ namespace MiraTo.Tests
 				int series = chart.Series.Count;
 				commands.ProfileChartCommands.ShowHistoryCommand.Checked = true;
 				Assert.Equal(series + 1, chart.Series.Count);
+
+				// Parallel lines: measure lines at right angles to a base line, which can be drawn anew.
+				commands.D2ProfileCommands.ParallelLinesCommand.Checked = true;
+				Assert.True(commands.D2ProfileCommands.SetNewBaseLineCommand.Enabled);
+				profile.SetProfileLinePosition(new Point(2, 0), new Point(2, 2), false);
+				Assert.Equal(new[] { 200.0, 210, 220 }, profile.MeasureProfile(new Point(2, 0), new Point(2, 2), false).AveHeightList);
 			});
 		}
 	}
