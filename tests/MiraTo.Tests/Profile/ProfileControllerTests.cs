@@ -29,7 +29,7 @@ namespace MiraTo.Tests
 		/// result list, ProfileController) on a 6 x 3 grid: 2 μm per pixel, 1 nm per height step,
 		/// height 100·x + 10·y.
 		/// </summary>
-		private static void InProfileMode(D3DocumentFormMode mode, System.Action<ProfileController, D3MeasurementDocument, ICommandSet, WindowController> test)
+		private static void InProfileMode(D3DocumentFormMode mode, System.Action<ProfileController, D3MeasurementDocument, ICommandSet, WindowController, ProfileState> test)
 		{
 			IM3DFactory old = M3DFactory.Instance;
 			M3DFactory.Initialize(new Factory());
@@ -79,7 +79,7 @@ namespace MiraTo.Tests
 						new MeasurementController(documentManager), window.Palettes.D3ProfileControl, window.Palettes.D2ProfileControl,
 						appState.Profile, appSetting, drawing, d3TextSet, d2TextSet);
 					profile.Initialize(null);
-					test(profile, document, commands, window);
+					test(profile, document, commands, window, appState.Profile);
 					profile.Uninitialize();
 					profile.Dispose();
 				}
@@ -96,7 +96,7 @@ namespace MiraTo.Tests
 		[InlineData(D3DocumentFormMode.ShowD3D2)]
 		public void ProfileLineSetInTheViewIsMeasuredAndAddedToTheResults(D3DocumentFormMode mode)
 		{
-			InProfileMode(mode, (profile, document, commands, window) =>
+			InProfileMode(mode, (profile, document, commands, window, state) =>
 			{
 				profile.SetProfileLinePosition(new Point(0, 1), new Point(5, 1), false);
 				Assert.Equal(new Point(5, 1), document.LastProfileLine.Location.End);
@@ -115,7 +115,7 @@ namespace MiraTo.Tests
 		[InlineData(ProfileChartModeIndex.Width)]
 		public void ChartModeShowsItsValuesAndGivesTheProfileBack(ProfileChartModeIndex chartMode)
 		{
-			InProfileMode(D3DocumentFormMode.ShowD3D2, (profile, document, commands, window) =>
+			InProfileMode(D3DocumentFormMode.ShowD3D2, (profile, document, commands, window, state) =>
 			{
 				profile.SetProfileLinePosition(new Point(0, 1), new Point(5, 1), false);
 				commands.ProfileChartCommands.ModeCommand.PerformChangeSelectedValue(chartMode);
@@ -134,7 +134,7 @@ namespace MiraTo.Tests
 		[InlineData(D3DocumentFormMode.ShowD3D2)]
 		public void SlicerPositionIsRememberedAndPutBack(D3DocumentFormMode mode)
 		{
-			InProfileMode(mode, (profile, document, commands, window) =>
+			InProfileMode(mode, (profile, document, commands, window, state) =>
 			{
 				profile.SetProfileLinePosition(new Point(0, 1), new Point(5, 1), false);
 				commands.D3ProfileCommands.MemoryCommand.PerformClick();
@@ -150,7 +150,7 @@ namespace MiraTo.Tests
 		[Fact]
 		public void TwoDimensionalCommandsSpreadTheLineTurnItAndShowTheHistory()
 		{
-			InProfileMode(D3DocumentFormMode.ShowD2, (profile, document, commands, window) =>
+			InProfileMode(D3DocumentFormMode.ShowD2, (profile, document, commands, window, state) =>
 			{
 				var chart = window.ProfileChartControl.ChartControls.Chart;
 				profile.SetProfileLinePosition(new Point(0, 1), new Point(5, 1), false);
@@ -161,6 +161,10 @@ namespace MiraTo.Tests
 				var first = Assert.Single(document.Results.OfType<ProfileResult>());
 				Assert.Equal(3, first.ProfileLine.LineWidth);
 				commands.D2ProfileCommands.LineCountCommand.Value = 1;
+
+				// The two-point line setting is kept in the profile state.
+				commands.D2ProfileCommands.LineThroughTwoPointsCommand.Checked = true;
+				Assert.True(state.LineThroughTwoPoints);
 
 				// A slanted line turned horizontal inside the image.
 				profile.SetProfileLinePosition(new Point(0, 0), new Point(5, 2), false);

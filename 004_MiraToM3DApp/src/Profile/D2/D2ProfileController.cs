@@ -50,6 +50,7 @@ namespace MiraTo.M3DApp.Profile.D2
         private readonly ResultCountManager resultCountManager;
         private readonly ID2ProfileControl palette;
         private readonly ApplicationSetting appSetting;
+        private readonly ProfileState appState;
         private readonly ProfileLineCursorController profileLineCursors;
         private readonly MeasurementResultTextCollection resultTexts;
         private readonly ProfileResultTextGroup<ProfileResultD2Label> textGroup;
@@ -94,6 +95,7 @@ namespace MiraTo.M3DApp.Profile.D2
             this.resultCountManager = _resultCountManager;
             this.palette = _palette;
             this.appSetting = _appSetting;
+            this.appState = _appState;
             this.profileLineCursors = _profileLineCursors;
 
             this.snapping = new HeightMeasurementPointSnapping(documentForm.D2ViewerControl, renderer, document.Results);
@@ -178,6 +180,9 @@ namespace MiraTo.M3DApp.Profile.D2
             operation.Parallel = LineMode == ProfileLineMode.Vertical;
             operation.Mode = ToEditMode(commands.EditModeCommand.SelectedValue);
             operation.AutoAdd = resultListCommands.AutoAddCommand.Checked;
+            // The two-point line setting is kept in the state, so it comes back with the next start.
+            commands.LineThroughTwoPointsCommand.Checked = appState.LineThroughTwoPoints;
+            operation.LineThroughTwoPoints = appState.LineThroughTwoPoints;
             snapping.Initialize();
             // The viewer initializes the operation when it is set, and uninitializes it when it is replaced.
             documentForm.D2ViewerControl.SetOperation(operation);
@@ -195,6 +200,7 @@ namespace MiraTo.M3DApp.Profile.D2
             commands.ParallelLinesCommand.Execute += ParallelLinesCommand_Execute;
             commands.SetNewBaseLineCommand.Execute += SetNewBaseLineCommand_Execute;
             commands.CenterOfCircleCommand.Execute += CenterOfCircleCommand_Execute;
+            commands.LineThroughTwoPointsCommand.Execute += LineThroughTwoPointsCommand_Execute;
             commands.SettingCommand.Execute += SettingCommand_Execute;
             profileCommands.ProfileLineHorizontalCommand.Execute += ProfileLineHorizontalCommand_Execute;
             profileCommands.ProfileLineVerticalCommand.Execute += ProfileLineVerticalCommand_Execute;
@@ -238,6 +244,7 @@ namespace MiraTo.M3DApp.Profile.D2
             profileCommands.ProfileLineVerticalCommand.Execute -= ProfileLineVerticalCommand_Execute;
             profileCommands.ProfileLineHorizontalCommand.Execute -= ProfileLineHorizontalCommand_Execute;
             commands.SettingCommand.Execute -= SettingCommand_Execute;
+            commands.LineThroughTwoPointsCommand.Execute -= LineThroughTwoPointsCommand_Execute;
             commands.CenterOfCircleCommand.Execute -= CenterOfCircleCommand_Execute;
             commands.SetNewBaseLineCommand.Execute -= SetNewBaseLineCommand_Execute;
             commands.ParallelLinesCommand.Execute -= ParallelLinesCommand_Execute;
@@ -553,6 +560,12 @@ namespace MiraTo.M3DApp.Profile.D2
         private void SetNewBaseLineCommand_Execute(object sender, EventArgs e)
         {
             operation.NewBaseLine();
+        }
+
+        private void LineThroughTwoPointsCommand_Execute(object sender, EventArgs e)
+        {
+            operation.LineThroughTwoPoints = commands.LineThroughTwoPointsCommand.Checked;
+            appState.LineThroughTwoPoints = commands.LineThroughTwoPointsCommand.Checked;
         }
 
         private void CenterOfCircleCommand_Execute(object sender, EventArgs e)
