@@ -1,0 +1,137 @@
+using System.Drawing;
+using System.Linq;
+using MiraTo.D3Measurement;
+using MiraTo.D3Measurement.AreaHeight;
+using MiraTo.D3Measurement.Geometry;
+using MiraTo.D3Measurement.PointHeight;
+using MiraTo.D3Measurement.PointHeightEx;
+using MiraTo.D3Measurement.Profile;
+using MiraTo.M3DApp;
+using MiraTo.M3DApp.Common;
+using MiraTo.M3DApp.Profile;
+using Xunit;
+
+namespace MiraTo.Tests
+{
+	/// <summary>
+	/// The Measure menu's jobs on the started program (demo start) with a 16 x 8 step:
+	/// 0 µm left of x = 8, 2 µm from there on.
+	/// </summary>
+	public sealed class MeasureMenuTests : System.IDisposable
+	{
+		private readonly MeasureProgram program;
+		private readonly D3MeasurementDocument document;
+
+		public MeasureMenuTests()
+		{
+			this.program = new MeasureProgram();
+			this.document = this.program.Open("step", 16, 8, (x, y) => x < 8 ? 0f : 2f);
+		}
+
+		public void Dispose()
+		{
+			this.program.Dispose();
+		}
+
+		private MeasurementResultListController ResultList
+		{
+			get { return (MeasurementResultListController)this.program.Documents.CurrentControllers.MeasurementResultListController; }
+		}
+
+		[Fact]
+		public void ProfileLineOverTheStepIsAddedToTheResults()
+		{
+			this.program.Commands.MeasureCommands.ProfileCommand.PerformClick();
+			Assert.Equal(D3MeasurementMode.Profile, this.program.Documents.CurrentMode);
+			var profile = (ProfileController)this.program.Documents.CurrentControllers.ProfileController;
+			profile.SetProfileLinePosition(new Point(0, 4), new Point(15, 4), false);
+			this.program.Commands.ResultListCommands.AddCommand.PerformClick();
+
+			var added = Assert.Single(this.document.Results.OfType<ProfileResult>());
+			Assert.Equal(0, added.AveHeightList.First(), 3);
+			Assert.Equal(2, added.AveHeightList.Last(), 3);
+			Assert.Empty(this.program.Messages);
+		}
+
+		[Fact]
+		public void PointHeightClickedOnTheStepIsListedSelectedAndDeleted()
+		{
+			this.program.Commands.MeasureCommands.PointHeightCommand.PerformClick();
+			Assert.Equal(D3MeasurementMode.PointHeight, this.program.Documents.CurrentMode);
+			this.program.ClickOn2D(3, 4);
+			this.program.ClickOn2D(12, 4);
+
+			var points = this.document.Results.OfType<PointHeightResult>().ToArray();
+			Assert.Equal(new[] { 0.0, 2.0 }, points.Select(p => System.Math.Round(p.Value.Value, 3)));
+			int rows = this.ResultList.Cells.Length;
+
+			this.document.Results.SelectedResult = points[0];
+			this.program.Commands.ResultListCommands.RemoveCommand.PerformClick();
+			Assert.Equal(new[] { points[1] }, this.document.Results.OfType<PointHeightResult>());
+			Assert.Equal(rows - 1, this.ResultList.Cells.Length);
+
+			// The demo start gives no data output: the list's CSV command is off.
+			Assert.False(this.program.Commands.ResultListCommands.SaveCsvCommand.Enabled);
+			Assert.Empty(this.program.Messages);
+		}
+
+		[Fact]
+		public void CircleLineIntersectionAndRelativePointRunFromTheMenu()
+		{
+			var measure = this.program.Commands.MeasureCommands;
+			measure.CircleCommand.PerformClick();
+			Assert.Equal(D3MeasurementMode.Circle, this.program.Documents.CurrentMode);
+			// Three points on the circle of radius 2 about (12, 4), on the upper step.
+			this.program.ClickOn2D(10, 4);
+			this.program.ClickOn2D(14, 4);
+			this.program.ClickOn2D(12, 2);
+			this.program.Commands.ResultListCommands.AddCommand.PerformClick();
+			var circle = Assert.Single(this.document.Results.OfType<CircleResult>());
+			Assert.Equal(2, circle.PointHeight.Value.Value, 3);
+
+			measure.LineIntersectionCommand.PerformClick();
+			Assert.Equal(D3MeasurementMode.LineIntersection, this.program.Documents.CurrentMode);
+			this.program.ClickOn2D(2, 1);
+			this.program.ClickOn2D(12, 1);
+			this.program.ClickOn2D(4, 0);
+			this.program.ClickOn2D(4, 6);
+			this.program.Commands.ResultListCommands.AddCommand.PerformClick();
+			var crossing = Assert.Single(this.document.Results.OfType<LineIntersectionResult>());
+			Assert.Equal(0, crossing.Intersection.Value.Value, 3);
+
+			measure.RelativePointCommand.PerformClick();
+			Assert.Equal(D3MeasurementMode.RelativePoint, this.program.Documents.CurrentMode);
+			this.document.Results.SelectedResult = crossing;
+			this.program.Commands.PointHeightExCommands.RelativePointCommands.RelativePositionXCommand.Value = 6m;
+			this.program.Commands.ResultListCommands.AddCommand.PerformClick();
+			var relative = Assert.Single(this.document.Results.OfType<RelativePointResult>());
+			Assert.Equal(2, relative.Point.Value.Value, 3);
+			Assert.Empty(this.program.Messages);
+		}
+
+		[Fact]
+		public void AreaHeightAndGeometryRunFromTheMenu()
+		{
+			var measure = this.program.Commands.MeasureCommands;
+			measure.AreaHeightCommand.PerformClick();
+			Assert.Equal(D3MeasurementMode.AreaHeight, this.program.Documents.CurrentMode);
+			this.program.Commands.ResultListCommands.AddCommand.PerformClick();
+			Assert.NotEmpty(this.document.Results.OfType<AreaHeightResult>());
+
+			measure.GeometryCommand.PerformClick();
+			Assert.Equal(D3MeasurementMode.Geometry, this.program.Documents.CurrentMode);
+			this.program.Documents.CurrentControllers.GeometryController.SetCuttingHeight(this.document.Data.ModelData.HeightData.GetHeight(12, 4) / 2);
+			this.program.Commands.GeometryCommands.MeasureAllCommand.PerformClick();
+			Assert.Single(this.document.Results.OfType<GeometryResult>());
+			Assert.Empty(this.program.Messages);
+		}
+
+		// Surface roughness is a licence option: the standard main form has no commands for it,
+		// so opening a document makes no controller for it.
+		[Fact]
+		public void LicenceOptionToolsStayOff()
+		{
+			Assert.Null(this.program.Commands.SurfaceRoughnessCommands);
+		}
+	}
+}
