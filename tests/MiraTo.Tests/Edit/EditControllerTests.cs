@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
+using MiraTo.D3Measurement;
 using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp;
 using MiraTo.M3DApp.Edit;
@@ -173,6 +175,78 @@ namespace MiraTo.Tests
 					Assert.True(heights.GetHeight(3, 2) > 1000);
 					Assert.Equal(dimensional == SmoothingDimensional.One, heights.GetHeight(4, 1) == 1000);
 					controller.Uninitialize();
+				}
+			});
+		}
+
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void XYOriginDialogGivesThePickedOriginOnlyOnOk(bool ok)
+		{
+			D3ViewerData data = Data(8, 6, (x, y) => 1000 + 10 * x);
+			OnDocument(data, (document, edit) =>
+			{
+				Point before = document.XYCoordinate.OriginLocation;
+				// The modal dialog is answered from the message loop once it is up.
+				EventHandler answer = null;
+				answer = (sender, e) =>
+				{
+					XYOriginForm form = Application.OpenForms.OfType<XYOriginForm>().FirstOrDefault();
+					if (form == null || !form.Visible)
+						return;
+					Application.Idle -= answer;
+					form.XCommand.Value = 3;
+					form.YCommand.Value = 2;
+					form.DialogResult = ok ? DialogResult.OK : DialogResult.Cancel;
+				};
+				Application.Idle += answer;
+				try
+				{
+					// The label font comes from the settings store in the program.
+					var label = new ApplicationSetting().MeasurementResultLabel;
+					label.Font = SystemFonts.DefaultFont;
+					ImageCoordinateData result = XYOriginController.Do(document, label);
+					Assert.Equal(ok ? new Point(3, 2) : before, result.OriginLocation);
+					// The document keeps its origin until the caller sets the result.
+					Assert.Equal(before, document.XYCoordinate.OriginLocation);
+				}
+				finally
+				{
+					Application.Idle -= answer;
+				}
+			});
+		}
+
+		[Theory]
+		[InlineData(true, 12345)]
+		[InlineData(false, int.MinValue)]
+		public void BaseHeightDialogGivesTheHeightOfItsSpinBoxOnlyOnOk(bool ok, int expected)
+		{
+			D3ViewerData data = Data(8, 6, (x, y) => 1000 + 10 * x);
+			OnDocument(data, (document, edit) =>
+			{
+				EventHandler answer = null;
+				answer = (sender, e) =>
+				{
+					BaseHeightForm form = Application.OpenForms.OfType<BaseHeightForm>().FirstOrDefault();
+					if (form == null || !form.Visible)
+						return;
+					Application.Idle -= answer;
+					form.BaseHeightSpinCommand.Value = 12345;
+					form.DialogResult = ok ? DialogResult.OK : DialogResult.Cancel;
+				};
+				Application.Idle += answer;
+				try
+				{
+					var controller = new BaseHeightController(document);
+					Assert.Equal(ok ? DialogResult.OK : DialogResult.Cancel, controller.Do(2));
+					// The spin box moves the track, and the height is read back from the track.
+					Assert.Equal(expected, controller.ResultHeight);
+				}
+				finally
+				{
+					Application.Idle -= answer;
 				}
 			});
 		}
