@@ -95,6 +95,13 @@ namespace MiraTo.D3Viewer.Core
                 m_imageXLineMap = (src.m_imageXLineMap != null) ? (int[])src.m_imageXLineMap.Clone() : null;
                 m_imageYLineMap = (src.m_imageYLineMap != null) ? (int[])src.m_imageYLineMap.Clone() : null;
             }
+            // Raw heights held for an edit follow the copied image, so restoring a backup (undo)
+            // does not leave the edited raw heights behind.
+            if (m_data != null)
+            {
+                ReleaseRawData();
+                RestoreRawData();
+            }
         }
 
         /// <summary>

@@ -250,5 +250,67 @@ namespace MiraTo.Tests
 				}
 			});
 		}
+
+		[Fact]
+		public void OptoCombFilterDialogFiltersTheBinDocumentAndUndoesTheStep()
+		{
+			// BIN data 5 x 3 with a spike in the middle; all intensities valid.
+			var size = new Size(5, 3);
+			var heights = new float[15];
+			for (int i = 0; i < 15; i++)
+				heights[i] = i == 7 ? 20 : 10;
+			var light = new float[15];
+			for (int i = 0; i < 15; i++)
+				light[i] = 50;
+			MemoryBlock Raw(float[] values)
+			{
+				MemoryBlock block = DibMemoryManager.Allocate((ulong)(values.Length * sizeof(float)));
+				System.Runtime.InteropServices.Marshal.Copy(values, 0, block.Address, values.Length);
+				return block;
+			}
+			var data = new D3ViewerData(size);
+			data.ModelData.HeightData = new BinFormatHeightData(Raw(heights), size, size);
+			data.ModelData.DibBrightness = new BinFormatBrightnessData(Raw(light), size, size);
+			data.FormatDependentData = new BinFormatDependentData { XCalibration = 1, YCalibration = 1 };
+			OnDocument(data, (document, edit) =>
+			{
+				using (var owner = new Form())
+				using (var form = new M3DUI.Edit.OptoComb.OptoCombFilterForm())
+				{
+					owner.Show();
+					form.Show(owner);
+					var controller = new MiraTo.M3DApp.Edit.OptoCombFilter.OptoCombFilterController();
+					controller.SetSetting(new MiraTo.M3DApp.Edit.OptoCombFilter.OptoCombFilterSettings { GaussianSigmaX = 1 });
+					form.FormClosed += (sender, e) => controller.Uninitialize();
+					Assert.True(controller.Initialize(form, edit));
+					// The 16-bit heights follow the data range, so the raw heights are compared.
+					float RawAt(int index)
+					{
+						var bin = (BinFormatHeightData)document.Data.ModelData.HeightData;
+						bool restore = bin.RawData == IntPtr.Zero;
+						if (restore)
+							bin.RestoreRawData();
+						var value = new float[1];
+						System.Runtime.InteropServices.Marshal.Copy(bin.RawData + index * sizeof(float), value, 0, 1);
+						if (restore)
+							bin.ReleaseRawData();
+						return value[0];
+					}
+					Assert.Equal(20f, RawAt(7), 2);
+
+					form.Commands.GausianCommand.ExecuteCommand.PerformClick();
+					Application.DoEvents();
+					Assert.InRange(RawAt(7), 10.5f, 19.5f);
+					Assert.InRange(RawAt(6), 10.5f, 19.5f);
+					Assert.True(form.Commands.UndoCommand.Enabled);
+
+					form.Commands.UndoCommand.PerformClick();
+					Application.DoEvents();
+					Assert.Equal(20f, RawAt(7), 2);
+					Assert.Equal(10f, RawAt(6), 2);
+					form.Commands.CancelCommand.PerformClick();
+				}
+			});
+		}
 	}
 }
