@@ -92,8 +92,13 @@ namespace MiraTo.M3DApp
 				this.resultListController, resultCountManager, this.palettes.LineIntersectionControl, _appState.LineIntersection, _appSetting, this.d3ResultTextSet, this.d2ResultTextSet);
 			this.modeControllers[D3MeasurementMode.RelativePoint] = new RelativePointController(_document, _commands, _documentForm,
 				this.resultListController, resultCountManager, this.palettes.RelativePointControl, _appState.RelativePoint, _appSetting, this.d3ResultTextSet, this.d2ResultTextSet);
-			this.modeControllers[D3MeasurementMode.SurfaceRoughness] = new SurfaceRoughnessController(_document, _commands, _documentForm,
-				this.resultListController, resultCountManager, _appSetting, this.d3ResultTextSet, this.d2ResultTextSet);
+			// A main form without the surface roughness commands (the standard one passes null)
+			// has no such mode.
+			if (_commands.SurfaceRoughnessCommands != null)
+			{
+				this.modeControllers[D3MeasurementMode.SurfaceRoughness] = new SurfaceRoughnessController(_document, _commands, _documentForm,
+					this.resultListController, resultCountManager, _appSetting, this.d3ResultTextSet, this.d2ResultTextSet);
+			}
 		}
 
 		#region IControllerSet
