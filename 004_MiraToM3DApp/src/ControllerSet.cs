@@ -77,7 +77,7 @@ namespace MiraTo.M3DApp
 				this.palettes.D3ProfileControl, this.palettes.D2ProfileControl, _appState.Profile, _appSetting,
 				measurementResultDrawing, this.d3ResultTextSet, this.d2ResultTextSet);
 			this.geometryController = new GeometryController(_document, _commands, _documentForm, this.resultListController,
-				resultCountManager, this.palettes.GeometryControl, _appSetting, this.d3ResultTextSet, this.d2ResultTextSet);
+				resultCountManager, this.palettes.GeometryControl, _appSetting, this.d3ResultTextSet, this.d2ResultTextSet, _documentManager);
 
 			this.modeControllers[D3MeasurementMode.Browse] = this.browseController;
 			this.modeControllers[D3MeasurementMode.Profile] = this.profileController;

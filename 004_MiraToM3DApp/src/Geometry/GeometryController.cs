@@ -12,6 +12,7 @@ using MiraTo.M3DApp.Common.MeasurementResult;
 using MiraTo.M3DApp.D3View;
 using MiraTo.M3DApp.Special;
 using MiraTo.M3DUI;
+using MiraTo.M3DUI.CommandComponents;
 using MiraTo.M3DUI.Geometry;
 using MiraTo.M3DUI.Resources;
 
@@ -37,6 +38,8 @@ namespace MiraTo.M3DApp.Geometry
 		private readonly ResultCountManager resultCountManager;
 		private readonly IGeometryControl palette;
 		private readonly ApplicationSetting appSetting;
+		private readonly DocumentManager documentManager;
+		private readonly GeometryDocumentMenuCommandSet documentMenuCommands;
 		private readonly D2ViewerControlRenderer d2Renderer;
 		private readonly D2GeometryOperation d2Operation;
 		private readonly GeometryTexturePlugin texturePlugin = new GeometryTexturePlugin();
@@ -49,6 +52,7 @@ namespace MiraTo.M3DApp.Geometry
 		/// </summary>
 		private bool[,] objectMask;
 		private GeometryResult activeResult;
+		private List<Point> selectedPoints;
 		private bool initialized;
 
 		/// <summary>
@@ -62,7 +66,8 @@ namespace MiraTo.M3DApp.Geometry
 		/// </summary>
 		public GeometryController(D3MeasurementDocument _document, ICommandSet _commands, IDocumentForm _documentForm,
 			IMeasurementResultListController _resultController, ResultCountManager _resultCountManager, IGeometryControl _palette,
-			ApplicationSetting _appSetting, MeasurementResultTextSet _d3ResultTextSet, MeasurementResultTextSet _d2ResultTextSet)
+			ApplicationSetting _appSetting, MeasurementResultTextSet _d3ResultTextSet, MeasurementResultTextSet _d2ResultTextSet,
+			DocumentManager _documentManager)
 		{
 			this.document = _document;
 			this.documentForm = _documentForm;
@@ -72,6 +77,8 @@ namespace MiraTo.M3DApp.Geometry
 			this.resultCountManager = _resultCountManager;
 			this.palette = _palette;
 			this.appSetting = _appSetting;
+			this.documentManager = _documentManager;
+			this.documentMenuCommands = this.commands.DocumentMenuCommands;
 
 			this.d2Renderer = new D2ViewerControlRenderer(_documentForm.D2ViewerControl);
 			this.d2Operation = new D2GeometryOperation(_documentForm.D2ViewerControl, this.d2Renderer, _document.Results, _d2ResultTextSet.Operation);
@@ -151,6 +158,14 @@ namespace MiraTo.M3DApp.Geometry
 			this.commands.LabelVisibleCommand.Execute += this.LabelVisibleCommand_Execute;
 			this.commands.MeasureAllCommand.Execute += this.MeasureAllCommand_Execute;
 			this.resultListCommands.AddCommand.Execute += this.AddCommand_Execute;
+			this.documentMenuCommands.HProfileOnCenterCommand.Execute += this.HProfileOnCenterCommand_Execute;
+			this.documentMenuCommands.VProfileOnCenterCommand.Execute += this.VProfileOnCenterCommand_Execute;
+			this.documentMenuCommands.XYOriginOnCenterCommand.Execute += this.XYOriginOnCenterCommand_Execute;
+			this.documentMenuCommands.HProfileOnCenterOfGravityCommand.Execute += this.HProfileOnCenterOfGravityCommand_Execute;
+			this.documentMenuCommands.VProfileOnCenterOfGravityCommand.Execute += this.VProfileOnCenterOfGravityCommand_Execute;
+			this.documentMenuCommands.ProfileOnMinorAxisCommand.Execute += this.ProfileOnMinorAxisCommand_Execute;
+			this.documentMenuCommands.ProfileOnMajorAxisCommand.Execute += this.ProfileOnMajorAxisCommand_Execute;
+			this.UpdateDocumentMenuCommands();
 			this.initialized = true;
 		}
 
@@ -172,6 +187,13 @@ namespace MiraTo.M3DApp.Geometry
 			this.commands.LabelVisibleCommand.Execute -= this.LabelVisibleCommand_Execute;
 			this.commands.MeasureAllCommand.Execute -= this.MeasureAllCommand_Execute;
 			this.resultListCommands.AddCommand.Execute -= this.AddCommand_Execute;
+			this.documentMenuCommands.HProfileOnCenterCommand.Execute -= this.HProfileOnCenterCommand_Execute;
+			this.documentMenuCommands.VProfileOnCenterCommand.Execute -= this.VProfileOnCenterCommand_Execute;
+			this.documentMenuCommands.XYOriginOnCenterCommand.Execute -= this.XYOriginOnCenterCommand_Execute;
+			this.documentMenuCommands.HProfileOnCenterOfGravityCommand.Execute -= this.HProfileOnCenterOfGravityCommand_Execute;
+			this.documentMenuCommands.VProfileOnCenterOfGravityCommand.Execute -= this.VProfileOnCenterOfGravityCommand_Execute;
+			this.documentMenuCommands.ProfileOnMinorAxisCommand.Execute -= this.ProfileOnMinorAxisCommand_Execute;
+			this.documentMenuCommands.ProfileOnMajorAxisCommand.Execute -= this.ProfileOnMajorAxisCommand_Execute;
 			this.d2Operation.DoSelection -= this.D2Operation_DoSelection;
 
 			if (this.d3Operation != null)
@@ -193,6 +215,7 @@ namespace MiraTo.M3DApp.Geometry
 			this.selectedRegion = null;
 			this.objectMask = null;
 			this.activeResult = null;
+			this.selectedPoints = null;
 			this.resultController.Uninitialize();
 			this.d2Renderer.Render();
 		}
@@ -375,9 +398,18 @@ namespace MiraTo.M3DApp.Geometry
 			}
 		}
 
+		/// <summary>
+		/// 指定の点を含む対象の領域を選択して計測します (点が対象の外なら選択を外します)。
+		/// </summary>
+		public void Select(Point _point)
+		{
+			this.SelectRegion(this.GetRegion(_point));
+		}
+
 		private void SelectRegion(List<Point> _region)
 		{
 			this.activeResult = null;
+			this.selectedPoints = _region;
 			GeometryValueText text = new GeometryValueText();
 			if (_region != null)
 			{
@@ -397,6 +429,93 @@ namespace MiraTo.M3DApp.Geometry
 			this.palette.ShowResult(text);
 			this.texturePlugin.Update(this.selectedRegion);
 			this.d2Renderer.Render();
+			this.UpdateDocumentMenuCommands();
+		}
+
+		/// <summary>
+		/// The document menu's profile and origin commands work on the selected region.
+		/// </summary>
+		private void UpdateDocumentMenuCommands()
+		{
+			foreach (CommandComponent command in this.documentMenuCommands.All)
+			{
+				command.Enabled = this.selectedPoints != null;
+			}
+		}
+
+		/// <summary>
+		/// Profile lines through the selected region: horizontal and vertical ones through the
+		/// centre of its bounds or its centre of gravity, and along its major and minor axes (from
+		/// the second moments of its pixels) across the whole image. The profile mode is entered
+		/// first, then the line set.
+		/// </summary>
+		private void ShowProfileLine(Point _start, Point _end, bool _fixedDirection)
+		{
+			this.documentManager.SetCurrentMode(D3MeasurementMode.Profile, null);
+			this.documentManager.CurrentControllers.ProfileController.SetProfileLinePosition(_start, _end, _fixedDirection);
+		}
+
+		private Rectangle SelectedBounds
+		{
+			get
+			{
+				int left = int.MaxValue, top = int.MaxValue, right = int.MinValue, bottom = int.MinValue;
+				foreach (Point p in this.selectedPoints)
+				{
+					left = Math.Min(left, p.X);
+					top = Math.Min(top, p.Y);
+					right = Math.Max(right, p.X);
+					bottom = Math.Max(bottom, p.Y);
+				}
+				return Rectangle.FromLTRB(left, top, right + 1, bottom + 1);
+			}
+		}
+
+		private PointF SelectedCenterOfGravity
+		{
+			get
+			{
+				double sumX = 0.0, sumY = 0.0;
+				foreach (Point p in this.selectedPoints)
+				{
+					sumX += p.X;
+					sumY += p.Y;
+				}
+				return new PointF((float)(sumX / this.selectedPoints.Count), (float)(sumY / this.selectedPoints.Count));
+			}
+		}
+
+		private void ShowAxisProfileLine(bool _major)
+		{
+			PointF c = this.SelectedCenterOfGravity;
+			double sxx = 0.0, syy = 0.0, sxy = 0.0;
+			foreach (Point p in this.selectedPoints)
+			{
+				sxx += (p.X - c.X) * (p.X - c.X);
+				syy += (p.Y - c.Y) * (p.Y - c.Y);
+				sxy += (p.X - c.X) * (p.Y - c.Y);
+			}
+			double angle = 0.5 * Math.Atan2(2.0 * sxy, sxx - syy) + (_major ? 0.0 : Math.PI / 2.0);
+			double dx = Math.Cos(angle);
+			double dy = Math.Sin(angle);
+			// The line runs from edge to edge of the image through the centre of gravity.
+			int width = this.document.Data.ModelData.ImageWidth;
+			int height = this.document.Data.ModelData.ImageHeight;
+			double tMin = double.MinValue, tMax = double.MaxValue;
+			foreach (double[] limits in new[] { new[] { c.X, dx, width - 1.0 }, new[] { c.Y, dy, height - 1.0 } })
+			{
+				if (Math.Abs(limits[1]) < 1e-12)
+				{
+					continue;
+				}
+				double t1 = (0.0 - limits[0]) / limits[1];
+				double t2 = (limits[2] - limits[0]) / limits[1];
+				tMin = Math.Max(tMin, Math.Min(t1, t2));
+				tMax = Math.Min(tMax, Math.Max(t1, t2));
+			}
+			this.ShowProfileLine(
+				new Point((int)Math.Round(c.X + tMin * dx), (int)Math.Round(c.Y + tMin * dy)),
+				new Point((int)Math.Round(c.X + tMax * dx), (int)Math.Round(c.Y + tMax * dy)), false);
 		}
 
 		private int GetDataMiddleHeight()
@@ -435,7 +554,7 @@ namespace MiraTo.M3DApp.Geometry
 
 		private void D2Operation_DoSelection(object sender, EventArgs e)
 		{
-			this.SelectRegion(this.GetRegion(this.d2Operation.SelectPoint));
+			this.Select(this.d2Operation.SelectPoint);
 		}
 
 		private void CuttingTrackCommand_Execute(object sender, EventArgs e)
@@ -491,6 +610,52 @@ namespace MiraTo.M3DApp.Geometry
 		private void MeasureAllCommand_Execute(object sender, EventArgs e)
 		{
 			this.MeasureAll();
+		}
+
+		private void HProfileOnCenterCommand_Execute(object sender, EventArgs e)
+		{
+			Rectangle bounds = this.SelectedBounds;
+			int y = bounds.Top + bounds.Height / 2;
+			this.ShowProfileLine(new Point(0, y), new Point(this.document.Data.ModelData.ImageWidth - 1, y), true);
+		}
+
+		private void VProfileOnCenterCommand_Execute(object sender, EventArgs e)
+		{
+			Rectangle bounds = this.SelectedBounds;
+			int x = bounds.Left + bounds.Width / 2;
+			this.ShowProfileLine(new Point(x, 0), new Point(x, this.document.Data.ModelData.ImageHeight - 1), true);
+		}
+
+		private void HProfileOnCenterOfGravityCommand_Execute(object sender, EventArgs e)
+		{
+			int y = (int)Math.Round(this.SelectedCenterOfGravity.Y);
+			this.ShowProfileLine(new Point(0, y), new Point(this.document.Data.ModelData.ImageWidth - 1, y), true);
+		}
+
+		private void VProfileOnCenterOfGravityCommand_Execute(object sender, EventArgs e)
+		{
+			int x = (int)Math.Round(this.SelectedCenterOfGravity.X);
+			this.ShowProfileLine(new Point(x, 0), new Point(x, this.document.Data.ModelData.ImageHeight - 1), true);
+		}
+
+		private void ProfileOnMajorAxisCommand_Execute(object sender, EventArgs e)
+		{
+			this.ShowAxisProfileLine(true);
+		}
+
+		private void ProfileOnMinorAxisCommand_Execute(object sender, EventArgs e)
+		{
+			this.ShowAxisProfileLine(false);
+		}
+
+		/// <summary>
+		/// XY の原点を選択した領域の中心へ移します (原点の向きはそのまま)。
+		/// </summary>
+		private void XYOriginOnCenterCommand_Execute(object sender, EventArgs e)
+		{
+			Rectangle bounds = this.SelectedBounds;
+			this.document.XYCoordinate = new ImageCoordinateData(this.document.XYCoordinate.Origin,
+				new Point(bounds.Left + bounds.Width / 2, bounds.Top + bounds.Height / 2));
 		}
 
 		private void AddCommand_Execute(object sender, EventArgs e)

@@ -29,7 +29,7 @@ namespace MiraTo.Tests
 		/// opened as the program joins it (window, document manager, ControllerSet) and put in
 		/// geometry mode.
 		/// </summary>
-		private static void InGeometryMode(System.Action<GeometryController, GeometryCommandSet, D3MeasurementDocument> test)
+		private static void InGeometryMode(System.Action<GeometryController, GeometryCommandSet, D3MeasurementDocument, DocumentManager> test)
 		{
 			IM3DFactory old = M3DFactory.Instance;
 			M3DFactory.Initialize(new Factory());
@@ -69,7 +69,7 @@ namespace MiraTo.Tests
 					documentManager.SetCurrentMode(D3MeasurementMode.Geometry, null);
 
 					Assert.Same(controllers.GeometryController, controllers.CurrentController);
-					test(controllers.GeometryController, commands.GeometryCommands, document);
+					test(controllers.GeometryController, commands.GeometryCommands, document, documentManager);
 
 					documentManager.Remove(form);
 				}
@@ -83,7 +83,7 @@ namespace MiraTo.Tests
 		[Fact]
 		public void ARegionAboveTheCutIsMeasuredInTheXYUnit()
 		{
-			InGeometryMode((geometry, commands, document) =>
+			InGeometryMode((geometry, commands, document, documentManager) =>
 			{
 				geometry.SetCuttingHeight(200);
 				Assert.Equal(200, (int)commands.CuttingTrackCommand.Value);
@@ -109,13 +109,32 @@ namespace MiraTo.Tests
 		[InlineData(GeometryShapeIndex.Concave, 200, 1)]
 		public void MeasureAllAddsOneResultPerObject(GeometryShapeIndex shape, int cut, int objects)
 		{
-			InGeometryMode((geometry, commands, document) =>
+			InGeometryMode((geometry, commands, document, documentManager) =>
 			{
 				commands.MeasureTypeCommand.SelectedValue = shape;
 				geometry.SetCuttingHeight(cut);
 				geometry.MeasureAll();
 
 				Assert.Equal(objects, document.Results.OfType<GeometryResult>().Count());
+			});
+		}
+
+		[Fact]
+		public void TheDocumentMenuWorksOnTheSelectedRegion()
+		{
+			InGeometryMode((geometry, commands, document, documentManager) =>
+			{
+				geometry.SetCuttingHeight(200);
+				Assert.False(commands.DocumentMenuCommands.XYOriginOnCenterCommand.Enabled);
+				geometry.Select(new Point(1, 1));
+				Assert.True(commands.DocumentMenuCommands.XYOriginOnCenterCommand.Enabled);
+
+				commands.DocumentMenuCommands.XYOriginOnCenterCommand.PerformClick();
+				Assert.Equal(new Point(2, 2), document.XYCoordinate.OriginLocation);
+
+				// A profile line through the region switches to the profile mode.
+				commands.DocumentMenuCommands.HProfileOnCenterOfGravityCommand.PerformClick();
+				Assert.Equal(D3MeasurementMode.Profile, documentManager.CurrentMode);
 			});
 		}
 	}
