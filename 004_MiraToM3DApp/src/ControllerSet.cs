@@ -77,7 +77,7 @@ namespace MiraTo.M3DApp
 				this.palettes.D3ProfileControl, this.palettes.D2ProfileControl, _appState.Profile, _appSetting,
 				measurementResultDrawing, this.d3ResultTextSet, this.d2ResultTextSet);
 			this.geometryController = new GeometryController(_document, _commands, _documentForm, this.resultListController,
-				resultCountManager, this.palettes.GeometryControl, _appSetting, this.d3ResultTextSet, this.d2ResultTextSet);
+				resultCountManager, this.palettes.GeometryControl, _appSetting, this.d3ResultTextSet, this.d2ResultTextSet, _documentManager);
 
 			this.modeControllers[D3MeasurementMode.Browse] = this.browseController;
 			this.modeControllers[D3MeasurementMode.Profile] = this.profileController;
@@ -92,8 +92,13 @@ namespace MiraTo.M3DApp
 				this.resultListController, resultCountManager, this.palettes.LineIntersectionControl, _appState.LineIntersection, _appSetting, this.d3ResultTextSet, this.d2ResultTextSet);
 			this.modeControllers[D3MeasurementMode.RelativePoint] = new RelativePointController(_document, _commands, _documentForm,
 				this.resultListController, resultCountManager, this.palettes.RelativePointControl, _appState.RelativePoint, _appSetting, this.d3ResultTextSet, this.d2ResultTextSet);
-			this.modeControllers[D3MeasurementMode.SurfaceRoughness] = new SurfaceRoughnessController(_document, _commands, _documentForm,
-				this.resultListController, resultCountManager, _appSetting, this.d3ResultTextSet, this.d2ResultTextSet);
+			// A main form without the surface roughness commands (the standard one passes null)
+			// has no such mode.
+			if (_commands.SurfaceRoughnessCommands != null)
+			{
+				this.modeControllers[D3MeasurementMode.SurfaceRoughness] = new SurfaceRoughnessController(_document, _commands, _documentForm,
+					this.resultListController, resultCountManager, _appSetting, this.d3ResultTextSet, this.d2ResultTextSet);
+			}
 		}
 
 		#region IControllerSet
