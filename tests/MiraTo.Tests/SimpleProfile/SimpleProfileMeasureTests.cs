@@ -5,10 +5,12 @@ using System.Windows.Forms;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.D3Measurement.SimpleProfile;
+using MiraTo.D3Measurement.SimpleProfile.Measurement.Angle;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Circle;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.Height;
 using MiraTo.D3Measurement.SimpleProfile.Measurement.StepHigh;
 using MiraTo.M3DApp.SimpleProfile.Measurement;
+using MiraTo.M3DApp.SimpleProfile.Measurement.Angle;
 using MiraTo.M3DApp.SimpleProfile.Measurement.Circle;
 using MiraTo.M3DApp.SimpleProfile.Measurement.Height;
 using MiraTo.M3DApp.SimpleProfile.Measurement.StepHigh;
@@ -47,11 +49,11 @@ namespace MiraTo.Tests
 				Assert.NotEqual(IntPtr.Zero, Control.Handle);
 			}
 
-			/// <summary>A left click at <paramref name="xNm"/> on the line.</summary>
-			public void Click(double xNm)
+			/// <summary>A left click at <paramref name="xNm"/>, at the height <paramref name="yNm"/>.</summary>
+			public void Click(double xNm, double yNm = 0)
 			{
 				int x = Control.Axes.Bottom.CalcXPosValue(xNm / 1000);
-				int y = Control.Axes.Left.CalcYPosValue(0);
+				int y = Control.Axes.Left.CalcYPosValue(yNm);
 				var e = new SimpleProfileChartMouseEventArgs(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0), CalibrationUnit.um, CalibrationUnit.nm, Chart);
 				var builder = Builder.ActiveBuilder;
 				Assert.True(builder.MouseDown(this, e));
@@ -112,6 +114,58 @@ namespace MiraTo.Tests
 				Assert.Equal(5000, ((SimpleProfileHeightResult)results[1].Result).Height.Value, 6);
 				measure.Uninitialize();
 				Assert.Null(rig.Builder.ActiveBuilder);
+			}
+		}
+
+		[Fact]
+		public void DefaultHeightIsTakenBetweenTheTwoClickedPoints()
+		{
+			using (var rig = new ChartRig())
+			{
+				var line = Line(0, 4000, 1000, 3000, 200, 2500, 5000, 0);
+				// Free method with two-point follow on, as the height command set starts.
+				var measure = new SimpleProfileHeightMeasure(new SimpleProfileHeightCommandSet(), rig.Chart, rig.Figures, rig.Builder, rig.Editors) { ProfileLine = line };
+				SimpleProfileMeasuredEventArgs measured = null;
+				measure.Measured += (s, e) => measured = e;
+				measure.Initialize();
+
+				// Each click snaps to the nearest sample: 1 (4000) and 5 (2500).
+				rig.Click(5100);
+				rig.Click(900);
+
+				var result = Assert.IsType<SimpleProfile2PointsHeightResult>(measured.Result);
+				Assert.Equal(1500, result.Height.Value, 6);
+				Assert.Equal(3000, result.MeasurementSegment.X, 6);
+			}
+		}
+
+		[Theory]
+		[InlineData(5000, 2000, 45)]
+		[InlineData(200, 3000, 135)]
+		public void TwoPointAngleIsMeasuredOnTheSideOfTheClickedArcPoint(double arcXNm, double arcYNm, double degrees)
+		{
+			using (var rig = new ChartRig())
+			{
+				var commands = new SimpleProfileAngleCommandSet();
+				var buttons = new[] { new RadioButton { Checked = true }, new RadioButton() };
+				commands.MethodCommand.AddControl(buttons, SimpleProfileAngleMethodIndex.Point2, SimpleProfileAngleMethodIndex.Point3);
+				var measure = new SimpleProfileAngleMeasure(commands, rig.Chart, rig.Figures, rig.Builder, rig.Editors)
+				{
+					ProfileLine = Line(0, 1000, 2000, 3000, 3000, 3000),
+				};
+				SimpleProfileMeasuredEventArgs measured = null;
+				measure.Measured += (s, e) => measured = e;
+				measure.Initialize();
+
+				// A 45° slope from (1, 1000) to (3, 3000) against the horizontal through the first point;
+				// the third click picks the side of the arc.
+				rig.Click(1100);
+				rig.Click(2900);
+				Assert.Null(measured);
+				rig.Click(arcXNm, arcYNm);
+
+				var result = Assert.IsAssignableFrom<SimpleProfileAngleResult>(measured.Result);
+				Assert.Equal(degrees * Math.PI / 180, result.Angle.Value, 6);
 			}
 		}
 

@@ -67,10 +67,10 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureBuilder
                         {
                             var x = e.XValue;
                             // Chart values are in the axis display units. They are converted to
-                            // millimetres because figures store their positions in millimetres.
-                            x = Calibration.Convert(x, e.XUnit, CalibrationUnit.Millimeter);
+                            // nanometres, the unit of the section data the arc's lines lie on.
+                            x = Calibration.Convert(x, e.XUnit, CalibrationUnit.Nanometer);
                             var y = e.YValue;
-                            y = Calibration.Convert(y, e.YUnit, CalibrationUnit.Millimeter);
+                            y = Calibration.Convert(y, e.YUnit, CalibrationUnit.Nanometer);
 
                             this.guideLine.MeasurementPoint = new PointD(x, y);
                             this.Complete(this.guideLine, e);
@@ -130,9 +130,9 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureBuilder
                 if (e.DisplayChartBounds.Contains(e.MouseEventArgs.Location))
                 {
                     var x = e.XValue;
-                    x = Calibration.Convert(x, e.XUnit, CalibrationUnit.Millimeter);
+                    x = Calibration.Convert(x, e.XUnit, CalibrationUnit.Nanometer);
                     var y = e.YValue;
-                    y = Calibration.Convert(y, e.YUnit, CalibrationUnit.Millimeter);
+                    y = Calibration.Convert(y, e.YUnit, CalibrationUnit.Nanometer);
 
                     this.guideLine.MeasurementPoint = new PointD(x, y);
                     this.guideLineVisible = true;

@@ -75,7 +75,7 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureBuilder
                     if (this.mouseDownPos.HasValue)
                     {
                         var x = e.XValue;
-                        x = Calibration.Convert(x, e.XUnit, CalibrationUnit.Millimeter);
+                        x = Calibration.Convert(x, e.XUnit, Define.DefaultXUnit);
 
                         // Only X is taken from the click. The point snaps to the section data,
                         // which supplies its Y.
@@ -134,7 +134,7 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureBuilder
             if (e.MouseEventArgs.Button == MouseButtons.None)
             {
                 var x = e.XValue;
-                x = Calibration.Convert(x, e.XUnit, CalibrationUnit.Millimeter);
+                x = Calibration.Convert(x, e.XUnit, Define.DefaultXUnit);
 
                 if (this.buildingPoint == null)
                 {
