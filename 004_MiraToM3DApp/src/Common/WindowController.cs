@@ -55,6 +55,7 @@ namespace MiraTo.M3DApp.Common
 			Form main = (Form)this.mainForm;
 
 			this.profileChartControl = factory.CreateProfileChartControl(this.mainForm.CommandSet.ProfileChartCommands);
+			this.profileChartControl.BindCommands(this.mainForm.CommandSet.ProfileChartCommands, this.mainForm.CommandSet.ResultListCommands, this.mainForm.CommandSet.EditCommands);
 			ProfileChartForm chartForm = new ProfileChartForm();
 			chartForm.SetChartControl(this.profileChartControl);
 			chartForm.MdiParent = main;

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.AreaHeight;
@@ -8,7 +9,11 @@ using MiraTo.D3Measurement.PointHeightEx;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.M3DApp;
 using MiraTo.M3DApp.Common;
+using MiraTo.M3DApp.Common.Csv;
+using MiraTo.M3DApp.M3DProperties;
 using MiraTo.M3DApp.Profile;
+using MiraTo.M3DUI.Profile;
+using MiraTo.M3DUI.Profile.Extend;
 using Xunit;
 
 namespace MiraTo.Tests
@@ -19,8 +24,8 @@ namespace MiraTo.Tests
 	/// </summary>
 	public sealed class MeasureMenuTests : System.IDisposable
 	{
-		private readonly MeasureProgram program;
-		private readonly D3MeasurementDocument document;
+		private MeasureProgram program;
+		private D3MeasurementDocument document;
 
 		public MeasureMenuTests()
 		{
@@ -123,6 +128,53 @@ namespace MiraTo.Tests
 			this.program.Documents.CurrentControllers.GeometryController.SetCuttingHeight(this.document.Data.ModelData.HeightData.GetHeight(12, 4) / 2);
 			this.program.Commands.GeometryCommands.MeasureAllCommand.PerformClick();
 			Assert.Single(this.document.Results.OfType<GeometryResult>());
+			Assert.Empty(this.program.Messages);
+		}
+
+		[Fact]
+		public void ResultListWritesItsNumberedRowsBesideTheData()
+		{
+			this.program.Dispose();
+			this.program = new MeasureProgram(true);
+			this.document = this.program.Open("step", 16, 8, (x, y) => x < 8 ? 0f : 2f);
+			this.program.Commands.MeasureCommands.PointHeightCommand.PerformClick();
+			this.program.ClickOn2D(3, 4);
+			this.program.ClickOn2D(12, 4);
+
+			this.program.Commands.ResultListCommands.SaveCsvCommand.PerformClick();
+			string csv = Path.ChangeExtension(this.document.Data.FileName, ".csv");
+			Assert.True(File.Exists(csv), string.Join("|", this.program.Messages));
+			string[] lines = File.ReadAllLines(csv, new CsvHelper().GetEncoding());
+			Assert.Equal("3D Measuring Data,step.bin", lines[0]);
+			// Number, kind, ..., height, X, Y (the pixels clicked).
+			Assert.StartsWith("1,", lines[2]);
+			Assert.Contains(",0,3,4,", lines[2]);
+			Assert.StartsWith("2,", lines[3]);
+			Assert.Contains(",2,12,4,", lines[3]);
+
+			// Without the first result; the file is there, so the program asks to overwrite it.
+			this.document.Results.SelectedResult = this.document.Results.OfType<PointHeightResult>().First();
+			this.program.Commands.ResultListCommands.RemoveCommand.PerformClick();
+			this.program.Answer = System.Windows.Forms.DialogResult.Yes;
+			this.program.Commands.ResultListCommands.SaveCsvCommand.PerformClick();
+			lines = File.ReadAllLines(csv, new CsvHelper().GetEncoding());
+			Assert.Single(this.program.Messages);
+			Assert.Equal(3, lines.Length);
+			// The list numbers its rows afresh.
+			Assert.StartsWith("1,", lines[2]);
+			Assert.Contains(",2,12,4,", lines[2]);
+		}
+
+		[Fact]
+		public void ExtendedProfileOffersTheStandardToolsOnly()
+		{
+			Assert.Equal(ExtendProfileStandardType.All, AppProperties.M3DConfig.ProfileConfig.ExtendProfileMode);
+			this.program.Commands.MeasureCommands.ProfileCommand.PerformClick();
+			var chart = this.program.Commands.ProfileChartCommands;
+			chart.ModeCommand.PerformChangeSelectedValue(ProfileChartModeIndex.Extend);
+			Assert.Equal(ProfileChartModeIndex.Extend, chart.ModeCommand.SelectedValue);
+			chart.ExtendCommands.ProfileToolCommand.PerformChangeSelectedType(ExtendProfileStandardType.Line);
+			Assert.Same(ExtendProfileStandardType.Line, chart.ExtendCommands.ProfileToolCommand.SelectedExtendProfileType);
 			Assert.Empty(this.program.Messages);
 		}
 

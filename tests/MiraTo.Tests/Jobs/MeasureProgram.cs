@@ -28,7 +28,14 @@ namespace MiraTo.Tests
 		private readonly MainController controller;
 		private readonly string folder = Path.Combine(Path.GetTempPath(), "p4ext-" + Guid.NewGuid().ToString("N"));
 
-		public MeasureProgram()
+		public MeasureProgram() : this(false)
+		{
+		}
+
+		/// <param name="outputData">
+		/// Data output (CSV) as a start that is not the demo gives it; the demo start gives none.
+		/// </param>
+		public MeasureProgram(bool outputData)
 		{
 			Directory.CreateDirectory(this.folder);
 			Assembly program = Assembly.Load("MiraToM3DStandard");
@@ -68,7 +75,7 @@ namespace MiraTo.Tests
 			object options = Activator.CreateInstance(program.GetType("MiraTo.M3DStandard.Option.StandardOptions", true), true);
 			initializer = Call(options, "CreateOptionInitializer", initializer);
 			var factory = (IM3DFactory)Call(initializer, "CreateM3DFactory");
-			object config = Call(initializer, "CreateM3DConfig", false, true, false,
+			object config = Call(initializer, "CreateM3DConfig", false, true, outputData,
 				Call(initializer, "CreateD3ViewConfig"), Call(initializer, "CreateProfileConfig"), loadSetting, "Measure jobs", false);
 			Call(initializer, "Initialize", config, factory);
 
