@@ -326,6 +326,11 @@ namespace MiraTo.M3DApp.Common
             this.SetSelectedResult(results.SelectedResult, listView);
             this.UpdateDeleteEnables();
 
+            // Adding comes back with the list that Uninitialize took it from; the modes that add
+            // only under a condition (AreaHeight, PointHeightEx) set it again after this.
+            commands.AddCommand.Enabled = true;
+            commands.AutoAddCommand.Enabled = true;
+
             // CSV saving is enabled only when the constructor allowed it. Uninitialize always
             // disables it.
             commands.SaveCsvCommand.Enabled = outputDataEnable;

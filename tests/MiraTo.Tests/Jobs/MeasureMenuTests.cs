@@ -22,20 +22,16 @@ namespace MiraTo.Tests
 	/// The Measure menu's jobs on the started program (demo start) with a 16 x 8 step:
 	/// 0 µm left of x = 8, 2 µm from there on.
 	/// </summary>
-	public sealed class MeasureMenuTests : System.IDisposable
+	public sealed class MeasureMenuTests : IClassFixture<MeasureProgram>
 	{
 		private MeasureProgram program;
 		private D3MeasurementDocument document;
 
-		public MeasureMenuTests()
+		/// <summary>Each test opens its own document in the one started program.</summary>
+		public MeasureMenuTests(MeasureProgram program)
 		{
-			this.program = new MeasureProgram();
-			this.document = this.program.Open("step", 16, 8, (x, y) => x < 8 ? 0f : 2f);
-		}
-
-		public void Dispose()
-		{
-			this.program.Dispose();
+			this.program = program;
+			this.document = program.Open("step", 16, 8, (x, y) => x < 8 ? 0f : 2f);
 		}
 
 		private MeasurementResultListController ResultList
@@ -55,6 +51,35 @@ namespace MiraTo.Tests
 			var added = Assert.Single(this.document.Results.OfType<ProfileResult>());
 			Assert.Equal(0, added.AveHeightList.First(), 3);
 			Assert.Equal(2, added.AveHeightList.Last(), 3);
+
+			// Another mode takes the list's add command and gives it back.
+			this.program.Commands.MeasureCommands.PointHeightCommand.PerformClick();
+			this.program.Commands.MeasureCommands.ProfileCommand.PerformClick();
+			Assert.True(this.program.Commands.ResultListCommands.AddCommand.Enabled);
+			profile.SetProfileLinePosition(new Point(0, 2), new Point(15, 2), false);
+			this.program.Commands.ResultListCommands.AddCommand.PerformClick();
+			Assert.Equal(2, this.document.Results.OfType<ProfileResult>().Count());
+			Assert.Empty(this.program.Messages);
+		}
+
+		// Each chart tool of the profile palette takes the chart over and gives it back.
+		[Theory]
+		[InlineData(ProfileChartModeIndex.Angle)]
+		[InlineData(ProfileChartModeIndex.Radius)]
+		[InlineData(ProfileChartModeIndex.StepHigh)]
+		[InlineData(ProfileChartModeIndex.Width)]
+		[InlineData(ProfileChartModeIndex.Comparison)]
+		public void ProfileChartToolsRunOnTheLine(ProfileChartModeIndex mode)
+		{
+			this.program.Commands.MeasureCommands.ProfileCommand.PerformClick();
+			var profile = (ProfileController)this.program.Documents.CurrentControllers.ProfileController;
+			profile.SetProfileLinePosition(new Point(0, 4), new Point(15, 4), false);
+			var chart = this.program.Commands.ProfileChartCommands;
+			chart.ModeCommand.PerformChangeSelectedValue(mode);
+			Assert.Equal(mode, chart.ModeCommand.SelectedValue);
+			chart.ModeCommand.PerformChangeSelectedValue(ProfileChartModeIndex.Basic);
+			this.program.Commands.ResultListCommands.AddCommand.PerformClick();
+			Assert.Single(this.document.Results.OfType<ProfileResult>());
 			Assert.Empty(this.program.Messages);
 		}
 
@@ -121,7 +146,9 @@ namespace MiraTo.Tests
 			measure.AreaHeightCommand.PerformClick();
 			Assert.Equal(D3MeasurementMode.AreaHeight, this.program.Documents.CurrentMode);
 			this.program.Commands.ResultListCommands.AddCommand.PerformClick();
-			Assert.NotEmpty(this.document.Results.OfType<AreaHeightResult>());
+			var area = Assert.Single(this.document.Results.OfType<AreaHeightResult>());
+			Assert.Equal(0, area.Min.Value, 3);
+			Assert.Equal(2, area.Max.Value, 3);
 
 			measure.GeometryCommand.PerformClick();
 			Assert.Equal(D3MeasurementMode.Geometry, this.program.Documents.CurrentMode);
@@ -134,9 +161,16 @@ namespace MiraTo.Tests
 		[Fact]
 		public void ResultListWritesItsNumberedRowsBesideTheData()
 		{
-			this.program.Dispose();
-			this.program = new MeasureProgram(true);
-			this.document = this.program.Open("step", 16, 8, (x, y) => x < 8 ? 0f : 2f);
+			using (var output = new MeasureProgram(true))
+			{
+				this.program = output;
+				this.document = output.Open("step", 16, 8, (x, y) => x < 8 ? 0f : 2f);
+				this.WriteResultList();
+			}
+		}
+
+		private void WriteResultList()
+		{
 			this.program.Commands.MeasureCommands.PointHeightCommand.PerformClick();
 			this.program.ClickOn2D(3, 4);
 			this.program.ClickOn2D(12, 4);

@@ -35,7 +35,7 @@ namespace MiraTo.Tests
 		/// <param name="outputData">
 		/// Data output (CSV) as a start that is not the demo gives it; the demo start gives none.
 		/// </param>
-		public MeasureProgram(bool outputData)
+		internal MeasureProgram(bool outputData)
 		{
 			Directory.CreateDirectory(this.folder);
 			Assembly program = Assembly.Load("MiraToM3DStandard");
