@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.AreaHeight;
 using MiraTo.D3Measurement.Geometry;
@@ -12,6 +13,7 @@ using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.Csv;
 using MiraTo.M3DApp.M3DProperties;
 using MiraTo.M3DApp.Profile;
+using MiraTo.M3DUI.CommandComponents;
 using MiraTo.M3DUI.Profile;
 using MiraTo.M3DUI.Profile.Extend;
 using Xunit;
@@ -34,6 +36,14 @@ namespace MiraTo.Tests
 			this.document = program.Open("step", 16, 8, (x, y) => x < 8 ? 0f : 2f);
 		}
 
+		/// <summary>Clicks the menu item the command is bound to (Measure menu).</summary>
+		private static void Click(CommandComponent command)
+		{
+			var item = command.Components.OfType<ToolStripMenuItem>().First();
+			Assert.True(item.Enabled, item.Text);
+			item.PerformClick();
+		}
+
 		private MeasurementResultListController ResultList
 		{
 			get { return (MeasurementResultListController)this.program.Documents.CurrentControllers.MeasurementResultListController; }
@@ -42,7 +52,7 @@ namespace MiraTo.Tests
 		[Fact]
 		public void ProfileLineOverTheStepIsAddedToTheResults()
 		{
-			this.program.Commands.MeasureCommands.ProfileCommand.PerformClick();
+			Click(this.program.Commands.MeasureCommands.ProfileCommand);
 			Assert.Equal(D3MeasurementMode.Profile, this.program.Documents.CurrentMode);
 			var profile = (ProfileController)this.program.Documents.CurrentControllers.ProfileController;
 			profile.SetProfileLinePosition(new Point(0, 4), new Point(15, 4), false);
@@ -53,8 +63,8 @@ namespace MiraTo.Tests
 			Assert.Equal(2, added.AveHeightList.Last(), 3);
 
 			// Another mode takes the list's add command and gives it back.
-			this.program.Commands.MeasureCommands.PointHeightCommand.PerformClick();
-			this.program.Commands.MeasureCommands.ProfileCommand.PerformClick();
+			Click(this.program.Commands.MeasureCommands.PointHeightCommand);
+			Click(this.program.Commands.MeasureCommands.ProfileCommand);
 			Assert.True(this.program.Commands.ResultListCommands.AddCommand.Enabled);
 			profile.SetProfileLinePosition(new Point(0, 2), new Point(15, 2), false);
 			this.program.Commands.ResultListCommands.AddCommand.PerformClick();
@@ -71,7 +81,7 @@ namespace MiraTo.Tests
 		[InlineData(ProfileChartModeIndex.Comparison)]
 		public void ProfileChartToolsRunOnTheLine(ProfileChartModeIndex mode)
 		{
-			this.program.Commands.MeasureCommands.ProfileCommand.PerformClick();
+			Click(this.program.Commands.MeasureCommands.ProfileCommand);
 			var profile = (ProfileController)this.program.Documents.CurrentControllers.ProfileController;
 			profile.SetProfileLinePosition(new Point(0, 4), new Point(15, 4), false);
 			var chart = this.program.Commands.ProfileChartCommands;
@@ -86,7 +96,7 @@ namespace MiraTo.Tests
 		[Fact]
 		public void PointHeightClickedOnTheStepIsListedSelectedAndDeleted()
 		{
-			this.program.Commands.MeasureCommands.PointHeightCommand.PerformClick();
+			Click(this.program.Commands.MeasureCommands.PointHeightCommand);
 			Assert.Equal(D3MeasurementMode.PointHeight, this.program.Documents.CurrentMode);
 			this.program.ClickOn2D(3, 4);
 			this.program.ClickOn2D(12, 4);
@@ -109,7 +119,7 @@ namespace MiraTo.Tests
 		public void CircleLineIntersectionAndRelativePointRunFromTheMenu()
 		{
 			var measure = this.program.Commands.MeasureCommands;
-			measure.CircleCommand.PerformClick();
+			Click(measure.CircleCommand);
 			Assert.Equal(D3MeasurementMode.Circle, this.program.Documents.CurrentMode);
 			// Three points on the circle of radius 2 about (12, 4), on the upper step.
 			this.program.ClickOn2D(10, 4);
@@ -119,7 +129,7 @@ namespace MiraTo.Tests
 			var circle = Assert.Single(this.document.Results.OfType<CircleResult>());
 			Assert.Equal(2, circle.PointHeight.Value.Value, 3);
 
-			measure.LineIntersectionCommand.PerformClick();
+			Click(measure.LineIntersectionCommand);
 			Assert.Equal(D3MeasurementMode.LineIntersection, this.program.Documents.CurrentMode);
 			this.program.ClickOn2D(2, 1);
 			this.program.ClickOn2D(12, 1);
@@ -129,7 +139,7 @@ namespace MiraTo.Tests
 			var crossing = Assert.Single(this.document.Results.OfType<LineIntersectionResult>());
 			Assert.Equal(0, crossing.Intersection.Value.Value, 3);
 
-			measure.RelativePointCommand.PerformClick();
+			Click(measure.RelativePointCommand);
 			Assert.Equal(D3MeasurementMode.RelativePoint, this.program.Documents.CurrentMode);
 			this.document.Results.SelectedResult = crossing;
 			this.program.Commands.PointHeightExCommands.RelativePointCommands.RelativePositionXCommand.Value = 6m;
@@ -143,14 +153,14 @@ namespace MiraTo.Tests
 		public void AreaHeightAndGeometryRunFromTheMenu()
 		{
 			var measure = this.program.Commands.MeasureCommands;
-			measure.AreaHeightCommand.PerformClick();
+			Click(measure.AreaHeightCommand);
 			Assert.Equal(D3MeasurementMode.AreaHeight, this.program.Documents.CurrentMode);
 			this.program.Commands.ResultListCommands.AddCommand.PerformClick();
 			var area = Assert.Single(this.document.Results.OfType<AreaHeightResult>());
 			Assert.Equal(0, area.Min.Value, 3);
 			Assert.Equal(2, area.Max.Value, 3);
 
-			measure.GeometryCommand.PerformClick();
+			Click(measure.GeometryCommand);
 			Assert.Equal(D3MeasurementMode.Geometry, this.program.Documents.CurrentMode);
 			this.program.Documents.CurrentControllers.GeometryController.SetCuttingHeight(this.document.Data.ModelData.HeightData.GetHeight(12, 4) / 2);
 			this.program.Commands.GeometryCommands.MeasureAllCommand.PerformClick();
@@ -171,7 +181,7 @@ namespace MiraTo.Tests
 
 		private void WriteResultList()
 		{
-			this.program.Commands.MeasureCommands.PointHeightCommand.PerformClick();
+			Click(this.program.Commands.MeasureCommands.PointHeightCommand);
 			this.program.ClickOn2D(3, 4);
 			this.program.ClickOn2D(12, 4);
 
@@ -203,7 +213,7 @@ namespace MiraTo.Tests
 		public void ExtendedProfileOffersTheStandardToolsOnly()
 		{
 			Assert.Equal(ExtendProfileStandardType.All, AppProperties.M3DConfig.ProfileConfig.ExtendProfileMode);
-			this.program.Commands.MeasureCommands.ProfileCommand.PerformClick();
+			Click(this.program.Commands.MeasureCommands.ProfileCommand);
 			var chart = this.program.Commands.ProfileChartCommands;
 			chart.ModeCommand.PerformChangeSelectedValue(ProfileChartModeIndex.Extend);
 			Assert.Equal(ProfileChartModeIndex.Extend, chart.ModeCommand.SelectedValue);
