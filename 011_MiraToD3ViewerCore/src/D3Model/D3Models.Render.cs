@@ -32,6 +32,31 @@ namespace MiraTo.D3Viewer.Core.D3Model
 			return new Point3D(x, y, z);
 		}
 
+		/// <summary>ラベルのテクスチャを、画面の矩形 (左上原点、ピクセル) に貼って描きます。</summary>
+		internal void DrawLabel(LabelTextureOpenGL label, Rectangle bounds)
+		{
+			Size size = bounds.Size;
+			Point3D topLeft = GetD3Point(bounds.Location);
+			Point3D topRight = GetD3Point(new Point(bounds.Right, bounds.Top));
+			Point3D bottomRight = GetD3Point(new Point(bounds.Right, bounds.Bottom));
+			Point3D bottomLeft = GetD3Point(new Point(bounds.Left, bounds.Bottom));
+			Module1.glDisable(Module1.GL_LIGHTING);
+			Module1.glEnable(Module1.GL_TEXTURE_2D);
+			Module1.glColor3d(1.0, 1.0, 1.0);
+			label.Activate();
+			Module1.glBegin(Module1.GL_QUADS);
+			label.SetPoint(new Point(0, 0));
+			Module1.glVertex3d(topLeft.X, topLeft.Y, topLeft.Z);
+			label.SetPoint(new Point(size.Width, 0));
+			Module1.glVertex3d(topRight.X, topRight.Y, topRight.Z);
+			label.SetPoint(new Point(size.Width, size.Height));
+			Module1.glVertex3d(bottomRight.X, bottomRight.Y, bottomRight.Z);
+			label.SetPoint(new Point(0, size.Height));
+			Module1.glVertex3d(bottomLeft.X, bottomLeft.Y, bottomLeft.Z);
+			Module1.glEnd();
+			Module1.glDisable(Module1.GL_TEXTURE_2D);
+		}
+
 		/// <summary>照明を切って、線の色と幅を設定します。</summary>
 		internal static void BeginLines(IRenderer renderer, Color color, float width)
 		{
@@ -476,26 +501,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 			{
 				return;
 			}
-			Size size = m_label.LabelSize;
-			Point3D topLeft = GetD3Point(m_location);
-			Point3D topRight = GetD3Point(new Point(m_location.X + size.Width, m_location.Y));
-			Point3D bottomRight = GetD3Point(new Point(m_location.X + size.Width, m_location.Y + size.Height));
-			Point3D bottomLeft = GetD3Point(new Point(m_location.X, m_location.Y + size.Height));
-			Module1.glDisable(Module1.GL_LIGHTING);
-			Module1.glEnable(Module1.GL_TEXTURE_2D);
-			Module1.glColor3d(1.0, 1.0, 1.0);
-			m_label.Activate();
-			Module1.glBegin(Module1.GL_QUADS);
-			m_label.SetPoint(new Point(0, 0));
-			Module1.glVertex3d(topLeft.X, topLeft.Y, topLeft.Z);
-			m_label.SetPoint(new Point(size.Width, 0));
-			Module1.glVertex3d(topRight.X, topRight.Y, topRight.Z);
-			m_label.SetPoint(new Point(size.Width, size.Height));
-			Module1.glVertex3d(bottomRight.X, bottomRight.Y, bottomRight.Z);
-			m_label.SetPoint(new Point(0, size.Height));
-			Module1.glVertex3d(bottomLeft.X, bottomLeft.Y, bottomLeft.Z);
-			Module1.glEnd();
-			Module1.glDisable(Module1.GL_TEXTURE_2D);
+			DrawLabel(m_label, new Rectangle(m_location, m_label.LabelSize));
 		}
 	}
 
@@ -586,25 +592,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 			Size size = m_label.LabelSize;
 			m_labelRectOnDisplay = new Rectangle(m_posOnDisplay.X, m_posOnDisplay.Y - size.Height, size.Width, size.Height);
 			m_labelDepthOnDisplay = tip.Z;
-			Point3D topLeft = GetD3Point(m_labelRectOnDisplay.Location);
-			Point3D topRight = GetD3Point(new Point(m_labelRectOnDisplay.Right, m_labelRectOnDisplay.Top));
-			Point3D bottomRight = GetD3Point(new Point(m_labelRectOnDisplay.Right, m_labelRectOnDisplay.Bottom));
-			Point3D bottomLeft = GetD3Point(new Point(m_labelRectOnDisplay.Left, m_labelRectOnDisplay.Bottom));
-			Module1.glDisable(Module1.GL_LIGHTING);
-			Module1.glEnable(Module1.GL_TEXTURE_2D);
-			Module1.glColor3d(1.0, 1.0, 1.0);
-			m_label.Activate();
-			Module1.glBegin(Module1.GL_QUADS);
-			m_label.SetPoint(new Point(0, 0));
-			Module1.glVertex3d(topLeft.X, topLeft.Y, topLeft.Z);
-			m_label.SetPoint(new Point(size.Width, 0));
-			Module1.glVertex3d(topRight.X, topRight.Y, topRight.Z);
-			m_label.SetPoint(new Point(size.Width, size.Height));
-			Module1.glVertex3d(bottomRight.X, bottomRight.Y, bottomRight.Z);
-			m_label.SetPoint(new Point(0, size.Height));
-			Module1.glVertex3d(bottomLeft.X, bottomLeft.Y, bottomLeft.Z);
-			Module1.glEnd();
-			Module1.glDisable(Module1.GL_TEXTURE_2D);
+			DrawLabel(m_label, m_labelRectOnDisplay);
 		}
 	}
 
