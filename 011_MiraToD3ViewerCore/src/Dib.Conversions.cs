@@ -25,6 +25,16 @@ namespace MiraTo.D3Viewer.Core
 			return dib;
 		}
 
+		/// <summary>灰色の値: カラーは 3 色の平均、灰色はそのままです。</summary>
+		private int GetGrayValue(int x, int y)
+		{
+			if (m_iRGBPlane >= 3)
+			{
+				return (GetPixel(x, y, Plane.R) + GetPixel(x, y, Plane.G) + GetPixel(x, y, Plane.B)) / 3;
+			}
+			return GetPixel(x, y, Plane.Gray);
+		}
+
 		/// <summary>16 ビット灰色の画像にします。8 ビットの値は 257 倍 (255 が 65535)、カラーは 3 色の平均です。</summary>
 		public Dib ToGRAY16()
 		{
@@ -33,15 +43,7 @@ namespace MiraTo.D3Viewer.Core
 			{
 				for (int x = 0; x < m_size.Width; x++)
 				{
-					int value;
-					if (m_iRGBPlane >= 3)
-					{
-						value = (GetPixel(x, y, Plane.R) + GetPixel(x, y, Plane.G) + GetPixel(x, y, Plane.B)) / 3;
-					}
-					else
-					{
-						value = GetPixel(x, y, Plane.Gray);
-					}
+					int value = GetGrayValue(x, y);
 					dib.SetPixel(x, y, Plane.Gray, (m_iBytes == 1) ? value * 257 : value);
 				}
 			}
@@ -57,15 +59,7 @@ namespace MiraTo.D3Viewer.Core
 			{
 				for (int x = 0; x < m_size.Width; x++)
 				{
-					int value;
-					if (m_iRGBPlane >= 3)
-					{
-						value = (GetPixel(x, y, Plane.R) + GetPixel(x, y, Plane.G) + GetPixel(x, y, Plane.B)) / 3;
-					}
-					else
-					{
-						value = GetPixel(x, y, Plane.Gray);
-					}
+					int value = GetGrayValue(x, y);
 					dib.SetPixel(x, y, Plane.Gray, (table != null) ? table[value] : value);
 				}
 			}
