@@ -28,6 +28,20 @@ namespace MiraTo.D3Measurement.AreaHeight
 			this.zCalib = zCalib;
 		}
 
+		/// <summary>ROI のマスク (塗りと輪郭) を白、ほかを 0 で描いた画像を作る</summary>
+		internal static Bitmap CreateMaskImage(IRoi roi, Size size)
+		{
+			var image = new Bitmap(size.Width, size.Height, PixelFormat.Format32bppArgb);
+			using (var g = Graphics.FromImage(image))
+			using (var pen = new Pen(Color.White))
+			using (var brush = new SolidBrush(Color.White))
+			{
+				g.Clear(Color.FromArgb(0));
+				roi.DrawMask(g, pen, brush);
+			}
+			return image;
+		}
+
 		/// <summary>ROI 内の高さの最大・最小・平均・中央値・標準偏差. 画素が無ければ値は NaN.</summary>
 		public AreaHeightResult Analyze(IRoi roi)
 		{
@@ -45,15 +59,8 @@ namespace MiraTo.D3Measurement.AreaHeight
 			var mask = data.ModelData.MaskData;
 
 			var heights = new List<double>();
-			using (var image = new Bitmap(size.Width, size.Height, PixelFormat.Format32bppArgb))
+			using (var image = CreateMaskImage(roi, size))
 			{
-				using (var g = Graphics.FromImage(image))
-				using (var pen = new Pen(Color.White))
-				using (var brush = new SolidBrush(Color.White))
-				{
-					g.Clear(Color.FromArgb(0));
-					roi.DrawMask(g, pen, brush);
-				}
 				var bits = image.LockBits(new Rectangle(Point.Empty, size), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
 				try
 				{

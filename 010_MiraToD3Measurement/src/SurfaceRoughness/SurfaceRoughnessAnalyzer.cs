@@ -74,15 +74,8 @@ namespace MiraTo.D3Measurement.SurfaceRoughness
 
 			var z = new List<double>();
 			var mask = data.ModelData.MaskData;
-			using (var bmp = new Bitmap(image.Width, image.Height, PixelFormat.Format32bppArgb))
+			using (var bmp = AreaHeight.AreaHeightAnalyzer.CreateMaskImage(roi, image.Size))
 			{
-				using (var g = Graphics.FromImage(bmp))
-				using (var pen = new Pen(Color.White))
-				using (var brush = new SolidBrush(Color.White))
-				{
-					g.Clear(Color.FromArgb(0));
-					roi.DrawMask(g, pen, brush);
-				}
 				for (int y = 0; y < area.Height; y++)
 				{
 					for (int x = 0; x < area.Width; x++)
