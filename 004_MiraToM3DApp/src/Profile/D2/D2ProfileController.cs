@@ -375,7 +375,7 @@ namespace MiraTo.M3DApp.Profile.D2
         private void UpdateChart(bool initializeAxes)
         {
             var shown = DisplayResult;
-            ShowChart(shown, initializeAxes);
+            ShowChart(chartController, chartCommands, document, shown, initializeAxes);
             ShowResult(shown);
         }
 
@@ -383,7 +383,7 @@ namespace MiraTo.M3DApp.Profile.D2
         /// 結果をチャートに出します。基本モードで履歴表示が入っているときは、結果リストのプロファイル
         /// (履歴) に重ねて出します。
         /// </summary>
-        private void ShowChart(ProfileResult shown, bool initializeAxes)
+        internal static void ShowChart(ProfileChartController chartController, ProfileChartCommandSet chartCommands, D3MeasurementDocument document, ProfileResult shown, bool initializeAxes)
         {
             var results = shown == null ? new ProfileResult[0] : new[] { shown };
             if (chartCommands.ModeCommand.SelectedValue == ProfileChartModeIndex.Basic && chartCommands.ShowHistoryCommand.Checked)
@@ -403,6 +403,15 @@ namespace MiraTo.M3DApp.Profile.D2
 
         private void ShowResult(ProfileResult result)
         {
+            palette.RoughnessVisible = appSetting.ProfileChart.RoughnessEnabled;
+            palette.ShowProfileResult(GetValueText(result));
+        }
+
+        /// <summary>
+        /// パレットに出す結果の文字列 (結果がなければ空) を作ります。
+        /// </summary>
+        internal static ProfileValueText GetValueText(ProfileResult result)
+        {
             var text = new ProfileValueText();
             if (result != null)
             {
@@ -414,8 +423,7 @@ namespace MiraTo.M3DApp.Profile.D2
                 text.RoughnessRz = MeasurementValueStringMaker.GetMeasurementString(result.RoughnessRz);
                 text.RoughnessRzjis = MeasurementValueStringMaker.GetMeasurementString(result.RoughnessRzjis);
             }
-            palette.RoughnessVisible = appSetting.ProfileChart.RoughnessEnabled;
-            palette.ShowProfileResult(text);
+            return text;
         }
 
         /// <summary>
@@ -475,7 +483,7 @@ namespace MiraTo.M3DApp.Profile.D2
 
         private void ChartController_ProfileHistoryDisplayChanged(object sender, EventArgs e)
         {
-            ShowChart(DisplayResult, false);
+            ShowChart(chartController, chartCommands, document, DisplayResult, false);
         }
 
         private void Operation_CurrentResultChanged(object sender, EventArgs e)

@@ -283,47 +283,14 @@ namespace MiraTo.M3DApp.Profile.D3
                 document.SetLastProfileLine(currentResult.ProfileLine);
             }
             var shown = DisplayResult;
-            ShowChart(shown, initializeAxes);
+            D2ProfileController.ShowChart(chartController, chartCommands, document, shown, initializeAxes);
             ShowResult(shown);
-        }
-
-        /// <summary>
-        /// 結果をチャートに出します。基本モードで履歴表示が入っているときは、結果リストのプロファイル
-        /// (履歴) に重ねて出します。
-        /// </summary>
-        private void ShowChart(ProfileResult shown, bool initializeAxes)
-        {
-            var results = shown == null ? new ProfileResult[0] : new[] { shown };
-            if (chartCommands.ModeCommand.SelectedValue == ProfileChartModeIndex.Basic && chartCommands.ShowHistoryCommand.Checked)
-            {
-                var history = new ProfileResultHistoryHelper().GetProfileHistory(document.Results);
-                results = history.Contains(shown) || shown == null ? history : history.Concat(results).ToArray();
-            }
-            if (results.Length == 0)
-            {
-                chartController.EmptyChart();
-            }
-            else
-            {
-                chartController.SetValue(results, initializeAxes, shown);
-            }
         }
 
         private void ShowResult(ProfileResult result)
         {
-            var text = new ProfileValueText();
-            if (result != null)
-            {
-                text.Height = MeasurementValueStringMaker.GetMeasurementString(result.Height);
-                text.HorizontalLength = MeasurementValueStringMaker.GetMeasurementString(result.Width);
-                text.DiagonalLength = MeasurementValueStringMaker.GetMeasurementString(result.DiagonalLength);
-                text.SurfaceLength = MeasurementValueStringMaker.GetMeasurementString(result.SurfaceLength);
-                text.RoughnessRa = MeasurementValueStringMaker.GetMeasurementString(result.RoughnessRa);
-                text.RoughnessRz = MeasurementValueStringMaker.GetMeasurementString(result.RoughnessRz);
-                text.RoughnessRzjis = MeasurementValueStringMaker.GetMeasurementString(result.RoughnessRzjis);
-            }
             palette.RoughnessVisible = appSetting.ProfileChart.RoughnessEnabled;
-            palette.ShowProfileResult(text);
+            palette.ShowProfileResult(D2ProfileController.GetValueText(result));
         }
 
         private void RotateLine(bool horizontal)
@@ -343,7 +310,7 @@ namespace MiraTo.M3DApp.Profile.D3
 
         private void ChartController_ProfileHistoryDisplayChanged(object sender, EventArgs e)
         {
-            ShowChart(DisplayResult, false);
+            D2ProfileController.ShowChart(chartController, chartCommands, document, DisplayResult, false);
         }
 
         private void Operation_MovedSlicer(object sender, EventArgs e)
@@ -454,7 +421,7 @@ namespace MiraTo.M3DApp.Profile.D3
                 operation.SetSlicerLocation(selected.ProfileLine.Location);
             }
             var shown = DisplayResult;
-            ShowChart(shown, true);
+            D2ProfileController.ShowChart(chartController, chartCommands, document, shown, true);
             ShowResult(shown);
         }
 
