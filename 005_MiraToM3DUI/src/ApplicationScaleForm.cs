@@ -17,13 +17,7 @@ namespace MiraTo.M3DUI
             Label lblScale = new Label { Text = "Scale (%, 0 = auto)", AutoSize = true, Location = new Point(12, 16) };
             this.numScale = new NumericUpDown { Minimum = 0, Maximum = 400, Increment = 25, Location = new Point(160, 12), Width = 80 };
             this.Controls.AddRange(new Control[] { lblScale, this.numScale });
-            Button btnOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Width = 75 };
-            Button btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Width = 75 };
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
-            buttons.Controls.AddRange(new Control[] { btnCancel, btnOK });
-            this.AcceptButton = btnOK;
-            this.CancelButton = btnCancel;
-            this.Controls.Add(buttons);
+            PaletteLayout.OkCancelButtons(this);
         }
 
         /// <summary>

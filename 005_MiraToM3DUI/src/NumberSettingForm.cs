@@ -28,14 +28,8 @@ namespace MiraTo.M3DUI
             this.decimalDigitsCommand.Maximum = 10;
             this.decimalDigitsCommand.Add(nudDecimalDigits);
 
-            Button btnOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Width = 75 };
-            Button btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Width = 75 };
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
-            buttons.Controls.AddRange(new Control[] { btnCancel, btnOK });
-            this.AcceptButton = btnOK;
-            this.CancelButton = btnCancel;
             this.Controls.Add(content);
-            this.Controls.Add(buttons);
+            PaletteLayout.OkCancelButtons(this);
         }
 
         public ComboBox ComboBoxXYUnit

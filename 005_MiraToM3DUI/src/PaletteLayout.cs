@@ -53,6 +53,20 @@ namespace MiraTo.M3DUI
             form.ClientSize = clientSize;
         }
 
+        /// <summary>
+        /// Adds OK and Cancel at the bottom right; they close the dialog with their result.
+        /// </summary>
+        public static void OkCancelButtons(Form form)
+        {
+            Button btnOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Width = 75 };
+            Button btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Width = 75 };
+            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
+            buttons.Controls.AddRange(new Control[] { btnCancel, btnOK });
+            form.AcceptButton = btnOK;
+            form.CancelButton = btnCancel;
+            form.Controls.Add(buttons);
+        }
+
         public static Button Button(string text)
         {
             return new Button { Text = text, AutoSize = true, UseVisualStyleBackColor = true };

@@ -11,13 +11,7 @@ namespace MiraTo.M3DUI.Profile
         public ProfileLineLocationSettingForm()
         {
             PaletteLayout.Dialog(this, new Size(300, 120));
-            Button btnOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Width = 75 };
-            Button btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Width = 75 };
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
-            buttons.Controls.AddRange(new Control[] { btnCancel, btnOK });
-            this.AcceptButton = btnOK;
-            this.CancelButton = btnCancel;
-            this.Controls.Add(buttons);
+            PaletteLayout.OkCancelButtons(this);
         }
     }
 }

@@ -30,14 +30,8 @@ namespace MiraTo.M3DUI.Profile
             this.AddRow(column, "Height", this.heightCommand, this.lblSrcHeight);
             PaletteLayout.Row(column, "Unit", this.lblUnit);
 
-            Button btnOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Width = 75 };
-            Button btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Width = 75 };
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
-            buttons.Controls.AddRange(new Control[] { btnCancel, btnOK });
-            this.AcceptButton = btnOK;
-            this.CancelButton = btnCancel;
             this.Controls.Add(content);
-            this.Controls.Add(buttons);
+            PaletteLayout.OkCancelButtons(this);
         }
 
         private void AddRow(FlowLayoutPanel column, string caption, FunctionalValuedCommandComponent command, Label source)

@@ -25,14 +25,8 @@ namespace MiraTo.M3DUI.Profile.Extend.SyteVex
             PaletteLayout.Row(column, "Effective value -", this.nudNegative);
             PaletteLayout.Row(column, "Unit", this.cmbUnit);
 
-            Button btnOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Width = 75 };
-            Button btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Width = 75 };
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
-            buttons.Controls.AddRange(new Control[] { btnCancel, btnOK });
-            this.AcceptButton = btnOK;
-            this.CancelButton = btnCancel;
             this.Controls.Add(content);
-            this.Controls.Add(buttons);
+            PaletteLayout.OkCancelButtons(this);
         }
 
         /// <summary>単位の選択肢（表示文字列）を設定する。</summary>
