@@ -17,13 +17,7 @@ namespace MiraTo.M3DUI
         {
             Assembly entry = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
             AssemblyCopyrightAttribute copyrightAttribute = entry.GetCustomAttribute<AssemblyCopyrightAttribute>();
-            this.Text = Application.ProductName;
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new Size(320, 120);
+            PaletteLayout.Dialog(this, new Size(320, 120));
             this.lblProduct = new Label { Text = Application.ProductName, AutoSize = true, Location = new Point(12, 12) };
             Label lblVersion = new Label { Text = "Version " + Application.ProductVersion, AutoSize = true, Location = new Point(12, 36) };
             this.copyright = copyrightAttribute != null ? copyrightAttribute.Copyright : null;

@@ -30,13 +30,7 @@ namespace MiraTo.M3DUI.D3View
 
         public AngleRegistrationForm()
         {
-            this.Text = Application.ProductName;
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new Size(480, 330);
+            PaletteLayout.Dialog(this, new Size(480, 330));
 
             ListView lvwList = new ListView
             {

@@ -22,13 +22,7 @@ namespace MiraTo.M3DUI.Edit
 
         public XYOriginForm(D3ViewerControl d3ViewerControl)
         {
-            this.Text = Application.ProductName;
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new Size(800, 460);
+            PaletteLayout.Dialog(this, new Size(800, 460));
 
             // The 3D viewer on the left and the 2D viewer on the right, as in the base height form.
             Panel pnlD3 = new Panel { Bounds = new Rectangle(8, 8, 388, 360) };
