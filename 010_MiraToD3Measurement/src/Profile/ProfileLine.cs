@@ -5,6 +5,10 @@ namespace MiraTo.D3Measurement.Profile
 	/// </summary>
 	public class ProfileLine
 	{
+		public ProfileLine()
+		{
+		}
+
 		public ProfileLine(ProfileLineRoi location, int verticalCursor1, int verticalCursor2)
 		{
 			Location = location;
@@ -13,7 +17,7 @@ namespace MiraTo.D3Measurement.Profile
 		}
 
 		/// <summary>画像上の位置</summary>
-		public ProfileLineRoi Location { get; }
+		public ProfileLineRoi Location { get; set; }
 
 		/// <summary>縦カーソル１の点番号</summary>
 		public int VerticalCursor1 { get; set; }

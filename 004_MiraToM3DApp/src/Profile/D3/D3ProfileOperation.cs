@@ -29,7 +29,8 @@ namespace MiraTo.M3DApp.Profile.D3
             this.control = _control;
             this.renderer = _renderer;
 
-            var pos = new ProfileLine(GetInitLocation(this.control.D3ViewerData), 0, 0);
+            var pos = new ProfileLine();
+            pos.Location = GetInitLocation(this.control.D3ViewerData);
 
             d3Line = new D3ProfileLine(pos, control, renderer, _profileLineCursors);
             // The line stays inactive until Initialize, so it takes no input while this operation
