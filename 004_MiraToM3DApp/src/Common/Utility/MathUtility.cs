@@ -71,7 +71,7 @@ namespace MiraTo.M3DApp.Common.Utility
 
         #region 距離と判定
 
-        public static double GetDistance(Point p1, Point p2)
+        public static double GetDistance(this Point p1, Point p2)
         {
             return PointUtility.GetDistance(p1, p2);
         }

@@ -446,11 +446,11 @@ namespace MiraTo.M3DApp.Profile.D2
             }
 
             // マウスの座標に一番近い方が始点
-            var distance = MathUtility.GetDistance(p0, point);
+            var distance = p0.GetDistance(point);
             // The end nearest the cursor becomes the start, and the arrow head marks the far end.
             // So the line flips direction as the cursor crosses the centre. On equal distances p0
             // keeps the start.
-            if (MathUtility.GetDistance(p1, point) < distance)
+            if (p1.GetDistance(point) < distance)
             {
                 var p = p0;
                 p0 = p1;
