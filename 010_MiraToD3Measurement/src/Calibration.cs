@@ -231,6 +231,12 @@ namespace MiraTo.D3Measurement
 			return unit;
 		}
 
+		/// <summary>ビューワの単位から単位を得る</summary>
+		public static CalibrationUnit ParseUnit(D3ViewerCalibrationUnit unit)
+		{
+			return ParseFromD3ViewerCalibUnit(unit);
+		}
+
 		private static bool HasLength(CalibrationUnit unit)
 		{
 			return unit > CalibrationUnit.Pixel && (int)unit < NanometerPerUnit.Length;

@@ -320,7 +320,7 @@ namespace MiraTo.M3DApp.Profile.Extend.SyteVex
                     // IndexOf returns -1 when the chosen text is not in unitList, and
                     // limitedUnits[-1] would throw IndexOutOfRangeException.
                     int u = unitList.IndexOf(settingForm.EffectiveValueUnit);
-                    ownSettings.EffectiveConcaveConvexValueUnit = Calibration.ParseUnit(limitedUnits[u].ToString());
+                    ownSettings.EffectiveConcaveConvexValueUnit = Calibration.ParseUnit(limitedUnits[u]);
                 }
             }
         }
