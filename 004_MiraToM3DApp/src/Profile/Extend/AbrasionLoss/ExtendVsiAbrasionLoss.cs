@@ -87,36 +87,36 @@ namespace MiraTo.M3DApp.Profile.Extend.AbrasionLoss {
 		private ChartLabelData srcAbrasionLabel;
 
 		public ExtendVsiAbrasionLoss(
-			ProfileResult sourceProfile, LinearFunction line1, LinearFunction line2, double originWidth
+			ProfileResult _profileResult, LinearFunction _line1, LinearFunction _line2, double _originWidth
 			) {
-			this.sourceProfile = sourceProfile;
+			this.sourceProfile = _profileResult;
 			// 諸値計算
 			{
 				// 引数の直線は傾きの異符号2直線を想定しているが、そうではなかったら例外
-				if (line1.Slope == 0.0 || line2.Slope == 0.0)
+				if (_line1.Slope == 0.0 || _line2.Slope == 0.0)
 					throw new ArgumentException();
-				if ((line1.Slope < 0.0 && line2.Slope < 0.0) || (line1.Slope > 0.0 && line2.Slope > 0.0))
+				if ((_line1.Slope < 0.0 && _line2.Slope < 0.0) || (_line1.Slope > 0.0 && _line2.Slope > 0.0))
 					throw new ArgumentException();
 
 				// 直線を正負で分類
-				this.line1Src = (line1.Slope > 0.0) ? (line1) : (line2);
-				this.line2Src = (line2.Slope < 0.0) ? (line2) : (line1);
+				this.line1Src = (_line1.Slope > 0.0) ? (_line1) : (_line2);
+				this.line2Src = (_line2.Slope < 0.0) ? (_line2) : (_line1);
 
 				// 単位の設定
-				this.unitXY = sourceProfile.XYCalibration.Unit;
-				this.unitZ = sourceProfile.ZCalibration.Unit;
+				this.unitXY = _profileResult.XYCalibration.Unit;
+				this.unitZ = _profileResult.ZCalibration.Unit;
 				string strUnitTemp;
-				Calibration.GetAdjustedUnit(sourceProfile.XYCalibration, sourceProfile.ZCalibration, out this.unitCalc, out strUnitTemp);
+				Calibration.GetAdjustedUnit(_profileResult.XYCalibration, _profileResult.ZCalibration, out this.unitCalc, out strUnitTemp);
 
 				// 距離の補間計算の単位変換
-				originWidth = Calibration.Convert(originWidth, sourceProfile.XYCalibration.Unit, this.unitCalc);
+				_originWidth = Calibration.Convert(_originWidth, _profileResult.XYCalibration.Unit, this.unitCalc);
 
 				// プロファイルの単位が異なっていたらユニットをあわせたものを作る
 				ProfileResult newProfile = null;
 				// When XY and Z use different units, a clone of the profile is converted to
 				// unitCalc so that x and heights can be compared in one unit. The source profile
 				// itself is left unchanged.
-				if (sourceProfile.XYCalibration.Unit == sourceProfile.ZCalibration.Unit) {
+				if (_profileResult.XYCalibration.Unit == _profileResult.ZCalibration.Unit) {
 					newProfile = this.sourceProfile;
 				} else {
 					newProfile = (ProfileResult)this.sourceProfile.Clone();
@@ -153,9 +153,9 @@ namespace MiraTo.M3DApp.Profile.Extend.AbrasionLoss {
 				double slope2Abs = Math.Atan(Math.Abs(this.line2Src.Slope));
 				double length1 = 0.0;
 				double length2 = 0.0;
-				// This fails when no triangle with base originWidth and these two base angles can
+				// This fails when no triangle with base _originWidth and these two base angles can
 				// be formed, and construction is then rejected.
-				if (!MathUtility.CalcTwoSidesInTriangle(originWidth, slope1Abs, slope2Abs, out length1, out length2))
+				if (!MathUtility.CalcTwoSidesInTriangle(_originWidth, slope1Abs, slope2Abs, out length1, out length2))
 					throw new ArgumentException();
 				// The reference width is fitted as the base of a triangle under the apex, with the
 				// two base angles taken from the edge slopes. The left end lies cos(angle) * side
@@ -196,7 +196,7 @@ namespace MiraTo.M3DApp.Profile.Extend.AbrasionLoss {
 				this.abrasionLoss3Src = new MeasurementValue(abrasionLossReal2, strUnitTemp);
 				this.abrasionLossAverageSrc = new MeasurementValue(abrasionLossAverage, strUnitTemp);
 				this.abrasionSrc = new MeasurementValue(this.abrasionLineSrc.Length, strUnitTemp);
-				this.originAbrasionSrc = new MeasurementValue(originWidth, strUnitTemp);
+				this.originAbrasionSrc = new MeasurementValue(_originWidth, strUnitTemp);
 
 				// 見た目だけのデータを後から差し込む
 				this.abrasionLoss1LineSrc = new LineRoiD(xPosAbrLoss1, yPosBottomReal, xPosAbrLoss1, yPosPropAbrLoss1);

@@ -626,10 +626,10 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI {
 				try {
 					// Lines are normalized so that slopes use one common unit even when the XY and
 					// Z units differ.
-					result = new ExtendVsiAbrasionLoss( sourceProfile: this.currentProfileResult,
-			                                            line1: this.NormalizeChartLine(this.line1ChartDrawer.LinearFunction),
-			                                            line2: this.NormalizeChartLine(this.line2ChartDrawer.LinearFunction),
-			                                            originWidth: this.commands.OriginSizeCommand.Value);
+					result = new ExtendVsiAbrasionLoss( _profileResult: this.currentProfileResult,
+			                                            _line1: this.NormalizeChartLine(this.line1ChartDrawer.LinearFunction),
+			                                            _line2: this.NormalizeChartLine(this.line2ChartDrawer.LinearFunction),
+			                                            _originWidth: this.commands.OriginSizeCommand.Value);
 				}
 				catch {
 					M3DMessageBox.Show( MiraTo.M3DUI.Profile.Extend.ValnoTec.ValnoTecResource.FailAbrasionLossMeasurement );
