@@ -1,23 +1,6 @@
 namespace MiraTo.D3Viewer.Core
 {
 	/// <summary>
-	/// 3 次元の整数座標を表します (モデル座標: X, Y は画素位置、Z は高さの段階値)。
-	/// </summary>
-	public struct Point3
-	{
-		public int X;
-		public int Y;
-		public int Z;
-
-		public Point3(int x, int y, int z)
-		{
-			X = x;
-			Y = y;
-			Z = z;
-		}
-	}
-
-	/// <summary>
 	/// 3 次元の座標 (float) を表します。頂点・法線バッファの要素です。
 	/// </summary>
 	public struct Point3F

@@ -380,9 +380,9 @@ namespace MiraTo.M3DApp.D3View
 
                 // The corner at x 0 and y at the last image row is projected at both ends of the Z
                 // band. The band is the full 0..65535 span unless Z clipping narrows it.
-                var _registedPointMaxZ = r.ModelZRangeToD3(new Point3(0, imageHeight - 1, min));
+                var _registedPointMaxZ = r.ModelZRangeToD3(new MiraTo.D2Model.Roi.Point3(0, imageHeight - 1, min));
                 var _registedD2PointMaxZ = r.GetD2Position(_registedPointMaxZ);
-                var _registedPointMinZ = r.ModelZRangeToD3(new Point3(0, imageHeight - 1, max));
+                var _registedPointMinZ = r.ModelZRangeToD3(new MiraTo.D2Model.Roi.Point3(0, imageHeight - 1, max));
 
                 // If, at the trial ratio, the projected screen distance between the min and max Z
                 // of one corner point is taller than the control, the Z axis would not fit on

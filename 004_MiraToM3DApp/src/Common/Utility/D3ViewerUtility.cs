@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using MiraTo.D3Viewer.Core;
+using MiraTo.D2Model.Roi;
 
 namespace MiraTo.M3DApp.Common.Utility
 {
