@@ -8,6 +8,8 @@ dotnet build MiraTo.slnx -nologo -v:q -clp:ErrorsOnly
 [ "${1:-}" = "test" ] || exit 0
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
+# The tests save user settings: give each run its own folder for them.
+export XDG_DATA_HOME=$(mktemp -d)
 run=(mono "$runner" bin/Debug/MiraTo.Tests.dll -noappdomain -parallel none)
 if [ -z "${DISPLAY:-}" ]; then run=(xvfb-run -a "${run[@]}"); fi
 log=$(mktemp)
