@@ -432,14 +432,22 @@ namespace MiraTo.M3DApp
 			EditCommandSet edit = this.commands.EditCommands;
 			edit.BaseHeightCommand.Execute += this.BaseHeightCommand_Execute;
 			edit.ZCorrectionCommand.Execute += this.ZCorrectionCommand_Execute;
-			edit.LevelCorrectCommand.Execute += (sender, e) => this.ShowEditForm(
-				(Form)this.factory.CreateLevelCorrectionForm(), this.factory.CreateLevelCorrectionController());
+			edit.LevelCorrectCommand.Execute += (sender, e) =>
+			{
+				var controller = this.factory.CreateLevelCorrectionController();
+				controller.SetSetting(this.appSetting.LevelCorrection, this.appSetting.MeasurementResultLabel);
+				this.ShowEditForm((Form)this.factory.CreateLevelCorrectionForm(), controller);
+			};
 			edit.SmoothingCommand.Execute += (sender, e) => this.ShowEditForm(
 				(Form)this.factory.CreateSmoothingForm(), this.factory.CreateSmoothingController());
 			edit.NoiseCutCommand.Execute += (sender, e) => this.ShowEditForm(
 				(Form)this.factory.CreateNoiseCutForm(), this.factory.CreateNoiseCutController());
-			edit.HeightDistortionCorrectCommand.Execute += (sender, e) => this.ShowEditForm(
-				(Form)this.factory.CreateHeightDistortionCorrectionForm(), this.factory.CreateHeightDistortionCorrectionController());
+			edit.HeightDistortionCorrectCommand.Execute += (sender, e) =>
+			{
+				var controller = this.factory.CreateHeightDistortionCorrectionController();
+				controller.SetSetting(this.appSetting.HeightDistortionCorrection);
+				this.ShowEditForm((Form)this.factory.CreateHeightDistortionCorrectionForm(), controller);
+			};
 			edit.InvertHeightCommand.Execute += this.InvertHeightCommand_Execute;
 			edit.UndoCommand.Execute += (sender, e) => this.CurrentDataEditController.UndoEdit(true, true);
 			edit.NumberSettingCommand.Execute += this.NumberSettingCommand_Execute;
@@ -463,10 +471,18 @@ namespace MiraTo.M3DApp
 			// The filters for the line-scan data are shown only with their usage rights.
 			edit.OptoCombFilterCommand.Visible = OptoCombFilterUsageRights.HasUsageRights;
 			edit.OptoCombCurvedSurfaceCorrectionCommand.Visible = OptoCombFilterUsageRights.HasUsageRights;
-			edit.OptoCombFilterCommand.Execute += (sender, e) => this.ShowEditForm(
-				new OptoCombFilterForm(), new OptoCombFilterController());
-			edit.OptoCombCurvedSurfaceCorrectionCommand.Execute += (sender, e) => this.ShowEditForm(
-				new OptoCombCurvedSurfaceCorrectionForm(), new OptoCombCurvedSurfaceCorrectionController());
+			edit.OptoCombFilterCommand.Execute += (sender, e) =>
+			{
+				OptoCombFilterController controller = new OptoCombFilterController();
+				controller.SetSetting(this.appSetting.OptoCombFilterSettings);
+				this.ShowEditForm(new OptoCombFilterForm(), controller);
+			};
+			edit.OptoCombCurvedSurfaceCorrectionCommand.Execute += (sender, e) =>
+			{
+				OptoCombCurvedSurfaceCorrectionController controller = new OptoCombCurvedSurfaceCorrectionController();
+				controller.SetSetting(this.appSetting.OptoCombCurvedSurfaceCorrSettings);
+				this.ShowEditForm(new OptoCombCurvedSurfaceCorrectionForm(), controller);
+			};
 		}
 
 		private void JoinMeasureCommands()
@@ -800,13 +816,27 @@ namespace MiraTo.M3DApp
 		private void ShowEditForm(Form _form, IEditController _controller)
 		{
 			DataEditController dataEditController = this.CurrentDataEditController;
+			// A controller that follows the document's view mode starts in its own mode.
+			IDocumentOperationEditController operationController = _controller as IDocumentOperationEditController;
+			if (operationController != null && operationController.StartupMode.HasValue)
+			{
+				this.documentManager.SetDocumentFormMode(operationController.StartupMode.Value);
+			}
 			if (!_controller.Initialize(_form, dataEditController))
 			{
 				_form.Dispose();
 				return;
 			}
+			if (operationController != null)
+			{
+				this.documentManager.DocumentModeChanged += operationController.DocumentModeChanged;
+			}
 			_form.FormClosed += (sender, e) =>
 			{
+				if (operationController != null)
+				{
+					this.documentManager.DocumentModeChanged -= operationController.DocumentModeChanged;
+				}
 				_controller.Uninitialize();
 				this.UpdateCommands();
 			};
@@ -827,7 +857,8 @@ namespace MiraTo.M3DApp
 		private void InvertHeightCommand_Execute(object sender, EventArgs e)
 		{
 			MultipleEditHelper helper = new MultipleEditHelper(this.CurrentDataEditController);
-			if (!helper.BeginEdit(null, false, false, false))
+			// The checker takes the height backup the undo restores (it asks for no work memory).
+			if (!helper.BeginEdit(Edit.Smoothing.SmoothingExecutor.GetMemorySize(), false, false, false))
 			{
 				return;
 			}
@@ -859,7 +890,18 @@ namespace MiraTo.M3DApp
 				settings.Reload();
 				digits = settings.DecimalDigits;
 			}
-			new BaseHeightController(this.documentManager.CurrentDocument).Do(digits);
+			D3MeasurementDocument document = this.documentManager.CurrentDocument;
+			BaseHeightController controller = new BaseHeightController(document);
+			if (controller.Do(digits) == DialogResult.OK)
+			{
+				// As the point-height base does: the picked raw height becomes the Z calibration's
+				// zero, recorded as an edit; the backup goes, so an undo cannot bring the old
+				// calibration back.
+				document.ClearBackupHeightData();
+				document.SetBaseHeight(controller.ResultHeight);
+				document.EditData(new EditingTypeBaseHeightSetting());
+				this.UpdateCommands();
+			}
 		}
 
 		private void ZCorrectionCommand_Execute(object sender, EventArgs e)
@@ -985,7 +1027,7 @@ namespace MiraTo.M3DApp
 			file.InformationCommand.Enabled = hasDocument;
 
 			EditCommandSet edit = this.commands.EditCommands;
-			bool editable = hasDocument && !browseOnly && !document.IsDataEditing;
+			bool editable = hasDocument && !browseOnly;
 			edit.BaseHeightCommand.Enabled = editable;
 			edit.ZCorrectionCommand.Enabled = editable;
 			edit.LevelCorrectCommand.Enabled = editable;

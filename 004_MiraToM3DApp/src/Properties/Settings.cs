@@ -221,7 +221,7 @@ namespace MiraTo.M3DApp.Properties
 		[UserScopedSetting, DefaultSettingValue("")] public string SmoothingFormLocation { get { return (string)this["SmoothingFormLocation"]; } set { this["SmoothingFormLocation"] = value; } }
 		[UserScopedSetting, DefaultSettingValue("")] public string NoiseCutFormLocation { get { return (string)this["NoiseCutFormLocation"]; } set { this["NoiseCutFormLocation"] = value; } }
 		[UserScopedSetting, DefaultSettingValue("")] public string NoiseCutFormSize { get { return (string)this["NoiseCutFormSize"]; } set { this["NoiseCutFormSize"] = value; } }
-		[UserScopedSetting] public int LevelCorretionPeekSize { get { return (int)this["LevelCorretionPeekSize"]; } set { this["LevelCorretionPeekSize"] = value; } }
+		[UserScopedSetting, DefaultSettingValue("9")] public int LevelCorretionPeekSize { get { return (int)this["LevelCorretionPeekSize"]; } set { this["LevelCorretionPeekSize"] = value; } }
 		[UserScopedSetting] public bool LevelCorretionSetBaseHeight { get { return (bool)this["LevelCorretionSetBaseHeight"]; } set { this["LevelCorretionSetBaseHeight"] = value; } }
 		[UserScopedSetting] public Point LevelCorretionPoint1 { get { return (Point)this["LevelCorretionPoint1"]; } set { this["LevelCorretionPoint1"] = value; } }
 		[UserScopedSetting] public Point LevelCorretionPoint2 { get { return (Point)this["LevelCorretionPoint2"]; } set { this["LevelCorretionPoint2"] = value; } }

@@ -56,7 +56,9 @@ namespace MiraTo.M3DApp.Edit.HeightDistortionCorrection
 			}
 
 			this.dataEditController = new MultipleEditHelper(dataEditController);
-			if (!this.dataEditController.BeginEdit(null, false, false, false))
+			// The checker takes the height backup that a new preview and Cancel restore (it asks for
+			// no work memory).
+			if (!this.dataEditController.BeginEdit(Smoothing.SmoothingExecutor.GetMemorySize(), false, false, false))
 			{
 				return false;
 			}
