@@ -913,6 +913,7 @@ namespace MiraTo.M3DApp
 				{
 					this.appSetting.ZCorrectionCoefficient = form.Coefficient;
 					this.documentManager.CurrentDocument.CorrectGCalibration(form.Coefficient);
+					this.documentManager.CurrentDocument.EditData(new EditingTypeZCalibrationSetting());
 				}
 			}
 		}
@@ -961,9 +962,11 @@ namespace MiraTo.M3DApp
 		{
 			D3MeasurementDocument document = this.documentManager.CurrentDocument;
 			ImageCoordinateData coordinate = XYOriginController.Do(document, this.appSetting.MeasurementResultLabel);
-			if (coordinate != null)
+			// Cancel gives the document's own coordinate back: only a moved origin is an edit.
+			if (coordinate != null && !coordinate.ValueEquals(document.XYCoordinate))
 			{
 				document.XYCoordinate = coordinate;
+				document.EditData(new EditingTypeXYOrigiSetting());
 			}
 		}
 

@@ -1,8 +1,10 @@
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp;
 using MiraTo.M3DApp.Common;
+using MiraTo.M3DApp.M3DProperties;
 using MiraTo.M3DUI;
 using MiraTo.M3DUI.Edit;
 using MiraTo.M3DUI.Edit.OptoComb;
@@ -35,9 +37,10 @@ namespace MiraTo.Tests
 			get { return this.program.Commands.EditCommands; }
 		}
 
+		/// <summary>The raw height of the current document.</summary>
 		private int Height(int x, int y)
 		{
-			return this.document.Data.ModelData.HeightData.GetHeight(x, y);
+			return this.program.Documents.CurrentDocument.Data.ModelData.HeightData.GetHeight(x, y);
 		}
 
 		[Fact]
@@ -119,6 +122,77 @@ namespace MiraTo.Tests
 
 			form.CancelCommand.PerformClick();
 			Assert.Empty(this.program.Messages);
+		}
+
+		[Fact]
+		public void SmoothingAndNoiseCutTakeASpikeDownOnOk()
+		{
+			this.program.Open("spike", 9, 5, (x, y) => x == 4 && y == 2 ? 5f : 1f);
+			int spike = this.Height(4, 2), ground = this.Height(0, 0);
+			this.Edit.SmoothingCommand.PerformClick();
+			Application.OpenForms.OfType<SmoothingForm>().Single().CommandSet.OKCommand.PerformClick();
+			int smoothed = this.Height(4, 2);
+			Assert.InRange(smoothed, ground + 1, spike - 1);
+			Assert.True(this.Height(3, 2) > ground);
+
+			// The upper plane halfway up cuts what is left of the spike.
+			this.Edit.NoiseCutCommand.PerformClick();
+			NoiseCutForm noiseCut = Application.OpenForms.OfType<NoiseCutForm>().Single();
+			noiseCut.CommandSet.UpperParamControl.ValueCommand.Value = (ground + smoothed) / 2;
+			noiseCut.CommandSet.OKCommand.PerformClick();
+			Assert.True(this.Height(4, 2) <= (ground + smoothed) / 2);
+			Assert.Empty(this.program.Messages);
+		}
+
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void XYOriginPickedOnOkMovesTheOrigin(bool ok)
+		{
+			Point before = this.document.XYCoordinate.OriginLocation;
+			EditProgram.WhenShown<XYOriginForm>(form =>
+			{
+				form.XCommand.Value = 3;
+				form.YCommand.Value = 2;
+				form.DialogResult = ok ? DialogResult.OK : DialogResult.Cancel;
+			});
+			this.Edit.XYOriginCommand.PerformClick();
+
+			Assert.Equal(ok ? new Point(3, 2) : before, this.document.XYCoordinate.OriginLocation);
+			Assert.Equal(ok, this.document.CheckEdited(new EditingTypeXYOrigiSetting()));
+		}
+
+		[Fact]
+		public void ZCorrectionScalesTheZCalibrationOnOk()
+		{
+			double slope = this.document.GCalibration.Slope;
+			EditProgram.WhenShown<ZCorrectionForm>(form =>
+			{
+				form.Coefficient = 1.02;
+				form.DialogResult = DialogResult.OK;
+			});
+			this.Edit.ZCorrectionCommand.PerformClick();
+
+			Assert.Equal(slope * 1.02, this.document.GCalibration.Slope, 9);
+			Assert.True(this.document.CheckEdited(new EditingTypeZCalibrationSetting()));
+		}
+
+		[Fact]
+		public void NumberSettingOkKeepsTheDecimalDigitsForTheDocuments()
+		{
+			EditProgram.WhenShown<NumberSettingForm>(form =>
+			{
+				form.DecimalDigitsCommand.Value = 4;
+				form.DialogResult = DialogResult.OK;
+			});
+			this.Edit.NumberSettingCommand.PerformClick();
+
+			Assert.Equal(4, this.document.Data.ApplicationData.DecimalDigits);
+			using (SettingsWrapper settings = M3DSettings.CreateNew())
+			{
+				settings.Reload();
+				Assert.Equal(4, settings.DecimalDigits);
+			}
 		}
 	}
 }
