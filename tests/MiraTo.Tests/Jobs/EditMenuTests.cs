@@ -144,6 +144,23 @@ namespace MiraTo.Tests
 			Assert.Empty(this.program.Messages);
 		}
 
+		[Fact]
+		public void HeightDistortionPreviewChangesTheHeightsAndCancelRestoresThem()
+		{
+			int[] before = Enumerable.Range(0, 16).Select(x => this.Height(x, 4)).ToArray();
+			this.Edit.HeightDistortionCorrectCommand.PerformClick();
+			var form = Application.OpenForms.OfType<HeightDistortionCorrectionForm>().Single();
+			// 1 µm sag 10 µm from the centre (the BIN heights are in mm).
+			form.CommandSet.Distance.ValueInputControl.Value = 10;
+			form.CommandSet.Aberration.ValueInputControl.Value = 0.001m;
+			form.CommandSet.PreviewCommand.PerformClick();
+			Assert.NotEqual(before, Enumerable.Range(0, 16).Select(x => this.Height(x, 4)).ToArray());
+
+			form.CommandSet.CancelCommand.PerformClick();
+			Assert.Equal(before, Enumerable.Range(0, 16).Select(x => this.Height(x, 4)).ToArray());
+			Assert.Empty(this.program.Messages);
+		}
+
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]
