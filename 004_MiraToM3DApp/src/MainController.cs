@@ -458,14 +458,25 @@ namespace MiraTo.M3DApp
 			{
 				using (CSVSavingSettingForm form = this.factory.CreateCSVSavingSettingForm())
 				{
-					form.ShowDialog(this.MainForm);
+					form.AutoSave = this.appSetting.MeasurementResultCsv.AutoSave;
+					if (form.ShowDialog(this.MainForm) == DialogResult.OK)
+					{
+						this.appSetting.MeasurementResultCsv.AutoSave = form.AutoSave;
+					}
 				}
 			};
 			edit.TransAppSettingCommand.Execute += (sender, e) =>
 			{
 				using (TransferApplicationSettingForm form = this.factory.CreateTransferApplicationSettingForm())
+				using (SettingsWrapper settings = M3DSettings.CreateNew())
 				{
-					form.ShowDialog(this.MainForm);
+					settings.Reload();
+					form.D2MeasurementApplicationPath = settings.D2MeasurementApplication;
+					if (form.ShowDialog(this.MainForm) == DialogResult.OK)
+					{
+						settings.D2MeasurementApplication = form.D2MeasurementApplicationPath;
+						settings.Save();
+					}
 				}
 			};
 			// The filters for the line-scan data are shown only with their usage rights.

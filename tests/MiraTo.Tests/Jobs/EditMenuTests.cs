@@ -211,5 +211,51 @@ namespace MiraTo.Tests
 				Assert.Equal(4, settings.DecimalDigits);
 			}
 		}
+
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void CsvSavingAndTransferSettingsKeepTheDialogsValuesOnlyOnOk(bool ok)
+		{
+			DialogResult result = ok ? DialogResult.OK : DialogResult.Cancel;
+			bool shown = true;
+			EditProgram.WhenShown<CSVSavingSettingForm>(form =>
+			{
+				// The harness's settings save the results' CSV automatically.
+				shown &= form.AutoSave;
+				form.AutoSave = false;
+				form.DialogResult = result;
+			});
+			this.Edit.CSVSavingSettingCommand.PerformClick();
+			EditProgram.WhenShown<TransferApplicationSettingForm>(form =>
+			{
+				shown &= form.D2MeasurementApplicationPath == "";
+				form.D2MeasurementApplicationPath = "measure2d.exe";
+				form.DialogResult = result;
+			});
+			this.Edit.TransAppSettingCommand.PerformClick();
+
+			Assert.True(shown);
+			EditProgram.WhenShown<CSVSavingSettingForm>(form =>
+			{
+				shown = form.AutoSave;
+				form.DialogResult = DialogResult.Cancel;
+			});
+			this.Edit.CSVSavingSettingCommand.PerformClick();
+			Assert.Equal(!ok, shown);
+			using (SettingsWrapper settings = M3DSettings.CreateNew())
+			{
+				settings.Reload();
+				Assert.Equal(ok ? "measure2d.exe" : "", settings.D2MeasurementApplication);
+			}
+		}
+
+		[Fact]
+		public void CopyDocumentPutsTheWindowsImageOnTheClipboard()
+		{
+			Clipboard.Clear();
+			this.Edit.CopyDocumentCommand.PerformClick();
+			Assert.True(Clipboard.ContainsImage());
+		}
 	}
 }
