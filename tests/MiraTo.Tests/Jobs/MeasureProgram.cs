@@ -24,7 +24,6 @@ namespace MiraTo.Tests
 	/// </summary>
 	public sealed class MeasureProgram : IDisposable, IMessageBoxWrapper
 	{
-		private static bool scaled;
 		private readonly MainController controller;
 		private readonly string folder = Path.Combine(Path.GetTempPath(), "p4ext-" + Guid.NewGuid().ToString("N"));
 
@@ -63,11 +62,10 @@ namespace MiraTo.Tests
 			var args = (CommandLineArgs)program.GetType("MiraTo.M3DStandard.CommandArgsFactory", true)
 				.GetMethod("CreateCommandArgs").Invoke(null, new object[] { arguments });
 
-			if (!scaled)
+			// Once a process, as Program.Main does (another started program may have done it).
+			if (!(bool)typeof(M3DApplicationScale).GetProperty("Initialized", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
 			{
-				// Once a process, as Program.Main does.
 				M3DApplicationScale.Initialize(Screen.PrimaryScreen, 1);
-				scaled = true;
 			}
 			object checker = Activator.CreateInstance(program.GetType("MiraTo.M3DStandard.ProductInfo.StandardAvailableModeChecker", true), true);
 			object loadSetting = Activator.CreateInstance(program.GetType("MiraTo.M3DStandard.M3DStandardFileLoadSetting", true), true);
