@@ -110,6 +110,19 @@ namespace MiraTo.Tests
 			Assert.Equal(new[] { points[1] }, this.document.Results.OfType<PointHeightResult>());
 			Assert.Equal(rows - 1, this.ResultList.Cells.Length);
 
+			// A base height picked on the upper step (the mean of the box about the click) is the
+			// new zero: the lower step is at -2; reset gives the heights back.
+			var pointHeight = this.program.Commands.PointHeightCommands;
+			pointHeight.SetBaseHeightCommand.Checked = true;
+			this.program.ClickOn2D(13, 4);
+			// The pick ends through the window's message queue.
+			Application.DoEvents();
+			Assert.False(pointHeight.SetBaseHeightCommand.Checked);
+			this.program.ClickOn2D(4, 4);
+			Assert.Equal(-2, this.document.Results.OfType<PointHeightResult>().Last().Value.Value, 3);
+			pointHeight.ResetBaseHeightCommand.PerformClick();
+			Assert.Equal(0, this.document.Results.OfType<PointHeightResult>().Last().Value.Value, 3);
+
 			// The demo start gives no data output: the list's CSV command is off.
 			Assert.False(this.program.Commands.ResultListCommands.SaveCsvCommand.Enabled);
 			Assert.Empty(this.program.Messages);
