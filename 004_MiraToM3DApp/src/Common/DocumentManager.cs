@@ -401,9 +401,9 @@ namespace MiraTo.M3DApp.Common
 					memory.RestoreMeasurementCondition(dmCondition.ControllerMeasurementCondition, args);
 				}
 
-				// When the controller restore left the status at Success, Success is reported
-				// again here to finish the restore.
-				if (args.Status == MeasurementConditionRestoreArgs.Statuses.Successed)
+				// A restore the controllers ended at once, with no wait, failure or success of
+				// their own, is finished here.
+				if (args.Status == MeasurementConditionRestoreArgs.Statuses.None)
 				{
 					args.Success();
 				}

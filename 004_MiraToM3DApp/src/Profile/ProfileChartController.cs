@@ -1328,9 +1328,9 @@ namespace MiraTo.M3DApp.Profile
                     ((IMeasurementConditionMemory)activeSubController).RestoreMeasurementCondition(myCondition.SubControllerMeasurementCondition, args);
                 }
 
-                // Only reports success when no sub controller restore changed the status. A failed
-                // status is left for the caller to handle.
-                if (args.Status == MeasurementConditionRestoreArgs.Statuses.Successed)
+                // When the restore was held open (Wait above) and no sub controller finished it,
+                // it finishes here; a failed or finished restore is left as it is.
+                if (args.Status == MeasurementConditionRestoreArgs.Statuses.Waiting)
                 {
                     args.Success();
                 }

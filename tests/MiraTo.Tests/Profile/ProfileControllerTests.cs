@@ -5,7 +5,10 @@ using MiraTo.D3Measurement.Profile;
 using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp;
 using MiraTo.M3DApp.Common;
+using MiraTo.M3DApp.Common.MeasurementCondition;
 using MiraTo.M3DApp.Common.MeasurementResult;
+using MiraTo.M3DApp.PointHeight;
+using MiraTo.M3DApp.PointHeightEx.CircleMeasurement;
 using MiraTo.M3DApp.Profile;
 using MiraTo.M3DApp.Special;
 using MiraTo.M3DUI;
@@ -181,6 +184,92 @@ namespace MiraTo.Tests
 				Assert.True(commands.D2ProfileCommands.SetNewBaseLineCommand.Enabled);
 				profile.SetProfileLinePosition(new Point(2, 0), new Point(2, 2), false);
 				Assert.Equal(new[] { 200.0, 210, 220 }, profile.MeasureProfile(new Point(2, 0), new Point(2, 2), false).AveHeightList);
+			});
+		}
+
+		// The 2D palette's height-measurement toggles show the point-height points and the
+		// extended results' points and figures as the point-height modes draw them.
+		[Fact]
+		public void HeightMeasuredPointAndFigureTogglesShowThePointHeightDrawings()
+		{
+			InProfileMode(D3DocumentFormMode.ShowD2, (profile, document, commands, window, state) =>
+			{
+				var point = new D2PointHeightResultDrawer(document.Results);
+				var circle = new D2CircleResultDrawer(document.Results);
+				document.MeasurementResultFigureDrawers.Add(point);
+				document.MeasurementResultFigureDrawers.Add(circle);
+				var pointCommand = commands.D2ProfileCommands.HeightMeasuredPointVisibleCommand;
+				var figureCommand = commands.D2ProfileCommands.HeightMeasuredFigureVisibleCommand;
+
+				pointCommand.Checked = true;
+				figureCommand.Checked = true;
+				figureCommand.Checked = false;
+				Assert.True(point.Enabled);
+				Assert.True(circle.Enabled && circle.HeightMeasurementPosVisible && !circle.FigureVisible);
+
+				pointCommand.Checked = false;
+				figureCommand.Checked = true;
+				Assert.False(point.Enabled);
+				Assert.True(circle.Enabled && !circle.HeightMeasurementPosVisible && circle.FigureVisible);
+
+				figureCommand.Checked = false;
+				Assert.False(circle.Enabled);
+			});
+		}
+
+		// The direct profile (the height curve drawn along the measuring line) follows its toggle.
+		[Fact]
+		public void DirectProfileToggleDrawsTheProfileAlongTheLine()
+		{
+			InProfileMode(D3DocumentFormMode.ShowD2, (profile, document, commands, window, state) =>
+			{
+				profile.SetProfileLinePosition(new Point(0, 1), new Point(5, 1), false);
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+				var models = (ProfileResultModelController)typeof(ProfileController).GetField("profileResultModelController", flags).GetValue(profile);
+				var measuring = models.D2ModelDrawer.MeasuringProfileLine;
+				object line = measuring.GetType().GetProperty("Line").GetValue(measuring);
+				var drawn = (MiraTo.M3DApp.Profile.D2.D2ProfileLine)line.GetType().GetField("drawingMeasureLine", flags).GetValue(line);
+				System.Func<bool, bool> drawWith = visible =>
+				{
+					commands.D2ProfileCommands.VisibleDirectProfileCommand.Checked = visible;
+					using (var bitmap = new Bitmap(40, 40))
+					using (var g = Graphics.FromImage(bitmap))
+					{
+						measuring.Draw(g, new Rectangle(0, 0, 40, 40));
+					}
+					return drawn.VisibleProfile;
+				};
+				Assert.True(drawWith(true));
+				Assert.False(drawWith(false));
+			});
+		}
+
+		// A chart restore that changes the view waits for the queued chart updates; when no
+		// sub-controller reports, the chart controller finishes it once. One that changes
+		// nothing is left open for the document manager to finish.
+		[Fact]
+		public void ChartRestoreFinishesOnceWithoutASubControllerReport()
+		{
+			InProfileMode(D3DocumentFormMode.ShowD2, (profile, document, commands, window, state) =>
+			{
+				var magnification = commands.ProfileChartCommands.HorizontalMagnificationCommand;
+				magnification.Value = 2;
+				var condition = profile.ChartController.GetMeasurementCondition();
+
+				var unchanged = new MeasurementConditionRestoreArgs();
+				profile.ChartController.RestoreMeasurementCondition(condition, unchanged);
+				Assert.Equal(MeasurementConditionRestoreArgs.Statuses.None, unchanged.Status);
+
+				magnification.Value = 3;
+				var args = new MeasurementConditionRestoreArgs();
+				int finished = 0;
+				args.Finished += (sender, e) => finished++;
+				profile.ChartController.RestoreMeasurementCondition(condition, args);
+				Assert.Equal(MeasurementConditionRestoreArgs.Statuses.Waiting, args.Status);
+				Application.DoEvents();
+				Assert.Equal(MeasurementConditionRestoreArgs.Statuses.Successed, args.Status);
+				Assert.Equal(1, finished);
+				Assert.Equal(2, magnification.Value);
 			});
 		}
 	}

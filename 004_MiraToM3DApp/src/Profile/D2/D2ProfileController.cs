@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using MiraTo.D2Model.Roi;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.PointHeight;
+using MiraTo.D3Measurement.PointHeightEx;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp.Common;
@@ -11,6 +12,7 @@ using MiraTo.M3DApp.Common.ControlOperation;
 using MiraTo.M3DApp.Common.Forms;
 using MiraTo.M3DApp.Common.MeasurementCondition;
 using MiraTo.M3DApp.Common.MeasurementResult;
+using MiraTo.M3DApp.PointHeightEx;
 using MiraTo.M3DApp.Profile.ProfileLineCursors;
 using MiraTo.M3DUI;
 using MiraTo.M3DUI.Profile;
@@ -56,6 +58,7 @@ namespace MiraTo.M3DApp.Profile.D2
         private readonly ProfileResultTextGroup<ProfileResultD2Label> textGroup;
         private readonly MeasurementResultTextRenderer resultTextRenderer;
 
+        private readonly D2ProfileModelDrawer modelDrawer;
         private D2ProfileOperation operation;
         private HeightMeasurementPointSnapping snapping;
         private D2ProfileCenterOfCircleOperation centerOfCircleOperation;
@@ -97,6 +100,7 @@ namespace MiraTo.M3DApp.Profile.D2
             this.appSetting = _appSetting;
             this.appState = _appState;
             this.profileLineCursors = _profileLineCursors;
+            this.modelDrawer = _modelDrawer;
 
             this.snapping = new HeightMeasurementPointSnapping(documentForm.D2ViewerControl, renderer, document.Results);
             this.operation = new D2ProfileOperation(document, documentForm.D2ViewerControl, renderer, document.Results,
@@ -184,6 +188,10 @@ namespace MiraTo.M3DApp.Profile.D2
             commands.LineThroughTwoPointsCommand.Checked = appState.LineThroughTwoPoints;
             operation.LineThroughTwoPoints = appState.LineThroughTwoPoints;
             snapping.Initialize();
+            modelDrawer.DirectProfileVisible = commands.VisibleDirectProfileCommand.Checked;
+            commands.HeightMeasuredPointVisibleCommand.Checked = appSetting.Profile.HeightMeasuredPointVisible;
+            commands.HeightMeasuredFigureVisibleCommand.Checked = appSetting.Profile.HeightMeasuredFigureVisible;
+            ShowHeightMeasured(appSetting.Profile.HeightMeasuredPointVisible, appSetting.Profile.HeightMeasuredFigureVisible);
             // The viewer initializes the operation when it is set, and uninitializes it when it is replaced.
             documentForm.D2ViewerControl.SetOperation(operation);
             // The line count goes to the active line operation, which exists from here on.
@@ -202,6 +210,9 @@ namespace MiraTo.M3DApp.Profile.D2
             commands.CenterOfCircleCommand.Execute += CenterOfCircleCommand_Execute;
             commands.LineThroughTwoPointsCommand.Execute += LineThroughTwoPointsCommand_Execute;
             commands.SettingCommand.Execute += SettingCommand_Execute;
+            commands.VisibleDirectProfileCommand.Execute += VisibleDirectProfileCommand_Execute;
+            commands.HeightMeasuredPointVisibleCommand.Execute += HeightMeasuredVisibleCommand_Execute;
+            commands.HeightMeasuredFigureVisibleCommand.Execute += HeightMeasuredVisibleCommand_Execute;
             profileCommands.ProfileLineHorizontalCommand.Execute += ProfileLineHorizontalCommand_Execute;
             profileCommands.ProfileLineVerticalCommand.Execute += ProfileLineVerticalCommand_Execute;
             resultListCommands.AddCommand.Execute += AddCommand_Execute;
@@ -244,6 +255,10 @@ namespace MiraTo.M3DApp.Profile.D2
             profileCommands.ProfileLineVerticalCommand.Execute -= ProfileLineVerticalCommand_Execute;
             profileCommands.ProfileLineHorizontalCommand.Execute -= ProfileLineHorizontalCommand_Execute;
             commands.SettingCommand.Execute -= SettingCommand_Execute;
+            commands.VisibleDirectProfileCommand.Execute -= VisibleDirectProfileCommand_Execute;
+            commands.HeightMeasuredPointVisibleCommand.Execute -= HeightMeasuredVisibleCommand_Execute;
+            commands.HeightMeasuredFigureVisibleCommand.Execute -= HeightMeasuredVisibleCommand_Execute;
+            ShowHeightMeasured(false, false);
             commands.LineThroughTwoPointsCommand.Execute -= LineThroughTwoPointsCommand_Execute;
             commands.CenterOfCircleCommand.Execute -= CenterOfCircleCommand_Execute;
             commands.SetNewBaseLineCommand.Execute -= SetNewBaseLineCommand_Execute;
@@ -599,6 +614,41 @@ namespace MiraTo.M3DApp.Profile.D2
         private void SettingCommand_Execute(object sender, EventArgs e)
         {
             SettingCommandExecute?.Invoke(this, e);
+        }
+
+        /// <summary>線上にプロファイル波形 (直接プロファイル) を描くかどうかを切り替えます。</summary>
+        private void VisibleDirectProfileCommand_Execute(object sender, EventArgs e)
+        {
+            modelDrawer.DirectProfileVisible = commands.VisibleDirectProfileCommand.Checked;
+            renderer.Render();
+        }
+
+        /// <summary>高さ計測の点と図形の表示を設定に残し、2D ビューに反映します。</summary>
+        private void HeightMeasuredVisibleCommand_Execute(object sender, EventArgs e)
+        {
+            appSetting.Profile.HeightMeasuredPointVisible = commands.HeightMeasuredPointVisibleCommand.Checked;
+            appSetting.Profile.HeightMeasuredFigureVisible = commands.HeightMeasuredFigureVisibleCommand.Checked;
+            ShowHeightMeasured(appSetting.Profile.HeightMeasuredPointVisible, appSetting.Profile.HeightMeasuredFigureVisible);
+            renderer.Render();
+        }
+
+        /// <summary>
+        /// 高さ計測 (点の高さと拡張点の高さ) の結果を、点高さの各モードと同じ描画で表示します。
+        /// 隠れた点には線をスナップさせません。
+        /// </summary>
+        private void ShowHeightMeasured(bool pointVisible, bool figureVisible)
+        {
+            snapping.Enabled = pointVisible;
+            foreach (IPointHeightExResultDrawer drawer in document.MeasurementResultFigureDrawers.GetDrawers(typeof(PointHeightExResult)))
+            {
+                drawer.Enabled = pointVisible || figureVisible;
+                drawer.HeightMeasurementPosVisible = pointVisible;
+                drawer.FigureVisible = figureVisible;
+            }
+            foreach (IMeasurementResultDrawer drawer in document.MeasurementResultFigureDrawers.GetDrawers(typeof(PointHeightResult)))
+            {
+                drawer.Enabled = pointVisible;
+            }
         }
 
         private void CutoffCommand_Execute(object sender, EventArgs e)

@@ -22,6 +22,8 @@ namespace MiraTo.M3DApp.Profile.D2
 		#region profile result line properties
 
 		public bool ProfileResultVisible { get; set; } = true;
+		/// <summary>計測中の線上にプロファイル波形 (直接プロファイル) を描くかどうか</summary>
+		public bool DirectProfileVisible { get; set; }
 		public int ProfileResultLineWidth { get; set; }
 		public Color SelectedProfileResultLineColor { get; set; }
 		public Color ProfileResultLineColor { get; set; }
@@ -232,7 +234,7 @@ namespace MiraTo.M3DApp.Profile.D2
 				line.SelectedColor = owner.SelectedProfileResultLineColor;
 				line.DirectProfileColor = owner.DirectProfileColor;
 				line.LineWidth = owner.ProfileResultLineWidth;
-				line.VisibleProfile = owner.ProfileResultVisible;
+				line.VisibleProfile = owner.DirectProfileVisible;
 				line.Draw(g, clipRect);
 			}
 		}
