@@ -47,6 +47,7 @@ namespace MiraTo.M3DApp.Profile
             document.Results.SelectChanged -= Results_SelectChanged;
 
             fileCommands.ExportToExcelCommand.Execute -= ExportToExcelCommand_Execute;
+            profileLineLocationCommand.Execute -= ProfileLineLocationCommand_Execute;
 
             this.appSetting.D3D2Profile.PropertyChanged -= D3D2Profile_PropertyChanged;
             this.appSetting.ProfileCursor.PropertyChanged -= ProfileCursor_PropertyChanged;

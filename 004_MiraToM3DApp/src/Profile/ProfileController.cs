@@ -174,6 +174,7 @@ namespace MiraTo.M3DApp.Profile
         }
 
         ComplexedCheckCommandComponent verticalCursorVisibleCommand;
+        CommandComponent profileLineLocationCommand;
         ComplexedCheckCommandComponent horizontalCursorVisibleCommand;
 
         public ProfileChartController ChartController { get { return this.chartController; } }
@@ -228,6 +229,7 @@ namespace MiraTo.M3DApp.Profile
             UpdateCursorSetting();
 
             fileCommands = _commands.FileCommands;
+            profileLineLocationCommand = _commands.ProfileCommands.ProfileLineLocationCommand;
             this.resultCtrler = _resultCtrler;
 
             labelVisibleCommand = new ComplexedCheckCommandComponent(_commands.D3ProfileCommands.LabelVisibleCommand, _commands.D2ProfileCommands.LabelVisibleCommand);
@@ -336,6 +338,7 @@ namespace MiraTo.M3DApp.Profile
             }
 
             fileCommands.ExportToExcelCommand.Execute += ExportToExcelCommand_Execute;
+            profileLineLocationCommand.Execute += ProfileLineLocationCommand_Execute;
 
             // The toggles take their initial checked state from the same settings, so the buttons
             // match what the views show.
@@ -684,6 +687,26 @@ namespace MiraTo.M3DApp.Profile
                 new ExcelReportProfileResultWriter(!appSetting.ProfileChart.RoughnessEnabled));
             var invoker = new ExportExcelReportInvoker(documentForm);
             return invoker.Invoke(itemMaker, exporter);
+        }
+
+        /// <summary>
+        /// 線の始点と終点を位置設定ダイアログで入力させ、その位置に線を引いて計測します。
+        /// </summary>
+        private void ProfileLineLocationCommand_Execute(object sender, EventArgs e)
+        {
+            using (var form = Special.M3DFactory.Instance.CreateProfileLineLocationSettingForm())
+            {
+                form.ImageSize = new Size(document.Data.ModelData.ImageWidth, document.Data.ModelData.ImageHeight);
+                if (document.LastProfileLine != null)
+                {
+                    form.Start = document.LastProfileLine.Location.Start;
+                    form.End = document.LastProfileLine.Location.End;
+                }
+                if (form.ShowDialog(documentForm.AsForm) == System.Windows.Forms.DialogResult.OK)
+                {
+                    SetProfileLinePosition(form.Start, form.End, false);
+                }
+            }
         }
 
         private void ExportToExcelCommand_Execute(object sender, EventArgs e)

@@ -272,5 +272,37 @@ namespace MiraTo.Tests
 				Assert.Equal(2, magnification.Value);
 			});
 		}
+
+		// The location command asks for the line's ends (starting from the current line) and
+		// measures the line drawn there.
+		[Fact]
+		public void LocationDialogMovesTheLineToTheEndsEntered()
+		{
+			InProfileMode(D3DocumentFormMode.ShowD2, (profile, document, commands, window, state) =>
+			{
+				profile.SetProfileLinePosition(new Point(0, 1), new Point(5, 1), false);
+				Point shownStart = Point.Empty;
+				var timer = new Timer { Interval = 50 };
+				timer.Tick += (sender, e) =>
+				{
+					var dialog = Application.OpenForms.OfType<ProfileLineLocationSettingForm>().FirstOrDefault();
+					if (dialog != null && dialog.Visible)
+					{
+						timer.Dispose();
+						shownStart = dialog.Start;
+						dialog.Start = new Point(2, 0);
+						dialog.End = new Point(2, 2);
+						dialog.AcceptButton.PerformClick();
+					}
+				};
+				timer.Start();
+
+				commands.ProfileCommands.ProfileLineLocationCommand.PerformClick();
+
+				Assert.Equal(new Point(0, 1), shownStart);
+				Assert.Equal(new Point(2, 0), document.LastProfileLine.Location.Start);
+				Assert.Equal(new Point(2, 2), document.LastProfileLine.Location.End);
+			});
+		}
 	}
 }
