@@ -16,16 +16,11 @@ namespace MiraTo.M3DUI.Profile
         public ProfileLineLocationSettingForm()
         {
             PaletteLayout.Dialog(this, new Size(300, 120));
-            Button btnOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Width = 75 };
-            Button btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Width = 75 };
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
-            buttons.Controls.AddRange(new Control[] { btnCancel, btnOK });
-            this.AcceptButton = btnOK;
-            this.CancelButton = btnCancel;
-            this.Controls.Add(buttons);
+            // The fill column comes first, so the button row docked below takes its own strip.
             FlowLayoutPanel column = PaletteLayout.Column(this);
             PaletteLayout.Row(column, "Start", startX, startY);
             PaletteLayout.Row(column, "End", endX, endY);
+            PaletteLayout.OkCancelButtons(this);
         }
 
         /// <summary>画像の大きさ。座標はその内側 (0 から幅-1、高さ-1) に限られます。</summary>
