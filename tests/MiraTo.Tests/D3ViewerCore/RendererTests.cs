@@ -11,19 +11,9 @@ namespace MiraTo.Tests
 		[Fact]
 		public void RenderedSurfacePointPicksBackToItsModelPosition()
 		{
-			// 21 x 21 pixels of 1 um; the 16-bit height range spans 20 um too, so the shape is a cube.
-			D3ViewerData data = new D3ViewerData(new Size(21, 21));
-			data.ModelData.Calibration = 1.0;
-			data.ModelData.GCalibration = 20.0 / 65535;
 			using (Form form = new Form())
-			using (D3ViewerControl control = new D3ViewerControl())
+			using (D3ViewerControl control = M3DUIViewerExportTests.ShowCube(form, out D3ViewerData data))
 			{
-				form.ClientSize = new Size(200, 200);
-				control.Size = new Size(200, 200);
-				form.Controls.Add(control);
-				form.Show();
-				control.SetData(data);
-				control.AdjustEyeDistance(1.0);
 				control.Render();
 				IRenderer renderer = control.Renderer;
 				renderer.Render(control.ModelView);
@@ -44,18 +34,9 @@ namespace MiraTo.Tests
 		[Fact]
 		public void TheColourBandIsDrawnOnlyInTheD3GuideStyle()
 		{
-			D3ViewerData data = new D3ViewerData(new Size(21, 21));
-			data.ModelData.Calibration = 1.0;
-			data.ModelData.GCalibration = 20.0 / 65535;
 			using (Form form = new Form())
-			using (D3ViewerControl control = new D3ViewerControl())
+			using (D3ViewerControl control = M3DUIViewerExportTests.ShowCube(form, out D3ViewerData data))
 			{
-				form.ClientSize = new Size(200, 200);
-				control.Size = new Size(200, 200);
-				form.Controls.Add(control);
-				form.Show();
-				control.SetData(data);
-				control.AdjustEyeDistance(1.0);
 				// The D3 style adds the band to the frame that no guide leaves plain.
 				Assert.True(CountDifferentPixels(control, data, ColorGuideStyle.D3) > 0);
 			}

@@ -39,18 +39,7 @@ namespace MiraTo.Tests
 			try
 			{
 				var factory = M3DFactory.Instance;
-				var data = new D3ViewerData(new Size(6, 3));
-				for (int y = 0; y < 3; y++)
-				{
-					for (int x = 0; x < 6; x++)
-					{
-						data.ModelData.HeightData.SetHeight(100 * x + 10 * y, x, y);
-					}
-				}
-				data.ModelData.Calibration = 2;
-				data.ModelData.CalibrationUnit = D3ViewerCalibrationUnit.um;
-				data.ModelData.GCalibration = 1;
-				data.ModelData.GCalibrationUnit = D3ViewerCalibrationUnit.nm;
+				var data = ProfileExtractionTests.Grid();
 
 				var appSetting = factory.CreateApplicationSetting();
 				appSetting.Reload();

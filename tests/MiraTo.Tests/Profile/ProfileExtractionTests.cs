@@ -21,7 +21,7 @@ namespace MiraTo.Tests
 		/// <summary>
 		/// A 6 x 3 grid, 2 μm per pixel and 1 nm per height step: height 100·x + 10·y.
 		/// </summary>
-		private static D3MeasurementDocument Document()
+		internal static D3ViewerData Grid()
 		{
 			var data = new D3ViewerData(new Size(6, 3));
 			for (int y = 0; y < 3; y++)
@@ -35,7 +35,12 @@ namespace MiraTo.Tests
 			data.ModelData.CalibrationUnit = D3ViewerCalibrationUnit.um;
 			data.ModelData.GCalibration = 1;
 			data.ModelData.GCalibrationUnit = D3ViewerCalibrationUnit.nm;
-			return D3MeasurementDocument.FromData(data, new ApplicationSetting(), null);
+			return data;
+		}
+
+		private static D3MeasurementDocument Document()
+		{
+			return D3MeasurementDocument.FromData(Grid(), new ApplicationSetting(), null);
 		}
 
 		private static ProfileLineRoi Line(int x1, int y1, int x2, int y2)
