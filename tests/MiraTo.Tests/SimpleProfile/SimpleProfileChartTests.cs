@@ -17,7 +17,7 @@ namespace MiraTo.Tests
 	public class SimpleProfileChartTests
 	{
 		/// <summary>A line with samples 1 μm apart and heights in nm.</summary>
-		private static SimpleProfileLine Line(params int[] heights)
+		internal static SimpleProfileLine Line(params int[] heights)
 		{
 			var location = new ProfileLineRoi(new Point(0, 0), new Point(heights.Length - 1, 0), false);
 			var sd = new[] { ProfileTests.Section(heights) };
