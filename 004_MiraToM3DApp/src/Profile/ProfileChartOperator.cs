@@ -69,12 +69,12 @@ namespace MiraTo.M3DApp.Profile
 
         public double GetHorizontalMagnification()
         {
-            return GetMagnification(this.chart.Axes.Bottom, XUnit);
+            return GetMagnification(this.chart, this.chart.Axes.Bottom, XUnit);
         }
 
         public double GetVerticalMagnification()
         {
-            return GetMagnification(this.chart.Axes.Left, ZUnit);
+            return GetMagnification(this.chart, this.chart.Axes.Left, ZUnit);
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace MiraTo.M3DApp.Profile
         /// </summary>
         public void SetHorizontalMagnification(double magnification)
         {
-            SetMagnification(this.chart.Axes.Bottom, XUnit, magnification);
+            SetMagnification(this.chart, this.chart.Axes.Bottom, XUnit, magnification);
         }
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace MiraTo.M3DApp.Profile
         /// </summary>
         public void SetVerticalMagnification(double magnification)
         {
-            SetMagnification(this.chart.Axes.Left, ZUnit, magnification);
+            SetMagnification(this.chart, this.chart.Axes.Left, ZUnit, magnification);
         }
 
         /// <summary>
@@ -266,12 +266,12 @@ namespace MiraTo.M3DApp.Profile
             }
         }
 
-        private static double ToNm(double value, CalibrationUnit unit)
+        internal static double ToNm(double value, CalibrationUnit unit)
         {
             return Calibration.Convert(value, unit, CalibrationUnit.nm);
         }
 
-        private static double FromNm(double value, CalibrationUnit unit)
+        internal static double FromNm(double value, CalibrationUnit unit)
         {
             return Calibration.Convert(value, CalibrationUnit.nm, unit);
         }
@@ -294,7 +294,7 @@ namespace MiraTo.M3DApp.Profile
             }
         }
 
-        private static void SetRange(Axis axis, double center, double width)
+        internal static void SetRange(Axis axis, double center, double width)
         {
             axis.Automatic = false;
             axis.Minimum = center - width / 2;
@@ -302,25 +302,25 @@ namespace MiraTo.M3DApp.Profile
         }
 
         /// <summary>Millimetres on the screen along the axis's plotting area.</summary>
-        private double ScreenMillimetres(Axis axis)
+        internal static double ScreenMillimetres(M3DChartControl chart, Axis axis)
         {
             float dpi;
-            using (Graphics g = this.chart.CreateGraphics())
+            using (Graphics g = chart.CreateGraphics())
             {
                 dpi = axis.Horizontal ? g.DpiX : g.DpiY;
             }
             return Math.Abs(axis.IEndPos - axis.IStartPos) / dpi * 25.4;
         }
 
-        private double GetMagnification(Axis axis, CalibrationUnit unit)
+        internal static double GetMagnification(M3DChartControl chart, Axis axis, CalibrationUnit unit)
         {
             double shown = Calibration.Convert(axis.Maximum - axis.Minimum, unit, CalibrationUnit.mm);
-            return ScreenMillimetres(axis) / shown;
+            return ScreenMillimetres(chart, axis) / shown;
         }
 
-        private void SetMagnification(Axis axis, CalibrationUnit unit, double magnification)
+        internal static void SetMagnification(M3DChartControl chart, Axis axis, CalibrationUnit unit, double magnification)
         {
-            double shown = Calibration.Convert(ScreenMillimetres(axis) / magnification, CalibrationUnit.mm, unit);
+            double shown = Calibration.Convert(ScreenMillimetres(chart, axis) / magnification, CalibrationUnit.mm, unit);
             SetRange(axis, (axis.Minimum + axis.Maximum) / 2, shown);
         }
 

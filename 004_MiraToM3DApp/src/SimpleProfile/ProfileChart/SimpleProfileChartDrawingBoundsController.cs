@@ -6,6 +6,7 @@ using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.SimpleProfile.Figure;
 using MiraTo.M3DUI.Profile;
 using Steema.TeeChart;
+using static MiraTo.M3DApp.Profile.ProfileChartOperator;
 
 namespace MiraTo.M3DApp.SimpleProfile.ProfileChart
 {
@@ -54,24 +55,24 @@ namespace MiraTo.M3DApp.SimpleProfile.ProfileChart
 
         public double GetHorizontalMagnification()
         {
-            return GetMagnification(HorizontalAxis, XUnit);
+            return GetMagnification(this.chart.Chart, HorizontalAxis, XUnit);
         }
 
         public double GetVerticalMagnification()
         {
-            return GetMagnification(VerticalAxis, ZUnit);
+            return GetMagnification(this.chart.Chart, VerticalAxis, ZUnit);
         }
 
         /// <summary>横軸の倍率を設定します。表示範囲の中心は変えません。</summary>
         public void SetHorizontalMagnification(double magnification)
         {
-            SetMagnification(HorizontalAxis, XUnit, magnification);
+            SetMagnification(this.chart.Chart, HorizontalAxis, XUnit, magnification);
         }
 
         /// <summary>縦軸の倍率を設定します。表示範囲の中心は変えません。</summary>
         public void SetVerticalMagnification(double magnification)
         {
-            SetMagnification(VerticalAxis, ZUnit, magnification);
+            SetMagnification(this.chart.Chart, VerticalAxis, ZUnit, magnification);
         }
 
         /// <summary>
@@ -226,46 +227,6 @@ namespace MiraTo.M3DApp.SimpleProfile.ProfileChart
                     }
                 }
             }
-        }
-
-        private static double ToNm(double value, CalibrationUnit unit)
-        {
-            return Calibration.Convert(value, unit, CalibrationUnit.Nm);
-        }
-
-        private static double FromNm(double value, CalibrationUnit unit)
-        {
-            return Calibration.Convert(value, CalibrationUnit.Nm, unit);
-        }
-
-        private static void SetRange(Axis axis, double center, double width)
-        {
-            axis.Automatic = false;
-            axis.Minimum = center - width / 2;
-            axis.Maximum = center + width / 2;
-        }
-
-        /// <summary>Millimetres on the screen along the axis's plotting area.</summary>
-        private double ScreenMillimetres(Axis axis)
-        {
-            float dpi;
-            using (Graphics g = this.chart.Chart.CreateGraphics())
-            {
-                dpi = axis.Horizontal ? g.DpiX : g.DpiY;
-            }
-            return Math.Abs(axis.IEndPos - axis.IStartPos) / dpi * 25.4;
-        }
-
-        private double GetMagnification(Axis axis, CalibrationUnit unit)
-        {
-            double shown = Calibration.Convert(axis.Maximum - axis.Minimum, unit, CalibrationUnit.mm);
-            return ScreenMillimetres(axis) / shown;
-        }
-
-        private void SetMagnification(Axis axis, CalibrationUnit unit, double magnification)
-        {
-            double shown = Calibration.Convert(ScreenMillimetres(axis) / magnification, CalibrationUnit.mm, unit);
-            SetRange(axis, (axis.Minimum + axis.Maximum) / 2, shown);
         }
 
         #endregion
