@@ -7,18 +7,10 @@ using Xunit;
 
 namespace MiraTo.Tests
 {
-	public class BinPersisterTests : IDisposable
+	public class BinPersisterTests : TempFolderTests
 	{
-		private readonly string m_dir = Path.Combine(Path.GetTempPath(), "p011-bin-" + Guid.NewGuid().ToString("N"));
-
-		public BinPersisterTests()
+		public BinPersisterTests() : base("p011-bin-")
 		{
-			Directory.CreateDirectory(m_dir);
-		}
-
-		public void Dispose()
-		{
-			Directory.Delete(m_dir, true);
 		}
 
 		/// <summary>A BIN transfer data file: identifier, width, height, float values row after row.</summary>

@@ -6,18 +6,10 @@ using Xunit;
 
 namespace MiraTo.Tests
 {
-	public class CsvPersisterTests : IDisposable
+	public class CsvPersisterTests : TempFolderTests
 	{
-		private readonly string m_dir = Path.Combine(Path.GetTempPath(), "p011-csvp-" + Guid.NewGuid().ToString("N"));
-
-		public CsvPersisterTests()
+		public CsvPersisterTests() : base("p011-csvp-")
 		{
-			Directory.CreateDirectory(m_dir);
-		}
-
-		public void Dispose()
-		{
-			Directory.Delete(m_dir, true);
 		}
 
 		private string Write(string name, string text)

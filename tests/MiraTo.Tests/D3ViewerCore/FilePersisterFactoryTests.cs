@@ -6,18 +6,10 @@ using Xunit;
 
 namespace MiraTo.Tests
 {
-	public class FilePersisterFactoryTests : IDisposable
+	public class FilePersisterFactoryTests : TempFolderTests
 	{
-		private readonly string m_dir = Path.Combine(Path.GetTempPath(), "p011-factory-" + Guid.NewGuid().ToString("N"));
-
-		public FilePersisterFactoryTests()
+		public FilePersisterFactoryTests() : base("p011-factory-")
 		{
-			Directory.CreateDirectory(m_dir);
-		}
-
-		public void Dispose()
-		{
-			Directory.Delete(m_dir, true);
 		}
 
 		[Fact]

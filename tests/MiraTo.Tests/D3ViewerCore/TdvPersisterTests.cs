@@ -6,18 +6,27 @@ using Xunit;
 
 namespace MiraTo.Tests
 {
-	public class TdvPersisterTests : IDisposable
+	/// <summary>A fresh folder in the temp path for each test, deleted after it.</summary>
+	public abstract class TempFolderTests : IDisposable
 	{
-		private readonly string m_dir = Path.Combine(Path.GetTempPath(), "p011-tdv-" + Guid.NewGuid().ToString("N"));
+		protected readonly string m_dir;
 
-		public TdvPersisterTests()
+		protected TempFolderTests(string prefix)
 		{
+			m_dir = Path.Combine(Path.GetTempPath(), prefix + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(m_dir);
 		}
 
 		public void Dispose()
 		{
 			Directory.Delete(m_dir, true);
+		}
+	}
+
+	public class TdvPersisterTests : TempFolderTests
+	{
+		public TdvPersisterTests() : base("p011-tdv-")
+		{
 		}
 
 		/// <summary>The persister is internal: it is reached as the file-type table does, by type.</summary>
