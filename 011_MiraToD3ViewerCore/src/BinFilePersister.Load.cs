@@ -41,30 +41,14 @@ namespace MiraTo.D3Viewer.Core
         lightData = null;
 
         // The Z range of the finite heights; the step is that range over the 16-bit image.
-        double min = double.MaxValue;
-        double max = double.MinValue;
+        float min, max;
         unsafe
         {
-          float* heights = (float*)fileData.RawHeightData.Address.ToPointer();
-          long count = (long)dataSize.Width * dataSize.Height;
-          for (long i = 0; i < count; i++)
-          {
-            float h = heights[i];
-            if (!float.IsNaN(h) && !float.IsInfinity(h))
-            {
-              min = Math.Min(min, h);
-              max = Math.Max(max, h);
-            }
-          }
-        }
-        if (min > max)
-        {
-          min = 0.0;
-          max = 0.0;
+          BinFormatHeightData.GetFiniteRange((float*)fileData.RawHeightData.Address.ToPointer(), (long)dataSize.Width * dataSize.Height, out min, out max);
         }
         fileData.ZMin = min;
         fileData.ZMax = max;
-        fileData.ZCalibration = (max - min) / HeightData.MaxValue;
+        fileData.ZCalibration = ((double)max - min) / HeightData.MaxValue;
         return fileData;
       }
       catch (Exception ex)

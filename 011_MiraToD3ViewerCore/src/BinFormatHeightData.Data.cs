@@ -11,18 +11,12 @@ namespace MiraTo.D3Viewer.Core
     /// </summary>
     public partial class BinFormatHeightData
     {
-        /// <summary>
-        /// Takes the range of the finite heights of data (DataMinValue, DataMaxValue), the step
-        /// (DataCalibration, range / 65535, 1 when flat) and draws the image from the data by
-        /// nearest neighbour; points without measurement get step 0.
-        /// </summary>
-        private unsafe void AnalyzeData(MemoryBlock data)
+        /// <summary>The range of the finite heights among count floats; 0 to 0 when there is none.</summary>
+        internal static unsafe void GetFiniteRange(float* heights, long count, out float min, out float max)
         {
-            float* heights = (float*)data.Address.ToPointer();
-            int count = m_dataSize.Width * m_dataSize.Height;
-            float min = float.MaxValue;
-            float max = float.MinValue;
-            for (int i = 0; i < count; i++)
+            min = float.MaxValue;
+            max = float.MinValue;
+            for (long i = 0; i < count; i++)
             {
                 float h = heights[i];
                 if (!float.IsNaN(h) && !float.IsInfinity(h))
@@ -36,6 +30,18 @@ namespace MiraTo.D3Viewer.Core
                 min = 0f;
                 max = 0f;
             }
+        }
+
+        /// <summary>
+        /// Takes the range of the finite heights of data (DataMinValue, DataMaxValue), the step
+        /// (DataCalibration, range / 65535, 1 when flat) and draws the image from the data by
+        /// nearest neighbour; points without measurement get step 0.
+        /// </summary>
+        private unsafe void AnalyzeData(MemoryBlock data)
+        {
+            float* heights = (float*)data.Address.ToPointer();
+            float min, max;
+            GetFiniteRange(heights, (long)m_dataSize.Width * m_dataSize.Height, out min, out max);
             float calib = (max - min) / HeightData.MaxValue;
             if (calib <= 0f)
             {
