@@ -6,6 +6,7 @@ using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 using MiraTo.D2Model.Roi;
 using MiraTo.D3Viewer.Core;
+using MiraTo.M3DApp.Common.Roi;
 
 namespace MiraTo.M3DApp.Common.AreaMeasurement
 {
@@ -124,12 +125,7 @@ namespace MiraTo.M3DApp.Common.AreaMeasurement
 							}
 							int r = (argb >> 16) & 0xFF, gr = (argb >> 8) & 0xFF, b = argb & 0xFF;
 							int[] paints = rgb ? new int[] { r, gr, b } : new int[] { (r + gr + b) / 3 };
-							for (int plane = 0; plane < paints.Length; plane++)
-							{
-								int value = dib.GetPixel(x, y, (Dib.Plane)plane);
-								int paint = paints[plane] * max / 255;
-								dib.SetPixel(x, y, (Dib.Plane)plane, (value * (255 - alpha) + paint * alpha) / 255);
-							}
+							RoiTexturePlugin.Blend(dib, x, y, paints, max, alpha);
 						}
 					}
 				}

@@ -84,12 +84,7 @@ namespace MiraTo.M3DApp.Common.Roi
 							{
 								continue;
 							}
-							for (int plane = 0; plane < values.Length; plane++)
-							{
-								int value = dib.GetPixel(x, y, (Dib.Plane)plane);
-								int paint = values[plane] * max / 255;
-								dib.SetPixel(x, y, (Dib.Plane)plane, (value * (255 - alpha) + paint * alpha) / 255);
-							}
+							Blend(dib, x, y, values, max, alpha);
 						}
 					}
 				}
@@ -98,6 +93,17 @@ namespace MiraTo.M3DApp.Common.Roi
 					mask.UnlockBits(maskData);
 				}
 				this.texture.TransferImage(dib);
+			}
+		}
+
+		/// <summary>Blends the paint values (0..255, one a plane) into the pixel with the alpha (0..255).</summary>
+		internal static void Blend(Dib dib, int x, int y, int[] values, int max, int alpha)
+		{
+			for (int plane = 0; plane < values.Length; plane++)
+			{
+				int value = dib.GetPixel(x, y, (Dib.Plane)plane);
+				int paint = values[plane] * max / 255;
+				dib.SetPixel(x, y, (Dib.Plane)plane, (value * (255 - alpha) + paint * alpha) / 255);
 			}
 		}
 
