@@ -3,6 +3,7 @@ using System.Drawing.Drawing2D;
 using MiraTo.D2Model.Roi;
 using MiraTo.D3Viewer.Core;
 using MiraTo.D3Viewer.Core.D3Model;
+using MiraTo.M3DApp.Common.Roi;
 
 namespace MiraTo.M3DApp.Common.AreaMeasurement
 {
@@ -45,7 +46,7 @@ namespace MiraTo.M3DApp.Common.AreaMeasurement
 				}
 				if (selected != null && selected.Roi != null)
 				{
-					figure = CreateFigure(selected.Roi);
+					figure = D3RoiDrawer.CreateFigure(selected.Roi, renderer, data);
 				}
 			}
 		}
@@ -74,23 +75,6 @@ namespace MiraTo.M3DApp.Common.AreaMeasurement
 				figure = null;
 			}
 			base.Dispose(disposing);
-		}
-
-		private D3FigureBase CreateFigure(IRoi roi)
-		{
-			if (roi is RectangleRoi)
-			{
-				return new D3Viewer.Core.D3Model.D3Rectangle(renderer, data);
-			}
-			if (roi is EllipseRoi)
-			{
-				return new D3Ellipse(renderer, data);
-			}
-			if (roi is FreeRoi)
-			{
-				return new D3FreeRoi(renderer, data);
-			}
-			return null;
 		}
 	}
 }

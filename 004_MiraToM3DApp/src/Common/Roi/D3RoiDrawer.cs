@@ -40,7 +40,7 @@ namespace MiraTo.M3DApp.Common.Roi
 		{
 			foreach (IRoi roi in rois)
 			{
-				D3FigureBase figure = this.CreateFigure(roi);
+				D3FigureBase figure = CreateFigure(roi, this.renderer, this.data);
 				if (figure != null)
 				{
 					figure.SetRoi(roi);
@@ -69,19 +69,20 @@ namespace MiraTo.M3DApp.Common.Roi
 			base.Dispose(disposing);
 		}
 
-		private D3FigureBase CreateFigure(IRoi roi)
+		/// <summary>The 3D figure of the ROI's type; null for a type with none.</summary>
+		internal static D3FigureBase CreateFigure(IRoi roi, IRenderer renderer, D3ViewerData data)
 		{
 			if (roi is RectangleRoi)
 			{
-				return new D3Rectangle(this.renderer, this.data);
+				return new D3Rectangle(renderer, data);
 			}
 			if (roi is EllipseRoi)
 			{
-				return new D3Ellipse(this.renderer, this.data);
+				return new D3Ellipse(renderer, data);
 			}
 			if (roi is FreeRoi)
 			{
-				return new D3FreeRoi(this.renderer, this.data);
+				return new D3FreeRoi(renderer, data);
 			}
 			return null;
 		}
