@@ -24,20 +24,10 @@ namespace MiraTo.Tests
 	/// </summary>
 	public class EditControllerTests
 	{
-		private class Factory : M3DFactoryBase
-		{
-			public override IMainForm CreateMainForm()
-			{
-				return new MainForm();
-			}
-		}
-
 		/// <summary>Runs the body on an open document of the data, shown in 3D in its window.</summary>
 		private static void OnDocument(D3ViewerData data, Action<D3MeasurementDocument, DataEditController> body)
 		{
-			IM3DFactory old = M3DFactory.Instance;
-			M3DFactory.Initialize(new Factory());
-			try
+			WindowControllerTests.WithMainForm(() =>
 			{
 				using (var documentForm = new DocumentForm(new DocumentFormView()))
 				{
@@ -46,11 +36,7 @@ namespace MiraTo.Tests
 					documentForm.SetData(document.Data);
 					body(document, new DataEditController(AppProperties.M3DConfig.D3ViewConfig, document, documentForm));
 				}
-			}
-			finally
-			{
-				M3DFactory.Initialize(old);
-			}
+			});
 		}
 
 		// 1 um per pixel, 0.01 um per raw height step.

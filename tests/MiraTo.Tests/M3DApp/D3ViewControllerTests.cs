@@ -13,20 +13,10 @@ namespace MiraTo.Tests
 {
 	public class D3ViewControllerTests
 	{
-		private class Factory : M3DFactoryBase
-		{
-			public override IMainForm CreateMainForm()
-			{
-				return new MainForm();
-			}
-		}
-
 		[Fact]
 		public void TheFirstShowTakesTheConfiguredViewWhereTheParameterGivesNone()
 		{
-			IM3DFactory old = M3DFactory.Instance;
-			M3DFactory.Initialize(new Factory());
-			try
+			WindowControllerTests.WithMainForm(() =>
 			{
 				var windows = new WindowController(new DocumentManager());
 				using (var main = (Form)windows.MainForm)
@@ -52,11 +42,7 @@ namespace MiraTo.Tests
 					controller.UninitializeCommands();
 					controller.Dispose();
 				}
-			}
-			finally
-			{
-				M3DFactory.Initialize(old);
-			}
+			});
 		}
 	}
 }

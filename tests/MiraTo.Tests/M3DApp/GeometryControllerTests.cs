@@ -15,14 +15,6 @@ namespace MiraTo.Tests
 {
 	public class GeometryControllerTests
 	{
-		private class Factory : M3DFactoryBase
-		{
-			public override IMainForm CreateMainForm()
-			{
-				return new MainForm();
-			}
-		}
-
 		/// <summary>
 		/// An 8 x 4 grid, 2 μm per pixel and 1 nm per height step: a flat ground at 100, a 2 x 2
 		/// block at 300 (x 1..2, y 1..2) and a 1 x 2 block at 250 (x 5, y 1..2). The document is
@@ -31,9 +23,7 @@ namespace MiraTo.Tests
 		/// </summary>
 		private static void InGeometryMode(System.Action<GeometryController, GeometryCommandSet, D3MeasurementDocument, DocumentManager> test)
 		{
-			IM3DFactory old = M3DFactory.Instance;
-			M3DFactory.Initialize(new Factory());
-			try
+			WindowControllerTests.WithMainForm(() =>
 			{
 				var factory = M3DFactory.Instance;
 				var data = new D3ViewerData(new Size(8, 4));
@@ -73,11 +63,7 @@ namespace MiraTo.Tests
 
 					documentManager.Remove(form);
 				}
-			}
-			finally
-			{
-				M3DFactory.Initialize(old);
-			}
+			});
 		}
 
 		[Fact]

@@ -12,11 +12,26 @@ namespace MiraTo.Tests
 {
 	public class WindowControllerTests
 	{
-		private class Factory : M3DFactoryBase
+		internal class Factory : M3DFactoryBase
 		{
 			public override IMainForm CreateMainForm()
 			{
 				return new MainForm();
+			}
+		}
+
+		/// <summary>Runs the body with the factory making the program's MainForm, then puts the former factory back.</summary>
+		internal static void WithMainForm(System.Action body)
+		{
+			IM3DFactory old = M3DFactory.Instance;
+			M3DFactory.Initialize(new Factory());
+			try
+			{
+				body();
+			}
+			finally
+			{
+				M3DFactory.Initialize(old);
 			}
 		}
 
@@ -36,9 +51,7 @@ namespace MiraTo.Tests
 		[Fact]
 		public void TheSubWindowsFollowTheLayoutOfTheModeAndTheWindowCommands()
 		{
-			IM3DFactory old = M3DFactory.Instance;
-			M3DFactory.Initialize(new Factory());
-			try
+			WithMainForm(() =>
 			{
 				var controller = new WindowController(new DocumentManager());
 				using (var main = (Form)controller.MainForm)
@@ -62,11 +75,7 @@ namespace MiraTo.Tests
 					Assert.Equal(new[] { "sub+chart True", "sub True" }, layout.Calls);
 					Assert.Same(main, controller.ResultListForm.MdiParent);
 				}
-			}
-			finally
-			{
-				M3DFactory.Initialize(old);
-			}
+			});
 		}
 	}
 }

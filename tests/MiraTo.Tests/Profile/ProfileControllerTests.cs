@@ -19,14 +19,6 @@ namespace MiraTo.Tests
 {
 	public class ProfileControllerTests
 	{
-		private class Factory : M3DFactoryBase
-		{
-			public override IMainForm CreateMainForm()
-			{
-				return new MainForm();
-			}
-		}
-
 		/// <summary>
 		/// Runs the profile mode of one document as the program joins it (window, label sets,
 		/// result list, ProfileController) on a 6 x 3 grid: 2 μm per pixel, 1 nm per height step,
@@ -34,9 +26,7 @@ namespace MiraTo.Tests
 		/// </summary>
 		private static void InProfileMode(D3DocumentFormMode mode, System.Action<ProfileController, D3MeasurementDocument, ICommandSet, WindowController, ProfileState> test)
 		{
-			IM3DFactory old = M3DFactory.Instance;
-			M3DFactory.Initialize(new Factory());
-			try
+			WindowControllerTests.WithMainForm(() =>
 			{
 				var factory = M3DFactory.Instance;
 				var data = ProfileExtractionTests.Grid();
@@ -75,11 +65,7 @@ namespace MiraTo.Tests
 					profile.Uninitialize();
 					profile.Dispose();
 				}
-			}
-			finally
-			{
-				M3DFactory.Initialize(old);
-			}
+			});
 		}
 
 		[Theory]

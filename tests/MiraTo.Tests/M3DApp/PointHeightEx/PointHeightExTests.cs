@@ -26,14 +26,6 @@ namespace MiraTo.Tests
 	/// </summary>
 	public class PointHeightExTests
 	{
-		private class Factory : M3DFactoryBase
-		{
-			public override IMainForm CreateMainForm()
-			{
-				return new MainForm();
-			}
-		}
-
 		private sealed class Rig : IDisposable
 		{
 			private readonly IM3DFactory oldFactory = M3DFactory.Instance;
@@ -49,7 +41,7 @@ namespace MiraTo.Tests
 
 			public Rig()
 			{
-				M3DFactory.Initialize(new Factory());
+				M3DFactory.Initialize(new WindowControllerTests.Factory());
 				// The stored settings give the label fonts and drawing styles.
 				Setting.Reload();
 				Windows = new WindowController(Manager);
