@@ -18,7 +18,7 @@ namespace MiraTo.Tests
 	public class SimpleProfileTests
 	{
 		/// <summary>A line whose samples lie 1000 nm apart (XY 1 μm) with heights in nm.</summary>
-		private static SimpleProfileLine Line(int[] heights)
+		internal static SimpleProfileLine Line(int[] heights)
 		{
 			var location = new ProfileLineRoi(new Point(0, 0), new Point(heights.Length - 1, 0), false);
 			var sd = new[] { ProfileTests.Section(heights) };

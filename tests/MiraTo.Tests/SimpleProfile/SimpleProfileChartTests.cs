@@ -16,18 +16,7 @@ namespace MiraTo.Tests
 {
 	public class SimpleProfileChartTests
 	{
-		/// <summary>A line with samples 1 μm apart and heights in nm.</summary>
-		internal static SimpleProfileLine Line(params int[] heights)
-		{
-			var location = new ProfileLineRoi(new Point(0, 0), new Point(heights.Length - 1, 0), false);
-			var sd = new[] { ProfileTests.Section(heights) };
-			return new SimpleProfileLine
-			{
-				Location = location,
-				SectionData = sd,
-				SectionDataNm = SectionDataNm.Create(location, sd, new Calibration(1, CalibrationUnit.um), new Calibration(1, CalibrationUnit.nm), null),
-			};
-		}
+		private static SimpleProfileLine Line(params int[] heights) => SimpleProfileTests.Line(heights);
 
 		[Fact]
 		public void ChartShowsTheCurrentAndHistoryLinesInTheDocumentUnitsAndFitsItsRangeToThem()

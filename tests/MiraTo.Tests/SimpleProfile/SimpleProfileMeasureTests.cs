@@ -67,7 +67,7 @@ namespace MiraTo.Tests
 		}
 
 		/// <summary>A line with samples 1 μm apart and heights in nm.</summary>
-		private static SimpleProfileLine Line(params int[] heights) => SimpleProfileChartTests.Line(heights);
+		private static SimpleProfileLine Line(params int[] heights) => SimpleProfileTests.Line(heights);
 
 		[Fact]
 		public void MaxMinHeightIsTakenBetweenTwoClickedLinesInEitherOrder()
