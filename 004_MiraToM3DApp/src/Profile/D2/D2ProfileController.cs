@@ -311,18 +311,10 @@ namespace MiraTo.M3DApp.Profile.D2
         /// </summary>
         public void MoveProfileLine(ProfileLineRoi lineRoi)
         {
-            document.Results.SelectedResult = null;
             operation.VisibleDrawingRoi = true;
             operation.CurrentRoi = lineRoi;
-            chartController.ProfileLineChanging = true;
-            try
-            {
-                Measure(false);
-            }
-            finally
-            {
-                chartController.ProfileLineChanging = false;
-            }
+            // The same as a line moved in this view.
+            Operation_CurrentResultChanged(this, EventArgs.Empty);
         }
 
         /// <summary>
