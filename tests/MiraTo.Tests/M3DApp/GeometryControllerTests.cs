@@ -45,13 +45,7 @@ namespace MiraTo.Tests
 				using (var main = (Form)window.MainForm)
 				{
 					var document = D3MeasurementDocument.FromData(data, appSetting, null);
-					var form = factory.CreateDocumentForm();
-					form.Mode = D3DocumentFormMode.ShowD3D2;
-					form.AsForm.MdiParent = main;
-					form.SetData(document.Data);
-					main.Show();
-					form.AsForm.Show();
-					Application.DoEvents();
+					var form = ProfileControllerTests.ShowDocumentForm(main, document, D3DocumentFormMode.ShowD3D2);
 					var commands = window.MainForm.CommandSet;
 					var controllers = new ControllerSet(document, form, commands, documentManager, window, appSetting, factory.CreateApplicationState(), factory);
 					documentManager.AddDocument(document, form, controllers, null);

@@ -39,23 +39,12 @@ namespace MiraTo.Tests
 				using (var main = (Form)window.MainForm)
 				using (var document = D3MeasurementDocument.FromData(data, appSetting, null))
 				{
-					var form = factory.CreateDocumentForm();
-					form.Mode = mode;
-					form.AsForm.MdiParent = main;
-					form.SetData(document.Data);
-					// The views take their windows first: the 3D slicer asks its view to redraw.
-					main.Show();
-					form.AsForm.Show();
-					Application.DoEvents();
+					var form = ShowDocumentForm(main, document, mode);
 					var commands = window.MainForm.CommandSet;
 					// The label sets and the list as ControllerSet joins them for every mode.
 					var drawing = new MeasurementResultDrawingData();
-					MeasurementResultTextCollection d3Texts = new MeasurementResultD3FlagCollection(form.D3ViewerControl, document.Results);
-					var d3TextSet = new MeasurementResultTextSet(d3Texts, new MeasurementResultD3FlagOperation(d3Texts),
-						new MeasurementResultD3FlagRenderer(form.D3ViewerControl, d3Texts, drawing, appSetting.MeasurementResultLabel, document.Results));
-					MeasurementResultTextCollection d2Texts = new MeasurementResultD2LabelCollection(document.Results);
-					var d2TextSet = new MeasurementResultTextSet(d2Texts, new MeasurementResultD2LabelOperation(d2Texts),
-						new MeasurementResultD2LabelRenderer(form.D2ViewerControl, d2Texts, drawing, appSetting.MeasurementResultLabel, document.Results));
+					MeasurementResultTextSet d3TextSet, d2TextSet;
+					TextSets(form, document, appSetting, drawing, out d3TextSet, out d2TextSet);
 					var resultList = factory.CreateResultListController(document, commands, documentManager, window, appSetting);
 					var profile = new ProfileController(document, commands, form, window, resultList, documentManager.ResultCountManager,
 						new MeasurementController(documentManager), window.Palettes.D3ProfileControl, window.Palettes.D2ProfileControl,
@@ -66,6 +55,32 @@ namespace MiraTo.Tests
 					profile.Dispose();
 				}
 			});
+		}
+
+		/// <summary>The factory's document form of the document, in the main form, both shown.</summary>
+		internal static IDocumentForm ShowDocumentForm(Form main, D3MeasurementDocument document, D3DocumentFormMode mode)
+		{
+			var form = M3DFactory.Instance.CreateDocumentForm();
+			form.Mode = mode;
+			form.AsForm.MdiParent = main;
+			form.SetData(document.Data);
+			// The views take their windows first: the 3D slicer asks its view to redraw.
+			main.Show();
+			form.AsForm.Show();
+			Application.DoEvents();
+			return form;
+		}
+
+		/// <summary>The 3D flags and 2D labels of the document's results as ControllerSet joins them.</summary>
+		internal static void TextSets(IDocumentForm form, D3MeasurementDocument document, ApplicationSetting appSetting, MeasurementResultDrawingData drawing,
+			out MeasurementResultTextSet d3TextSet, out MeasurementResultTextSet d2TextSet)
+		{
+			MeasurementResultTextCollection d3Texts = new MeasurementResultD3FlagCollection(form.D3ViewerControl, document.Results);
+			d3TextSet = new MeasurementResultTextSet(d3Texts, new MeasurementResultD3FlagOperation(d3Texts),
+				new MeasurementResultD3FlagRenderer(form.D3ViewerControl, d3Texts, drawing, appSetting.MeasurementResultLabel, document.Results));
+			MeasurementResultTextCollection d2Texts = new MeasurementResultD2LabelCollection(document.Results);
+			d2TextSet = new MeasurementResultTextSet(d2Texts, new MeasurementResultD2LabelOperation(d2Texts),
+				new MeasurementResultD2LabelRenderer(form.D2ViewerControl, d2Texts, drawing, appSetting.MeasurementResultLabel, document.Results));
 		}
 
 		[Theory]

@@ -61,13 +61,7 @@ namespace MiraTo.Tests
 				Assert.NotEqual(IntPtr.Zero, DocumentForm.D2ViewerControl.Handle);
 				DocumentForm.D2ViewerControl.Size = new Size(320, 240);
 
-				var drawing = new MeasurementResultDrawingData();
-				MeasurementResultTextCollection d3 = new MeasurementResultD3FlagCollection(DocumentForm.D3ViewerControl, Document.Results);
-				D3Texts = new MeasurementResultTextSet(d3, new MeasurementResultD3FlagOperation(d3),
-					new MeasurementResultD3FlagRenderer(DocumentForm.D3ViewerControl, d3, drawing, Setting.MeasurementResultLabel, Document.Results));
-				MeasurementResultTextCollection d2 = new MeasurementResultD2LabelCollection(Document.Results);
-				D2Texts = new MeasurementResultTextSet(d2, new MeasurementResultD2LabelOperation(d2),
-					new MeasurementResultD2LabelRenderer(DocumentForm.D2ViewerControl, d2, drawing, Setting.MeasurementResultLabel, Document.Results));
+				ProfileControllerTests.TextSets(DocumentForm, Document, Setting, new MeasurementResultDrawingData(), out D3Texts, out D2Texts);
 				ResultList = M3DFactory.Instance.CreateResultListController(Document, Commands, Manager, Windows, Setting);
 			}
 
