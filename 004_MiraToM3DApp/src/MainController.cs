@@ -436,14 +436,22 @@ namespace MiraTo.M3DApp
 			EditCommandSet edit = this.commands.EditCommands;
 			edit.BaseHeightCommand.Execute += this.BaseHeightCommand_Execute;
 			edit.ZCorrectionCommand.Execute += this.ZCorrectionCommand_Execute;
-			edit.LevelCorrectCommand.Execute += (sender, e) => this.ShowEditForm(
-				(Form)this.factory.CreateLevelCorrectionForm(), this.factory.CreateLevelCorrectionController());
+			edit.LevelCorrectCommand.Execute += (sender, e) =>
+			{
+				var controller = this.factory.CreateLevelCorrectionController();
+				controller.SetSetting(this.appSetting.LevelCorrection, this.appSetting.MeasurementResultLabel);
+				this.ShowEditForm((Form)this.factory.CreateLevelCorrectionForm(), controller);
+			};
 			edit.SmoothingCommand.Execute += (sender, e) => this.ShowEditForm(
 				(Form)this.factory.CreateSmoothingForm(), this.factory.CreateSmoothingController());
 			edit.NoiseCutCommand.Execute += (sender, e) => this.ShowEditForm(
 				(Form)this.factory.CreateNoiseCutForm(), this.factory.CreateNoiseCutController());
-			edit.HeightDistortionCorrectCommand.Execute += (sender, e) => this.ShowEditForm(
-				(Form)this.factory.CreateHeightDistortionCorrectionForm(), this.factory.CreateHeightDistortionCorrectionController());
+			edit.HeightDistortionCorrectCommand.Execute += (sender, e) =>
+			{
+				var controller = this.factory.CreateHeightDistortionCorrectionController();
+				controller.SetSetting(this.appSetting.HeightDistortionCorrection);
+				this.ShowEditForm((Form)this.factory.CreateHeightDistortionCorrectionForm(), controller);
+			};
 			edit.InvertHeightCommand.Execute += this.InvertHeightCommand_Execute;
 			edit.UndoCommand.Execute += (sender, e) => this.CurrentDataEditController.UndoEdit(true, true);
 			edit.NumberSettingCommand.Execute += this.NumberSettingCommand_Execute;
@@ -454,23 +462,42 @@ namespace MiraTo.M3DApp
 			{
 				using (CSVSavingSettingForm form = this.factory.CreateCSVSavingSettingForm())
 				{
-					form.ShowDialog(this.MainForm);
+					form.AutoSave = this.appSetting.MeasurementResultCsv.AutoSave;
+					if (form.ShowDialog(this.MainForm) == DialogResult.OK)
+					{
+						this.appSetting.MeasurementResultCsv.AutoSave = form.AutoSave;
+					}
 				}
 			};
 			edit.TransAppSettingCommand.Execute += (sender, e) =>
 			{
 				using (TransferApplicationSettingForm form = this.factory.CreateTransferApplicationSettingForm())
+				using (SettingsWrapper settings = M3DSettings.CreateNew())
 				{
-					form.ShowDialog(this.MainForm);
+					settings.Reload();
+					form.D2MeasurementApplicationPath = settings.D2MeasurementApplication;
+					if (form.ShowDialog(this.MainForm) == DialogResult.OK)
+					{
+						settings.D2MeasurementApplication = form.D2MeasurementApplicationPath;
+						settings.Save();
+					}
 				}
 			};
 			// The filters for the line-scan data are shown only with their usage rights.
 			edit.OptoCombFilterCommand.Visible = OptoCombFilterUsageRights.HasUsageRights;
 			edit.OptoCombCurvedSurfaceCorrectionCommand.Visible = OptoCombFilterUsageRights.HasUsageRights;
-			edit.OptoCombFilterCommand.Execute += (sender, e) => this.ShowEditForm(
-				new OptoCombFilterForm(), new OptoCombFilterController());
-			edit.OptoCombCurvedSurfaceCorrectionCommand.Execute += (sender, e) => this.ShowEditForm(
-				new OptoCombCurvedSurfaceCorrectionForm(), new OptoCombCurvedSurfaceCorrectionController());
+			edit.OptoCombFilterCommand.Execute += (sender, e) =>
+			{
+				OptoCombFilterController controller = new OptoCombFilterController();
+				controller.SetSetting(this.appSetting.OptoCombFilterSettings);
+				this.ShowEditForm(new OptoCombFilterForm(), controller);
+			};
+			edit.OptoCombCurvedSurfaceCorrectionCommand.Execute += (sender, e) =>
+			{
+				OptoCombCurvedSurfaceCorrectionController controller = new OptoCombCurvedSurfaceCorrectionController();
+				controller.SetSetting(this.appSetting.OptoCombCurvedSurfaceCorrSettings);
+				this.ShowEditForm(new OptoCombCurvedSurfaceCorrectionForm(), controller);
+			};
 		}
 
 		private void JoinMeasureCommands()
@@ -828,13 +855,27 @@ namespace MiraTo.M3DApp
 		private void ShowEditForm(Form _form, IEditController _controller)
 		{
 			DataEditController dataEditController = this.CurrentDataEditController;
+			// A controller that follows the document's view mode starts in its own mode.
+			IDocumentOperationEditController operationController = _controller as IDocumentOperationEditController;
+			if (operationController != null && operationController.StartupMode.HasValue)
+			{
+				this.documentManager.SetDocumentFormMode(operationController.StartupMode.Value);
+			}
 			if (!_controller.Initialize(_form, dataEditController))
 			{
 				_form.Dispose();
 				return;
 			}
+			if (operationController != null)
+			{
+				this.documentManager.DocumentModeChanged += operationController.DocumentModeChanged;
+			}
 			_form.FormClosed += (sender, e) =>
 			{
+				if (operationController != null)
+				{
+					this.documentManager.DocumentModeChanged -= operationController.DocumentModeChanged;
+				}
 				_controller.Uninitialize();
 				this.UpdateCommands();
 			};
@@ -855,7 +896,8 @@ namespace MiraTo.M3DApp
 		private void InvertHeightCommand_Execute(object sender, EventArgs e)
 		{
 			MultipleEditHelper helper = new MultipleEditHelper(this.CurrentDataEditController);
-			if (!helper.BeginEdit(null, false, false, false))
+			// The checker takes the height backup the undo restores (it asks for no work memory).
+			if (!helper.BeginEdit(Edit.Smoothing.SmoothingExecutor.GetMemorySize(), false, false, false))
 			{
 				return;
 			}
@@ -887,7 +929,18 @@ namespace MiraTo.M3DApp
 				settings.Reload();
 				digits = settings.DecimalDigits;
 			}
-			new BaseHeightController(this.documentManager.CurrentDocument).Do(digits);
+			D3MeasurementDocument document = this.documentManager.CurrentDocument;
+			BaseHeightController controller = new BaseHeightController(document);
+			if (controller.Do(digits) == DialogResult.OK)
+			{
+				// As the point-height base does: the picked raw height becomes the Z calibration's
+				// zero, recorded as an edit; the backup goes, so an undo cannot bring the old
+				// calibration back.
+				document.ClearBackupHeightData();
+				document.SetBaseHeight(controller.ResultHeight);
+				document.EditData(new EditingTypeBaseHeightSetting());
+				this.UpdateCommands();
+			}
 		}
 
 		private void ZCorrectionCommand_Execute(object sender, EventArgs e)
@@ -899,6 +952,7 @@ namespace MiraTo.M3DApp
 				{
 					this.appSetting.ZCorrectionCoefficient = form.Coefficient;
 					this.documentManager.CurrentDocument.CorrectGCalibration(form.Coefficient);
+					this.documentManager.CurrentDocument.EditData(new EditingTypeZCalibrationSetting());
 				}
 			}
 		}
@@ -947,9 +1001,11 @@ namespace MiraTo.M3DApp
 		{
 			D3MeasurementDocument document = this.documentManager.CurrentDocument;
 			ImageCoordinateData coordinate = XYOriginController.Do(document, this.appSetting.MeasurementResultLabel);
-			if (coordinate != null)
+			// Cancel gives the document's own coordinate back: only a moved origin is an edit.
+			if (coordinate != null && !coordinate.ValueEquals(document.XYCoordinate))
 			{
 				document.XYCoordinate = coordinate;
+				document.EditData(new EditingTypeXYOrigiSetting());
 			}
 		}
 
@@ -1013,7 +1069,7 @@ namespace MiraTo.M3DApp
 			file.InformationCommand.Enabled = hasDocument;
 
 			EditCommandSet edit = this.commands.EditCommands;
-			bool editable = hasDocument && !browseOnly && !document.IsDataEditing;
+			bool editable = hasDocument && !browseOnly;
 			edit.BaseHeightCommand.Enabled = editable;
 			edit.ZCorrectionCommand.Enabled = editable;
 			edit.LevelCorrectCommand.Enabled = editable;

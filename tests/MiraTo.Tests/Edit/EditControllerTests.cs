@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
+using MiraTo.D3Measurement;
 using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp;
 using MiraTo.M3DApp.Edit;
@@ -22,20 +24,10 @@ namespace MiraTo.Tests
 	/// </summary>
 	public class EditControllerTests
 	{
-		private class Factory : M3DFactoryBase
-		{
-			public override IMainForm CreateMainForm()
-			{
-				return new MainForm();
-			}
-		}
-
 		/// <summary>Runs the body on an open document of the data, shown in 3D in its window.</summary>
 		private static void OnDocument(D3ViewerData data, Action<D3MeasurementDocument, DataEditController> body)
 		{
-			IM3DFactory old = M3DFactory.Instance;
-			M3DFactory.Initialize(new Factory());
-			try
+			WindowControllerTests.WithMainForm(() =>
 			{
 				using (var documentForm = new DocumentForm(new DocumentFormView()))
 				{
@@ -44,11 +36,7 @@ namespace MiraTo.Tests
 					documentForm.SetData(document.Data);
 					body(document, new DataEditController(AppProperties.M3DConfig.D3ViewConfig, document, documentForm));
 				}
-			}
-			finally
-			{
-				M3DFactory.Initialize(old);
-			}
+			});
 		}
 
 		// 1 um per pixel, 0.01 um per raw height step.
@@ -173,6 +161,140 @@ namespace MiraTo.Tests
 					Assert.True(heights.GetHeight(3, 2) > 1000);
 					Assert.Equal(dimensional == SmoothingDimensional.One, heights.GetHeight(4, 1) == 1000);
 					controller.Uninitialize();
+				}
+			});
+		}
+
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void XYOriginDialogGivesThePickedOriginOnlyOnOk(bool ok)
+		{
+			D3ViewerData data = Data(8, 6, (x, y) => 1000 + 10 * x);
+			OnDocument(data, (document, edit) =>
+			{
+				Point before = document.XYCoordinate.OriginLocation;
+				// The modal dialog is answered from the message loop once it is up.
+				EventHandler answer = null;
+				answer = (sender, e) =>
+				{
+					XYOriginForm form = Application.OpenForms.OfType<XYOriginForm>().FirstOrDefault();
+					if (form == null || !form.Visible)
+						return;
+					Application.Idle -= answer;
+					form.XCommand.Value = 3;
+					form.YCommand.Value = 2;
+					form.DialogResult = ok ? DialogResult.OK : DialogResult.Cancel;
+				};
+				Application.Idle += answer;
+				try
+				{
+					// The label font comes from the settings store in the program.
+					var label = new ApplicationSetting().MeasurementResultLabel;
+					label.Font = SystemFonts.DefaultFont;
+					ImageCoordinateData result = XYOriginController.Do(document, label);
+					Assert.Equal(ok ? new Point(3, 2) : before, result.OriginLocation);
+					// The document keeps its origin until the caller sets the result.
+					Assert.Equal(before, document.XYCoordinate.OriginLocation);
+				}
+				finally
+				{
+					Application.Idle -= answer;
+				}
+			});
+		}
+
+		[Theory]
+		[InlineData(true, 12345)]
+		[InlineData(false, int.MinValue)]
+		public void BaseHeightDialogGivesTheHeightOfItsSpinBoxOnlyOnOk(bool ok, int expected)
+		{
+			D3ViewerData data = Data(8, 6, (x, y) => 1000 + 10 * x);
+			OnDocument(data, (document, edit) =>
+			{
+				EventHandler answer = null;
+				answer = (sender, e) =>
+				{
+					BaseHeightForm form = Application.OpenForms.OfType<BaseHeightForm>().FirstOrDefault();
+					if (form == null || !form.Visible)
+						return;
+					Application.Idle -= answer;
+					form.BaseHeightSpinCommand.Value = 12345;
+					form.DialogResult = ok ? DialogResult.OK : DialogResult.Cancel;
+				};
+				Application.Idle += answer;
+				try
+				{
+					var controller = new BaseHeightController(document);
+					Assert.Equal(ok ? DialogResult.OK : DialogResult.Cancel, controller.Do(2));
+					// The spin box moves the track, and the height is read back from the track.
+					Assert.Equal(expected, controller.ResultHeight);
+				}
+				finally
+				{
+					Application.Idle -= answer;
+				}
+			});
+		}
+
+		[Fact]
+		public void OptoCombFilterDialogFiltersTheBinDocumentAndUndoesTheStep()
+		{
+			// BIN data 5 x 3 with a spike in the middle; all intensities valid.
+			var size = new Size(5, 3);
+			var heights = new float[15];
+			for (int i = 0; i < 15; i++)
+				heights[i] = i == 7 ? 20 : 10;
+			var light = new float[15];
+			for (int i = 0; i < 15; i++)
+				light[i] = 50;
+			MemoryBlock Raw(float[] values)
+			{
+				MemoryBlock block = DibMemoryManager.Allocate((ulong)(values.Length * sizeof(float)));
+				System.Runtime.InteropServices.Marshal.Copy(values, 0, block.Address, values.Length);
+				return block;
+			}
+			var data = new D3ViewerData(size);
+			data.ModelData.HeightData = new BinFormatHeightData(Raw(heights), size, size);
+			data.ModelData.DibBrightness = new BinFormatBrightnessData(Raw(light), size, size);
+			data.FormatDependentData = new BinFormatDependentData { XCalibration = 1, YCalibration = 1 };
+			OnDocument(data, (document, edit) =>
+			{
+				using (var owner = new Form())
+				using (var form = new M3DUI.Edit.OptoComb.OptoCombFilterForm())
+				{
+					owner.Show();
+					form.Show(owner);
+					var controller = new MiraTo.M3DApp.Edit.OptoCombFilter.OptoCombFilterController();
+					controller.SetSetting(new MiraTo.M3DApp.Edit.OptoCombFilter.OptoCombFilterSettings { GaussianSigmaX = 1 });
+					form.FormClosed += (sender, e) => controller.Uninitialize();
+					Assert.True(controller.Initialize(form, edit));
+					// The 16-bit heights follow the data range, so the raw heights are compared.
+					float RawAt(int index)
+					{
+						var bin = (BinFormatHeightData)document.Data.ModelData.HeightData;
+						bool restore = bin.RawData == IntPtr.Zero;
+						if (restore)
+							bin.RestoreRawData();
+						var value = new float[1];
+						System.Runtime.InteropServices.Marshal.Copy(bin.RawData + index * sizeof(float), value, 0, 1);
+						if (restore)
+							bin.ReleaseRawData();
+						return value[0];
+					}
+					Assert.Equal(20f, RawAt(7), 2);
+
+					form.Commands.GausianCommand.ExecuteCommand.PerformClick();
+					Application.DoEvents();
+					Assert.InRange(RawAt(7), 10.5f, 19.5f);
+					Assert.InRange(RawAt(6), 10.5f, 19.5f);
+					Assert.True(form.Commands.UndoCommand.Enabled);
+
+					form.Commands.UndoCommand.PerformClick();
+					Application.DoEvents();
+					Assert.Equal(20f, RawAt(7), 2);
+					Assert.Equal(10f, RawAt(6), 2);
+					form.Commands.CancelCommand.PerformClick();
 				}
 			});
 		}

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using MiraTo.D2Model.Roi;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.PointHeight;
+using MiraTo.D3Measurement.PointHeightEx;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp.Common;
@@ -11,6 +12,7 @@ using MiraTo.M3DApp.Common.ControlOperation;
 using MiraTo.M3DApp.Common.Forms;
 using MiraTo.M3DApp.Common.MeasurementCondition;
 using MiraTo.M3DApp.Common.MeasurementResult;
+using MiraTo.M3DApp.PointHeightEx;
 using MiraTo.M3DApp.Profile.ProfileLineCursors;
 using MiraTo.M3DUI;
 using MiraTo.M3DUI.Profile;
@@ -50,11 +52,13 @@ namespace MiraTo.M3DApp.Profile.D2
         private readonly ResultCountManager resultCountManager;
         private readonly ID2ProfileControl palette;
         private readonly ApplicationSetting appSetting;
+        private readonly ProfileState appState;
         private readonly ProfileLineCursorController profileLineCursors;
         private readonly MeasurementResultTextCollection resultTexts;
         private readonly ProfileResultTextGroup<ProfileResultD2Label> textGroup;
         private readonly MeasurementResultTextRenderer resultTextRenderer;
 
+        private readonly D2ProfileModelDrawer modelDrawer;
         private D2ProfileOperation operation;
         private HeightMeasurementPointSnapping snapping;
         private D2ProfileCenterOfCircleOperation centerOfCircleOperation;
@@ -94,7 +98,9 @@ namespace MiraTo.M3DApp.Profile.D2
             this.resultCountManager = _resultCountManager;
             this.palette = _palette;
             this.appSetting = _appSetting;
+            this.appState = _appState;
             this.profileLineCursors = _profileLineCursors;
+            this.modelDrawer = _modelDrawer;
 
             this.snapping = new HeightMeasurementPointSnapping(documentForm.D2ViewerControl, renderer, document.Results);
             this.operation = new D2ProfileOperation(document, documentForm.D2ViewerControl, renderer, document.Results,
@@ -178,7 +184,14 @@ namespace MiraTo.M3DApp.Profile.D2
             operation.Parallel = LineMode == ProfileLineMode.Vertical;
             operation.Mode = ToEditMode(commands.EditModeCommand.SelectedValue);
             operation.AutoAdd = resultListCommands.AutoAddCommand.Checked;
+            // The two-point line setting is kept in the state, so it comes back with the next start.
+            commands.LineThroughTwoPointsCommand.Checked = appState.LineThroughTwoPoints;
+            operation.LineThroughTwoPoints = appState.LineThroughTwoPoints;
             snapping.Initialize();
+            modelDrawer.DirectProfileVisible = commands.VisibleDirectProfileCommand.Checked;
+            commands.HeightMeasuredPointVisibleCommand.Checked = appSetting.Profile.HeightMeasuredPointVisible;
+            commands.HeightMeasuredFigureVisibleCommand.Checked = appSetting.Profile.HeightMeasuredFigureVisible;
+            ShowHeightMeasured(appSetting.Profile.HeightMeasuredPointVisible, appSetting.Profile.HeightMeasuredFigureVisible);
             // The viewer initializes the operation when it is set, and uninitializes it when it is replaced.
             documentForm.D2ViewerControl.SetOperation(operation);
             // The line count goes to the active line operation, which exists from here on.
@@ -195,7 +208,11 @@ namespace MiraTo.M3DApp.Profile.D2
             commands.ParallelLinesCommand.Execute += ParallelLinesCommand_Execute;
             commands.SetNewBaseLineCommand.Execute += SetNewBaseLineCommand_Execute;
             commands.CenterOfCircleCommand.Execute += CenterOfCircleCommand_Execute;
+            commands.LineThroughTwoPointsCommand.Execute += LineThroughTwoPointsCommand_Execute;
             commands.SettingCommand.Execute += SettingCommand_Execute;
+            commands.VisibleDirectProfileCommand.Execute += VisibleDirectProfileCommand_Execute;
+            commands.HeightMeasuredPointVisibleCommand.Execute += HeightMeasuredVisibleCommand_Execute;
+            commands.HeightMeasuredFigureVisibleCommand.Execute += HeightMeasuredVisibleCommand_Execute;
             profileCommands.ProfileLineHorizontalCommand.Execute += ProfileLineHorizontalCommand_Execute;
             profileCommands.ProfileLineVerticalCommand.Execute += ProfileLineVerticalCommand_Execute;
             resultListCommands.AddCommand.Execute += AddCommand_Execute;
@@ -238,6 +255,11 @@ namespace MiraTo.M3DApp.Profile.D2
             profileCommands.ProfileLineVerticalCommand.Execute -= ProfileLineVerticalCommand_Execute;
             profileCommands.ProfileLineHorizontalCommand.Execute -= ProfileLineHorizontalCommand_Execute;
             commands.SettingCommand.Execute -= SettingCommand_Execute;
+            commands.VisibleDirectProfileCommand.Execute -= VisibleDirectProfileCommand_Execute;
+            commands.HeightMeasuredPointVisibleCommand.Execute -= HeightMeasuredVisibleCommand_Execute;
+            commands.HeightMeasuredFigureVisibleCommand.Execute -= HeightMeasuredVisibleCommand_Execute;
+            ShowHeightMeasured(false, false);
+            commands.LineThroughTwoPointsCommand.Execute -= LineThroughTwoPointsCommand_Execute;
             commands.CenterOfCircleCommand.Execute -= CenterOfCircleCommand_Execute;
             commands.SetNewBaseLineCommand.Execute -= SetNewBaseLineCommand_Execute;
             commands.ParallelLinesCommand.Execute -= ParallelLinesCommand_Execute;
@@ -289,18 +311,10 @@ namespace MiraTo.M3DApp.Profile.D2
         /// </summary>
         public void MoveProfileLine(ProfileLineRoi lineRoi)
         {
-            document.Results.SelectedResult = null;
             operation.VisibleDrawingRoi = true;
             operation.CurrentRoi = lineRoi;
-            chartController.ProfileLineChanging = true;
-            try
-            {
-                Measure(false);
-            }
-            finally
-            {
-                chartController.ProfileLineChanging = false;
-            }
+            // The same as a line moved in this view.
+            Operation_CurrentResultChanged(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -378,7 +392,7 @@ namespace MiraTo.M3DApp.Profile.D2
         private void UpdateChart(bool initializeAxes)
         {
             var shown = DisplayResult;
-            ShowChart(shown, initializeAxes);
+            ShowChart(chartController, chartCommands, document, shown, initializeAxes);
             ShowResult(shown);
         }
 
@@ -386,7 +400,7 @@ namespace MiraTo.M3DApp.Profile.D2
         /// 結果をチャートに出します。基本モードで履歴表示が入っているときは、結果リストのプロファイル
         /// (履歴) に重ねて出します。
         /// </summary>
-        private void ShowChart(ProfileResult shown, bool initializeAxes)
+        internal static void ShowChart(ProfileChartController chartController, ProfileChartCommandSet chartCommands, D3MeasurementDocument document, ProfileResult shown, bool initializeAxes)
         {
             var results = shown == null ? new ProfileResult[0] : new[] { shown };
             if (chartCommands.ModeCommand.SelectedValue == ProfileChartModeIndex.Basic && chartCommands.ShowHistoryCommand.Checked)
@@ -406,6 +420,15 @@ namespace MiraTo.M3DApp.Profile.D2
 
         private void ShowResult(ProfileResult result)
         {
+            palette.RoughnessVisible = appSetting.ProfileChart.RoughnessEnabled;
+            palette.ShowProfileResult(GetValueText(result));
+        }
+
+        /// <summary>
+        /// パレットに出す結果の文字列 (結果がなければ空) を作ります。
+        /// </summary>
+        internal static ProfileValueText GetValueText(ProfileResult result)
+        {
             var text = new ProfileValueText();
             if (result != null)
             {
@@ -417,8 +440,7 @@ namespace MiraTo.M3DApp.Profile.D2
                 text.RoughnessRz = MeasurementValueStringMaker.GetMeasurementString(result.RoughnessRz);
                 text.RoughnessRzjis = MeasurementValueStringMaker.GetMeasurementString(result.RoughnessRzjis);
             }
-            palette.RoughnessVisible = appSetting.ProfileChart.RoughnessEnabled;
-            palette.ShowProfileResult(text);
+            return text;
         }
 
         /// <summary>
@@ -478,7 +500,7 @@ namespace MiraTo.M3DApp.Profile.D2
 
         private void ChartController_ProfileHistoryDisplayChanged(object sender, EventArgs e)
         {
-            ShowChart(DisplayResult, false);
+            ShowChart(chartController, chartCommands, document, DisplayResult, false);
         }
 
         private void Operation_CurrentResultChanged(object sender, EventArgs e)
@@ -555,6 +577,12 @@ namespace MiraTo.M3DApp.Profile.D2
             operation.NewBaseLine();
         }
 
+        private void LineThroughTwoPointsCommand_Execute(object sender, EventArgs e)
+        {
+            operation.LineThroughTwoPoints = commands.LineThroughTwoPointsCommand.Checked;
+            appState.LineThroughTwoPoints = commands.LineThroughTwoPointsCommand.Checked;
+        }
+
         private void CenterOfCircleCommand_Execute(object sender, EventArgs e)
         {
             centerOfCircleOperation.Finished += CenterOfCircleOperation_Finished;
@@ -586,6 +614,41 @@ namespace MiraTo.M3DApp.Profile.D2
         private void SettingCommand_Execute(object sender, EventArgs e)
         {
             SettingCommandExecute?.Invoke(this, e);
+        }
+
+        /// <summary>線上にプロファイル波形 (直接プロファイル) を描くかどうかを切り替えます。</summary>
+        private void VisibleDirectProfileCommand_Execute(object sender, EventArgs e)
+        {
+            modelDrawer.DirectProfileVisible = commands.VisibleDirectProfileCommand.Checked;
+            renderer.Render();
+        }
+
+        /// <summary>高さ計測の点と図形の表示を設定に残し、2D ビューに反映します。</summary>
+        private void HeightMeasuredVisibleCommand_Execute(object sender, EventArgs e)
+        {
+            appSetting.Profile.HeightMeasuredPointVisible = commands.HeightMeasuredPointVisibleCommand.Checked;
+            appSetting.Profile.HeightMeasuredFigureVisible = commands.HeightMeasuredFigureVisibleCommand.Checked;
+            ShowHeightMeasured(appSetting.Profile.HeightMeasuredPointVisible, appSetting.Profile.HeightMeasuredFigureVisible);
+            renderer.Render();
+        }
+
+        /// <summary>
+        /// 高さ計測 (点の高さと拡張点の高さ) の結果を、点高さの各モードと同じ描画で表示します。
+        /// 隠れた点には線をスナップさせません。
+        /// </summary>
+        private void ShowHeightMeasured(bool pointVisible, bool figureVisible)
+        {
+            snapping.Enabled = pointVisible;
+            foreach (IPointHeightExResultDrawer drawer in document.MeasurementResultFigureDrawers.GetDrawers(typeof(PointHeightExResult)))
+            {
+                drawer.Enabled = pointVisible || figureVisible;
+                drawer.HeightMeasurementPosVisible = pointVisible;
+                drawer.FigureVisible = figureVisible;
+            }
+            foreach (IMeasurementResultDrawer drawer in document.MeasurementResultFigureDrawers.GetDrawers(typeof(PointHeightResult)))
+            {
+                drawer.Enabled = pointVisible;
+            }
         }
 
         private void CutoffCommand_Execute(object sender, EventArgs e)

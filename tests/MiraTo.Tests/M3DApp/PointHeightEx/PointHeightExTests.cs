@@ -26,14 +26,6 @@ namespace MiraTo.Tests
 	/// </summary>
 	public class PointHeightExTests
 	{
-		private class Factory : M3DFactoryBase
-		{
-			public override IMainForm CreateMainForm()
-			{
-				return new MainForm();
-			}
-		}
-
 		private sealed class Rig : IDisposable
 		{
 			private readonly IM3DFactory oldFactory = M3DFactory.Instance;
@@ -49,7 +41,7 @@ namespace MiraTo.Tests
 
 			public Rig()
 			{
-				M3DFactory.Initialize(new Factory());
+				M3DFactory.Initialize(new WindowControllerTests.Factory());
 				// The stored settings give the label fonts and drawing styles.
 				Setting.Reload();
 				Windows = new WindowController(Manager);
@@ -69,13 +61,7 @@ namespace MiraTo.Tests
 				Assert.NotEqual(IntPtr.Zero, DocumentForm.D2ViewerControl.Handle);
 				DocumentForm.D2ViewerControl.Size = new Size(320, 240);
 
-				var drawing = new MeasurementResultDrawingData();
-				MeasurementResultTextCollection d3 = new MeasurementResultD3FlagCollection(DocumentForm.D3ViewerControl, Document.Results);
-				D3Texts = new MeasurementResultTextSet(d3, new MeasurementResultD3FlagOperation(d3),
-					new MeasurementResultD3FlagRenderer(DocumentForm.D3ViewerControl, d3, drawing, Setting.MeasurementResultLabel, Document.Results));
-				MeasurementResultTextCollection d2 = new MeasurementResultD2LabelCollection(Document.Results);
-				D2Texts = new MeasurementResultTextSet(d2, new MeasurementResultD2LabelOperation(d2),
-					new MeasurementResultD2LabelRenderer(DocumentForm.D2ViewerControl, d2, drawing, Setting.MeasurementResultLabel, Document.Results));
+				ProfileControllerTests.TextSets(DocumentForm, Document, Setting, new MeasurementResultDrawingData(), out D3Texts, out D2Texts);
 				ResultList = M3DFactory.Instance.CreateResultListController(Document, Commands, Manager, Windows, Setting);
 			}
 

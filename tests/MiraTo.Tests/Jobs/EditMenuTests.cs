@@ -1,0 +1,261 @@
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using MiraTo.D3Viewer.Core;
+using MiraTo.M3DApp;
+using MiraTo.M3DApp.Common;
+using MiraTo.M3DApp.M3DProperties;
+using MiraTo.M3DUI;
+using MiraTo.M3DUI.Edit;
+using MiraTo.M3DUI.Edit.OptoComb;
+using Xunit;
+
+namespace MiraTo.Tests
+{
+	/// <summary>
+	/// The Edit and Data process menus' jobs on the started program (demo start) with a BIN
+	/// 16 x 8 slope: 0.5 µm per pixel to the right.
+	/// </summary>
+	public sealed class EditMenuTests : System.IDisposable
+	{
+		private readonly EditProgram program;
+		private readonly D3MeasurementDocument document;
+
+		public EditMenuTests()
+		{
+			this.program = new EditProgram();
+			this.document = this.program.Open("slope", 16, 8, (x, y) => 0.5f * x);
+		}
+
+		public void Dispose()
+		{
+			this.program.Dispose();
+		}
+
+		private EditCommandSet Edit
+		{
+			get { return this.program.Commands.EditCommands; }
+		}
+
+		/// <summary>The raw height of the current document.</summary>
+		private int Height(int x, int y)
+		{
+			return this.program.Documents.CurrentDocument.Data.ModelData.HeightData.GetHeight(x, y);
+		}
+
+		[Fact]
+		public void InvertHeightFoldsTheHeightsAndUndoBringsThemBack()
+		{
+			int left = this.Height(0, 3), right = this.Height(15, 3);
+			Assert.True(left < right);
+			this.Edit.InvertHeightCommand.PerformClick();
+			Assert.Equal(HeightData.MaxValue + HeightData.MinValue - left, this.Height(0, 3));
+			Assert.Equal(HeightData.MaxValue + HeightData.MinValue - right, this.Height(15, 3));
+			Assert.True(this.Edit.UndoCommand.Enabled);
+
+			this.Edit.UndoCommand.PerformClick();
+			Assert.Equal(left, this.Height(0, 3));
+			Assert.Equal(right, this.Height(15, 3));
+			Assert.Empty(this.program.Messages);
+		}
+
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void BaseHeightPickedOnOkBecomesTheZeroOfTheCalibration(bool ok)
+		{
+			double before = this.document.GCalibration.Intercept;
+			EditProgram.WhenShown<BaseHeightForm>(form =>
+			{
+				form.BaseHeightSpinCommand.Value = 30000;
+				form.DialogResult = ok ? DialogResult.OK : DialogResult.Cancel;
+			});
+			this.Edit.BaseHeightCommand.PerformClick();
+
+			Assert.Equal(ok ? 0 : before + this.document.GCalibration.Slope * 30000, this.document.GCalibration.GetCalibValue(30000), 6);
+			Assert.Equal(ok, this.document.CheckEdited(new EditingTypeBaseHeightSetting()));
+		}
+
+		[Fact]
+		public void LevelCorrectionDialogOpensWithTheSettingsAndLevelsTheSlopeOnOk()
+		{
+			Assert.True(this.Height(15, 3) - this.Height(0, 3) > 100);
+			this.Edit.LevelCorrectCommand.PerformClick();
+			LevelCorrectionForm form = Application.OpenForms.OfType<LevelCorrectionForm>().Single();
+			// The first start picks three points (none yet); the whole area needs none.
+			form.CommandSet.BaseAreaCommand.SelectedValue = LevelCorrectionBaseAreaMethod.WholeArea;
+			form.CommandSet.OKCommand.PerformClick();
+
+			Assert.InRange(this.Height(15, 3) - this.Height(0, 3), -2, 2);
+			Assert.False(form.Visible);
+			Assert.Empty(this.program.Messages);
+		}
+
+		[Fact]
+		public void OptoCombFilterDialogFiltersAndItsUndoRestores()
+		{
+			int before = this.Height(8, 3);
+			this.Edit.OptoCombFilterCommand.PerformClick();
+			OptoCombFilterForm form = Application.OpenForms.OfType<OptoCombFilterForm>().Single();
+			form.Commands.GausianCommand.ExecuteCommand.PerformClick();
+			Assert.True(form.Commands.UndoCommand.Enabled);
+			form.Commands.UndoCommand.PerformClick();
+			Assert.Equal(before, this.Height(8, 3));
+			form.Commands.CancelCommand.PerformClick();
+			Assert.Empty(this.program.Messages);
+		}
+
+		[Fact]
+		public void CurvedSurfaceDialogStartsIn3DAndFollowsTheViewMode()
+		{
+			DocumentManager documents = this.program.Documents;
+			documents.SetDocumentFormMode(D3DocumentFormMode.ShowD2);
+			this.Edit.OptoCombCurvedSurfaceCorrectionCommand.PerformClick();
+			OptoCombCurvedSurfaceCorrectionForm form = Application.OpenForms.OfType<OptoCombCurvedSurfaceCorrectionForm>().Single();
+			Assert.Equal(D3DocumentFormMode.ShowD3, documents.CurrentForm.Mode);
+
+			// Regions are drawn in 2D only.
+			this.program.Commands.D3ViewCommands.D2ViewCommand.PerformClick();
+			Assert.True(form.RoiCommand.Enabled);
+			this.program.Commands.D2ViewCommands.D3ViewCommand.PerformClick();
+			Assert.False(form.RoiCommand.Enabled);
+
+			form.CancelCommand.PerformClick();
+			Assert.Empty(this.program.Messages);
+		}
+
+		[Fact]
+		public void SmoothingAndNoiseCutTakeASpikeDownOnOk()
+		{
+			this.program.Open("spike", 9, 5, (x, y) => x == 4 && y == 2 ? 5f : 1f);
+			int spike = this.Height(4, 2), ground = this.Height(0, 0);
+			this.Edit.SmoothingCommand.PerformClick();
+			Application.OpenForms.OfType<SmoothingForm>().Single().CommandSet.OKCommand.PerformClick();
+			int smoothed = this.Height(4, 2);
+			Assert.InRange(smoothed, ground + 1, spike - 1);
+			Assert.True(this.Height(3, 2) > ground);
+
+			// The upper plane halfway up cuts what is left of the spike.
+			this.Edit.NoiseCutCommand.PerformClick();
+			NoiseCutForm noiseCut = Application.OpenForms.OfType<NoiseCutForm>().Single();
+			noiseCut.CommandSet.UpperParamControl.ValueCommand.Value = (ground + smoothed) / 2;
+			noiseCut.CommandSet.OKCommand.PerformClick();
+			Assert.True(this.Height(4, 2) <= (ground + smoothed) / 2);
+			Assert.Empty(this.program.Messages);
+		}
+
+		[Fact]
+		public void HeightDistortionPreviewChangesTheHeightsAndCancelRestoresThem()
+		{
+			int[] before = Enumerable.Range(0, 16).Select(x => this.Height(x, 4)).ToArray();
+			this.Edit.HeightDistortionCorrectCommand.PerformClick();
+			var form = Application.OpenForms.OfType<HeightDistortionCorrectionForm>().Single();
+			// 1 µm sag 10 µm from the centre (the BIN heights are in mm).
+			form.CommandSet.Distance.ValueInputControl.Value = 10;
+			form.CommandSet.Aberration.ValueInputControl.Value = 0.001m;
+			form.CommandSet.PreviewCommand.PerformClick();
+			Assert.NotEqual(before, Enumerable.Range(0, 16).Select(x => this.Height(x, 4)).ToArray());
+
+			form.CommandSet.CancelCommand.PerformClick();
+			Assert.Equal(before, Enumerable.Range(0, 16).Select(x => this.Height(x, 4)).ToArray());
+			Assert.Empty(this.program.Messages);
+		}
+
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void XYOriginPickedOnOkMovesTheOrigin(bool ok)
+		{
+			Point before = this.document.XYCoordinate.OriginLocation;
+			EditProgram.WhenShown<XYOriginForm>(form =>
+			{
+				form.XCommand.Value = 3;
+				form.YCommand.Value = 2;
+				form.DialogResult = ok ? DialogResult.OK : DialogResult.Cancel;
+			});
+			this.Edit.XYOriginCommand.PerformClick();
+
+			Assert.Equal(ok ? new Point(3, 2) : before, this.document.XYCoordinate.OriginLocation);
+			Assert.Equal(ok, this.document.CheckEdited(new EditingTypeXYOrigiSetting()));
+		}
+
+		[Fact]
+		public void ZCorrectionScalesTheZCalibrationOnOk()
+		{
+			double slope = this.document.GCalibration.Slope;
+			EditProgram.WhenShown<ZCorrectionForm>(form =>
+			{
+				form.Coefficient = 1.02;
+				form.DialogResult = DialogResult.OK;
+			});
+			this.Edit.ZCorrectionCommand.PerformClick();
+
+			Assert.Equal(slope * 1.02, this.document.GCalibration.Slope, 9);
+			Assert.True(this.document.CheckEdited(new EditingTypeZCalibrationSetting()));
+		}
+
+		[Fact]
+		public void NumberSettingOkKeepsTheDecimalDigitsForTheDocuments()
+		{
+			EditProgram.WhenShown<NumberSettingForm>(form =>
+			{
+				form.DecimalDigitsCommand.Value = 4;
+				form.DialogResult = DialogResult.OK;
+			});
+			this.Edit.NumberSettingCommand.PerformClick();
+
+			Assert.Equal(4, this.document.Data.ApplicationData.DecimalDigits);
+			using (SettingsWrapper settings = M3DSettings.CreateNew())
+			{
+				settings.Reload();
+				Assert.Equal(4, settings.DecimalDigits);
+			}
+		}
+
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void CsvSavingAndTransferSettingsKeepTheDialogsValuesOnlyOnOk(bool ok)
+		{
+			DialogResult result = ok ? DialogResult.OK : DialogResult.Cancel;
+			bool shown = true;
+			EditProgram.WhenShown<CSVSavingSettingForm>(form =>
+			{
+				// The harness's settings save the results' CSV automatically.
+				shown &= form.AutoSave;
+				form.AutoSave = false;
+				form.DialogResult = result;
+			});
+			this.Edit.CSVSavingSettingCommand.PerformClick();
+			EditProgram.WhenShown<TransferApplicationSettingForm>(form =>
+			{
+				shown &= form.D2MeasurementApplicationPath == "";
+				form.D2MeasurementApplicationPath = "measure2d.exe";
+				form.DialogResult = result;
+			});
+			this.Edit.TransAppSettingCommand.PerformClick();
+
+			Assert.True(shown);
+			EditProgram.WhenShown<CSVSavingSettingForm>(form =>
+			{
+				shown = form.AutoSave;
+				form.DialogResult = DialogResult.Cancel;
+			});
+			this.Edit.CSVSavingSettingCommand.PerformClick();
+			Assert.Equal(!ok, shown);
+			using (SettingsWrapper settings = M3DSettings.CreateNew())
+			{
+				settings.Reload();
+				Assert.Equal(ok ? "measure2d.exe" : "", settings.D2MeasurementApplication);
+			}
+		}
+
+		[Fact]
+		public void CopyDocumentPutsTheWindowsImageOnTheClipboard()
+		{
+			Clipboard.Clear();
+			this.Edit.CopyDocumentCommand.PerformClick();
+			Assert.True(Clipboard.ContainsImage());
+		}
+	}
+}
