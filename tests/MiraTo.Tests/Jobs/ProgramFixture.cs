@@ -22,7 +22,6 @@ namespace MiraTo.Tests
 	/// </summary>
 	public sealed class ProgramFixture : IDisposable, IMessageBoxWrapper
 	{
-		private static bool scaled;
 		private static readonly Assembly Standard = Assembly.Load("MiraToM3DStandard");
 
 		public readonly string Folder = Path.Combine(Path.GetTempPath(), "job1-" + Guid.NewGuid().ToString("N"));
@@ -42,11 +41,10 @@ namespace MiraTo.Tests
 			Static("MiraTo.M3DStandard.M3DSettingsIni", "Initialize", new object[] { Path.Combine(Folder, "3DMeasurement.ini"), Path.Combine(Folder, "Setting.ini") });
 			MiraTo.M3DApp.M3DProperties.SettingsWrapperXml.Initialize(Path.Combine(Folder, "user.config"));
 			object args = Static("MiraTo.M3DStandard.CommandArgsFactory", "CreateCommandArgs", new object[] { new[] { "-WinROOF", "-Demo", "meas" } });
-			if (!scaled)
+			// The scale is set once per process.
+			if (!(bool)typeof(M3DApplicationScale).GetProperty("Initialized", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null))
 			{
-				// The scale is set once per process.
 				M3DApplicationScale.Initialize(Screen.PrimaryScreen, 1);
-				scaled = true;
 			}
 
 			object initializer = New("MiraTo.M3DStandard.M3DStandardInitializer");
