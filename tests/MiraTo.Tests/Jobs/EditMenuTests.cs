@@ -18,12 +18,12 @@ namespace MiraTo.Tests
 	/// </summary>
 	public sealed class EditMenuTests : System.IDisposable
 	{
-		private readonly EditProgram program;
+		private readonly ProgramFixture program;
 		private readonly D3MeasurementDocument document;
 
 		public EditMenuTests()
 		{
-			this.program = new EditProgram();
+			this.program = new ProgramFixture();
 			this.document = this.program.Open("slope", 16, 8, (x, y) => 0.5f * x);
 		}
 
@@ -65,7 +65,7 @@ namespace MiraTo.Tests
 		public void BaseHeightPickedOnOkBecomesTheZeroOfTheCalibration(bool ok)
 		{
 			double before = this.document.GCalibration.Intercept;
-			EditProgram.WhenShown<BaseHeightForm>(form =>
+			ProgramFixture.WhenShown<BaseHeightForm>(form =>
 			{
 				form.BaseHeightSpinCommand.Value = 30000;
 				form.DialogResult = ok ? DialogResult.OK : DialogResult.Cancel;
@@ -167,7 +167,7 @@ namespace MiraTo.Tests
 		public void XYOriginPickedOnOkMovesTheOrigin(bool ok)
 		{
 			Point before = this.document.XYCoordinate.OriginLocation;
-			EditProgram.WhenShown<XYOriginForm>(form =>
+			ProgramFixture.WhenShown<XYOriginForm>(form =>
 			{
 				form.XCommand.Value = 3;
 				form.YCommand.Value = 2;
@@ -183,7 +183,7 @@ namespace MiraTo.Tests
 		public void ZCorrectionScalesTheZCalibrationOnOk()
 		{
 			double slope = this.document.GCalibration.Slope;
-			EditProgram.WhenShown<ZCorrectionForm>(form =>
+			ProgramFixture.WhenShown<ZCorrectionForm>(form =>
 			{
 				form.Coefficient = 1.02;
 				form.DialogResult = DialogResult.OK;
@@ -197,7 +197,7 @@ namespace MiraTo.Tests
 		[Fact]
 		public void NumberSettingOkKeepsTheDecimalDigitsForTheDocuments()
 		{
-			EditProgram.WhenShown<NumberSettingForm>(form =>
+			ProgramFixture.WhenShown<NumberSettingForm>(form =>
 			{
 				form.DecimalDigitsCommand.Value = 4;
 				form.DialogResult = DialogResult.OK;
@@ -219,7 +219,7 @@ namespace MiraTo.Tests
 		{
 			DialogResult result = ok ? DialogResult.OK : DialogResult.Cancel;
 			bool shown = true;
-			EditProgram.WhenShown<CSVSavingSettingForm>(form =>
+			ProgramFixture.WhenShown<CSVSavingSettingForm>(form =>
 			{
 				// The harness's settings save the results' CSV automatically.
 				shown &= form.AutoSave;
@@ -227,7 +227,7 @@ namespace MiraTo.Tests
 				form.DialogResult = result;
 			});
 			this.Edit.CSVSavingSettingCommand.PerformClick();
-			EditProgram.WhenShown<TransferApplicationSettingForm>(form =>
+			ProgramFixture.WhenShown<TransferApplicationSettingForm>(form =>
 			{
 				shown &= form.D2MeasurementApplicationPath == "";
 				form.D2MeasurementApplicationPath = "measure2d.exe";
@@ -236,7 +236,7 @@ namespace MiraTo.Tests
 			this.Edit.TransAppSettingCommand.PerformClick();
 
 			Assert.True(shown);
-			EditProgram.WhenShown<CSVSavingSettingForm>(form =>
+			ProgramFixture.WhenShown<CSVSavingSettingForm>(form =>
 			{
 				shown = form.AutoSave;
 				form.DialogResult = DialogResult.Cancel;

@@ -24,13 +24,13 @@ namespace MiraTo.Tests
 	/// The Measure menu's jobs on the started program (demo start) with a 16 x 8 step:
 	/// 0 µm left of x = 8, 2 µm from there on.
 	/// </summary>
-	public sealed class MeasureMenuTests : IClassFixture<MeasureProgram>
+	public sealed class MeasureMenuTests : IClassFixture<ProgramFixture>
 	{
-		private MeasureProgram program;
+		private ProgramFixture program;
 		private D3MeasurementDocument document;
 
 		/// <summary>Each test opens its own document in the one started program.</summary>
-		public MeasureMenuTests(MeasureProgram program)
+		public MeasureMenuTests(ProgramFixture program)
 		{
 			this.program = program;
 			this.document = program.Open("step", 16, 8, (x, y) => x < 8 ? 0f : 2f);
@@ -184,7 +184,7 @@ namespace MiraTo.Tests
 		[Fact]
 		public void ResultListWritesItsNumberedRowsBesideTheData()
 		{
-			using (var output = new MeasureProgram(true))
+			using (var output = new ProgramFixture(true))
 			{
 				this.program = output;
 				this.document = output.Open("step", 16, 8, (x, y) => x < 8 ? 0f : 2f);

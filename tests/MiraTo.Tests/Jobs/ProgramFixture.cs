@@ -1,14 +1,19 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp;
 using MiraTo.M3DApp.Common;
 using MiraTo.M3DApp.Common.Forms;
+using MiraTo.M3DApp.M3DProperties;
+using MiraTo.M3DApp.Special;
 using MiraTo.M3DUI;
 
 namespace MiraTo.Tests
@@ -18,7 +23,8 @@ namespace MiraTo.Tests
 	/// "-WinROOF -Demo meas"), up to the message loop: the main controller's Run is the joins
 	/// (Setup, SpecialSetup) and then Application.Run, so the joins are run and the main window
 	/// shown without a loop. Message boxes go through the program's own seam
-	/// (M3DMessageBox.Initialize) and are recorded, answering with Answer.
+	/// (M3DMessageBox.Initialize) and are recorded, answering with Answer. Serves the File, Edit,
+	/// Measure and Profile job tests.
 	/// </summary>
 	public sealed class ProgramFixture : IDisposable, IMessageBoxWrapper
 	{
@@ -26,10 +32,17 @@ namespace MiraTo.Tests
 
 		public readonly string Folder = Path.Combine(Path.GetTempPath(), "job1-" + Guid.NewGuid().ToString("N"));
 		public readonly List<string> Messages = new List<string>();
-		public DialogResult Answer = DialogResult.No;
+		public DialogResult Answer = DialogResult.OK;
 		public readonly MainController Controller;
 
-		public ProgramFixture()
+		public ProgramFixture() : this(false)
+		{
+		}
+
+		/// <param name="outputData">
+		/// Data output (CSV) as a start that is not the demo gives it; the demo start gives none.
+		/// </param>
+		internal ProgramFixture(bool outputData)
 		{
 			Directory.CreateDirectory(Folder);
 			// Mono keeps the base settings store (user.config) under XDG_DATA_HOME; a fresh one gives
@@ -39,7 +52,21 @@ namespace MiraTo.Tests
 			// probe loads MiraTo.dll beside the runner, so it is left out).
 			Standard.GetType("MiraTo.M3DStandard.ProductInfo.ApplicationDataFolder", true).GetProperty("Path").SetValue(null, Folder);
 			Static("MiraTo.M3DStandard.M3DSettingsIni", "Initialize", new object[] { Path.Combine(Folder, "3DMeasurement.ini"), Path.Combine(Folder, "Setting.ini") });
-			MiraTo.M3DApp.M3DProperties.SettingsWrapperXml.Initialize(Path.Combine(Folder, "user.config"));
+			// A first start: the settings file holds the defaults the settings declare (not what
+			// other runs left in the runner's shared settings).
+			var defaults = new XElement("userSettings");
+			foreach (PropertyInfo property in typeof(MiraTo.M3DApp.Properties.Settings).GetProperties())
+			{
+				var value = (DefaultSettingValueAttribute)Attribute.GetCustomAttribute(property, typeof(DefaultSettingValueAttribute));
+				if (value != null && typeof(SettingsWrapperXml).GetProperty(property.Name) != null)
+				{
+					defaults.Add(new XElement(property.Name, value.Value));
+				}
+			}
+			// The result list writes its CSV beside the data file without asking.
+			defaults.Add(new XElement("MeasurementResultCsvAutoSave", true));
+			new XElement("configuration", defaults).Save(Path.Combine(Folder, "user.config"));
+			SettingsWrapperXml.Initialize(Path.Combine(Folder, "user.config"));
 			object args = Static("MiraTo.M3DStandard.CommandArgsFactory", "CreateCommandArgs", new object[] { new[] { "-WinROOF", "-Demo", "meas" } });
 			// The scale is set once per process.
 			if (!(bool)typeof(M3DApplicationScale).GetProperty("Initialized", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null))
@@ -52,7 +79,7 @@ namespace MiraTo.Tests
 			object factory = Call(initializer, "CreateM3DFactory");
 			object d3ViewConfig = Call(initializer, "CreateD3ViewConfig");
 			object profileConfig = Call(initializer, "CreateProfileConfig");
-			object m3dConfig = Call(initializer, "CreateM3DConfig", false, true, false, d3ViewConfig, profileConfig,
+			object m3dConfig = Call(initializer, "CreateM3DConfig", false, true, outputData, d3ViewConfig, profileConfig,
 				New("MiraTo.M3DStandard.M3DStandardFileLoadSetting"), "3D", false);
 			Call(initializer, "Initialize", m3dConfig, factory);
 
@@ -126,6 +153,55 @@ namespace MiraTo.Tests
 			return (bool)Call(Controller, "OpenDocument", fileName);
 		}
 
+		/// <summary>
+		/// Writes a BIN data set (1 µm per pixel, heights in µm, with its light data) and opens it as File/Open does.
+		/// </summary>
+		public D3MeasurementDocument Open(string name, int width, int height, Func<int, int, float> z)
+		{
+			string dir = Path.Combine(Folder, Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			// The light file beside it (the opto comb filters weigh by it): 50 everywhere.
+			foreach (string file in new[] { "_height.dat", "_light.dat" })
+			{
+				using (BinaryWriter writer = new BinaryWriter(File.Create(Path.Combine(dir, name + file))))
+				{
+					writer.Write(Encoding.ASCII.GetBytes("BIN001"));
+					writer.Write(width);
+					writer.Write(height);
+					for (int y = 0; y < height; y++)
+					{
+						for (int x = 0; x < width; x++)
+						{
+							writer.Write(file == "_light.dat" ? 50f : z(x, y));
+						}
+					}
+				}
+			}
+			File.WriteAllText(Path.Combine(dir, name + ".log"), "Origin=TopLeft\nXCalibration=1\nYCalibration=1\nXYUnit=um\nZUnit=um\n");
+			string bin = Path.Combine(dir, name + ".bin");
+			File.WriteAllBytes(bin, new byte[0]);
+			if (!Open(bin))
+			{
+				throw new InvalidOperationException("open " + bin);
+			}
+			Application.DoEvents();
+			Messages.Clear();
+			Answer = DialogResult.OK;
+			return Documents.CurrentDocument;
+		}
+
+		/// <summary>The pointer moves to the image pixel on the 2D view and clicks there.</summary>
+		public void ClickOn2D(int x, int y)
+		{
+			var viewer = Documents.CurrentForm.D2ViewerControl;
+			var operation = viewer.Operation;
+			Point screen = viewer.InnerControl.ModelToScreen(new Point(x, y));
+			operation.MouseMoveOnModel(this, new D2MouseEventArgs(new MouseEventArgs(MouseButtons.None, 0, screen.X, screen.Y, 0), x, y));
+			var e = new D2MouseEventArgs(new MouseEventArgs(MouseButtons.Left, 1, screen.X, screen.Y, 0), x, y);
+			operation.MouseDownOnModel(this, e);
+			operation.MouseUpOnModel(this, e);
+		}
+
 		public void CloseAll()
 		{
 			foreach (IDocumentForm form in Documents.DocumentForms)
@@ -153,10 +229,35 @@ namespace MiraTo.Tests
 			timer.Start();
 		}
 
+		/// <summary>
+		/// Runs the body on the modal dialog of type T once the message loop shows it.
+		/// </summary>
+		public static void WhenShown<T>(Action<T> body) where T : Form
+		{
+			EventHandler answer = null;
+			answer = (sender, e) =>
+			{
+				T form = Application.OpenForms.OfType<T>().FirstOrDefault();
+				if (form != null && form.Visible)
+				{
+					Application.Idle -= answer;
+					body(form);
+				}
+			};
+			Application.Idle += answer;
+		}
+
 		public void Dispose()
 		{
 			Answer = DialogResult.No;
+			// What each document window's FormClosed does (Mono raises none for these windows
+			// outside a message loop).
+			foreach (IDocumentForm form in Documents.DocumentForms)
+			{
+				Documents.Remove(form);
+			}
 			Controller.Dispose();
+			MainForm.Dispose();
 			try
 			{
 				Directory.Delete(Folder, true);

@@ -11,7 +11,7 @@ namespace MiraTo.Tests
 		[Fact]
 		public void OpenedFileGoesIntoTheProfileMode()
 		{
-			using (EditProgram program = new EditProgram())
+			using (ProgramFixture program = new ProgramFixture())
 			{
 				program.Open("slope", 16, 8, (x, y) => 0.5f * x);
 				program.Commands.MeasureCommands.ProfileCommand.PerformClick();
