@@ -10,7 +10,6 @@ namespace MiraTo.Tests
 		// Each height file the viewer reads opens as a document window (as the open command does
 		// for every chosen file), lands in the recent files, enables the File menu's document
 		// commands, and its first 3D view takes the configured angles and zoom (ShowInit).
-		// (One started program per process for now: a second start in the same process hangs.)
 		[Theory]
 		[InlineData("ramp.tdv")]
 		public void OpenShowsTheFileInItsFirstView(string name)
