@@ -676,6 +676,17 @@ namespace MiraTo.M3DApp
 		{
 			IDocumentForm docForm = this.factory.CreateDocumentForm();
 			Form form = docForm.AsForm;
+			// Closed, hooked before the window becomes an MDI child: Mono disposes a closed MDI child in its own
+			// Closed handler (added with MdiParent), before FormClosed runs.
+			form.Closed += (sender, e) =>
+			{
+				if (!this.disposed)
+				{
+					this.documentMenuTable.Remove(docForm);
+					this.documentManager.Remove(docForm);
+					this.UpdateCommands();
+				}
+			};
 			form.MdiParent = this.MainForm;
 			form.Text = _document.DisplayName;
 			if (this.initDocViewCondition != null)
@@ -714,15 +725,6 @@ namespace MiraTo.M3DApp
 				if (!this.disposed && e.CloseReason == CloseReason.UserClosing && !this.ConfirmSave(docForm))
 				{
 					e.Cancel = true;
-				}
-			};
-			form.FormClosed += (sender, e) =>
-			{
-				if (!this.disposed)
-				{
-					this.documentMenuTable.Remove(docForm);
-					this.documentManager.Remove(docForm);
-					this.UpdateCommands();
 				}
 			};
 

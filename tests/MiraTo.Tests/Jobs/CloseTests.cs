@@ -1,0 +1,28 @@
+using System.Windows.Forms;
+using Xunit;
+
+namespace MiraTo.Tests
+{
+	public class CloseTests
+	{
+		// File > Close removes the document (its controllers are uninitialized while the window's
+		// viewers still live), disables the document commands, and a second file opens after it.
+		[Fact]
+		public void CloseRemovesTheDocumentAndAnotherOpens()
+		{
+			using (ProgramFixture program = new ProgramFixture())
+			{
+				Assert.True(program.Open(program.WriteHeightFile("first.tdv")), string.Join("\n", program.Messages));
+
+				program.Commands.FileCommands.CloseCommand.PerformClick();
+				Application.DoEvents();
+
+				Assert.Empty(program.Messages);
+				Assert.Equal(0, program.Documents.DocumentCount);
+				Assert.False(program.Commands.FileCommands.CloseCommand.Enabled);
+				Assert.True(program.Open(program.WriteHeightFile("second.tdv")), string.Join("\n", program.Messages));
+				Assert.Equal(1, program.Documents.DocumentCount);
+			}
+		}
+	}
+}
