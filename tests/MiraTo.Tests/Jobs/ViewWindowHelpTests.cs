@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using MiraTo.M3DUI;
 using MiraTo.M3DUI.CommandComponents;
+using MiraTo.M3DUI.D3View;
 using Xunit;
 
 namespace MiraTo.Tests
@@ -43,6 +44,30 @@ namespace MiraTo.Tests
 			Application.DoEvents();
 
 			Assert.Equal(-Math.PI / 4, program.Documents.CurrentForm.D3ViewerControl.ModelView.AngleX, 6);
+		}
+
+		// An angle and zoom registered under a name (3D view > Register; the first slot holds a
+		// preset, so the overwrite is confirmed) and chosen again later turns the 3D view back to it.
+		[Fact]
+		public void AngleZoomPresetReachesThe3DView()
+		{
+			var angles = program.Commands.D3ViewCommands.AngleCommands;
+			angles.AngleXCommand.Value = -30;
+			ProgramFixture.WhenShown<AngleRegistrationForm>(form =>
+			{
+				((TextBox)ProgramFixture.Get(form, "txtNewName")).Text = "Preset";
+				form.RegisterCommand.PerformClick();
+				form.DialogResult = DialogResult.OK;
+			});
+			angles.RegistrationCommand.PerformClick();
+			angles.AngleXCommand.Value = -60;
+
+			var presets = angles.AngleZoomSelectCommand;
+			presets.PerformChangeIndex(Enumerable.Range(0, presets.ItemCount).Single(i => presets.GetItem(i).ToString() == "Preset"));
+			Application.DoEvents();
+
+			Assert.Equal(-Math.PI / 6, program.Documents.CurrentForm.D3ViewerControl.ModelView.AngleX, 6);
+			Assert.Single(program.Messages);
 		}
 
 		// A new Z ratio reaches the document shown in the 3D view.
