@@ -1,0 +1,65 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using MiraTo.D3Viewer.Core;
+using MiraTo.M3DApp;
+using Xunit;
+
+namespace MiraTo.Tests
+{
+	public class FileJobTests
+	{
+		// HRX, CSV and BIN height files each open through the program's open path as one
+		// document of the written size.
+		[Theory]
+		[InlineData("ramp.hrx", 16, 12)]
+		[InlineData("ramp.csv", 16, 12)]
+		[InlineData("ramp.bin", 9, 7)]
+		public void OpenGivesOneDocumentOfTheFileSize(string name, int width, int height)
+		{
+			using (ProgramFixture program = new ProgramFixture())
+			{
+				D3MeasurementDocument document;
+				if (name.EndsWith(".bin"))
+				{
+					document = program.Open("ramp", width, height, (x, y) => x + 2 * y);
+				}
+				else
+				{
+					// The CSV open asks its conditions first: they are taken as offered.
+					ProgramFixture.WhenShown<MiraTo.M3DUI.FileIO.CsvFileConditionSettingsForm>(dialog => ((Button)dialog.Controls.Find("btnOK", true)[0]).PerformClick());
+					Assert.True(program.Open(program.WriteHeightFile(name)), string.Join("\n", program.Messages));
+					document = program.Documents.CurrentDocument;
+				}
+
+				Assert.Equal(1, program.Documents.DocumentCount);
+				Assert.Equal(width, document.Data.ModelData.ImageWidth);
+				Assert.Equal(height, document.Data.ModelData.ImageHeight);
+				Assert.Empty(program.Messages);
+			}
+		}
+
+		// Save As writes the document as TDV (the program's own format), and the file reopens as a
+		// document of the same size and heights.
+		[Fact]
+		public void SaveAsWritesATdvThatReopens()
+		{
+			using (ProgramFixture program = new ProgramFixture())
+			{
+				D3MeasurementDocument document = program.Open("ramp", 9, 7, (x, y) => x + 2 * y);
+				string saved = Path.Combine(program.Folder, "saved.tdv");
+				// Mono's save dialog takes no file name from a test: what SaveDocument does after it.
+				FilePersisterFactory.GetInstance(saved).Save(saved, document.Data);
+
+				int corner = document.Data.ModelData.HeightData.GetHeight(8, 6);
+				Assert.True(File.Exists(saved));
+				program.CloseAll();
+				Assert.True(program.Open(saved), string.Join("\n", program.Messages));
+				D3ViewerModelData reopened = program.Documents.CurrentDocument.Data.ModelData;
+				Assert.Equal(9, reopened.ImageWidth);
+				Assert.Equal(7, reopened.ImageHeight);
+				Assert.Equal(corner, reopened.HeightData.GetHeight(8, 6));
+			}
+		}
+	}
+}
