@@ -69,7 +69,11 @@ namespace MiraTo.M3DApp
 			{
 				M3DLogInitializer.InitializeFile(Path.Combine(Application.LocalUserAppDataPath, "M3D.log"));
 			}
-			Application.ThreadException += (sender, e) => TraceLog.WriteExceptionInfo(e.Exception);
+			Application.ThreadException += (sender, e) =>
+			{
+				TraceLog.WriteExceptionInfo(e.Exception);
+				M3DMessageBox.Show(e.Exception.Message, MessageResource.Error);
+			};
 		}
 
 		#endregion
@@ -653,16 +657,26 @@ namespace MiraTo.M3DApp
 		/// </summary>
 		protected bool OpenDocument(string _fileName)
 		{
-			D3MeasurementDocument document;
-			using (new WaitCursor())
+			D3MeasurementDocument document = null;
+			try
 			{
-				document = D3MeasurementDocument.Load(_fileName, this.appSetting,
-					AppProperties.M3DConfig.D2ImageSize, AppProperties.M3DConfig.D3TextureImageSize, this.initD3ViewCondition);
+				using (new WaitCursor())
+				{
+					document = D3MeasurementDocument.Load(_fileName, this.appSetting,
+						AppProperties.M3DConfig.D2ImageSize, AppProperties.M3DConfig.D3TextureImageSize, this.initD3ViewCondition);
+				}
+			}
+			finally
+			{
+				// A file that did not open (or threw) leaves the recent files.
+				if (document == null)
+				{
+					this.appSetting.RecentFiles.Remove(_fileName);
+					this.UpdateRecentFileMenu();
+				}
 			}
 			if (document == null)
 			{
-				this.appSetting.RecentFiles.Remove(_fileName);
-				this.UpdateRecentFileMenu();
 				return false;
 			}
 			this.appSetting.RecentFiles.Add(_fileName);

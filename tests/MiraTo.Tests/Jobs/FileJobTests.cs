@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -36,6 +37,27 @@ namespace MiraTo.Tests
 				Assert.Equal(width, document.Data.ModelData.ImageWidth);
 				Assert.Equal(height, document.Data.ModelData.ImageHeight);
 				Assert.Empty(program.Messages);
+			}
+		}
+
+		// A BIN set opened before whose height file has since been cut short fails to open: the
+		// message loop's handler shows the exception's message, and the file leaves the recent files.
+		[Fact]
+		public void FailedOpenIsShownAndLeavesTheRecentFiles()
+		{
+			using (ProgramFixture program = new ProgramFixture())
+			{
+				string bin = program.Open("ramp", 9, 7, (x, y) => x).Data.FileName;
+				program.CloseAll();
+				string height = Path.Combine(Path.GetDirectoryName(bin), "ramp_height.dat");
+				File.WriteAllBytes(height, File.ReadAllBytes(height).Take(20).ToArray());
+
+				Exception error = Record.Exception(() => program.Open(bin));
+				Application.OnThreadException(error);
+
+				Assert.Equal(0, program.Documents.DocumentCount);
+				Assert.DoesNotContain(bin, program.AppSetting.RecentFiles.Files);
+				Assert.Contains(error.Message, program.Messages);
 			}
 		}
 
