@@ -698,6 +698,13 @@ namespace MiraTo.M3DApp
 				{
 					this.documentMenuTable.Remove(docForm);
 					this.documentManager.Remove(docForm);
+					// The document window left last becomes the active one (Mono's own activation after a close
+					// raises no MdiChildActivate), so it is current and the commands follow it.
+					IDocumentForm[] rest = this.documentManager.DocumentForms;
+					if (rest.Length > 0)
+					{
+						rest[rest.Length - 1].AsForm.Activate();
+					}
 					this.UpdateCommands();
 				}
 			};
