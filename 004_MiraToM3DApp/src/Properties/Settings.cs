@@ -267,7 +267,7 @@ namespace MiraTo.M3DApp.Properties
 		[UserScopedSetting] public int DecimalDigits { get { return (int)this["DecimalDigits"]; } set { this["DecimalDigits"] = value; } }
 		[UserScopedSetting, DefaultSettingValue("")] public string XYUnit { get { return (string)this["XYUnit"]; } set { this["XYUnit"] = value; } }
 		[UserScopedSetting, DefaultSettingValue("")] public string ZUnit { get { return (string)this["ZUnit"]; } set { this["ZUnit"] = value; } }
-		[UserScopedSetting] public double ZCorrectionCoefficient { get { return (double)this["ZCorrectionCoefficient"]; } set { this["ZCorrectionCoefficient"] = value; } }
+		[UserScopedSetting, DefaultSettingValue("1")] public double ZCorrectionCoefficient { get { return (double)this["ZCorrectionCoefficient"]; } set { this["ZCorrectionCoefficient"] = value; } }
 		[UserScopedSetting, DefaultSettingValue("")] public string D2MeasurementApplicationPath { get { return (string)this["D2MeasurementApplicationPath"]; } set { this["D2MeasurementApplicationPath"] = value; } }
 		[UserScopedSetting, DefaultSettingValue("")] public string LoadCsvFilePicth { get { return (string)this["LoadCsvFilePicth"]; } set { this["LoadCsvFilePicth"] = value; } }
 		[UserScopedSetting, DefaultSettingValue("")] public string LoadCsvFileEmptyValue { get { return (string)this["LoadCsvFileEmptyValue"]; } set { this["LoadCsvFileEmptyValue"] = value; } }

@@ -180,16 +180,19 @@ namespace MiraTo.Tests
 		}
 
 		[Fact]
-		public void ZCorrectionScalesTheZCalibrationOnOk()
+		public void ZCorrectionOpensAtOneAndScalesTheZCalibrationOnOk()
 		{
 			double slope = this.document.GCalibration.Slope;
+			double opened = 0;
 			ProgramFixture.WhenShown<ZCorrectionForm>(form =>
 			{
+				opened = form.Coefficient;
 				form.Coefficient = 1.02;
 				form.DialogResult = DialogResult.OK;
 			});
 			this.Edit.ZCorrectionCommand.PerformClick();
 
+			Assert.Equal(1, opened);
 			Assert.Equal(slope * 1.02, this.document.GCalibration.Slope, 9);
 			Assert.True(this.document.CheckEdited(new EditingTypeZCalibrationSetting()));
 		}
