@@ -203,6 +203,9 @@ namespace MiraTo.Tests
 			Assert.True(File.Exists(csv), string.Join("|", this.program.Messages));
 			string[] lines = File.ReadAllLines(csv, new CsvHelper().GetEncoding());
 			Assert.Equal("3D Measuring Data,step.bin", lines[0]);
+			// The header's column names keep their units' characters.
+			Assert.Contains(" [μm²],", lines[1]);
+			Assert.Contains(" [°],", lines[1]);
 			// Number, kind, ..., height, X, Y (the pixels clicked).
 			Assert.StartsWith("1,", lines[2]);
 			Assert.Contains(",0,3,4,", lines[2]);
