@@ -1,7 +1,8 @@
 /*
  * Stand-in for VSFocus.dll, the focus-composition unit of 012 (VsFocusAPIDLL.cs, VSFocusWrapDLL.cs).
  * No focus unit is here: every call does nothing and reports failure (VsfResult.FailAlloc = -2,
- * FALSE, NULL, 0 %); void calls leave their outputs as the caller set them.
+ * FALSE, NULL, 0 %); void calls leave their outputs as the caller set them. VsfAllocFocusComposition
+ * gives its failure cause CauseHasp (1, VsfErrorCauses' only cause of failure).
  */
 #include <stdint.h>
 typedef int32_t BOOL;
@@ -11,7 +12,8 @@ typedef int32_t BOOL;
 #define PLAIN_RESULT(n) int32_t n() { return -2; }
 
 /* VsFocusAPIDLL.cs */
-PLAIN_NULL(VsfAllocFocusComposition) PLAIN_VOID(VsfFreeFocusComposition) PLAIN_NULL(VsfAllocHalationRemoval) PLAIN_VOID(VsfFreeHalationRemoval)
+void *VsfAllocFocusComposition(int32_t *pError) { *pError = 1; return (void *)0; }
+PLAIN_VOID(VsfFreeFocusComposition) PLAIN_NULL(VsfAllocHalationRemoval) PLAIN_VOID(VsfFreeHalationRemoval)
 PLAIN_NULL(VsfAllocProgress) PLAIN_VOID(VsfFreeProgress) PLAIN_VOID(VsfAppendProgress) PLAIN_VOID(VsfProgressCompleteProc)
 PLAIN_NULL(VsfProgressCreateSubList) PLAIN_NULL(VsfProgressGetArgs) PLAIN_NULL(VsfProgressGetParent) PLAIN_VOID(VsfProgressSetPersent)
 int32_t VsfProgressGetPersent() { return 0; }
