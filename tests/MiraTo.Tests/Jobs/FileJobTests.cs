@@ -53,6 +53,7 @@ namespace MiraTo.Tests
 				File.WriteAllBytes(height, File.ReadAllBytes(height).Take(20).ToArray());
 
 				Exception error = Record.Exception(() => program.Open(bin));
+				// What the message loop does with an exception of a menu click.
 				Application.OnThreadException(error);
 
 				Assert.Equal(0, program.Documents.DocumentCount);
