@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -94,6 +94,7 @@ namespace MiraTo.M3DApp
 		private readonly ApplicationSetting appSetting;
 		private readonly ApplicationState appState;
 		private readonly DocumentMenuTable documentMenuTable = new DocumentMenuTable();
+		// The height distortion correction's setting holds no dialog setting of its own: its place is kept here.
 		private readonly DataEditDialogSettings dataEditDialogSettings = new DataEditDialogSettings();
 
 		private ProfileMeasurementConditionController profileMeasurementConditionController;
@@ -444,17 +445,17 @@ namespace MiraTo.M3DApp
 			{
 				var controller = this.factory.CreateLevelCorrectionController();
 				controller.SetSetting(this.appSetting.LevelCorrection, this.appSetting.MeasurementResultLabel);
-				this.ShowEditForm((Form)this.factory.CreateLevelCorrectionForm(), controller);
+				this.ShowEditForm((Form)this.factory.CreateLevelCorrectionForm(), controller, this.appSetting.LevelCorrection.DialogSetting);
 			};
 			edit.SmoothingCommand.Execute += (sender, e) => this.ShowEditForm(
-				(Form)this.factory.CreateSmoothingForm(), this.factory.CreateSmoothingController());
+				(Form)this.factory.CreateSmoothingForm(), this.factory.CreateSmoothingController(), this.appSetting.Smoothing.DialogSetting);
 			edit.NoiseCutCommand.Execute += (sender, e) => this.ShowEditForm(
-				(Form)this.factory.CreateNoiseCutForm(), this.factory.CreateNoiseCutController());
+				(Form)this.factory.CreateNoiseCutForm(), this.factory.CreateNoiseCutController(), this.appSetting.NoiseCut.DialogSetting);
 			edit.HeightDistortionCorrectCommand.Execute += (sender, e) =>
 			{
 				var controller = this.factory.CreateHeightDistortionCorrectionController();
 				controller.SetSetting(this.appSetting.HeightDistortionCorrection);
-				this.ShowEditForm((Form)this.factory.CreateHeightDistortionCorrectionForm(), controller);
+				this.ShowEditForm((Form)this.factory.CreateHeightDistortionCorrectionForm(), controller, this.dataEditDialogSettings);
 			};
 			edit.InvertHeightCommand.Execute += this.InvertHeightCommand_Execute;
 			edit.UndoCommand.Execute += (sender, e) => this.CurrentDataEditController.UndoEdit(true, true);
@@ -494,13 +495,13 @@ namespace MiraTo.M3DApp
 			{
 				OptoCombFilterController controller = new OptoCombFilterController();
 				controller.SetSetting(this.appSetting.OptoCombFilterSettings);
-				this.ShowEditForm(new OptoCombFilterForm(), controller);
+				this.ShowEditForm(new OptoCombFilterForm(), controller, this.appSetting.OptoCombFilterSettings.DialogSetting);
 			};
 			edit.OptoCombCurvedSurfaceCorrectionCommand.Execute += (sender, e) =>
 			{
 				OptoCombCurvedSurfaceCorrectionController controller = new OptoCombCurvedSurfaceCorrectionController();
 				controller.SetSetting(this.appSetting.OptoCombCurvedSurfaceCorrSettings);
-				this.ShowEditForm(new OptoCombCurvedSurfaceCorrectionForm(), controller);
+				this.ShowEditForm(new OptoCombCurvedSurfaceCorrectionForm(), controller, this.appSetting.OptoCombCurvedSurfaceCorrSettings.DialogSetting);
 			};
 		}
 
@@ -875,7 +876,7 @@ namespace MiraTo.M3DApp
 		/// <summary>
 		/// データ処理のフォームをコントローラーと結び付けて表示します。
 		/// </summary>
-		private void ShowEditForm(Form _form, IEditController _controller)
+		private void ShowEditForm(Form _form, IEditController _controller, DataEditDialogSettings _dialogSetting)
 		{
 			DataEditController dataEditController = this.CurrentDataEditController;
 			// A controller that follows the document's view mode starts in its own mode.
@@ -902,7 +903,7 @@ namespace MiraTo.M3DApp
 				_controller.Uninitialize();
 				this.UpdateCommands();
 			};
-			DataEditFormController formController = this.factory.CreateDataEditFormController(_form, this.MainForm, this.dataEditDialogSettings);
+			DataEditFormController formController = this.factory.CreateDataEditFormController(_form, this.MainForm, _dialogSetting);
 			if (_controller.ModelessDialog)
 			{
 				formController.ShowFrom();

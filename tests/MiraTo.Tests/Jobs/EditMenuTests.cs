@@ -125,12 +125,14 @@ namespace MiraTo.Tests
 		}
 
 		[Fact]
-		public void SmoothingAndNoiseCutTakeASpikeDownOnOk()
+		public void SmoothingAndNoiseCutTakeASpikeDownOnOkEachInItsOwnDialogSize()
 		{
 			this.program.Open("spike", 9, 5, (x, y) => x == 4 && y == 2 ? 5f : 1f);
 			int spike = this.Height(4, 2), ground = this.Height(0, 0);
 			this.Edit.SmoothingCommand.PerformClick();
-			Application.OpenForms.OfType<SmoothingForm>().Single().CommandSet.OKCommand.PerformClick();
+			SmoothingForm smoothing = Application.OpenForms.OfType<SmoothingForm>().Single();
+			Size smoothingSize = smoothing.Size;
+			smoothing.CommandSet.OKCommand.PerformClick();
 			int smoothed = this.Height(4, 2);
 			Assert.InRange(smoothed, ground + 1, spike - 1);
 			Assert.True(this.Height(3, 2) > ground);
@@ -138,6 +140,8 @@ namespace MiraTo.Tests
 			// The upper plane halfway up cuts what is left of the spike.
 			this.Edit.NoiseCutCommand.PerformClick();
 			NoiseCutForm noiseCut = Application.OpenForms.OfType<NoiseCutForm>().Single();
+			// Each dialog keeps its own place and size: the noise cut does not open at the smoothing's size.
+			Assert.NotEqual(smoothingSize, noiseCut.Size);
 			noiseCut.CommandSet.UpperParamControl.ValueCommand.Value = (ground + smoothed) / 2;
 			noiseCut.CommandSet.OKCommand.PerformClick();
 			Assert.True(this.Height(4, 2) <= (ground + smoothed) / 2);
