@@ -12,6 +12,12 @@ namespace MiraTo.D3Viewer.Core
   /// </summary>
   public partial class BinFileData
   {
+    /// <summary>
+    /// The file's heights and the document's Z (ZUnit) are millimetres; the height data holds
+    /// micrometres, as the data-process filters read it.
+    /// </summary>
+    private const double MicrometresPerMillimetre = 1000;
+
     public virtual D3ViewerData CreateD3ViewerData(ID3ViewerDataCreateParameter dataCreateParam)
     {
       D3ViewerDataCreateParameter param = (D3ViewerDataCreateParameter)dataCreateParam;
@@ -43,10 +49,10 @@ namespace MiraTo.D3Viewer.Core
       D3ViewerData data = null;
       try
       {
-        heightData = new BinFormatHeightData(CopyToTopLeft(m_rawHeightData, origin), m_dataSize, imageSize);
+        heightData = new BinFormatHeightData(CopyToTopLeft(m_rawHeightData, origin, MicrometresPerMillimetre), m_dataSize, imageSize);
         if (m_lightData != null)
         {
-          lightData = new BinFormatBrightnessData(CopyToTopLeft(m_lightData, origin), m_dataSize, imageSize);
+          lightData = new BinFormatBrightnessData(CopyToTopLeft(m_lightData, origin, 1), m_dataSize, imageSize);
         }
 
         data = new D3ViewerData(imageSize, null, lightData, param.D2ImageCreateParam.MaxImageSize, param.D3TextureImageCreateParam.MaxImageSize, true);
@@ -61,9 +67,9 @@ namespace MiraTo.D3Viewer.Core
         BinFormatHeightData height = (BinFormatHeightData)data.ModelData.HeightData;
         data.ModelData.Calibration = xyCalib;
         data.ModelData.CalibrationUnitString = XYUnit;
-        data.ModelData.GCalibration = height.DataCalibration;
+        data.ModelData.GCalibration = height.DataCalibration / MicrometresPerMillimetre;
         data.ModelData.GCalibrationUnitString = ZUnit;
-        data.ModelData.Offset = height.DataMinValue;
+        data.ModelData.Offset = height.DataMinValue / MicrometresPerMillimetre;
         data.ModelData.ExistMax = HeightData.MaxValue;
 
         BinFormatDependentData fdd = new BinFormatDependentData();
@@ -97,10 +103,10 @@ namespace MiraTo.D3Viewer.Core
     }
 
     /// <summary>
-    /// A copy of the float data whose first row is the top and first column the left: data whose
-    /// first point lies at the bottom or the right is turned over.
+    /// A copy of the float data times scale whose first row is the top and first column the left:
+    /// data whose first point lies at the bottom or the right is turned over.
     /// </summary>
-    private unsafe MemoryBlock CopyToTopLeft(MemoryBlock src, ImageDataOrigin origin)
+    private unsafe MemoryBlock CopyToTopLeft(MemoryBlock src, ImageDataOrigin origin, double scale)
     {
       int width = m_dataSize.Width;
       int height = m_dataSize.Height;
@@ -115,7 +121,7 @@ namespace MiraTo.D3Viewer.Core
         float* destLine = d + (long)y * width;
         for (int x = 0; x < width; x++)
         {
-          destLine[x] = srcLine[right ? width - 1 - x : x];
+          destLine[x] = (float)(srcLine[right ? width - 1 - x : x] * scale);
         }
       }
       return dest;
