@@ -301,8 +301,9 @@ namespace MiraTo.M3DApp.Edit.OptoCombCurvedSurfaceCorrection
 				BinFormatHeightData height = doc.Data.ModelData.HeightData as BinFormatHeightData;
 
 				// The calibration is built from the height data after the fit, because removing
-				// the surface changes its minimum value.
-				calibration = new Calibration(height.DataCalibration, height.DataMinValue, CalibrationUnit.Nanometer);
+				// the surface changes its minimum value; its heights are micrometres, as for the
+				// opto comb filters, since a second run fits the heights of the first.
+				calibration = new Calibration(height.DataCalibration, height.DataMinValue, CalibrationUnit.Micrometer);
 
 				this.dataEditController.EndFilter(editingType, calibration, true);
 
