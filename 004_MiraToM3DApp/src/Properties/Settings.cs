@@ -247,7 +247,7 @@ namespace MiraTo.M3DApp.Properties
 		[UserScopedSetting] public int OptoCombInvalidValueRemovalFilterType { get { return (int)this["OptoCombInvalidValueRemovalFilterType"]; } set { this["OptoCombInvalidValueRemovalFilterType"] = value; } }
 		[UserScopedSetting] public float OptoCombGaussianSigmaX { get { return (float)this["OptoCombGaussianSigmaX"]; } set { this["OptoCombGaussianSigmaX"] = value; } }
 		[UserScopedSetting, DefaultSettingValue("")] public string OptoCombFilterFormLocation { get { return (string)this["OptoCombFilterFormLocation"]; } set { this["OptoCombFilterFormLocation"] = value; } }
-		[UserScopedSetting] public int OptoCombCurvedSurfaceCorrOrder { get { return (int)this["OptoCombCurvedSurfaceCorrOrder"]; } set { this["OptoCombCurvedSurfaceCorrOrder"] = value; } }
+		[UserScopedSetting, DefaultSettingValue("1")] public int OptoCombCurvedSurfaceCorrOrder { get { return (int)this["OptoCombCurvedSurfaceCorrOrder"]; } set { this["OptoCombCurvedSurfaceCorrOrder"] = value; } }
 		[UserScopedSetting, DefaultSettingValue("")] public string OptoCombCurvedSurfaceCorrFormLocation { get { return (string)this["OptoCombCurvedSurfaceCorrFormLocation"]; } set { this["OptoCombCurvedSurfaceCorrFormLocation"] = value; } }
 		[UserScopedSetting] public Point MainFormLocation { get { return (Point)this["MainFormLocation"]; } set { this["MainFormLocation"] = value; } }
 		[UserScopedSetting] public Size MainFormSize { get { return (Size)this["MainFormSize"]; } set { this["MainFormSize"] = value; } }
