@@ -43,6 +43,12 @@ namespace MiraTo.Tests
 			return this.program.Documents.CurrentDocument.Data.ModelData.HeightData.GetHeight(x, y);
 		}
 
+		/// <summary>The height of the current document as shown, in its Z unit.</summary>
+		private double Z(int x, int y)
+		{
+			return this.program.Documents.CurrentDocument.GCalibration.GetCalibValue(this.Height(x, y));
+		}
+
 		[Fact]
 		public void InvertHeightFoldsTheHeightsAndUndoBringsThemBack()
 		{
@@ -92,15 +98,21 @@ namespace MiraTo.Tests
 		}
 
 		[Fact]
-		public void OptoCombFilterDialogFiltersAndItsUndoRestores()
+		public void OptoCombGaussianLeavesASpikeItsShareInTheSameUnitAndUndoRestores()
 		{
-			int before = this.Height(8, 3);
+			this.program.Open("spike", 16, 16, (x, y) => x == 8 && y == 8 ? 1f : 0f);
+			double before = this.Z(8, 8);
+			var unit = this.program.Documents.CurrentDocument.GCalibration.Unit;
 			this.Edit.OptoCombFilterCommand.PerformClick();
 			OptoCombFilterForm form = Application.OpenForms.OfType<OptoCombFilterForm>().Single();
+			form.Commands.GausianCommand.FilterSizeXValueCommand.Value = 1;
 			form.Commands.GausianCommand.ExecuteCommand.PerformClick();
+			// Sigma 1 keeps 1 / 2.50596^2 of a lone spike.
+			Assert.Equal(0.159, this.Z(8, 8) / before, 3);
+			Assert.Equal(unit, this.program.Documents.CurrentDocument.GCalibration.Unit);
 			Assert.True(form.Commands.UndoCommand.Enabled);
 			form.Commands.UndoCommand.PerformClick();
-			Assert.Equal(before, this.Height(8, 3));
+			Assert.Equal(before, this.Z(8, 8), 6);
 			form.Commands.CancelCommand.PerformClick();
 			Assert.Empty(this.program.Messages);
 		}
@@ -121,6 +133,25 @@ namespace MiraTo.Tests
 			Assert.False(form.RoiCommand.Enabled);
 
 			form.CancelCommand.PerformClick();
+			Assert.Empty(this.program.Messages);
+		}
+
+		[Fact]
+		public void CurvedSurfaceOfOrderOneOnOkLeavesATiltFlatButForItsSpike()
+		{
+			this.program.Open("tilt", 16, 16, (x, y) => 0.01f * x + 0.02f * y + 0.5f + (x == 8 && y == 8 ? 1f : 0f));
+			double spike = this.Z(8, 8) - (this.Z(7, 8) + this.Z(9, 8)) / 2;
+			this.Edit.OptoCombCurvedSurfaceCorrectionCommand.PerformClick();
+			OptoCombCurvedSurfaceCorrectionForm form = Application.OpenForms.OfType<OptoCombCurvedSurfaceCorrectionForm>().Single();
+			// No region drawn: the dialog's order (1) over the whole image; a second run finds no
+			// more surface.
+			form.ExecuteCommand.PerformClick();
+			form.ExecuteCommand.PerformClick();
+			form.OKCommand.PerformClick();
+
+			double[] ground = Enumerable.Range(0, 256).Where(i => i != 8 * 16 + 8).Select(i => this.Z(i % 16, i / 16)).ToArray();
+			Assert.InRange(ground.Max() - ground.Min(), 0, spike / 100);
+			Assert.InRange(this.Z(8, 8) - ground.Average(), spike * 0.99, spike * 1.01);
 			Assert.Empty(this.program.Messages);
 		}
 

@@ -154,7 +154,7 @@ namespace MiraTo.Tests
 		}
 
 		/// <summary>
-		/// Writes a BIN data set (1 µm per pixel, heights in µm, with its light data) and opens it as File/Open does.
+		/// Writes a BIN data set (1 µm per pixel, heights in mm, with its light data) and opens it as File/Open does.
 		/// </summary>
 		public D3MeasurementDocument Open(string name, int width, int height, Func<int, int, float> z)
 		{
