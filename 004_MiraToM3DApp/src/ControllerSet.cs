@@ -44,6 +44,8 @@ namespace MiraTo.M3DApp
 
 		private IController currentController;
 		private bool initialized;
+		private D3MeasurementMode mode;
+		private D3DocumentFormMode documentMode;
 
 		/// <summary>
 		/// コンストラクタ
@@ -54,6 +56,14 @@ namespace MiraTo.M3DApp
 		{
 			this.documentForm = _documentForm;
 			this.palettes = _windowController.Palettes;
+			// Clicking the other view of a 3D+2D window brings up that view's palette.
+			_documentForm.SelectedViewerChanged += (sender, e) =>
+			{
+				if (this.initialized)
+				{
+					this.ShowPalettes(this.mode, this.documentMode);
+				}
+			};
 			ResultCountManager resultCountManager = _documentManager.ResultCountManager;
 
 			// The labels of every mode's results are drawn by one collection per view, so results
@@ -143,6 +153,8 @@ namespace MiraTo.M3DApp
 			this.d3ViewController.InitializeCommands();
 			this.d2ViewController.InitializeCommands();
 
+			this.mode = _mode;
+			this.documentMode = _documentMode;
 			this.ShowPalettes(_mode, _documentMode);
 
 			this.currentController = this.modeControllers[_mode];
@@ -194,23 +206,41 @@ namespace MiraTo.M3DApp
 		#endregion
 
 		/// <summary>
-		/// The view palettes follow the views the document window shows; of the measurement
-		/// palettes only the current mode's stay visible.
+		/// The palettes share the top of the main window's measurement panel (AutoScrollPanel), so
+		/// one shows at a time: the view palette in the browse mode, else the current mode's; of a
+		/// 3D and a 2D palette, the one of the view shown, or selected when the window shows both.
 		/// </summary>
 		private void ShowPalettes(D3MeasurementMode _mode, D3DocumentFormMode _documentMode)
 		{
-			SetVisible(this.palettes.D3ViewControl, _documentMode.IsShowD3());
-			SetVisible(this.palettes.D2ViewControl, _documentMode.IsShowD2());
-			SetVisible(this.palettes.D3ProfileControl, _mode == D3MeasurementMode.Profile && _documentMode.IsShowD3());
-			SetVisible(this.palettes.D2ProfileControl, _mode == D3MeasurementMode.Profile && _documentMode.IsShowD2());
-			SetVisible(this.palettes.ProfileControl, _mode == D3MeasurementMode.Profile);
-			SetVisible(this.palettes.PointHeightControl, _mode == D3MeasurementMode.PointHeight);
-			SetVisible(this.palettes.GeometryControl, _mode == D3MeasurementMode.Geometry);
-			SetVisible(this.palettes.AreaHeightControl, _mode == D3MeasurementMode.AreaHeight);
-			SetVisible(this.palettes.CircleControl, _mode == D3MeasurementMode.Circle);
-			SetVisible(this.palettes.LineIntersectionControl, _mode == D3MeasurementMode.LineIntersection);
-			SetVisible(this.palettes.RelativePointControl, _mode == D3MeasurementMode.RelativePoint);
-			SetVisible(this.palettes.SurfaceRoughnessControl, _mode == D3MeasurementMode.SurfaceRoughness);
+			bool d3 = _documentMode.IsShowD3() && this.documentForm.SelectedViewer != DocumentViewerType.D2;
+			Tuple<object, bool>[] shown =
+			{
+				Tuple.Create<object, bool>(this.palettes.D3ViewControl, _mode == D3MeasurementMode.Browse && d3),
+				Tuple.Create<object, bool>(this.palettes.D2ViewControl, _mode == D3MeasurementMode.Browse && !d3),
+				Tuple.Create<object, bool>(this.palettes.D3ProfileControl, _mode == D3MeasurementMode.Profile && d3),
+				Tuple.Create<object, bool>(this.palettes.D2ProfileControl, _mode == D3MeasurementMode.Profile && !d3),
+				Tuple.Create<object, bool>(this.palettes.ProfileControl, _mode == D3MeasurementMode.Profile),
+				Tuple.Create<object, bool>(this.palettes.PointHeightControl, _mode == D3MeasurementMode.PointHeight),
+				Tuple.Create<object, bool>(this.palettes.GeometryControl, _mode == D3MeasurementMode.Geometry),
+				Tuple.Create<object, bool>(this.palettes.AreaHeightControl, _mode == D3MeasurementMode.AreaHeight),
+				Tuple.Create<object, bool>(this.palettes.CircleControl, _mode == D3MeasurementMode.Circle),
+				Tuple.Create<object, bool>(this.palettes.LineIntersectionControl, _mode == D3MeasurementMode.LineIntersection),
+				Tuple.Create<object, bool>(this.palettes.RelativePointControl, _mode == D3MeasurementMode.RelativePoint),
+				Tuple.Create<object, bool>(this.palettes.SurfaceRoughnessControl, _mode == D3MeasurementMode.SurfaceRoughness),
+			};
+			// All are hidden before the mode's palette shows: the panel sizes its scroll bar when a
+			// palette shows, by the palettes visible then.
+			foreach (Tuple<object, bool> palette in shown)
+			{
+				SetVisible(palette.Item1, false);
+			}
+			foreach (Tuple<object, bool> palette in shown)
+			{
+				if (palette.Item2)
+				{
+					SetVisible(palette.Item1, true);
+				}
+			}
 			if (this.palettes.GeometryControl != null)
 			{
 				this.palettes.GeometryControl.SetMode(_documentMode);

@@ -36,6 +36,22 @@ namespace MiraTo.Tests
 			Assert.Empty(program.Messages);
 		}
 
+		// The palettes share one place in the main window, so one shows at a time: in the browse mode
+		// of a 3D+2D window the 3D view's, and the 2D view's once the 2D view is clicked.
+		[Fact]
+		public void ThePaletteOfTheSelectedViewShowsAlone()
+		{
+			program.Commands.CommonViewCommands.DocumentFormModeCommand.PerformChangeSelectedValue(D3DocumentFormMode.ShowD3D2);
+			Application.DoEvents();
+			MainForm main = (MainForm)program.MainForm;
+			Assert.True(((Control)main.D3ViewControl).Visible);
+			Assert.False(main.D2ViewControl.Visible);
+
+			ProgramFixture.Call(ProgramFixture.Get(program.Documents.CurrentForm, "docForm"), "UcD2Viewer_MouseDown", null, null);
+			Assert.Equal(new Control[] { main.D2ViewControl },
+				((Control)main.D2ViewControl).Parent.Controls.Cast<Control>().Where(c => c.Visible && !(c is ScrollBar)));
+		}
+
 		// An angle typed in the 3D view's angle box turns the 3D view.
 		[Fact]
 		public void AngleReachesThe3DView()
