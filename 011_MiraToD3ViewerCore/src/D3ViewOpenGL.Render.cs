@@ -38,7 +38,7 @@ namespace MiraTo.D3Viewer.Core
 		private int[] m_viewport = new int[4];
 
 		/// <summary>
-		/// サイズを設定し、レンダリング コンテキストを (無ければ) 作って投影を設定します。
+		/// サイズを設定し、レンダリング コンテキストを (無ければ) 作ります (投影は描画のたびにサイズから設定します)。
 		/// bNonSetupData が 0 のときは頂点・表面形状・色の凡例と表面 DIB も作り直します。
 		/// </summary>
 		private unsafe void Setup(Size size, int bNonSetupData)
@@ -57,20 +57,6 @@ namespace MiraTo.D3Viewer.Core
 				m_hglRenderingContext = Gdi32.wglCreateContext(m_hDC);
 			}
 			Gdi32.wglMakeCurrent(m_hDC, m_hglRenderingContext);
-
-			Module1.glViewport(0, 0, size.Width, size.Height);
-			Module1.glMatrixMode(GL_PROJECTION);
-			Module1.glLoadIdentity();
-			double aspect = (size.Height > 0) ? ((double)size.Width / size.Height) : 1.0;
-			if (m_data.ApplicationData.EnablePerspective)
-			{
-				Module1.gluPerspective(m_data.ApplicationData.PerspectiveAngle * 180.0 / Math.PI, aspect, D3ViewerConstants.ZNearLimit, -D3ViewerControl.TranslateMin * 2.0);
-			}
-			else
-			{
-				Module1.glOrtho(-aspect, aspect, -1.0, 1.0, D3ViewerConstants.ZNearLimit, -D3ViewerControl.TranslateMin * 2.0);
-			}
-			Module1.glMatrixMode(GL_MODELVIEW);
 			Module1.glEnable(GL_DEPTH_TEST);
 			Module1.glDepthFunc(GL_LEQUAL);
 			Module1.glClearDepth(1.0);
@@ -164,7 +150,12 @@ namespace MiraTo.D3Viewer.Core
 		{
 			this.BeginRender(modelView);
 			RenderAll(m_backModels);
+			// The surface, its mesh, the scale lines and the axes are in unscaled heights: the Z ratio
+			// is applied to them here (the figures of the front and back models apply it themselves).
+			Module1.glPushMatrix();
+			Module1.glScaled(1.0, 1.0, m_data.ApplicationData.D3RatioZ);
 			RenderAll(m_models);
+			Module1.glPopMatrix();
 			RenderAll(m_frontModels);
 			Module1.glFlush();
 		}
@@ -199,6 +190,19 @@ namespace MiraTo.D3Viewer.Core
 			Color back = m_data.ApplicationData.BackgroundColor;
 			Module1.glClearColor(back.R / 255f, back.G / 255f, back.B / 255f, 1f);
 			Module1.glClear(GL_COLOR_BUFFER_BIT | GL_DEPTH_BUFFER_BIT);
+			// The view may have been resized (SetSize) since Setup: viewport and projection follow m_size.
+			Module1.glViewport(0, 0, m_size.Width, m_size.Height);
+			Module1.glMatrixMode(GL_PROJECTION);
+			Module1.glLoadIdentity();
+			double aspect = (m_size.Height > 0) ? ((double)m_size.Width / m_size.Height) : 1.0;
+			if (m_data.ApplicationData.EnablePerspective)
+			{
+				Module1.gluPerspective(m_data.ApplicationData.PerspectiveAngle * 180.0 / Math.PI, aspect, D3ViewerConstants.ZNearLimit, -D3ViewerControl.TranslateMin * 2.0);
+			}
+			else
+			{
+				Module1.glOrtho(-aspect, aspect, -1.0, 1.0, D3ViewerConstants.ZNearLimit, -D3ViewerControl.TranslateMin * 2.0);
+			}
 			Module1.glMatrixMode(GL_MODELVIEW);
 			Module1.glLoadIdentity();
 			fixed (double* matrix = modelView.Matrix.ToColumnMajor())
@@ -206,6 +210,9 @@ namespace MiraTo.D3Viewer.Core
 				Module1.glMultMatrixd(matrix);
 			}
 			this.SetupLight();
+			// Kept with the Z ratio, so that model points project onto the surface as it is drawn.
+			Module1.glPushMatrix();
+			Module1.glScaled(1.0, 1.0, m_data.ApplicationData.D3RatioZ);
 			fixed (double* model = m_modelMatrix, projection = m_projectionMatrix)
 			fixed (int* viewport = m_viewport)
 			{
@@ -213,6 +220,7 @@ namespace MiraTo.D3Viewer.Core
 				Module1.glGetDoublev(GL_PROJECTION_MATRIX, projection);
 				Module1.glGetIntegerv(GL_VIEWPORT, viewport);
 			}
+			Module1.glPopMatrix();
 		}
 
 		private unsafe void SetupLight()

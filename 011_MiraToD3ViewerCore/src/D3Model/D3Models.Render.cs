@@ -7,7 +7,8 @@ using MiraTo.D2Model.Roi;
 namespace MiraTo.D3Viewer.Core.D3Model
 {
 	// Render() of the 3D models: each draws itself with the current OpenGL context and model view
-	// that D3ViewOpenGL.Render has set up.
+	// that D3ViewOpenGL.Render has set up. The figures (front and back models) scale the heights
+	// by the Z ratio themselves, as the surface is drawn.
 
 	public abstract partial class D3ModelBase
 	{
@@ -130,7 +131,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 			BeginLines(m_renderer, m_color, m_width);
 			foreach (Point3D vertex in m_lineVertces)
 			{
-				Module1.glVertex3d(vertex.X, vertex.Y, vertex.Z + LineOffset);
+				Module1.glVertex3d(vertex.X, vertex.Y, vertex.Z * m_data.ApplicationData.D3RatioZ + LineOffset);
 			}
 			EndLines(m_data);
 		}
@@ -222,9 +223,10 @@ namespace MiraTo.D3Viewer.Core.D3Model
 		{
 			Point3D start = m_renderer.ModelToD3(m_start, false, false);
 			Point3D end = m_renderer.ModelToD3(m_end, false, false);
+			double ratioZ = m_data.ApplicationData.D3RatioZ;
 			BeginLines(m_renderer, m_color, m_width);
-			Module1.glVertex3d(start.X, start.Y, start.Z);
-			Module1.glVertex3d(end.X, end.Y, end.Z);
+			Module1.glVertex3d(start.X, start.Y, start.Z * ratioZ);
+			Module1.glVertex3d(end.X, end.Y, end.Z * ratioZ);
 			EndLines(m_data);
 		}
 	}
@@ -258,11 +260,12 @@ namespace MiraTo.D3Viewer.Core.D3Model
 			Point3D right = m_renderer.ModelZRangeToD3(new Point3(x + halfWidth, y, z));
 			Point3D top = m_renderer.ModelZRangeToD3(new Point3(x, y - halfHeight, z));
 			Point3D bottom = m_renderer.ModelZRangeToD3(new Point3(x, y + halfHeight, z));
+			double ratioZ = m_data.ApplicationData.D3RatioZ;
 			BeginLines(m_renderer, m_color, m_width);
-			Module1.glVertex3d(left.X, left.Y, left.Z + offset);
-			Module1.glVertex3d(right.X, right.Y, right.Z + offset);
-			Module1.glVertex3d(top.X, top.Y, top.Z + offset);
-			Module1.glVertex3d(bottom.X, bottom.Y, bottom.Z + offset);
+			Module1.glVertex3d(left.X, left.Y, left.Z * ratioZ + offset);
+			Module1.glVertex3d(right.X, right.Y, right.Z * ratioZ + offset);
+			Module1.glVertex3d(top.X, top.Y, top.Z * ratioZ + offset);
+			Module1.glVertex3d(bottom.X, bottom.Y, bottom.Z * ratioZ + offset);
 			EndLines(m_data);
 		}
 	}
@@ -283,7 +286,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 			}
 			m_renderer.SetMaterialColor(m_color);
 			Module1.glDisable(Module1.GL_LIGHTING);
-			Module1.glRasterPos3d(position.X, position.Y, position.Z + ZOffset);
+			Module1.glRasterPos3d(position.X, position.Y, position.Z * m_data.ApplicationData.D3RatioZ + ZOffset);
 			CallStringLists(m_text);
 		}
 	}
@@ -620,6 +623,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 				}
 			}
 			squares.Sort(Module1.CompareByDepth);
+			double ratioZ = m_data.ApplicationData.D3RatioZ;
 			Module1.glDisable(Module1.GL_LIGHTING);
 			Module1.glEnable(Module1.GL_BLEND);
 			Module1.glBlendFunc(Module1.GL_SRC_ALPHA, Module1.GL_ONE_MINUS_SRC_ALPHA);
@@ -629,7 +633,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 				Module1.glBegin(Module1.GL_QUADS);
 				foreach (Point3D vertex in square.Verteces)
 				{
-					Module1.glVertex3d(vertex.X, vertex.Y, vertex.Z);
+					Module1.glVertex3d(vertex.X, vertex.Y, vertex.Z * ratioZ);
 				}
 				Module1.glEnd();
 				if (square.Guide != null)
@@ -639,7 +643,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 					Module1.glBegin(Module1.GL_LINES);
 					foreach (Point3D vertex in square.Guide)
 					{
-						Module1.glVertex3d(vertex.X, vertex.Y, vertex.Z);
+						Module1.glVertex3d(vertex.X, vertex.Y, vertex.Z * ratioZ);
 					}
 					Module1.glEnd();
 					Module1.glLineWidth(1f);
