@@ -58,9 +58,9 @@ namespace MiraTo.D3Viewer.Core
         public virtual void TransferImage(Dib dib)
         {
             this.Activate();
-            // The format follows the alpha choice made at construction and has to match how the
-            // texture was allocated.
-            int format = m_useAlpha ? OpenGL.GL_RGBA : OpenGL.GL_RGB;
+            // The format follows the alpha choice made at construction; a 24-bit DIB holds its
+            // pixels blue, green, red.
+            int format = m_useAlpha ? OpenGL.GL_RGBA : OpenGL.GL_BGR_EXT;
 
             unsafe
             {

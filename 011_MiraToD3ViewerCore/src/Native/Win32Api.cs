@@ -67,6 +67,7 @@ namespace MiraTo.D3Viewer.Core
 		public const int GL_UNSIGNED_BYTE = 0x1401;
 		public const int GL_RGB = 0x1907;
 		public const int GL_RGBA = 0x1908;
+		public const int GL_BGR_EXT = 0x80E0;
 
 		[DllImport("opengl32.dll")]
 		public static extern void glBindTexture(int target, uint texture);
