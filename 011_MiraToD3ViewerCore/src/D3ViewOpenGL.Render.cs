@@ -133,7 +133,18 @@ namespace MiraTo.D3Viewer.Core
 			{
 				m_texture = new TextureOpenGL(source.Size, false, m_data.D3TextureImageMaxSize);
 			}
-			m_texture.SetImage(source);
+			if (m_data.ApplicationData.D3DispMode == DisplayMethods.Brightness)
+			{
+				// The brightness display shows the brightness image.
+				using (Dib brightness = m_data.ModelData.DibBrightness.GetColorImage())
+				{
+					m_texture.SetImage(brightness);
+				}
+			}
+			else
+			{
+				m_texture.SetImage(source);
+			}
 			if (m_data.ApplicationData.MixShadingData.Enabled)
 			{
 				if (m_mixShadingTexture == null)

@@ -85,10 +85,13 @@ namespace MiraTo.D3Viewer.Core.D3Model
 						m_openGL.SelectTexture(RenderingTextureType.D3);
 					}
 				}
-				// Surface, FillFrame and Hide all use the triangle buffers; only WireFrame uses
-				// the line buffers.
+				// The textured modes, Surface, FillFrame and Hide all use the triangle buffers; only
+				// WireFrame uses the line buffers.
 				switch (m_data.ApplicationData.D3DispMode)
 				{
+					case DisplayMethods.Texture:
+					case DisplayMethods.Brightness:
+					case DisplayMethods.TextureSurfaceBlend:
 					case DisplayMethods.Surface:
 					case DisplayMethods.FillFrame:
 					case DisplayMethods.Hide:
