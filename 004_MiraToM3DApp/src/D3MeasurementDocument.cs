@@ -668,9 +668,7 @@ namespace MiraTo.M3DApp
                         }
                         break;
                     case D3MeasurementDocumentDisplayMethod.WireFrame:
-                        // The WireFrame choice in 3D is mapped to DisplayMethods.FillFrame,
-                        // unlike the 2D setter.
-                        sd.D3DispMode = DisplayMethods.FillFrame;
+                        sd.D3DispMode = DisplayMethods.WireFrame;
                         break;
                 }
 
