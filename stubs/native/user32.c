@@ -12,6 +12,7 @@
  *    channel rectangles come back empty);
  *  - BeginPaint gives a GDI+ (libgdiplus) graphics on the X window, which Mono's
  *    Graphics.FromHdc takes, and the window's client rectangle; EndPaint frees it;
+ *    put_frame (for wgl.c's SwapBuffers) draws a rendered frame on the X window the same way;
  *  - GetIconInfo / CreateIconIndirect: an icon is a libgdiplus bitmap (Mono's Bitmap.GetHicon);
  *    CreateIconIndirect makes an X cursor (libXcursor) of its pixels, which Mono's
  *    Cursor(IntPtr) takes.
@@ -176,6 +177,9 @@ static int (*GdipDeleteGraphics)(void *);
 static int (*GdipGetImageWidth)(void *, uint32_t *);
 static int (*GdipGetImageHeight)(void *, uint32_t *);
 static int (*GdipBitmapGetPixel)(void *, int, int, uint32_t *);
+static int (*GdipCreateBitmapFromScan0)(int, int, int, int, void *, void **);
+static int (*GdipDrawImageRectI)(void *, void *, int, int, int, int);
+static int (*GdipDisposeImage)(void *);
 
 #define SYM(lib, f) (*(void **)&f = dlsym(lib, #f))
 
@@ -200,8 +204,10 @@ static int gdiplus(void)
 	if (!lib && (lib = dlopen("libgdiplus.so.0", RTLD_NOW | RTLD_GLOBAL)) != NULL) {
 		SYM(lib, GdipCreateFromXDrawable_linux); SYM(lib, GdipDeleteGraphics);
 		SYM(lib, GdipGetImageWidth); SYM(lib, GdipGetImageHeight); SYM(lib, GdipBitmapGetPixel);
+		SYM(lib, GdipCreateBitmapFromScan0); SYM(lib, GdipDrawImageRectI); SYM(lib, GdipDisposeImage);
 	}
-	return lib && GdipCreateFromXDrawable_linux && GdipDeleteGraphics && GdipGetImageWidth && GdipGetImageHeight && GdipBitmapGetPixel;
+	return lib && GdipCreateFromXDrawable_linux && GdipDeleteGraphics && GdipGetImageWidth && GdipGetImageHeight && GdipBitmapGetPixel
+		&& GdipCreateBitmapFromScan0 && GdipDrawImageRectI && GdipDisposeImage;
 }
 
 static int x_failed;
@@ -321,6 +327,38 @@ BOOL EndPaint(void *hwnd, const PAINTSTRUCT *ps)
 		XFlush(display());
 	}
 	return 1;
+}
+
+#define PixelFormat32bppRGB 0x00022009
+
+/* a rendered frame on the window: the window's size of the bottom-left corner of the buffer
+ * (width x height 32-bit pixels, rows from the bottom, as the WGL stand-in's OSMesa keeps them);
+ * the part of a window larger than the buffer is left as it is */
+int put_frame(void *hwnd, const uint32_t *pixels, int width, int height)
+{
+	void *dpy = display(), *g = NULL, *bmp = NULL;
+	unsigned w, h, window_h;
+	if (!dpy || !gdiplus() || !window_size(dpy, hwnd, &w, &window_h))
+		return 0;
+	w = w < (unsigned)width ? w : (unsigned)width;
+	h = window_h < (unsigned)height ? window_h : (unsigned)height;
+	uint32_t *rows = malloc((size_t)w * h * 4);
+	if (!rows)
+		return 0;
+	for (unsigned y = 0; y < h; y++)
+		memcpy(rows + (size_t)y * w, pixels + (size_t)(h - 1 - y) * width, (size_t)w * 4);
+	int ok = GdipCreateFromXDrawable_linux((unsigned long)(uintptr_t)hwnd, dpy, &g) == 0;
+	if (ok) {
+		ok = GdipCreateBitmapFromScan0((int)w, (int)h, (int)w * 4, PixelFormat32bppRGB, rows, &bmp) == 0;
+		if (ok) {
+			GdipDrawImageRectI(g, bmp, 0, (int)(window_h - h), (int)w, (int)h);
+			GdipDisposeImage(bmp);
+		}
+		GdipDeleteGraphics(g);
+	}
+	free(rows);
+	XFlush(dpy);
+	return ok;
 }
 
 /* ---- icons and cursors ---- */

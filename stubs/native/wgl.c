@@ -5,7 +5,8 @@
  *  - GetDC / CreateCompatibleDC give device-context objects; CreateCompatibleBitmap gives a
  *    32-bit BGRA pixel buffer that a memory DC renders into once selected;
  *  - wglMakeCurrent binds the context to the selected bitmap, or else to the context's own
- *    1024 x 1024 buffer (nothing is shown on the window; SwapBuffers only finishes drawing);
+ *    buffer of the screen's size; SwapBuffers finishes drawing and puts the frame (the window's
+ *    size of it) on the window of a DC from GetDC (user32.c's put_frame);
  *  - fonts: a fixed 8 x 16 cell; glyph outlines and font display lists are not made;
  *  - TIFFOpenW: libtiff has no wide-character open on Linux, so the UTF-16 name is opened with
  *    TIFFOpen of Debian's libtiff.so.6.
@@ -17,6 +18,8 @@
 
 typedef int32_t BOOL;
 
+int32_t GetSystemMetrics(int index);
+
 /* Debian's libOSMesa.so.8, loaded on first use and global, so that the gl* and glu* calls of the
  * view reach the same library and context (no -dev package is needed to build this file) */
 typedef void *OSMesaContext;
@@ -26,6 +29,7 @@ static OSMesaContext (*OSMesaCreateContextExt)(unsigned, int, int, int, OSMesaCo
 static void (*OSMesaDestroyContext)(OSMesaContext);
 static unsigned char (*OSMesaMakeCurrent)(OSMesaContext, void *, unsigned, int, int);
 static OSMesaContext (*OSMesaGetCurrentContext)(void);
+static unsigned char (*OSMesaGetColorBuffer)(OSMesaContext, int *, int *, int *, void **);
 static void (*glFinish)(void);
 
 static int load_osmesa(void)
@@ -36,18 +40,20 @@ static int load_osmesa(void)
 		*(void **)&OSMesaDestroyContext = dlsym(lib, "OSMesaDestroyContext");
 		*(void **)&OSMesaMakeCurrent = dlsym(lib, "OSMesaMakeCurrent");
 		*(void **)&OSMesaGetCurrentContext = dlsym(lib, "OSMesaGetCurrentContext");
+		*(void **)&OSMesaGetColorBuffer = dlsym(lib, "OSMesaGetColorBuffer");
 		*(void **)&glFinish = dlsym(lib, "glFinish");
 	}
-	return lib && OSMesaCreateContextExt && OSMesaDestroyContext && OSMesaMakeCurrent && OSMesaGetCurrentContext && glFinish;
+	return lib && OSMesaCreateContextExt && OSMesaDestroyContext && OSMesaMakeCurrent && OSMesaGetCurrentContext && OSMesaGetColorBuffer && glFinish;
 }
 
 enum { OBJ_DC = 1, OBJ_BITMAP = 2, OBJ_PEN = 3, OBJ_REGION = 4 };
-enum { DEFAULT_SIZE = 1024, CELL_W = 8, CELL_H = 16 };
+enum { CELL_W = 8, CELL_H = 16 };
 
 typedef struct Obj {
 	struct Obj *next;
 	int kind;
 	struct Obj *selected;   /* DC: selected bitmap */
+	void *hwnd;             /* DC of GetDC: its window */
 	int w, h;               /* bitmap size */
 	void *pixels;           /* bitmap pixels */
 } Obj;
@@ -55,6 +61,7 @@ typedef struct Obj {
 typedef struct {
 	OSMesaContext ctx;
 	void *pixels;
+	int w, h;
 } Context;
 
 /* every object handed out, so that foreign handles (fonts, GDI+ objects) are never touched */
@@ -95,7 +102,14 @@ static BOOL delete_object(void *h, int kind)
 	return 0;
 }
 
-void *GetDC(void *hwnd) { (void)hwnd; return gdi_new_object(OBJ_DC); }
+void *GetDC(void *hwnd)
+{
+	Obj *dc = gdi_new_object(OBJ_DC);
+	if (dc)
+		dc->hwnd = hwnd;
+	return dc;
+}
+
 int ReleaseDC(void *hwnd, void *hdc) { (void)hwnd; return delete_object(hdc, OBJ_DC); }
 void *CreateCompatibleDC(void *hdc) { (void)hdc; return gdi_new_object(OBJ_DC); }
 BOOL DeleteDC(void *hdc) { return delete_object(hdc, OBJ_DC); }
@@ -138,11 +152,19 @@ BOOL DeleteObject(void *h)
 int ChoosePixelFormat(void *hdc, const void *pfd) { (void)hdc; (void)pfd; return 1; }
 BOOL SetPixelFormat(void *hdc, int format, const void *pfd) { (void)hdc; (void)pfd; return format > 0; }
 
+int put_frame(void *hwnd, const uint32_t *pixels, int width, int height);
+
 BOOL SwapBuffers(void *hdc)
 {
-	(void)hdc;
-	if (load_osmesa() && OSMesaGetCurrentContext())
+	Obj *dc = find(hdc);
+	OSMesaContext ctx;
+	int w, h, format;
+	void *pixels;
+	if (load_osmesa() && (ctx = OSMesaGetCurrentContext()) != NULL) {
 		glFinish();
+		if (dc && dc->hwnd && OSMesaGetColorBuffer(ctx, &w, &h, &format, &pixels))
+			put_frame(dc->hwnd, pixels, w, h);
+	}
 	return 1;
 }
 
@@ -153,7 +175,9 @@ void *wglCreateContext(void *hdc)
 	if (!c)
 		return NULL;
 	c->ctx = OSMesaCreateContextExt(OSMESA_BGRA, 24, 8, 0, NULL);
-	c->pixels = calloc((size_t)DEFAULT_SIZE * DEFAULT_SIZE, 4);
+	c->w = GetSystemMetrics(0); /* SM_CXSCREEN */
+	c->h = GetSystemMetrics(1); /* SM_CYSCREEN */
+	c->pixels = calloc((size_t)c->w * c->h, 4);
 	if (!c->ctx || !c->pixels) {
 		if (c->ctx)
 			OSMesaDestroyContext(c->ctx);
@@ -186,7 +210,7 @@ BOOL wglMakeCurrent(void *hdc, void *hglrc)
 	Obj *bmp = dc ? dc->selected : NULL;
 	if (bmp)
 		return OSMesaMakeCurrent(c->ctx, bmp->pixels, GL_UNSIGNED_BYTE, bmp->w, bmp->h);
-	return OSMesaMakeCurrent(c->ctx, c->pixels, GL_UNSIGNED_BYTE, DEFAULT_SIZE, DEFAULT_SIZE);
+	return OSMesaMakeCurrent(c->ctx, c->pixels, GL_UNSIGNED_BYTE, c->w, c->h);
 }
 
 BOOL wglUseFontBitmapsW(void *hdc, uint32_t first, uint32_t count, uint32_t listBase)
