@@ -1,6 +1,8 @@
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using MiraTo.D2Model.Roi;
 using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp;
 using Xunit;
@@ -36,6 +38,28 @@ namespace MiraTo.Tests
 				Assert.Equal(width, document.Data.ModelData.ImageWidth);
 				Assert.Equal(height, document.Data.ModelData.ImageHeight);
 				Assert.Empty(program.Messages);
+			}
+		}
+
+		// The opened surface is in the frame its 3D view renders: where the data lies, the
+		// pseudo colour of its height (the low half and the step differ).
+		[Fact]
+		public void OpenedSurfaceIsInThe3DFrame()
+		{
+			using (ProgramFixture program = new ProgramFixture())
+			{
+				D3MeasurementDocument document = program.Open("step", 120, 80, (x, y) => x < 60 ? 0f : 20f);
+				D3ViewerControl view = program.Documents.CurrentForm.D3ViewerControl;
+				using (Bitmap frame = new Bitmap(view.Width, view.Height))
+				{
+					view.DrawImage(frame, Point.Empty, view.ClientRectangle);
+					foreach (int x in new[] { 30, 90 })
+					{
+						int height = document.Data.ModelData.HeightData.GetHeight(x, 40);
+						Point shown = view.Renderer.GetD2Position(view.Renderer.ModelToD3(new Point3(x, 40, height)));
+						Assert.Equal(document.Data.GetColor(height), frame.GetPixel(shown.X, shown.Y));
+					}
+				}
 			}
 		}
 
