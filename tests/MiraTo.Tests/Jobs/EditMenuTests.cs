@@ -43,6 +43,12 @@ namespace MiraTo.Tests
 			return this.program.Documents.CurrentDocument.Data.ModelData.HeightData.GetHeight(x, y);
 		}
 
+		/// <summary>The height of the current document as shown, in its Z unit.</summary>
+		private double Z(int x, int y)
+		{
+			return this.program.Documents.CurrentDocument.GCalibration.GetCalibValue(this.Height(x, y));
+		}
+
 		[Fact]
 		public void InvertHeightFoldsTheHeightsAndUndoBringsThemBack()
 		{
@@ -92,15 +98,21 @@ namespace MiraTo.Tests
 		}
 
 		[Fact]
-		public void OptoCombFilterDialogFiltersAndItsUndoRestores()
+		public void OptoCombGaussianLeavesASpikeItsShareInTheSameUnitAndUndoRestores()
 		{
-			int before = this.Height(8, 3);
+			this.program.Open("spike", 16, 16, (x, y) => x == 8 && y == 8 ? 1f : 0f);
+			double before = this.Z(8, 8);
+			var unit = this.program.Documents.CurrentDocument.GCalibration.Unit;
 			this.Edit.OptoCombFilterCommand.PerformClick();
 			OptoCombFilterForm form = Application.OpenForms.OfType<OptoCombFilterForm>().Single();
+			form.Commands.GausianCommand.FilterSizeXValueCommand.Value = 1;
 			form.Commands.GausianCommand.ExecuteCommand.PerformClick();
+			// Sigma 1 keeps 1 / 2.50596^2 of a lone spike.
+			Assert.Equal(0.159, this.Z(8, 8) / before, 3);
+			Assert.Equal(unit, this.program.Documents.CurrentDocument.GCalibration.Unit);
 			Assert.True(form.Commands.UndoCommand.Enabled);
 			form.Commands.UndoCommand.PerformClick();
-			Assert.Equal(before, this.Height(8, 3));
+			Assert.Equal(before, this.Z(8, 8), 6);
 			form.Commands.CancelCommand.PerformClick();
 			Assert.Empty(this.program.Messages);
 		}
@@ -125,12 +137,33 @@ namespace MiraTo.Tests
 		}
 
 		[Fact]
-		public void SmoothingAndNoiseCutTakeASpikeDownOnOk()
+		public void CurvedSurfaceOfOrderOneOnOkLeavesATiltFlatButForItsSpike()
+		{
+			this.program.Open("tilt", 16, 16, (x, y) => 0.01f * x + 0.02f * y + 0.5f + (x == 8 && y == 8 ? 1f : 0f));
+			double spike = this.Z(8, 8) - (this.Z(7, 8) + this.Z(9, 8)) / 2;
+			this.Edit.OptoCombCurvedSurfaceCorrectionCommand.PerformClick();
+			OptoCombCurvedSurfaceCorrectionForm form = Application.OpenForms.OfType<OptoCombCurvedSurfaceCorrectionForm>().Single();
+			// No region drawn: the dialog's order (1) over the whole image; a second run finds no
+			// more surface.
+			form.ExecuteCommand.PerformClick();
+			form.ExecuteCommand.PerformClick();
+			form.OKCommand.PerformClick();
+
+			double[] ground = Enumerable.Range(0, 256).Where(i => i != 8 * 16 + 8).Select(i => this.Z(i % 16, i / 16)).ToArray();
+			Assert.InRange(ground.Max() - ground.Min(), 0, spike / 100);
+			Assert.InRange(this.Z(8, 8) - ground.Average(), spike * 0.99, spike * 1.01);
+			Assert.Empty(this.program.Messages);
+		}
+
+		[Fact]
+		public void SmoothingAndNoiseCutTakeASpikeDownOnOkEachInItsOwnDialogSize()
 		{
 			this.program.Open("spike", 9, 5, (x, y) => x == 4 && y == 2 ? 5f : 1f);
 			int spike = this.Height(4, 2), ground = this.Height(0, 0);
 			this.Edit.SmoothingCommand.PerformClick();
-			Application.OpenForms.OfType<SmoothingForm>().Single().CommandSet.OKCommand.PerformClick();
+			SmoothingForm smoothing = Application.OpenForms.OfType<SmoothingForm>().Single();
+			Size smoothingSize = smoothing.Size;
+			smoothing.CommandSet.OKCommand.PerformClick();
 			int smoothed = this.Height(4, 2);
 			Assert.InRange(smoothed, ground + 1, spike - 1);
 			Assert.True(this.Height(3, 2) > ground);
@@ -138,6 +171,8 @@ namespace MiraTo.Tests
 			// The upper plane halfway up cuts what is left of the spike.
 			this.Edit.NoiseCutCommand.PerformClick();
 			NoiseCutForm noiseCut = Application.OpenForms.OfType<NoiseCutForm>().Single();
+			// Each dialog keeps its own place and size: the noise cut does not open at the smoothing's size.
+			Assert.NotEqual(smoothingSize, noiseCut.Size);
 			noiseCut.CommandSet.UpperParamControl.ValueCommand.Value = (ground + smoothed) / 2;
 			noiseCut.CommandSet.OKCommand.PerformClick();
 			Assert.True(this.Height(4, 2) <= (ground + smoothed) / 2);
@@ -180,16 +215,19 @@ namespace MiraTo.Tests
 		}
 
 		[Fact]
-		public void ZCorrectionScalesTheZCalibrationOnOk()
+		public void ZCorrectionOpensAtOneAndScalesTheZCalibrationOnOk()
 		{
 			double slope = this.document.GCalibration.Slope;
+			double opened = 0;
 			ProgramFixture.WhenShown<ZCorrectionForm>(form =>
 			{
+				opened = form.Coefficient;
 				form.Coefficient = 1.02;
 				form.DialogResult = DialogResult.OK;
 			});
 			this.Edit.ZCorrectionCommand.PerformClick();
 
+			Assert.Equal(1, opened);
 			Assert.Equal(slope * 1.02, this.document.GCalibration.Slope, 9);
 			Assert.True(this.document.CheckEdited(new EditingTypeZCalibrationSetting()));
 		}
