@@ -142,7 +142,12 @@ namespace MiraTo.D3Viewer.Core
 				app.Smoothing = smoothing;
 				app.SmoothingMethod = smoothingMethod;
 				app.SmoothingPoint = smoothingPoint;
-				app.D3DispMode = dispMode;
+				// A TDV file keeps a texture but no brightness image: a brightness mode saved with the
+				// data is not restored.
+				if (app.IsValidD3DispMode(dispMode))
+				{
+					app.D3DispMode = dispMode;
+				}
 				app.BackgroundColor = Color.FromArgb(backR, backG, backB);
 				app.PseudoColor = pseudoColor;
 				// Only the X resolution is stored; it is used for both directions.

@@ -83,7 +83,10 @@ namespace MiraTo.D3Viewer.Core
         {
           data.ApplicationData.D2DispMode = DisplayMethods.Brightness;
         }
-        data.ApplicationData.D3DispMode = DisplayMethods.Surface;
+        // As the LEXT data: the brightness image lies on the 3D surface when there is one (the
+        // document's first display method is the texture).
+        data.ApplicationData.D3DispMode = data.ApplicationData.IsValidD3DispMode(DisplayMethods.Brightness)
+          ? DisplayMethods.Brightness : DisplayMethods.Surface;
         data.EndUpdate();
         return data;
       }

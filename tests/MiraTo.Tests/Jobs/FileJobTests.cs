@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using MiraTo.D2Model.Roi;
 using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp;
+using MiraTo.M3DUI.D3View;
 using Xunit;
 
 namespace MiraTo.Tests
@@ -42,14 +43,15 @@ namespace MiraTo.Tests
 			}
 		}
 
-		// The opened surface is in the frame its 3D view renders: where the data lies, the
-		// pseudo colour of its height (the low half and the step differ).
+		// The opened surface is in the frame its 3D view renders: in pseudo colour (the 3D view
+		// palette's choice), where the data lies, the colour of its height (the low half and the step differ).
 		[Fact]
 		public void OpenedSurfaceIsInThe3DFrame()
 		{
 			using (ProgramFixture program = new ProgramFixture())
 			{
 				D3MeasurementDocument document = program.Open("step", 120, 80, (x, y) => x < 60 ? 0f : 20f);
+				program.Commands.D3ViewCommands.ModeCommand.PerformChangeSelectedValue(D3DispModeIndex.Surface);
 				D3ViewerControl view = program.Documents.CurrentForm.D3ViewerControl;
 				using (Bitmap frame = new Bitmap(view.Width, view.Height))
 				{
