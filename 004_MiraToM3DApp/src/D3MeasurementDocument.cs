@@ -713,8 +713,10 @@ namespace MiraTo.M3DApp
                         }
                         break;
                     case D3MeasurementDocumentDisplayMethod.Surface:
-                        // In 2D, the surface mode comes from configuration, and WireFrame is used
-                        // when that mode is not valid for this data.
+                    case D3MeasurementDocumentDisplayMethod.WireFrame:
+                        // The 2D view draws no wire frame (D2DispMode refuses it) and shows the
+                        // surface instead. In 2D, the surface mode comes from configuration, and
+                        // WireFrame is used when that mode is not valid for this data.
                         DisplayMethods d2DispMode = AppProperties.M3DConfig.D2ViewConfig.SurfaceDisplayMode;
                         if (data.ApplicationData.IsValidD2DispMode(d2DispMode))
                         {
@@ -724,9 +726,6 @@ namespace MiraTo.M3DApp
                         {
                             sd.D2DispMode = DisplayMethods.WireFrame;
                         }
-                        break;
-                    case D3MeasurementDocumentDisplayMethod.WireFrame:
-                        sd.D2DispMode = DisplayMethods.WireFrame;
                         break;
                 }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using MiraTo.D3Viewer.Core;
 using MiraTo.M3DUI;
 using MiraTo.M3DUI.CommandComponents;
 using MiraTo.M3DUI.D3View;
@@ -50,6 +51,18 @@ namespace MiraTo.Tests
 			ProgramFixture.Call(ProgramFixture.Get(program.Documents.CurrentForm, "docForm"), "UcD2Viewer_MouseDown", null, null);
 			Assert.Equal(new Control[] { main.D2ViewControl },
 				((Control)main.D2ViewControl).Parent.Controls.Cast<Control>().Where(c => c.Visible && !(c is ScrollBar)));
+		}
+
+		// The wire frame chosen on the 3D view palette draws the 3D view as one; the 2D view, linked
+		// to it and drawing no wire frame, shows the surface.
+		[Fact]
+		public void WireframeReachesThe3DViewAndThe2DShowsTheSurface()
+		{
+			program.Commands.D3ViewCommands.ModeCommand.PerformChangeSelectedValue(D3DispModeIndex.Wireframe);
+			D3ViewerApplicationData view = program.Documents.CurrentDocument.Data.ApplicationData;
+			Assert.Equal(DisplayMethods.WireFrame, view.D3DispMode);
+			Assert.Equal(DisplayMethods.Surface, view.D2DispMode);
+			program.Commands.D3ViewCommands.ModeCommand.PerformChangeSelectedValue(D3DispModeIndex.Surface);
 		}
 
 		// An angle typed in the 3D view's angle box turns the 3D view.
