@@ -93,6 +93,22 @@ namespace MiraTo.Tests
 			Assert.Empty(this.program.Messages);
 		}
 
+		// A point height shows its label on the 2D view in the label colours of the settings.
+		[Fact]
+		public void PointHeightLabelIsDrawnOnThe2DView()
+		{
+			Click(this.program.Commands.MeasureCommands.PointHeightCommand);
+			var viewer = this.program.Documents.CurrentForm.D2ViewerControl;
+			using (var before = (Bitmap)viewer.GetImage())
+			{
+				this.program.ClickOn2D(12, 4);
+				using (var after = (Bitmap)viewer.GetImage())
+				{
+					Assert.Contains(true, Enumerable.Range(0, after.Width * after.Height).Select(i => before.GetPixel(i % after.Width, i / after.Width) != after.GetPixel(i % after.Width, i / after.Width)));
+				}
+			}
+		}
+
 		[Fact]
 		public void PointHeightClickedOnTheStepIsListedSelectedAndDeleted()
 		{
