@@ -93,6 +93,22 @@ namespace MiraTo.Tests
 			Assert.Empty(this.program.Messages);
 		}
 
+		// The line drawn by the mouse is painted on the 2D view as it is drawn.
+		[Fact]
+		public void ProfileLineDrawnOnThe2DViewIsPainted()
+		{
+			Click(this.program.Commands.MeasureCommands.ProfileCommand);
+			var picture = (Control)ProgramFixture.Get(this.program.Documents.CurrentForm.D2ViewerControl.InnerControl, "m_pPictureBox");
+			Application.DoEvents();
+			int paints = 0;
+			picture.Paint += (sender, e) => paints++;
+			this.program.ClickOn2D(1, 4);
+			this.program.ClickOn2D(14, 4);
+			Application.DoEvents();
+			Assert.NotEqual(0, paints);
+			Assert.Empty(this.program.Messages);
+		}
+
 		// A point height shows its label on the 2D view in the label colours of the settings.
 		[Fact]
 		public void PointHeightLabelIsDrawnOnThe2DView()

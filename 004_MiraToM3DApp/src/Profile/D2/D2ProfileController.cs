@@ -384,6 +384,7 @@ namespace MiraTo.M3DApp.Profile.D2
             }
             UpdateChart(initializeAxes);
             CurrentResultChanged?.Invoke(this, EventArgs.Empty);
+            renderer.Render();
         }
 
         /// <summary>
