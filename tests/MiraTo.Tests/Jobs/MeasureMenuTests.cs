@@ -109,20 +109,39 @@ namespace MiraTo.Tests
 			Assert.Empty(this.program.Messages);
 		}
 
-		// A point height shows its label on the 2D view in the label colours of the settings.
-		[Fact]
-		public void PointHeightLabelIsDrawnOnThe2DView()
+		/// <summary>The job draws something on the 2D view (its image with the figures).</summary>
+		private void AssertDrawnOn2D(System.Action job)
 		{
-			Click(this.program.Commands.MeasureCommands.PointHeightCommand);
 			var viewer = this.program.Documents.CurrentForm.D2ViewerControl;
 			using (var before = (Bitmap)viewer.GetImage())
 			{
-				this.program.ClickOn2D(12, 4);
+				job();
 				using (var after = (Bitmap)viewer.GetImage())
 				{
 					Assert.Contains(true, Enumerable.Range(0, after.Width * after.Height).Select(i => before.GetPixel(i % after.Width, i / after.Width) != after.GetPixel(i % after.Width, i / after.Width)));
 				}
 			}
+		}
+
+		// A point height shows its label on the 2D view in the label colours of the settings.
+		[Fact]
+		public void PointHeightLabelIsDrawnOnThe2DView()
+		{
+			Click(this.program.Commands.MeasureCommands.PointHeightCommand);
+			this.AssertDrawnOn2D(() => this.program.ClickOn2D(12, 4));
+		}
+
+		// The rectangle put down on the 2D view is drawn there in the line width of the settings
+		// (over the whole step: the program keeps it for the next documents).
+		[Fact]
+		public void AreaHeightRectangleIsDrawnOnThe2DView()
+		{
+			Click(this.program.Commands.MeasureCommands.AreaHeightCommand);
+			this.AssertDrawnOn2D(() =>
+			{
+				this.program.ClickOn2D(0, 0);
+				this.program.ClickOn2D(15, 7);
+			});
 		}
 
 		[Fact]
