@@ -254,9 +254,9 @@ namespace MiraTo.M3DApp.Properties
 		[UserScopedSetting, DefaultSettingValue("")] public string ChartFormWindowState { get { return (string)this["ChartFormWindowState"]; } set { this["ChartFormWindowState"] = value; } }
 		[UserScopedSetting, DefaultSettingValue("")] public string ResultListFormWindowState { get { return (string)this["ResultListFormWindowState"]; } set { this["ResultListFormWindowState"] = value; } }
 		[UserScopedSetting] public Point ChartFormLocation { get { return (Point)this["ChartFormLocation"]; } set { this["ChartFormLocation"] = value; } }
-		[UserScopedSetting] public Size ChartFormSize { get { return (Size)this["ChartFormSize"]; } set { this["ChartFormSize"] = value; } }
+		[UserScopedSetting, DefaultSettingValue("1122, 300")] public Size ChartFormSize { get { return (Size)this["ChartFormSize"]; } set { this["ChartFormSize"] = value; } }
 		[UserScopedSetting] public Point ResultListFormLocation { get { return (Point)this["ResultListFormLocation"]; } set { this["ResultListFormLocation"] = value; } }
-		[UserScopedSetting] public Size ResultListFormSize { get { return (Size)this["ResultListFormSize"]; } set { this["ResultListFormSize"] = value; } }
+		[UserScopedSetting, DefaultSettingValue("300, 300")] public Size ResultListFormSize { get { return (Size)this["ResultListFormSize"]; } set { this["ResultListFormSize"] = value; } }
 		[UserScopedSetting] public bool ResultListFormExpanding { get { return (bool)this["ResultListFormExpanding"]; } set { this["ResultListFormExpanding"] = value; } }
 		[UserScopedSetting] public bool ChartFormExpanding { get { return (bool)this["ChartFormExpanding"]; } set { this["ChartFormExpanding"] = value; } }
 		[UserScopedSetting] public bool ChartFormVisible { get { return (bool)this["ChartFormVisible"]; } set { this["ChartFormVisible"] = value; } }

@@ -130,6 +130,22 @@ namespace MiraTo.Tests
 			Assert.Equal(1, program.Documents.DocumentCount);
 		}
 
+		// Window > Line up all windows puts the chart and the result list below the document at
+		// their heights of the settings (a first start's too).
+		[Fact]
+		public void LineUpAllKeepsTheSubWindowsTheirHeight()
+		{
+			object windows = ProgramFixture.Get(program.Controller, "windowController");
+			program.Commands.WindowCommands.ProfileChartCommand.Checked = true;
+			program.Commands.WindowCommands.ResultListCommand.Checked = true;
+			Application.DoEvents();
+			program.Commands.WindowCommands.LineUpAllCommand.PerformClick();
+			Application.DoEvents();
+
+			Assert.Equal(300, ((Form)ProgramFixture.Get(windows, "chartControlPalette")).Height);
+			Assert.Equal(300, ((Form)ProgramFixture.Get(windows, "resultListForm")).Height);
+		}
+
 		// Window > Result list and Profile chart show and hide their windows.
 		[Theory]
 		[InlineData("ResultListCommand", "ResultListVisible")]
