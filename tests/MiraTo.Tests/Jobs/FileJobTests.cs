@@ -88,8 +88,8 @@ namespace MiraTo.Tests
 			}
 		}
 
-		// Save As writes the document as TDV (the program's own format), and the file reopens as a
-		// document of the same size and heights.
+		// Save As writes the document as TDV (the program's own format) also under a name typed
+		// without extension, and the file reopens as a document of the same size and heights.
 		[Fact]
 		public void SaveAsWritesATdvThatReopens()
 		{
@@ -97,8 +97,15 @@ namespace MiraTo.Tests
 			{
 				D3MeasurementDocument document = program.Open("ramp", 9, 7, (x, y) => x + 2 * y);
 				string saved = Path.Combine(program.Folder, "saved.tdv");
-				// Mono's save dialog takes no file name from a test: what SaveDocument does after it.
-				FilePersisterFactory.GetInstance(saved).Save(saved, document.Data);
+				// The name typed in Mono's save dialog (its file name box shows the document's name).
+				ProgramFixture.OnNextDialog(dialog =>
+				{
+					Control[] all = dialog.Controls.Cast<Control>().ToArray();
+					all.OfType<ComboBox>().First(box => box.Text == "ramp").Text = Path.ChangeExtension(saved, null);
+					all.OfType<Button>().First(button => button.Text == "Save").PerformClick();
+				});
+				program.Commands.FileCommands.SaveAsCommand.PerformClick();
+				Assert.Empty(program.Messages);
 
 				int corner = document.Data.ModelData.HeightData.GetHeight(8, 6);
 				Assert.True(File.Exists(saved));

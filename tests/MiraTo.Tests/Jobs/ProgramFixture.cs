@@ -219,7 +219,7 @@ namespace MiraTo.Tests
 			Timer timer = new Timer { Interval = 50 };
 			timer.Tick += (sender, e) =>
 			{
-				Form dialog = Form.ActiveForm;
+				Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
 				if (dialog != null && dialog.Modal)
 				{
 					timer.Dispose();
