@@ -23,10 +23,10 @@ namespace MiraTo.D3Viewer.Core
 
 	public partial class D3ViewerData
 	{
-		/// <summary>(x, y) の高さ (16 ビットの生の値) です。</summary>
+		/// <summary>(x, y) の高さ (16 ビットの生の値) です。画像の外の点は、ModelToD3 と同じく最も近い端の点です。</summary>
 		public int GetHeight(int x, int y)
 		{
-			return m_modelData.HeightData.GetHeight(x, y);
+			return m_modelData.HeightData.GetHeight(Math.Min(Math.Max(x, 0), m_modelData.ImageWidth - 1), Math.Min(Math.Max(y, 0), m_modelData.ImageHeight - 1));
 		}
 
 		/// <summary>

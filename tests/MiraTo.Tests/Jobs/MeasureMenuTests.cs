@@ -72,6 +72,28 @@ namespace MiraTo.Tests
 			Assert.Empty(this.program.Messages);
 		}
 
+		// The 3D view draws the end marks of a profile line that ends on the image's edge (they
+		// reach past it, as when the mouse takes the line there).
+		[Fact]
+		public void ProfileLineMarksAtTheImageEdgeAreDrawnOnThe3DView()
+		{
+			Click(this.program.Commands.MeasureCommands.ProfileCommand);
+			var profile = (ProfileController)this.program.Documents.CurrentControllers.ProfileController;
+			profile.SetProfileLinePosition(new Point(0, 4), new Point(15, 4), false);
+			var mark = this.program.Commands.D3ProfileCommands.ShowProfileMarkCommand;
+			mark.Checked = true;
+			var view = this.program.Documents.CurrentForm.D3ViewerControl;
+			try
+			{
+				view.Renderer.Render(view.ModelView);
+			}
+			finally
+			{
+				mark.Checked = false;
+			}
+			Assert.Empty(this.program.Messages);
+		}
+
 		// Each chart tool of the profile palette takes the chart over and gives it back.
 		[Theory]
 		[InlineData(ProfileChartModeIndex.Angle)]
