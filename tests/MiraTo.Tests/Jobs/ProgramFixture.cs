@@ -220,7 +220,7 @@ namespace MiraTo.Tests
 			timer.Tick += (sender, e) =>
 			{
 				Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
-				if (dialog != null && dialog.Modal)
+				if (dialog != null)
 				{
 					timer.Dispose();
 					action(dialog);
