@@ -13,6 +13,7 @@
  *  - BeginPaint gives a GDI+ (libgdiplus) graphics on the X window, which Mono's
  *    Graphics.FromHdc takes, and the window's client rectangle; EndPaint frees it;
  *    put_frame (for wgl.c's SwapBuffers) draws a rendered frame on the X window the same way;
+ *    put_line (for win32.c's LineTo) draws a line on the graphics of Mono's Graphics.GetHdc;
  *  - GetIconInfo / CreateIconIndirect: an icon is a libgdiplus bitmap (Mono's Bitmap.GetHicon);
  *    CreateIconIndirect makes an X cursor (libXcursor) of its pixels, which Mono's
  *    Cursor(IntPtr) takes.
@@ -180,6 +181,14 @@ static int (*GdipBitmapGetPixel)(void *, int, int, uint32_t *);
 static int (*GdipCreateBitmapFromScan0)(int, int, int, int, void *, void **);
 static int (*GdipDrawImageRectI)(void *, void *, int, int, int, int);
 static int (*GdipDisposeImage)(void *);
+static int (*GdipGetDC)(void *, void **);
+static int (*GdipReleaseDC)(void *, void *);
+static int (*GdipCreatePen1)(uint32_t, float, int, void **);
+static int (*GdipDeletePen)(void *);
+static int (*GdipDrawLineI)(void *, void *, int, int, int, int);
+static int (*GdipSaveGraphics)(void *, unsigned *);
+static int (*GdipRestoreGraphics)(void *, unsigned);
+static int (*GdipResetWorldTransform)(void *);
 
 #define SYM(lib, f) (*(void **)&f = dlsym(lib, #f))
 
@@ -205,9 +214,12 @@ static int gdiplus(void)
 		SYM(lib, GdipCreateFromXDrawable_linux); SYM(lib, GdipDeleteGraphics);
 		SYM(lib, GdipGetImageWidth); SYM(lib, GdipGetImageHeight); SYM(lib, GdipBitmapGetPixel);
 		SYM(lib, GdipCreateBitmapFromScan0); SYM(lib, GdipDrawImageRectI); SYM(lib, GdipDisposeImage);
+		SYM(lib, GdipGetDC); SYM(lib, GdipReleaseDC); SYM(lib, GdipCreatePen1); SYM(lib, GdipDeletePen);
+		SYM(lib, GdipDrawLineI); SYM(lib, GdipSaveGraphics); SYM(lib, GdipRestoreGraphics); SYM(lib, GdipResetWorldTransform);
 	}
 	return lib && GdipCreateFromXDrawable_linux && GdipDeleteGraphics && GdipGetImageWidth && GdipGetImageHeight && GdipBitmapGetPixel
-		&& GdipCreateBitmapFromScan0 && GdipDrawImageRectI && GdipDisposeImage;
+		&& GdipCreateBitmapFromScan0 && GdipDrawImageRectI && GdipDisposeImage && GdipGetDC && GdipReleaseDC && GdipCreatePen1
+		&& GdipDeletePen && GdipDrawLineI && GdipSaveGraphics && GdipRestoreGraphics && GdipResetWorldTransform;
 }
 
 static int x_failed;
@@ -359,6 +371,27 @@ int put_frame(void *hwnd, const uint32_t *pixels, int width, int height)
 	free(rows);
 	XFlush(dpy);
 	return ok;
+}
+
+/* a line in device pixels (no world transform, as on a Windows HDC) on the libgdiplus graphics
+ * that is the HDC of Mono's Graphics.GetHdc: GdipGetDC gives the graphics itself and keeps it
+ * busy (drawing on it fails) until GdipReleaseDC, so it is released for the line and taken again;
+ * a graphics that GetHdc did not take is left as it is */
+void put_line(void *g, int x1, int y1, int x2, int y2, uint32_t color, int width)
+{
+	void *pen, *hdc;
+	unsigned state;
+	if (!gdiplus() || GdipReleaseDC(g, g) != 0)
+		return;
+	/* COLORREF 0x00BBGGRR as opaque ARGB, the width in pixels (UnitPixel) */
+	if (GdipCreatePen1(0xFF000000u | (color & 0xFF) << 16 | (color & 0xFF00) | (color >> 16 & 0xFF), (float)width, 2, &pen) == 0) {
+		GdipSaveGraphics(g, &state);
+		GdipResetWorldTransform(g);
+		GdipDrawLineI(g, pen, x1, y1, x2, y2);
+		GdipRestoreGraphics(g, state);
+		GdipDeletePen(pen);
+	}
+	GdipGetDC(g, &hdc);
 }
 
 /* ---- icons and cursors ---- */

@@ -3,7 +3,9 @@
  * a plain renderer on an offscreen Mesa (OSMesa) context, so that the gl* calls (mapped to
  * Debian's libOSMesa) have a current context and glGet / glReadPixels answer.
  *  - GetDC / CreateCompatibleDC give device-context objects; CreateCompatibleBitmap gives a
- *    32-bit BGRA pixel buffer that a memory DC renders into once selected;
+ *    32-bit BGRA pixel buffer that a memory DC renders into once selected; CreatePen gives a pen
+ *    whose colour and width win32.c's LineTo draws in once it is selected into a DC that is no
+ *    object here (the graphics of Mono's Graphics.GetHdc);
  *  - wglMakeCurrent binds the context to the selected bitmap, or else to the context's own
  *    buffer of the screen's size; SwapBuffers finishes drawing and puts the frame (the window's
  *    size of it) on the window of a DC from GetDC (user32.c's put_frame);
@@ -54,7 +56,8 @@ typedef struct Obj {
 	int kind;
 	struct Obj *selected;   /* DC: selected bitmap */
 	void *hwnd;             /* DC of GetDC: its window */
-	int w, h;               /* bitmap size */
+	int w, h;               /* bitmap size; a pen's width is w */
+	int color;              /* pen colour (COLORREF) */
 	void *pixels;           /* bitmap pixels */
 } Obj;
 
@@ -66,6 +69,8 @@ typedef struct {
 
 /* every object handed out, so that foreign handles (fonts, GDI+ objects) are never touched */
 static Obj *objects;
+/* the pen selected into the DCs that are no objects here (Graphics.GetHdc's), one for all */
+static Obj *pen;
 
 static Obj *find(void *h)
 {
@@ -95,6 +100,8 @@ static BOOL delete_object(void *h, int kind)
 			for (Obj *d = objects; d; d = d->next)
 				if (d->selected == o)
 					d->selected = NULL;
+			if (pen == o)
+				pen = NULL;
 			free(o->pixels);
 			free(o);
 			return 1;
@@ -132,10 +139,27 @@ void *CreateCompatibleBitmap(void *hdc, int w, int h)
 	return b;
 }
 
-/* a bitmap selected into a DC becomes its render target; anything else is taken and forgotten */
+void *CreatePen(int style, int width, int color)
+{
+	(void)style;
+	Obj *p = gdi_new_object(OBJ_PEN);
+	if (p) {
+		p->w = width;
+		p->color = color;
+	}
+	return p;
+}
+
+/* a bitmap selected into a DC becomes its render target, a pen selected into a DC that is no
+ * object here draws its lines (gdi_line); anything else is taken and forgotten */
 void *SelectObject(void *hdc, void *obj)
 {
 	Obj *dc = find(hdc), *o = find(obj);
+	if (!dc && o && o->kind == OBJ_PEN) {
+		Obj *old = pen;
+		pen = o;
+		return old;
+	}
 	if (!dc || dc->kind != OBJ_DC || !o || o->kind != OBJ_BITMAP)
 		return NULL;
 	Obj *old = dc->selected;
@@ -153,6 +177,15 @@ int ChoosePixelFormat(void *hdc, const void *pfd) { (void)hdc; (void)pfd; return
 BOOL SetPixelFormat(void *hdc, int format, const void *pfd) { (void)hdc; (void)pfd; return format > 0; }
 
 int put_frame(void *hwnd, const uint32_t *pixels, int width, int height);
+void put_line(void *g, int x1, int y1, int x2, int y2, uint32_t color, int width);
+
+/* a line (win32.c's LineTo) in the selected pen, or the default black one, on a DC that is no
+ * object here: user32.c's put_line draws it on the graphics of Graphics.GetHdc */
+void gdi_line(void *hdc, int x1, int y1, int x2, int y2)
+{
+	if (!find(hdc))
+		put_line(hdc, x1, y1, x2, y2, pen ? (uint32_t)pen->color : 0, pen ? pen->w : 1);
+}
 
 BOOL SwapBuffers(void *hdc)
 {

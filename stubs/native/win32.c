@@ -5,7 +5,11 @@
  *  - real where small: memory (Zero/Copy/FillMemory, Global/Local alloc), files (CreateFileW,
  *    ReadFile, SetFilePointer, CloseHandle), private profile (.ini) strings, LoadLibrary via dlopen,
  *    MultiByteToWideChar, BSTRs, Sleep, _finite;
- *  - plain: GDI drawing on window device contexts (XOR rubber bands, pens, regions, FillRect,
+ *  - MoveToEx / LineTo draw in the selected pen (wgl.c) with libgdiplus on the graphics behind
+ *    the HDC of Mono's Graphics.GetHdc (user32.c's put_line), R2_MERGEPEN as a plain copy; in the
+ *    XOR / NOT raster modes (R2_NOT, R2_XORPEN, R2_NOTXORPEN) they draw nothing, as a plain draw
+ *    cannot erase a rubber band drawn twice;
+ *  - plain: other GDI drawing on window device contexts (regions, SetPixel, FillRect,
  *    MoveWindow) does nothing and reports success; window subclassing hooks nothing; the screen
  *    is 96 dpi; COM creation fails.
  * The device contexts, bitmaps and fonts of the 3D view are in wgl.c; window longs, system
@@ -392,10 +396,20 @@ typedef struct { int32_t left, top, right, bottom; } RECT;
 typedef struct { int32_t x, y; } POINT;
 
 static int rop2 = 13; /* R2_COPYPEN */
+static POINT at;      /* MoveToEx's position */
 int SetROP2(void *hdc, int mode) { (void)hdc; int old = rop2; rop2 = mode; return old; }
 int GetROP2(void *hdc) { (void)hdc; return rop2; }
-BOOL MoveToEx(void *hdc, int x, int y, POINT *old) { (void)hdc; (void)x; (void)y; if (old) old->x = old->y = 0; return 1; }
-BOOL LineTo(void *hdc, int x, int y) { (void)hdc; (void)x; (void)y; return 1; }
+BOOL MoveToEx(void *hdc, int x, int y, POINT *old) { (void)hdc; if (old) *old = at; at = (POINT){ x, y }; return 1; }
+
+void gdi_line(void *hdc, int x1, int y1, int x2, int y2);
+BOOL LineTo(void *hdc, int x, int y)
+{
+	/* R2_NOT, R2_XORPEN, R2_NOTXORPEN: nothing (see the top) */
+	if (rop2 != 6 && rop2 != 7 && rop2 != 10)
+		gdi_line(hdc, at.x, at.y, x, y);
+	at = (POINT){ x, y };
+	return 1;
+}
 int SetPixel(void *hdc, int x, int y, int color) { (void)hdc; (void)x; (void)y; return color; }
 int FillRect(void *hdc, const RECT *r, void *brush) { (void)hdc; (void)r; (void)brush; return 1; }
 int SelectClipRgn(void *hdc, void *rgn) { (void)hdc; return rgn ? 2 : 1; /* SIMPLEREGION / NULLREGION */ }
@@ -405,9 +419,8 @@ BOOL MoveWindow(void *hwnd, int x, int y, int w, int h, BOOL repaint) { (void)hw
  * (SetWindowLongA, in user32.c, only keeps the value) and no message is passed on */
 intptr_t CallWindowProcA(void *proc, void *hwnd, int msg, intptr_t wParam, intptr_t lParam) { (void)proc; (void)hwnd; (void)msg; (void)wParam; (void)lParam; return 0; }
 
-/* pens and regions are handles that are only created and deleted (see wgl.c for the object list) */
+/* regions are handles that are only created and deleted (see wgl.c for the object list and pens) */
 void *gdi_new_object(int kind);
-void *CreatePen(int style, int width, int color) { (void)style; (void)width; (void)color; return gdi_new_object(3); }
 void *CreateRectRgn(int l, int t, int r, int b) { (void)l; (void)t; (void)r; (void)b; return gdi_new_object(4); }
 
 /* SHCore: a 96 dpi screen */
