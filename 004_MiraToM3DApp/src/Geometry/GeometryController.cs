@@ -414,6 +414,9 @@ namespace MiraTo.M3DApp.Geometry
 			if (_region != null)
 			{
 				List<PointS> points = _region.ConvertAll(p => new PointS((short)p.X, (short)p.Y));
+				// In rows, as UpdateObjects gives the object's: the region draws runs of points next
+				// to each other in a row, and the fill's order runs down the columns.
+				points.Sort((a, b) => a.Y != b.Y ? a.Y - b.Y : a.X - b.X);
 				this.selectedRegion.CreateRegion(points.ToArray());
 				this.activeResult = this.Measure(_region);
 				text.CoordinateX = MeasurementValueStringMaker.GetMeasurementValueString(this.activeResult.CenterX.Value);

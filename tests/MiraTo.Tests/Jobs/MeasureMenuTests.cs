@@ -2,6 +2,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using MiraTo.D2Model.Drawing;
 using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.AreaHeight;
 using MiraTo.D3Measurement.Geometry;
@@ -164,6 +165,22 @@ namespace MiraTo.Tests
 				this.program.ClickOn2D(0, 0);
 				this.program.ClickOn2D(15, 7);
 			});
+		}
+
+		// The region clicked in Geometry (the upper step, x 8 to 15) is drawn on the 2D view, each
+		// of its rows in the selected area's colour.
+		[Fact]
+		public void GeometryRegionIsDrawnOnThe2DView()
+		{
+			Click(this.program.Commands.MeasureCommands.GeometryCommand);
+			var geometry = this.program.Documents.CurrentControllers.GeometryController;
+			geometry.SetCuttingHeight(this.document.Data.ModelData.HeightData.GetHeight(12, 4) / 2);
+			this.program.ClickOn2D(12, 4);
+			Color selected = ((D2PointsRegion)ProgramFixture.Get(geometry, "selectedRegion")).Color;
+			using (var image = (Bitmap)this.program.Documents.CurrentForm.D2ViewerControl.InnerControl.GetImage())
+			{
+				Assert.All(Enumerable.Range(0, 8), y => Assert.Equal(selected.ToArgb(), image.GetPixel(12, y).ToArgb()));
+			}
 		}
 
 		[Fact]
