@@ -45,7 +45,6 @@ namespace MiraTo.M3DApp
 		private IController currentController;
 		private bool initialized;
 		private D3MeasurementMode mode;
-		private D3DocumentFormMode documentMode;
 
 		/// <summary>
 		/// コンストラクタ
@@ -61,7 +60,7 @@ namespace MiraTo.M3DApp
 			{
 				if (this.initialized)
 				{
-					this.ShowPalettes(this.mode, this.documentMode);
+					this.ShowPalettes(this.mode, this.documentForm.Mode);
 				}
 			};
 			ResultCountManager resultCountManager = _documentManager.ResultCountManager;
@@ -154,7 +153,6 @@ namespace MiraTo.M3DApp
 			this.d2ViewController.InitializeCommands();
 
 			this.mode = _mode;
-			this.documentMode = _documentMode;
 			this.ShowPalettes(_mode, _documentMode);
 
 			this.currentController = this.modeControllers[_mode];
