@@ -535,12 +535,15 @@ namespace MiraTo.M3DApp.PointHeightEx.RelativePoint
             double relativePositionX = (double)this.command.RelativePositionXCommand.Value;
             double relativePositionY = (double)this.command.RelativePositionYCommand.Value;
             double slope = this.document.Calibration.Slope;
-            double dy = relativePositionY / slope;
+            // The offset in pixels is rounded to 6 places: through a float slope (0.1 is 0.100000001490116) an offset of
+            // a whole number of pixels falls just short of it and would be floored to the pixel before.
+            double dx = Math.Round(relativePositionX / slope, 6);
+            double dy = Math.Round(relativePositionY / slope, 6);
             if (this.document.XYCoordinate != null && this.document.XYCoordinate.Origin != ImageOrigin.TopLeft)
             {
                 dy = -dy;
             }
-            var point = new PointD(basePosition.X + relativePositionX / slope, basePosition.Y + dy);
+            var point = new PointD(basePosition.X + dx, basePosition.Y + dy);
 
             int height;
             System.Drawing.Point heightPosition;

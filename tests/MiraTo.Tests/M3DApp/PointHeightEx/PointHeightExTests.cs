@@ -39,7 +39,7 @@ namespace MiraTo.Tests
 			public readonly MeasurementResultTextSet D2Texts;
 			public readonly IMeasurementResultListController ResultList;
 
-			public Rig()
+			public Rig(double calibration = 0.5)
 			{
 				M3DFactory.Initialize(new WindowControllerTests.Factory());
 				// The stored settings give the label fonts and drawing styles.
@@ -50,7 +50,7 @@ namespace MiraTo.Tests
 				for (int y = 0; y < 6; y++)
 					for (int x = 0; x < 8; x++)
 						data.ModelData.HeightData.SetHeight(1000 * x + 100 * y, x, y);
-				data.ModelData.Calibration = 0.5;
+				data.ModelData.Calibration = calibration;
 				data.ModelData.CalibrationUnit = D3ViewerCalibrationUnit.um;
 				Document = D3MeasurementDocument.FromData(data, Setting, null);
 				Document.XYCoordinate = new ImageCoordinateData(ImageOrigin.BottomLeft, new Point(0, 5));
@@ -78,6 +78,19 @@ namespace MiraTo.Tests
 				operation.MouseUpOnModel(this, e);
 			}
 
+			/// <summary>The point height at (2, 3) is the selected result, and the relative point mode starts from it.</summary>
+			public RelativePointController StartRelativePoint(out PointHeightResult basePoint)
+			{
+				basePoint = new PointHeightResult(Document.Data.ModelData.HeightData.GetHeight(new Point(2, 3)), new Point(2, 3),
+					Document.GCalibration, Document.Calibration, Document.XYCoordinate);
+				Document.Results.Add(basePoint);
+				Document.Results.SelectedResult = basePoint;
+				var controller = new RelativePointController(Document, Commands, DocumentForm, ResultList, Manager.ResultCountManager,
+					Windows.Palettes.RelativePointControl, new RelativePointState(), Setting, D3Texts, D2Texts);
+				controller.Initialize(null);
+				return controller;
+			}
+
 			public void Dispose()
 			{
 				DocumentForm.Dispose();
@@ -92,13 +105,8 @@ namespace MiraTo.Tests
 			using (var rig = new Rig())
 			{
 				var document = rig.Document;
-				var basePoint = new PointHeightResult(document.Data.ModelData.HeightData.GetHeight(new Point(2, 3)), new Point(2, 3),
-					document.GCalibration, document.Calibration, document.XYCoordinate);
-				document.Results.Add(basePoint);
-				document.Results.SelectedResult = basePoint;
-				var controller = new RelativePointController(document, rig.Commands, rig.DocumentForm, rig.ResultList, rig.Manager.ResultCountManager,
-					rig.Windows.Palettes.RelativePointControl, new RelativePointState(), rig.Setting, rig.D3Texts, rig.D2Texts);
-				controller.Initialize(null);
+				PointHeightResult basePoint;
+				var controller = rig.StartRelativePoint(out basePoint);
 				var commands = rig.Commands.PointHeightExCommands.RelativePointCommands;
 
 				// 1.5 μm right and 1 μm up (the origin is bottom left): 3 pixels right, 2 rows up.
@@ -117,6 +125,29 @@ namespace MiraTo.Tests
 				// An offset past the image edge measures nothing, so nothing more can be added.
 				commands.RelativePositionXCommand.Value = 3m;
 				Assert.False(rig.Commands.ResultListCommands.AddCommand.Enabled);
+				controller.Uninitialize();
+				controller.Dispose();
+			}
+		}
+
+		[Fact]
+		public void RelativePointAtAWholePixelOffsetThroughAFloatSlopeMeasuresThatPixel()
+		{
+			// A BIN log's XY calibration is a float: 0.1 μm is 0.100000001490116.
+			using (var rig = new Rig(0.1f))
+			{
+				var document = rig.Document;
+				PointHeightResult basePoint;
+				var controller = rig.StartRelativePoint(out basePoint);
+
+				// 0.5 μm right is 5 pixels: pixel (7, 3), not the one before it.
+				rig.Commands.PointHeightExCommands.RelativePointCommands.RelativePositionXCommand.Value = 0.5m;
+				rig.Commands.ResultListCommands.AddCommand.PerformClick();
+
+				var result = document.Results.OfType<RelativePointResult>().Single();
+				Assert.Equal(new Point(7, 3), result.Point.HeightMeasurementPosition);
+				Assert.Equal(7300, result.Point.Value.Value, 6);
+				Assert.Equal(0.7, result.Point.LocationX.Value, 6);
 				controller.Uninitialize();
 				controller.Dispose();
 			}
