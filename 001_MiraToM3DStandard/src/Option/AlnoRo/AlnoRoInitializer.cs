@@ -77,9 +77,8 @@ namespace MiraTo.M3DStandard.Option.AlnoRo
                 catch (Exception ex)
                 {
                     TraceLog.WriteExceptionInfo(ex);
-                    // The failure is logged and then rethrown, so a corrupt or unreadable
-                    // condition file stops creation of the controller instead of being ignored.
-                    throw;
+                    // The failure is logged and the controller starts with a null condition, so
+                    // the corrupt or unreadable condition file is removed or replaced at exit.
                 }
             }
             this.mainController = new AlnoRoMainController(_args, _initDocViewCondition, _initD3ViewCondition, _initD2ViewCondition, _avilableModeChecker, measurementCondition);
