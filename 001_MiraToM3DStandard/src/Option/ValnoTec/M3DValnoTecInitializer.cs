@@ -51,8 +51,9 @@ namespace MiraTo.M3DStandard.Option.ValnoTec
             }
             this.appSettings = new ValnoTecApplicationSettings();
             // A settings file that is missing, malformed or has no root element leaves the
-            // defaults in place. Load errors are swallowed so startup always goes on.
-            if (File.Exists(settingFile))
+            // defaults in place. Load errors are swallowed so startup always goes on. Holding
+            // Shift at startup resets the settings, so the file is not loaded then.
+            if (File.Exists(settingFile) && (Control.ModifierKeys & Keys.Shift) == 0)
             {
                 try
                 {
@@ -83,9 +84,8 @@ namespace MiraTo.M3DStandard.Option.ValnoTec
 
         public override void Initialize(IM3DConfig m3dConfig, IM3DFactory factory)
         {
-            // Holding Shift at startup deletes the saved settings, but the values were already
-            // loaded in the constructor. The reset therefore takes effect only if those values are
-            // not saved back at shutdown.
+            // Holding Shift at startup deletes the saved settings. The constructor did not load
+            // them, so the defaults are the values saved back at shutdown.
             if ((Control.ModifierKeys & Keys.Shift) != 0)
             {
                 if (File.Exists(this.settingFile))
