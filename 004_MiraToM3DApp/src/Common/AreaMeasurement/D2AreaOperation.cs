@@ -338,6 +338,8 @@ namespace MiraTo.M3DApp.Common.AreaMeasurement
                     break;
                 default:
                     currentOperation.Drawer.Enabled = false;
+                    if (drawingSetting != null)
+                        currentOperation.Drawer.BackColor = drawingSetting.BackColorArgb;
                     break;
             }
 
