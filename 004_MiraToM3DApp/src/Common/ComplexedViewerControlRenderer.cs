@@ -62,7 +62,7 @@ namespace MiraTo.M3DApp.Common
 			}
 
 			/// <summary>
-			/// Called from ResumeRender so that a later Dispose does not resume the same lock a
+			/// Clears the views so that a later Dispose does not resume the same lock a
 			/// second time.
 			/// </summary>
 			public void Reset()
@@ -121,7 +121,13 @@ namespace MiraTo.M3DApp.Common
 
 		public void ResumeRender(object objLock)
 		{
-			(objLock as RenderingLockObject)?.Reset();
+			var renderingLock = objLock as RenderingLockObject;
+			if (renderingLock != null)
+			{
+				// Resume the views recorded when the lock was taken, once only.
+				renderingLock.Dispose();
+				return;
+			}
 			this.D3?.ResumeRender(objLock);
 			this.D2?.ResumeRender(objLock);
 		}
