@@ -495,8 +495,7 @@ namespace MiraTo.M3DApp.Common.ControlOperation
             {
                 rect = new Rectangle(left, top, width, height);
             }
-            // Intersects with the valid bounds; a rectangle wholly outside them comes out with a
-            // negative width or height.
+            // Intersects with the valid bounds; a rectangle wholly outside them comes out empty.
             if (this.RoiOnValidBounds == true)
             {
                 Rectangle valid = this.GetValidBounds();
@@ -507,6 +506,10 @@ namespace MiraTo.M3DApp.Common.ControlOperation
                 int bottom2 = Math.Min(rect.Bottom, valid.Bottom);
 
                 rect = new Rectangle(right, bottom, top2 - right, bottom2 - bottom);
+                if ((rect.Width < 0) || (rect.Height < 0))
+                {
+                    rect = Rectangle.Empty;
+                }
             }
 
             return rect;
