@@ -255,6 +255,7 @@ namespace MiraTo.M3DApp.Common.ControlOperation
             // This requires an active operation, which Initialize always sets. Calling it before
             // Initialize would throw.
             this.activeOperation.Uninitialize();
+            this.d2Control.InnerControl.D2ModelManager.Remove(this.activeOperation.Drawer);
             this.d2Control.InnerControl.D2ModelManager.Remove(this.drawing);
 
             this.activeOperation.RoiChanged -= this.Roi_Changed;
