@@ -1,6 +1,7 @@
 namespace MiraTo.M3DApp.Common.FileIO
 {
     using System;
+    using System.Globalization;
 
     using MiraTo.D3Viewer.Core;
     using MiraTo.M3DApp.M3DProperties;
@@ -38,7 +39,7 @@ namespace MiraTo.M3DApp.Common.FileIO
                 // back to None and 0.0.
                 var tmp = _setting.LoadZrpFileEmptyValue.Split(',');
                 this.EmptyValueMethod = (HeightDataEmptyValueMethod)Enum.Parse(typeof(HeightDataEmptyValueMethod), tmp[0]);
-                this.EmptyManualValue = double.Parse(tmp[1]);
+                this.EmptyManualValue = double.Parse(tmp[1], CultureInfo.InvariantCulture);
             }
             catch
             {
@@ -49,9 +50,9 @@ namespace MiraTo.M3DApp.Common.FileIO
 
         public void Save(SettingsWrapper _setting)
         {
-            // ToString uses the current culture, so a culture whose decimal separator is a comma
-            // would add an extra field to this comma-separated pair.
-            _setting.LoadZrpFileEmptyValue = string.Format("{0},{1}", this.EmptyValueMethod.ToString(), this.EmptyManualValue.ToString());
+            // The value is written with the invariant culture so its decimal separator never
+            // adds an extra field to this comma-separated pair.
+            _setting.LoadZrpFileEmptyValue = string.Format("{0},{1}", this.EmptyValueMethod.ToString(), this.EmptyManualValue.ToString(CultureInfo.InvariantCulture));
         }
 
         public object Clone()
