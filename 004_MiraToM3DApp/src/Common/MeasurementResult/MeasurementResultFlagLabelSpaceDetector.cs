@@ -493,9 +493,8 @@ namespace MiraTo.M3DApp.Common.MeasurementResult
                 }
             }
 
-            // When no quadrant has room, rect stays Rectangle.Empty and RemoveMargin returns a
-            // non-empty rectangle with negative size, not Rectangle.Empty.
-            return RemoveMargin(rect, _margin);
+            // When no quadrant has room, rect stays Rectangle.Empty and is returned as is.
+            return rect.IsEmpty ? Rectangle.Empty : RemoveMargin(rect, _margin);
         }
 
         /// <summary>
@@ -517,9 +516,8 @@ namespace MiraTo.M3DApp.Common.MeasurementResult
 
             Rectangle rect = SearchEmptyRectY(bounds, innerRect);
 
-            // As in the quadrant search, a failed search returns a negative-size rectangle rather
-            // than Rectangle.Empty.
-            return RemoveMargin(rect, _margin);
+            // As in the quadrant search, a failed search returns Rectangle.Empty.
+            return rect.IsEmpty ? Rectangle.Empty : RemoveMargin(rect, _margin);
         }
 
         /// <summary>
