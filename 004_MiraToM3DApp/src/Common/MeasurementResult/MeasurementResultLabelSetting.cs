@@ -138,9 +138,9 @@ namespace MiraTo.M3DApp.Common.MeasurementResult
       {
         BackColor = _setting.MeasurementResultLabel_BackColor;
         SelectedBackColor = _setting.MeasurementResultLabel_SelectedBackColor;
-        // The font from the settings is stored without cloning, so a later replacement disposes
+        // The font from the settings is cloned, so a later replacement does not dispose
         // the instance held by the settings.
-        Font = _setting.MeasurementResultLabel_Font;
+        Font = ( _setting.MeasurementResultLabel_Font == null ? null : (Font) _setting.MeasurementResultLabel_Font.Clone() );
         ForeColor = _setting.MeasurementResultLabel_ForeColor;
       }
       finally
