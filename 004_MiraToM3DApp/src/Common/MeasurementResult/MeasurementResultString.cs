@@ -54,10 +54,10 @@ namespace MiraTo.M3DApp.Common.MeasurementResult
             this.itemName.Add(MeasurementItemType.ProfileRoughnessRz, MeasurementItemNames.ProfileRoughnessRz);
             this.itemName.Add(MeasurementItemType.ProfileRoughnessRzjis, MeasurementItemNames.ProfileRoughnessRzjis);
             this.itemName.Add(MeasurementItemType.ProfileRoughnessCutoff, MeasurementItemNames.ProfileRoughnessCutoff);
-            // These two entries are crossed: the upper-area item gets the lower-area name and the
-            // lower-area item gets the upper-area name.
-            this.itemName.Add(MeasurementItemType.ProfileComparisonUpperArea, MeasurementItemNames.ComparisonLowerArea);
-            this.itemName.Add(MeasurementItemType.ProfileComparisonLowerArea, MeasurementItemNames.ComparisonUpperArea);
+            // These two entries give the upper-area item the upper-area name and the
+            // lower-area item the lower-area name.
+            this.itemName.Add(MeasurementItemType.ProfileComparisonUpperArea, MeasurementItemNames.ComparisonUpperArea);
+            this.itemName.Add(MeasurementItemType.ProfileComparisonLowerArea, MeasurementItemNames.ComparisonLowerArea);
             this.itemName.Add(MeasurementItemType.ProfileCircleRadius, MeasurementItemNames.Radius);
             this.itemName.Add(MeasurementItemType.SurfaceRoughnessSq, MeasurementItemNames.SurfaceRoughnessSq);
             this.itemName.Add(MeasurementItemType.SurfaceRoughnessSsk, MeasurementItemNames.SurfaceRoughnessSsk);
