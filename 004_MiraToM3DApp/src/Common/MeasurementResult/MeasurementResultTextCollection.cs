@@ -397,7 +397,7 @@ namespace MiraTo.M3DApp.Common.MeasurementResult
                 }
                 else
                 {
-                    if (results.SelectedResult == setText.Result)
+                    if (setText.Results.Contains(results.SelectedResult))
                     {
                         results.SelectedResult = null;
                     }
