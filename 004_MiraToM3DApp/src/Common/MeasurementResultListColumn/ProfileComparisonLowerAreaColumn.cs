@@ -17,7 +17,7 @@ namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
         {
             get
             {
-                return MeasurementItemNames.ComparisonUpperArea;
+                return MeasurementItemNames.ComparisonLowerArea;
             }
         }
 
