@@ -17,7 +17,7 @@ namespace MiraTo.M3DApp.Common.MeasurementResultListColumn
         {
             get
             {
-                return MeasurementItemNames.ComparisonLowerArea;
+                return MeasurementItemNames.ComparisonUpperArea;
             }
         }
 
