@@ -1191,11 +1191,14 @@ namespace MiraTo.M3DApp.Common
         /// <param name="e"></param>
         private void RemoveCommand_Execute(object sender, EventArgs e)
         {
-            // Only the collection's single selected result is removed. The list rows are updated
+            // All results selected in the list are removed. The list rows are updated
             // through the Removed event.
-            IMeasurementResult removeResult = results.SelectedResult;
+            IMeasurementResult[] removeResults = GetSelectedResults(ucResultList.ResultListView);
 
-            results.Remove(removeResult);
+            if (removeResults != null)
+            {
+                results.Remove(removeResults);
+            }
         }
 
         /// <summary>
