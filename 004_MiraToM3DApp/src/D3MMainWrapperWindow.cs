@@ -21,8 +21,8 @@ namespace MiraTo.M3DApp
 
             if (_mainForm.IsHandleCreated)
                 Asign();
-            else
-                _mainForm.HandleCreated += new EventHandler(mainForm_HandleCreated);
+
+            _mainForm.HandleCreated += new EventHandler(mainForm_HandleCreated);
 
             _mainForm.HandleDestroyed += new EventHandler(mainForm_HandleDestroyed);
         }
