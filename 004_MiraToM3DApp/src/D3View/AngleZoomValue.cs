@@ -75,13 +75,12 @@ namespace MiraTo.M3DApp.D3View
 		public string Serialize()
 		{
 			// The name comes last so that it can contain commas. Numbers use the converter's
-			// string form, which depends on culture, so a decimal separator that is a comma would
-			// break parsing.
+			// invariant string form, so the decimal separator never is a comma.
 			return string.Concat(this.id.ToString(),",",
-				TypeDescriptor.GetConverter(this.angleX).ConvertToString(this.angleX), ",",
-				TypeDescriptor.GetConverter(this.angleY).ConvertToString(this.angleY), ",",
-				TypeDescriptor.GetConverter(this.angleZ).ConvertToString(this.angleZ), ",",
-				TypeDescriptor.GetConverter(this.zoom).ConvertToString(this.zoom), ",",
+				TypeDescriptor.GetConverter(this.angleX).ConvertToInvariantString(this.angleX), ",",
+				TypeDescriptor.GetConverter(this.angleY).ConvertToInvariantString(this.angleY), ",",
+				TypeDescriptor.GetConverter(this.angleZ).ConvertToInvariantString(this.angleZ), ",",
+				TypeDescriptor.GetConverter(this.zoom).ConvertToInvariantString(this.zoom), ",",
 				this.name );
 		}
 
@@ -92,10 +91,10 @@ namespace MiraTo.M3DApp.D3View
 			string[] ary = data.Split( new char[] { ',' } );
 			int i = 0;
 			this.id = int.Parse( ary[i++] );
-			this.angleX = (double)TypeDescriptor.GetConverter( this.angleX ).ConvertFromString( ary[i++] );
-			this.angleY = (double)TypeDescriptor.GetConverter( this.angleY ).ConvertFromString( ary[i++] );
-			this.angleZ = (double)TypeDescriptor.GetConverter( this.angleZ ).ConvertFromString( ary[i++] );
-			this.zoom = (double)TypeDescriptor.GetConverter( this.zoom ).ConvertFromString( ary[i++] );
+			this.angleX = (double)TypeDescriptor.GetConverter( this.angleX ).ConvertFromInvariantString( ary[i++] );
+			this.angleY = (double)TypeDescriptor.GetConverter( this.angleY ).ConvertFromInvariantString( ary[i++] );
+			this.angleZ = (double)TypeDescriptor.GetConverter( this.angleZ ).ConvertFromInvariantString( ary[i++] );
+			this.zoom = (double)TypeDescriptor.GetConverter( this.zoom ).ConvertFromInvariantString( ary[i++] );
 			StringBuilder sb = new StringBuilder();
 			sb.Append( ary[i++] );
 			// The name may itself contain commas, so the remaining parts are joined again.
