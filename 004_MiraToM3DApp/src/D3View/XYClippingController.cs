@@ -177,6 +177,9 @@ namespace MiraTo.M3DApp.D3View
 
         public void Update()
         {
+            if (control == null)
+                return;
+
             this.SetClippingToRect();
             this.UpdatePositionDisplay();
         }
