@@ -922,7 +922,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
                         int upperOfs;
                         // When the range fits, only an offset is applied and the slope is kept.
                         // For a max value of 65535, with min -100 and max 60000, the range 60100
-                        // fits. The offset is then 100 and the intercept is -100*slope.
+                        // fits. The offset is then 100 and the intercept shifts by -100*slope.
                         if ((maxOriginalValue - minOriginalValue) <= heightMaxValue)
                         {
                             if (minOriginalValue < 0)
@@ -944,7 +944,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
                             // プロジェクトが持つ校正に合わせた係数
                             newGClb.Slope = gClb.Slope;
                             // プロジェクトが持つ校正に合わせたバイアス
-                            newGClb.Intercept = -upperOfs * newGClb.Slope;
+                            newGClb.Intercept = gClb.Intercept - upperOfs * newGClb.Slope;
                         }
                         else
                         {
@@ -977,12 +977,12 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
 
                         for (int dy = 0; dy < destHeight; dy++)
                         {
-                            int syIndex = (int)Math.Round(dy * dyRatio);
+                            int syIndex = Math.Min((int)Math.Round(dy * dyRatio), srcHeight2 - 1);
                             // Destination rows are also written bottom-up to match the DIB layout.
                             ushort* dRowP = dp + (destHeight - dy - 1) * destWidth;
                             for (int dx = 0; dx < destWidth; dx++)
                             {
-                                int sIndex = syIndex * srcWidth2 + (int)Math.Round(dx * dxRatio);
+                                int sIndex = syIndex * srcWidth2 + Math.Min((int)Math.Round(dx * dxRatio), srcWidth2 - 1);
 
                                 double hValue = workRotatedData.GetValue(sIndex);
                                 if (!IsInvalidHeightValue(hValue))
