@@ -490,7 +490,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
 					}
 
 					newGClb.Slope = gClb.Slope;
-					newGClb.Intercept = -delta * newGClb.Slope;
+					newGClb.Intercept = gClb.Intercept - (delta * newGClb.Slope);
 				}
 				else
 				{
