@@ -609,7 +609,7 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
 						if (commandController.BaseAreaMethod == LevelCorrectionBaseAreaMethod.WholeArea )
 							exec = new FlattenBackgroundXyz( srcHeight, originalXYCalib, originalGCalib );
 						else
-							exec = new FlattenBackgroundXyz( srcHeight, originalXYCalib, originalGCalib, operation.PeekSize, operation.Points[0], operation.Points[1], operation.Points[2] );
+							exec = new FlattenBackgroundXyz( srcHeight, originalXYCalib, originalGCalib, operation.PeekSize, orgPt[0], orgPt[1], orgPt[2] );
 
 						if (!exec.IsAbleFlatten()) return;
 
