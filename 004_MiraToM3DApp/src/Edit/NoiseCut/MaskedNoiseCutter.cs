@@ -558,10 +558,10 @@ namespace MiraTo.M3DApp.Edit.NoiseCut
                         _dibSrc.Copy(_dibCut);
                         loop++;
 
-                        // The check is strict: a pass ends the loop only if every change was below
-                        // _differenceMax. With _differenceMax of 0 or less, the loop ends only
-                        // through the freeze limit or cancellation.
-                        if (difMax < _differenceMax)
+                        // The check is strict: a pass ends the loop if every change was below
+                        // _differenceMax, or if nothing changed at all. With _differenceMax of 0 or
+                        // less, the loop otherwise ends through the freeze limit or cancellation.
+                        if (difMax < _differenceMax || difMax == 0)
                         {
                             break;
                         }
@@ -582,7 +582,7 @@ namespace MiraTo.M3DApp.Edit.NoiseCut
 
                         // Progress rises as difMax falls toward the threshold. Example: threshold
                         // 2 with difMax 8 gives 25. difMax cannot be 0 here, because the loop
-                        // would already have exited for any positive threshold.
+                        // would already have exited.
                         if (_progress != null) _progress(loop == 1 ? 0 : _differenceMax * 100 / difMax);
                     }
                     TraceLog.WriteLine("\tノイズカット ループ数{0}で終了。", loop);
