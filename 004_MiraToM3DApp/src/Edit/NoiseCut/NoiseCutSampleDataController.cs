@@ -101,6 +101,11 @@ namespace MiraTo.M3DApp.Edit.NoiseCut
         /// </summary>
         private NoiseCutExecutor executor;
 
+        /// <summary>
+        /// プレビューのノイズカット処理中かどうか
+        /// </summary>
+        private bool isExecuting;
+
         private bool modelessDialog;
 
         /// <summary>
@@ -442,9 +447,8 @@ namespace MiraTo.M3DApp.Edit.NoiseCut
                         // This cast must come after the null check below before use; when
                         // previewForm is null, pForm is null and is not touched.
                         var pForm = (Form)this.previewForm;
-                        // The executor stays set from Initialize until Uninitialize, so while the
-                        // dialog is open this branch is always taken.
-                        if (this.executor != null)
+                        // Taken only while the preview cut is running.
+                        if (this.executor != null && this.isExecuting)
                         {
                             // 処理中だったらキャンセル
                             this.executor.Cancel();
@@ -613,7 +617,17 @@ namespace MiraTo.M3DApp.Edit.NoiseCut
                 {
                     // On failure or cancel, nothing is shown; the finally block still restores the
                     // original heights.
-                    if (!this.executor.Execute(data, parameter))
+                    bool executed;
+                    this.isExecuting = true;
+                    try
+                    {
+                        executed = this.executor.Execute(data, parameter);
+                    }
+                    finally
+                    {
+                        this.isExecuting = false;
+                    }
+                    if (!executed)
                     {
                         return;
                     }
