@@ -219,8 +219,7 @@ namespace MiraTo.M3DApp.Edit.OptoCombCurvedSurfaceCorrection
 			{
 				// In the 3D view the overlay and texture are rebuilt from the current region list,
 				// so regions drawn in 2D appear in 3D.
-				this.oldD2Operation = null;
-				this.dataEditController.DocForm.D2ViewerControl.SetOperation(null);
+				this.dataEditController.DocForm.D2ViewerControl.SetOperation(this.oldD2Operation);
 
 				this.d3RoiTexturePlugin.ImageSize = this.dataEditController.Document.Data.ModelData.ImageSize;
 				this.dataEditController.DocForm.D3ViewerControl.Renderer.FrontModels.Add(this.d3RoiDrawer);
