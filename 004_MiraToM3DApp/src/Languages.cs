@@ -16,7 +16,7 @@ namespace MiraTo.M3DApp
 			new LanguageCultureMap(LanguageType.ZhHans, "zh-CN"),
 			new LanguageCultureMap(LanguageType.ZhHant, "zh-Hant"),
 			new LanguageCultureMap(LanguageType.German, "de-DE"),
-			new LanguageCultureMap(LanguageType.Italian, "it-ID"),
+			new LanguageCultureMap(LanguageType.Italian, "it-IT"),
 			new LanguageCultureMap(LanguageType.Spanish, "es-ES"),
 			new LanguageCultureMap(LanguageType.French, "fr-FR"),
 			new LanguageCultureMap(LanguageType.Russian, "ru-RU"),
