@@ -66,7 +66,7 @@ namespace MiraTo.M3DApp.PointHeightEx
 
         public void Draw(Graphics g, Rectangle clipRect)
         {
-            if (!Enabled && this.result == null) return;
+            if (!Enabled || this.result == null) return;
 
             // Reads Result on every call, so the inner drawer always uses the current result's
             // PointHeight location.
