@@ -208,7 +208,7 @@ namespace MiraTo.M3DApp.Profile.Angle
       chartControl.VCursor2.Active = true;
       chartControl.HCursor1.Active = true;
       chartControl.HCursor2.Active = true;
-      // SetNewBaseLineCommand was disabled in Initialize but is not re-enabled here.
+      d2ProfileCommands.SetNewBaseLineCommand.Enabled = d2ProfileCommands.ParallelLinesCommand.Checked;
       d2ProfileCommands.ParallelLinesCommand.Enabled = true;
       chartControl.Chart.Zoom.MouseButton = originalZoomButton;
       chartOperator.Invalidate();
