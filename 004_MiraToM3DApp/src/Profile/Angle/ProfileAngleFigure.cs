@@ -235,13 +235,13 @@ namespace MiraTo.M3DApp.Profile.Angle
         private void SetValues()
         {
             ProfileResult p = this.result.SourceProfile;
-            drawingUnitX = p.XYCalibration.Unit;
-            drawingUnitY = p.ZCalibration.Unit;
+            CalibrationUnit unitX = p.XYCalibration.Unit;
+            CalibrationUnit unitY = p.ZCalibration.Unit;
             // The line geometry is in one common unit and is converted to separate X and Y axis
             // units for display.
             drawingUnit = AngleResult.GetUnit(p.XYCalibration, p.ZCalibration);
-            this.line1OnChart = MiraTo.M3DApp.Common.Utility.CalibrationUtility.Convert(this.result.Line1, this.drawingUnit, this.drawingUnit, drawingUnitX, drawingUnitY);
-            this.line2OnChart = MiraTo.M3DApp.Common.Utility.CalibrationUtility.Convert(this.result.Line2, this.drawingUnit, this.drawingUnit, drawingUnitX, drawingUnitY);
+            this.line1OnChart = MiraTo.M3DApp.Common.Utility.CalibrationUtility.Convert(this.result.Line1, this.drawingUnit, this.drawingUnit, unitX, unitY);
+            this.line2OnChart = MiraTo.M3DApp.Common.Utility.CalibrationUtility.Convert(this.result.Line2, this.drawingUnit, this.drawingUnit, unitX, unitY);
             this.lineFigure1.LinearFunction = new MiraTo.D2Model.LinearFunction(line1OnChart.Start, line1OnChart.End);
             this.lineFigure2.LinearFunction = new MiraTo.D2Model.LinearFunction(line2OnChart.Start, line2OnChart.End);
 
@@ -254,6 +254,8 @@ namespace MiraTo.M3DApp.Profile.Angle
             CalcurateDrawArcAngle(this.result.Line1, this.result.Line2, out startAngle, out sweepAngle);
             this.arcStartAngle = startAngle;
             this.arcSweepAngle = sweepAngle;
+            drawingUnitX = unitX;
+            drawingUnitY = unitY;
         }
         /// <summary>
         /// ラベル座標変更中イベント。
