@@ -156,6 +156,7 @@ namespace MiraTo.M3DApp.Profile
                 // OK states match the initial mode.
                 UpdateControls();
 
+                var savedPointIndices = pointIndices.ToArray();
                 var ret = ((Form)form).ShowDialog();
 
                 // OKボタンが押された場合
@@ -166,6 +167,11 @@ namespace MiraTo.M3DApp.Profile
                     // mode and fractions.
                     dCursor1 = (double)GetCursorValue(form.Cursor1) / avg.Length;
                     dCursor2 = (double)GetCursorValue(form.Cursor2) / avg.Length;
+                }
+                else
+                {
+                    pointIndices.Clear();
+                    pointIndices.AddRange(savedPointIndices);
                 }
 
                 // The handlers are detached before the form is disposed so that the controller is
