@@ -117,6 +117,8 @@ namespace MiraTo.M3DApp.Profile.D2
 			vCursorLine = new D2LineF();
 			verticalLineRoiCalculator = new VerticalLineRoiCalculator();
 			verticalLineRoiCalculator.RangeHeight = this.rangeHeight;
+			this.imageSize = imageSize;
+			verticalLineRoiCalculator.ImageSize = imageSize;
 			baseLine1 = new D2LineF();
 			baseLine2 = new D2LineF();
 			text.DispSizeFixed = true;
@@ -302,15 +304,14 @@ namespace MiraTo.M3DApp.Profile.D2
 			set
 			{
 				this.result = value;
+				// SetProfileLines reads roiProf after Roi is replaced, so the curve is placed on
+				// the new ROI. LineCount is set before Roi, so the list is built twice.
+				LineCount = result.SectionDatas.Length;
+				Roi = result.ProfileLine.Location;
 				if (!bInternalData)
 				{
 					SetProfileLines();
 				}
-				// SetProfileLines reads roiProf before Roi is replaced on the next line, so the
-				// curve is placed on the previous ROI. LineCount is set before Roi, so the list is
-				// built twice.
-				LineCount = result.SectionDatas.Length;
-				Roi = result.ProfileLine.Location;
 			}
 		}
 
