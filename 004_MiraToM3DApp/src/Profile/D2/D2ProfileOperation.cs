@@ -335,7 +335,7 @@ namespace MiraTo.M3DApp.Profile.D2
         }
 
         /// <summary>
-        /// Control always returns to the nonparallel operation, even when Parallel is true. It does
+        /// Control returns to the built-in operation that matches Parallel. It does
         /// nothing while one of the two built-in operations is active, so a second call is
         /// harmless.
         /// </summary>
@@ -348,7 +348,10 @@ namespace MiraTo.M3DApp.Profile.D2
                 if (activeOperation is AbstractProfileOperation)
                     this.DetatchEvent((AbstractProfileOperation)activeOperation);
 
-                this.SetActiveOperation(nonparallelOperation);
+                if (this.parallel)
+                    this.SetActiveOperation(parallelOperation);
+                else
+                    this.SetActiveOperation(nonparallelOperation);
             }
         }
 
