@@ -513,7 +513,7 @@ namespace MiraTo.M3DApp.Profile.D2
                             // While the second line is not fixed yet, a preview parallel line
                             // follows the mouse. The first out value, the extended reference line,
                             // is thrown away here.
-                            if (!this.baseLine.Enabled)
+                            if (!this.baseLine.Enabled && this.IsInImage(ptMouse))
                             {
                                 this.CreateFixedBaseLine(ptMouse, out var _, out var baseLineRoi2);
                                 this.baseLine.Roi = baseLineRoi2;
