@@ -911,7 +911,7 @@ namespace MiraTo.M3DApp.Profile.D3
             }
             else
             {
-                if (profileMark && active)
+                if (profileMark)
                 {
                     startGuide.Enabled = true;
                     endGuide.Enabled = true;
