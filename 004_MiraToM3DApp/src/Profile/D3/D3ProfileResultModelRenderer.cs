@@ -75,6 +75,10 @@ internal class D3ProfileResultModelRenderer : ID3Model, IDisposable
 	public void Remove(ID3ProfileResultModel model)
 	{
 		models.Remove(model);
+		if (model == selected)
+		{
+			selected = null;
+		}
 	}
 
 	public void Select(ID3ProfileResultModel model)
