@@ -38,8 +38,8 @@ namespace MiraTo.M3DApp.Profile
             {
                 helper.OutputMeasurementItem(ExcelReportText.ProfileRoughnessRa, profileResult == null ? MeasurementValue.Empty : profileResult.RoughnessRa, row++, col);
                 helper.OutputMeasurementItem(ExcelReportText.ProfileRoughnessRz, profileResult == null ? MeasurementValue.Empty : profileResult.RoughnessRz, row++, col);
-                // No post-increment here, which keeps the returned row on this last item.
-                helper.OutputMeasurementItem(ExcelReportText.ProfileRoughnessRzjis, profileResult == null ? MeasurementValue.Empty : profileResult.RoughnessRzjis, row, col);
+                // Post-increment here too, so the returned row is the next free one after this last item.
+                helper.OutputMeasurementItem(ExcelReportText.ProfileRoughnessRzjis, profileResult == null ? MeasurementValue.Empty : profileResult.RoughnessRzjis, row++, col);
             }
 
             return row;
