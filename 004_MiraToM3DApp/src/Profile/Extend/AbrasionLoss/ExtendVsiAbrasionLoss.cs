@@ -468,7 +468,7 @@ namespace MiraTo.M3DApp.Profile.Extend.AbrasionLoss {
 		/// <param name="zCalib">Z軸の単位情報</param>
 		/// <returns>使われている単位</returns>
 		public static string GetAbrasionUnitString(Calibration xyCalib, Calibration zCalib) {
-			return zCalib.UnitDisplayString.GetDisplayString(Calibration.ParseToD3ViewerCalibUnit(CalibrationUnit.PIX));
+			return xyCalib.UnitString;
 		}
 
 		/// <summary>
@@ -479,10 +479,9 @@ namespace MiraTo.M3DApp.Profile.Extend.AbrasionLoss {
 		/// <param name="unit">使われている単位</param>
 		/// <param name="unitString">使われている単位の文字列</param>
 		public static void GetAbrasionUnit(Calibration xyCalib, Calibration zCalib, out CalibrationUnit unit, out string unitString) {
-			// The width unit is always PIX, and the depth and width functions here each use a
-			// fixed unit.
-			unit = CalibrationUnit.PIX;
-			unitString = zCalib.UnitDisplayString.GetDisplayString(Calibration.ParseToD3ViewerCalibUnit(CalibrationUnit.PIX));
+			// The width unit follows the XY calibration, like the reference width.
+			unit = xyCalib.Unit;
+			unitString = xyCalib.UnitString;
 		}
 
 		// この計算結果に依存しているか
