@@ -298,8 +298,8 @@ namespace MiraTo.M3DApp.Profile.Extend.Distance
                     // solid and only the guide lines and the leg itself are dashed.
                     _g.Pen.Style = System.Drawing.Drawing2D.DashStyle.Dash;
                     _g.Line(startPointNormalPos, p1);
-                    _g.Line(endPointPos, p2);
-                    _g.Line(startPointNormalPos, endPointPos);
+                    _g.Line(intersectionPointPos, p2);
+                    _g.Line(startPointNormalPos, intersectionPointPos);
                     _g.Pen = savePen;
                 }
             }
@@ -334,8 +334,8 @@ namespace MiraTo.M3DApp.Profile.Extend.Distance
                         this.setting.DistanceArrowSize);
                     _g.Pen.Style = System.Drawing.Drawing2D.DashStyle.Dash;
                     _g.Line(hline2StartPos, p1);
-                    _g.Line(hline1StartPos, p2);
-                    _g.Line(hline2StartPos, hline1StartPos);
+                    _g.Line(hline1EndPos, p2);
+                    _g.Line(hline2StartPos, hline1EndPos);
                     _g.Pen = savePen;
                 }
             }
@@ -469,7 +469,8 @@ namespace MiraTo.M3DApp.Profile.Extend.Distance
                         {
                             _distance.IsDrag = ExtendDistance.DragedDistance.IsNormalDistance;
                             ExtendDistanceEdittingOperation.LabelPointLimiter(
-                                chartControl.ValueToPosition(_distance.NormalDistanceLabelPoint),
+                                chartControl.ValueToPosition(ExtendProfileUtility.MakeAdjustedPoint(
+                                _distance.NormalDistanceLabelPoint, xyCalibration, zCalibration)),
                                 _distance, chartControl, xyCalibration, zCalibration);
                             _distance.IsDrag = ExtendDistance.DragedDistance.None;
                         }
