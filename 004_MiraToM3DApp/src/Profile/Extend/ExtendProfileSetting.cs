@@ -339,7 +339,13 @@ namespace MiraTo.M3DApp.Profile.Extend
         this.intersection.Copy(src.intersection);
         this.peak.Copy(src.peak);
         this.distance.Copy(src.distance);
-        this.LabelFont = src.LabelFont; // ラベルフォントは独立した新規インスタンスとなるため、参照代入してはならない。
+        if (src.labelFont != null) {
+          this.LabelFont = src.LabelFont; // ラベルフォントは独立した新規インスタンスとなるため、参照代入してはならない。
+        }
+        else if (this.labelFont != null) {
+          this.labelFont.Dispose();
+          this.labelFont = null;
+        }
       }
       finally {
         this.isUpdating = false;
