@@ -268,7 +268,7 @@ namespace MiraTo.M3DApp.Profile.Extend
     /// </summary>
     private void Adjust()
     {
-      if (this.currentProfileResult == null && double.IsNaN(this.status.Width))
+      if (this.currentProfileResult == null)
       {
         this.cursor1.Value = 0;
         this.cursor2.Value = 0;
