@@ -296,6 +296,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Intersection
             {
                 PointF p = element.GetPointF(Element_Point);
                 intersection = new ExtendIntersection(line1, line2, p, sourceResult);
+                intersection.intersection = p;
             }
             else
             {
