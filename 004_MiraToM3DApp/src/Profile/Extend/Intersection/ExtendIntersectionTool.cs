@@ -262,7 +262,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Intersection
             foreach (IMeasurementResult result in args.Results)
             {
                 // 交点を求めるのに使用していた線を削除時は初期化する。
-                if (result is ExtendLine && (ExtendLine)result == this.firstSelected)
+                if (result == this.firstSelected)
                 {
                     this.firstSelected = null;
                     this.profileMeasurementControls.ShowExtendMessage(ExtendProfileMessageResource.IntersectionFirstLine);
