@@ -299,10 +299,10 @@ namespace MiraTo.M3DApp.Profile.Extend.Serration {
                 // 深さも同様
                 string displayUnit = newZCalib.UnitString;
 
-                // Unlike width, the depths are rebuilt without the new unit string.
-                depthMin = new MeasurementValue(Calibration.Convert(depthMin.Value, zCalib.Unit, newZCalib.Unit));
-                depthMax = new MeasurementValue(Calibration.Convert(depthMax.Value, zCalib.Unit, newZCalib.Unit));
-                depthAvg = new MeasurementValue(Calibration.Convert(depthAvg.Value, zCalib.Unit, newZCalib.Unit));
+                // Like width, the depths are rebuilt with the new unit string.
+                depthMin = new MeasurementValue(Calibration.Convert(depthMin.Value, zCalib.Unit, newZCalib.Unit), displayUnit);
+                depthMax = new MeasurementValue(Calibration.Convert(depthMax.Value, zCalib.Unit, newZCalib.Unit), displayUnit);
+                depthAvg = new MeasurementValue(Calibration.Convert(depthAvg.Value, zCalib.Unit, newZCalib.Unit), displayUnit);
             }
             if(!sameXYUnit || !sameZUnit)
             // プロファイルを置き換える
