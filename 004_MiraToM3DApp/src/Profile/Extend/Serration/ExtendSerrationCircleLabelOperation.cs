@@ -152,6 +152,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Serration
 
             // MouseUp reports handled only when a drag actually happened, so a click without
             // movement still reaches other operations.
+            beforeMousePos = null;
             if (isDrag)
             {
                 isDrag = false;
