@@ -147,6 +147,7 @@ namespace MiraTo.M3DApp.Profile.Extend.Serration
             if (currentProfileResult == null)
                 return false;
 
+            beforeMousePos = null;
             if (isDrag)
             {
                 isDrag = false;
