@@ -83,6 +83,7 @@ namespace MiraTo.M3DApp.Profile.Extend.SyteVex.Average
             // イベントの登録を行っています。
             commands.LineValueCommand.Execute += new EventHandler(this.LineValueCommand_Execute);
             commands.MeasureCommand.Execute += new EventHandler(this.MeasureCommand_Execute);
+            commands.PitchValueCommand.Execute -= new EventHandler(this.PitchValueCommand_Execute);
             commands.PitchValueCommand.Execute += new EventHandler(this.PitchValueCommand_Execute);
             document.Data.ApplicationData.Change += new D3ViewerApplicationDataChangedEventHandler(ApplicationData_Change);
 
