@@ -82,10 +82,13 @@ namespace MiraTo.M3DApp.Profile.Extend.SyteVex.Comparison
             nameList.Clear();
             foreach(var data in this.persister.LoadAll())
             {
-                // A repeated name across files overwrites the earlier entry here, yet nameList
-                // still gains a second copy of the name.
+                // A repeated name across files overwrites the earlier entry here, and nameList
+                // keeps a single copy of the name.
+                if (!datas.ContainsKey(data.Name))
+                {
+                    nameList.Add(data.Name);
+                }
                 datas[data.Name] = data;
-                nameList.Add(data.Name);
             }
 
             
