@@ -62,6 +62,7 @@ namespace MiraTo.M3DApp.Profile.Extend.SyteVex.Comparison
                 // Changing profile re-derives the reference in the new profile's units and
                 // refreshes command states.
                 this.currentProfile = value;
+                this.operation.CurrentProfileResult = this.currentProfile;
                 this.InitializeSectionData();
                 this.UpdateView();
 
