@@ -158,15 +158,23 @@ namespace MiraTo.M3DApp.Profile.Extend.SyteVex
             // 平均測定による段差計測が行われる時のライン数と感覚の情報を書き込む。
             iniFile.WriteValue("AverageMeas", "LineCount", this.AverageBasisProfileLineCount);
             iniFile.WriteValue("AverageMeas", "Pitch", this.AverageBasisProfilePitch);
-            // A NaN tolerance is not written, so any value already in the file stays and is read
-            // back at the next Load.
+            // A NaN tolerance is written as an empty value, which is read back as NaN at the
+            // next Load.
             if (!double.IsNaN(this.EffectivePositiveValue))
             {
                 iniFile.WriteValue("Meas", "EffectivePositiveValue", DataParser.ParseString(this.EffectivePositiveValue));
             }
+            else
+            {
+                iniFile.WriteValue("Meas", "EffectivePositiveValue", "");
+            }
             if (!double.IsNaN(this.EffectiveNegativeValue))
             {
                 iniFile.WriteValue("Meas", "EffectiveNegativeValue", DataParser.ParseString(this.EffectiveNegativeValue));
+            }
+            else
+            {
+                iniFile.WriteValue("Meas", "EffectiveNegativeValue", "");
             }
             string unit = Enum.GetName(typeof(CalibrationUnit), this.EffectiveConcaveConvexValueUnit);
             iniFile.WriteValue("Meas", "EffectiveConcaveConvexValueUnit", unit);
