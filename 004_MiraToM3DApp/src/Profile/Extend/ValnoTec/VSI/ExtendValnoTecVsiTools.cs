@@ -573,6 +573,10 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI {
 			if( this.commands.CursorModeCommand.SelectedValue == ExtendValnoTecVsiCommandSet.ExtendVsiMethods.Left ||
 				this.commands.CursorModeCommand.SelectedValue == ExtendValnoTecVsiCommandSet.ExtendVsiMethods.Right ) {
 				var beforeLine = this.FirstLine.LinearFunction;
+				if( beforeLine == null ) {
+					M3DMessageBox.Show( MiraTo.M3DUI.Profile.Extend.ValnoTec.ValnoTecResource.InvalidVsiSlopeAngle );
+					return;
+				}
 				var beforeLineNormalized = this.NormalizeChartLine( beforeLine );
 
 				var slopeController = new VsiSlopeSettingController( this.ownSettings );
@@ -702,6 +706,9 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI {
 				return;
 
 			this.NormalizeCursorsPosition();
+			this.UpdateCursorLine( this.cursors1, this.line1ChartDrawer );
+			this.UpdateCursorLine( this.cursors2, this.line2ChartDrawer );
+			this.chartOperator.Invalidate();
 
 			var settings = this.ownSettings;
 			// The slopes are saved normalized, so they do not depend on the chart units of this
