@@ -138,6 +138,7 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI
         {
             // A release without an active drag (a plain click) is not consumed, and
             // BeginDrag/EndDrag are not raised for it.
+            this.beforeMousePos = null;
             if (this.isDrag)
             {
                 this.isDrag = false;
