@@ -27,9 +27,9 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI
             int findXIndex = profile.XToIndex(xPos);
             double findXDefault = profile.IndexToX(findXIndex);
             // The neighbour is chosen on the side where xPos lies relative to the sample, so the
-            // two samples bracket xPos. At the first or last sample this index can step outside
-            // the list.
+            // two samples bracket xPos. At the last sample the preceding sample is used instead.
             int neighborXIndex = xPos < findXDefault ? findXIndex - 1 : findXIndex + 1;
+            if (neighborXIndex >= profile.SectionDatas[0].Count) { neighborXIndex = findXIndex - 1; }
 
             // 矿ȏs
             var eqeji = new LinearFunction(
