@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 using MiraTo.D3Measurement;
 
@@ -153,10 +154,25 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.Valve
             // partial element.
             return new ExtendCursorPairStatus
             {
-                Cursor1Pos = double.Parse(element.GetAttribute(AttrCursor1)),
-                Cursor2Pos = double.Parse(element.GetAttribute(AttrCursor2)),
+                Cursor1Pos = ParsePos(element.GetAttribute(AttrCursor1)),
+                Cursor2Pos = ParsePos(element.GetAttribute(AttrCursor2)),
                 Unit = (CalibrationUnit)System.Enum.Parse(typeof(CalibrationUnit), element.GetAttribute(AttrCursorUnit)),
             };
+        }
+
+        /// <summary>
+        /// Parses a saved cursor position, accepting the invariant form and the current-culture form.
+        /// </summary>
+        /// <param name="text">Attribute text.</param>
+        private static double ParsePos(string text)
+        {
+            double value;
+            if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+            {
+                return value;
+            }
+
+            return double.Parse(text, CultureInfo.CurrentCulture);
         }
 
         /// <summary>
@@ -166,10 +182,9 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.Valve
         /// <param name="cursors">ۑKv.</param>
         private static void SaveCursorPairStatus(System.Xml.XmlElement element, ExtendCursorPairStatus cursors)
         {
-            // ToString and double.Parse both use the current culture. Loading under a culture with
-            // a different decimal separator can misread or reject the saved values.
-            element.SetAttribute(AttrCursor1, cursors.Cursor1Pos.ToString());
-            element.SetAttribute(AttrCursor2, cursors.Cursor2Pos.ToString());
+            // Positions are written with the invariant culture so they load the same under any culture.
+            element.SetAttribute(AttrCursor1, cursors.Cursor1Pos.ToString(CultureInfo.InvariantCulture));
+            element.SetAttribute(AttrCursor2, cursors.Cursor2Pos.ToString(CultureInfo.InvariantCulture));
             element.SetAttribute(AttrCursorUnit, cursors.Unit.ToString());
         }
     }
