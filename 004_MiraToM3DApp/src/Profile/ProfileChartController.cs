@@ -836,8 +836,8 @@ namespace MiraTo.M3DApp.Profile
             try
             {
                 // Sub controllers are told the update is starting. The matching End call comes
-                // after the new current result and the sub-results are set. It is skipped if
-                // anything between them throws or returns early.
+                // after the new current result and the sub-results are set, or before the early
+                // return for empty input. It is skipped if anything between them throws.
                 BeginUpdateCurrentProfileResult();
 
                 EmptyChart();
@@ -845,6 +845,7 @@ namespace MiraTo.M3DApp.Profile
                 // Empty input leaves the chart cleared, with no current result.
                 if (_results.Length == 0)
                 {
+                    EndUpdateCurrentProfileResult();
                     return;
                 }
                 // 凡例
