@@ -26,15 +26,16 @@ namespace MiraTo.M3DApp.Profile
             }
             set
             {
-                // The old font is disposed before it is replaced, because this object owns its
-                // copy.
-                if (labelFont != null)
+                // Stores a clone so the caller may dispose its own font; assigning null throws
+                // here.
+                System.Drawing.Font newFont = (System.Drawing.Font)value.Clone();
+                // The old font is disposed once the clone exists, because this object owns its
+                // copy, unless the caller passed that same instance back in.
+                if (labelFont != null && !ReferenceEquals(labelFont, value))
                 {
                     labelFont.Dispose();
                 }
-                // Stores a clone so the caller may dispose its own font; assigning null throws
-                // here.
-                labelFont = (System.Drawing.Font)value.Clone();
+                labelFont = newFont;
             }
         }
 
