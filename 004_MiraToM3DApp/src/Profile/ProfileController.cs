@@ -263,6 +263,14 @@ namespace MiraTo.M3DApp.Profile
         /// </summary>
         public void Dispose()
         {
+            this.appSetting.D3D2Profile.PropertyChanged -= D3D2Profile_PropertyChanged;
+            this.appSetting.ProfileCursor.PropertyChanged -= ProfileCursor_PropertyChanged;
+            this.appSetting.Profile.PropertyChanged -= Profile_PropertyChanged;
+            fileCommands.ExportToExcelCommand.Execute -= ExportToExcelCommand_Execute;
+            document.Results.Added -= Results_Added;
+            document.Results.Removed -= Results_Removed;
+            document.Results.SelectChanged -= Results_SelectChanged;
+
             // The label toggles are detached from their commands here, but the cursor toggles only
             // lose this class's handler and are set to null. Uninitialize is never called for
             // them.
