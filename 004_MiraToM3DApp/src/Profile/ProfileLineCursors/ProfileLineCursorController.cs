@@ -151,6 +151,12 @@ namespace MiraTo.M3DApp.Profile.ProfileLineCursors
                 return;
             }
 
+            this.cursors.ForEach(c =>
+            {
+                c.Cursor.Changed -= Cursor_Changed;
+                c.Cursor.Changed += Cursor_Changed;
+            });
+
             foreach (var cursor in this.chartControl.Chart.ColorLines)
             {
                 var newCursor = CreateProfileLineCursor(cursor);
@@ -289,8 +295,8 @@ namespace MiraTo.M3DApp.Profile.ProfileLineCursors
         }
 
         /// <summary>
-        /// Compares the snapshot with the current cursors and sets at most one flag, stopping at
-        /// the first difference found. Added and removed cursors have already set their flags in
+        /// Compares the snapshot with the current cursors and sets the flag of each direction
+        /// that differs. Added and removed cursors have already set their flags in
         /// InnerAddCursor and InnerRemoveCursor.
         /// </summary>
         private void EndUpdate()
@@ -315,7 +321,7 @@ namespace MiraTo.M3DApp.Profile.ProfileLineCursors
                         {
                             this.hCursorsChanged = true;
                         }
-                        break;
+                        continue;
                     }
 
                     if (!c.Key.GetStatus().Equals(c.Value))
@@ -328,7 +334,7 @@ namespace MiraTo.M3DApp.Profile.ProfileLineCursors
                         {
                             this.hCursorsChanged = true;
                         }
-                        break;
+                        continue;
                     }
                 }
 
