@@ -316,6 +316,7 @@ namespace MiraTo.M3DApp.Profile.Radius
                 chartControl.HCursor2.Active = true;
 
                 d2ProfileCommands.ParallelLinesCommand.Enabled = true;
+                d2ProfileCommands.SetNewBaseLineCommand.Enabled = d2ProfileCommands.ParallelLinesCommand.Checked;
 
                 chartControl.Chart.Zoom.MouseButton = originalZoomButton;
 
@@ -675,7 +676,7 @@ namespace MiraTo.M3DApp.Profile.Radius
 
                     // A single out-of-range point fails the whole restore before any selection is
                     // changed, so the current points stay as they were.
-                    if (index >= validMaxIndex)
+                    if (index < 0 || index >= validMaxIndex)
                     {
                         args.Fail();
                         return;
