@@ -115,11 +115,15 @@ namespace MiraTo.M3DApp.Profile.Radius
         }
 
         /// <summary>
-        /// An incomplete pick counts as valid; only a complete pick is checked by fitting again and
-        /// reading Measured.
+        /// An incomplete pick counts as valid; only a complete pick is checked by fitting again, or
+        /// by using the stored result when there is no source profile, and reading Measured.
         /// </summary>
         public bool Check()
         {
+            if (this.sourceProfile == null && this.result != null)
+            {
+                return this.result.Measured;
+            }
             return !this.Filled ? true : this.MakeRadiusResult().Measured;
         }
         /// <summary>
