@@ -149,6 +149,7 @@ namespace MiraTo.M3DApp.Profile {
 
                 // Handlers are attached only for the dialog's lifetime and removed afterwards, so
                 // a reused controller does not collect duplicate subscriptions.
+                List<int> savedIndices = new List<int>(pointIndices);
                 DialogResult result = ((Form)form).ShowDialog();
                 if (result == DialogResult.OK) {
                     enmMode = GetMode();
@@ -156,6 +157,8 @@ namespace MiraTo.M3DApp.Profile {
                     // fractions.
                     dCursor1 = GetCursorValue(form.Cursor1) / (double)n;
                     dCursor2 = GetCursorValue(form.Cursor2) / (double)n;
+                } else {
+                    pointIndices = savedIndices;
                 }
 
                 form.ModeComboBox.SelectedIndexChanged -= new EventHandler(ModeComboBox_SelectedIndexChanged);
