@@ -226,6 +226,7 @@ namespace MiraTo.M3DApp.Profile.StepHigh {
 			chartControl.HCursor1.Active = true;
 			chartControl.HCursor2.Active = true;
 			d2ProfileCommands.ParallelLinesCommand.Enabled = true;
+			d2ProfileCommands.SetNewBaseLineCommand.Enabled = d2ProfileCommands.ParallelLinesCommand.Checked;
 			((Steema.TeeChart.TChart)chartControl.Chart).Zoom.MouseButton = originalZoomButton;
 
 			memoryPointIndices.Clear();
