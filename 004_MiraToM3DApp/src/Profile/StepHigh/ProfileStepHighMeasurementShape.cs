@@ -127,8 +127,8 @@ namespace MiraTo.M3DApp.Profile.StepHigh {
 				Label.LocationChanging -= Label_LocationChanging;
 				Label.Location = new PointD(X, (max - min) / 2d + min);
 				Label.LocationChanging += Label_LocationChanging;
-				Label.XUnit = drawingUnitX;
-				Label.YUnit = drawingUnitY;
+				Label.XUnit = result.SourceProfile.XYCalibration.Unit;
+				Label.YUnit = result.SourceProfile.ZCalibration.Unit;
 			}
 			else {
 				Label.Draw(g);
