@@ -247,9 +247,10 @@ namespace MiraTo.M3DApp.Profile.Width {
 			// selected again.
 			cursorIsSelectedResult = false;
 
-			// Only ParallelLinesCommand is re-enabled here. SetNewBaseLineCommand, disabled in
-			// Initialize, is left as it is.
+			// ParallelLinesCommand and SetNewBaseLineCommand, disabled in Initialize, are
+			// re-enabled here; the latter only while parallel lines are on, as D2ProfileController sets it.
 			this.d2ProfileCommands.ParallelLinesCommand.Enabled = true;
+			this.d2ProfileCommands.SetNewBaseLineCommand.Enabled = this.d2ProfileCommands.ParallelLinesCommand.Checked;
 
 			this.chartControl.Chart.Zoom.MouseButton = originalZoomButton;
 
