@@ -337,8 +337,13 @@ namespace MiraTo.M3DApp
 		public void Clear()
 		{
 			IMeasurementResult[] old = ToArray();
-			// Clear does not reset selectedResult or raise SelectChanged, unlike Remove.
+			// Like Remove, Clear resets selectedResult and raises SelectChanged without SelectChanging.
 			InnerList.Clear();
+			if (selectedResult != null)
+			{
+				selectedResult = null;
+				FireSelectChanged();
+			}
 
 			if (Removed != null)
 			{
