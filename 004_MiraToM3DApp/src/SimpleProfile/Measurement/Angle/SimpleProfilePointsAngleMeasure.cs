@@ -374,8 +374,8 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.Angle
                     if (step == Points - 1)
                     {
                         var x = Calibration.Convert(e.Mouse.XValue, e.Mouse.XUnit, CalibrationUnit.Nanometer);
-                        // The Y value is converted using the X unit.
-                        var y = Calibration.Convert(e.Mouse.YValue, e.Mouse.XUnit, CalibrationUnit.Nanometer);
+                        // The Y value is converted using the Y unit.
+                        var y = Calibration.Convert(e.Mouse.YValue, e.Mouse.YUnit, CalibrationUnit.Nanometer);
 
                         switch (Points)
                         {
