@@ -79,7 +79,7 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.Figure {
         /// </summary>
         /// <returns>オブジェクト</returns>
         public override ISimpleProfileFigure Clone()
-            => new SimpleProfileResultLabel(this.Result, this.MeasurementItems, this.DefaultAlignment);
+            => new SimpleProfileResultLabel(this.Result, this.MeasurementItems, this.DefaultAlignment, this.DefaultOrgLocation);
 
         /// <summary>
         /// オブジェクトの内容を他オブジェクトの値から複写します。
