@@ -81,10 +81,15 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureBuilder
                     }
                     return false;
                 case System.Windows.Forms.MouseButtons.Right:
-                    // A right release cancels the placement. It does not check for a prior right
-                    // press in this builder.
-                    this.Cancel();
-                    return true;
+                    // A right release cancels the placement only when it follows a right press
+                    // that did not become a drag.
+                    if (this.cancelMouseDownPos.HasValue)
+                    {
+                        this.cancelMouseDownPos = null;
+                        this.Cancel();
+                        return true;
+                    }
+                    return false;
                 default:
                     return false;
             }
