@@ -146,7 +146,7 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureBuilder
                     {
                         this.DrawingFigures.RemoveFigure(oldAdditionalFigures);
                         this.AdditionalFigures = newAdditionalFigures;
-                        if (this.GuideFigures != null)
+                        if (this.AdditionalFigures != null)
                         {
                             this.DrawingFigures.AddAdditionalFigure(this.AdditionalFigures);
                         }
