@@ -32,11 +32,14 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureBuilder
             {
                 base.ProfileLine = value;
 
-                // Existing preview figures are rebound to the new section data. Passing a null
-                // profile line fails here.
-                this.buildingPoint?.SetSectionData(value.SectionDataNm);
-                this.guideLineHorizontal?.SetSectionData(value.SectionDataNm);
-                this.guideLineVertical?.SetSectionData(value.SectionDataNm);
+                // Existing preview figures are rebound to the new section data. A null profile
+                // line leaves them as they are.
+                if (value != null)
+                {
+                    this.buildingPoint?.SetSectionData(value.SectionDataNm);
+                    this.guideLineHorizontal?.SetSectionData(value.SectionDataNm);
+                    this.guideLineVertical?.SetSectionData(value.SectionDataNm);
+                }
             }
         }
 
