@@ -26,7 +26,7 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureDrawer
 
         public override void Draw(ProfileChartGraphics g)
         {
-            if (Figure.Circle.IsEmpty) { return; }
+            if (Figure == null || !Enabled || Figure.Circle.IsEmpty) { return; }
             DrawingPoints1 = null;
             DrawingPoints2 = null;
 
@@ -334,6 +334,11 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureDrawer
                 yUnit = g.YAxisUnit;
             }
 
+            if (wave.Length == 0)
+            {
+                return;
+            }
+
             var r = g.DisplayChartBounds;
             // The points are taken to run in ascending screen X. If the first point lies at or
             // past the right edge, or the last at or before the left edge, nothing is visible.
@@ -366,7 +371,7 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureDrawer
                     break;
                 }
             }
-            var end = 0;
+            var end = Math.Min(start + 1, wave.Length - 1);
             // Searches back down to just above start and keeps one point past the right edge, for
             // the same reason.
             for (int i = wave.Length - 1; i > start; i--)
@@ -554,6 +559,7 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureDrawer
             {
                 g.Graphics.FillRectangle(brush, p1, y1, p2 - p1, y2 - y1);
             }
+            DrawingBounds = rect;
         }
 
         public override object Clone()
