@@ -8,7 +8,7 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureSelector {
     /// <summary>
     /// 曲線セレクタークラスです。
     /// </summary>
-    class SimpleProfileCurveSelector : SimpleProfileFigureSelector<ISimpleProfileCurveDrawer, ISimpleProfileSegment> {
+    class SimpleProfileCurveSelector : SimpleProfileFigureSelector<ISimpleProfileCurveDrawer, ISimpleProfileCurve> {
         /// <summary>
         /// Pixel tolerance on each axis around every polyline segment.
         /// </summary>
