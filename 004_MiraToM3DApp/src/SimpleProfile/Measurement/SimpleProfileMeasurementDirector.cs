@@ -195,10 +195,9 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement
                     this.UpdateSelectionFigures();
                 }
 
-                // This dereferences CurrentMeasure with no null check, so it needs Initialize to
-                // have run. Reset drops any in-progress figure before editors for the new
-                // selection are built.
-                this.CurrentMeasure.Reset();
+                // Before Initialize there is no measure to reset. Reset drops any in-progress
+                // figure before editors for the new selection are built.
+                this.CurrentMeasure?.Reset();
 
                 // The editors are rebuilt from scratch for each selection; a null value leaves
                 // none. Each Add or Clear raises Added or Removed once subscribed, which refreshes
@@ -497,7 +496,7 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement
 
         /// <summary>
         /// With figures hidden, this yields at most the selected result, and only when it lies on
-        /// the current profile line; a null selection on a null line also matches and adds null.
+        /// the current profile line; with no selection nothing is added.
         /// Otherwise results on other lines come first and results on the current line last, so the
         /// current line's figures are drawn on top.
         /// </summary>
@@ -509,7 +508,7 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement
 
             if (this.MeasurementFigureVisible == false)
             {
-                if (this.SelectedResult?.ProfileLine == profileLine)
+                if (this.SelectedResult != null && this.SelectedResult.ProfileLine == profileLine)
                 {
                     drawingResults.Add(this.SelectedResult);
                 }
@@ -575,6 +574,11 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement
             this.CurrentMeasure.Measuring += this.CurrentMeasure_Measuring;
 
             this.CurrentMeasure.Initialize();
+
+            if (this.CurrentMeasure is SimpleProfileRoughnessMeasure roughnessMeasure)
+            {
+                roughnessMeasure.SelectedResult = this.SelectedResult;
+            }
         }
 
         /// <summary>
