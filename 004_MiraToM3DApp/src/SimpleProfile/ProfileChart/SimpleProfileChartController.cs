@@ -233,10 +233,12 @@ namespace MiraTo.M3DApp.SimpleProfile.ProfileChart
         /// </summary>
         public void Uninitialize()
         {
-            // These two are removed before the disposed check so the controller stops reacting to
-            // settings and print changes even if the chart is already gone.
+            // These are removed before the disposed check so the controller stops reacting to
+            // settings, print, calibration and profile-line changes even if the chart is already gone.
             this.chartSetting.PropertyChanged -= this.ChartSetting_PropertyChanged;
             this.Document.Data.ApplicationData.Change -= this.ApplicationData_Change;
+            this.Document.CalibrationChanged -= Document_CalibrationChanged;
+            chartDrawingData.ProfileLineChanged -= ChartDrawingData_ProfileLineChanged;
 
             if (this.chart.Chart.IsDisposed)
             {
@@ -261,8 +263,7 @@ namespace MiraTo.M3DApp.SimpleProfile.ProfileChart
 
             // プロファイル線のチャート更新のイベントを解放する
             this.Document.Data.ApplicationData.Change -= ApplicationData_Change;
-            // Skipped when the chart is disposed, so the document and drawing data keep
-            // referencing this controller in that case.
+            // Also removed before the disposed check above; removing again here is harmless.
             this.Document.CalibrationChanged -= Document_CalibrationChanged;
 
             chartDrawingData.ProfileLineChanged -= ChartDrawingData_ProfileLineChanged;
@@ -679,7 +680,8 @@ namespace MiraTo.M3DApp.SimpleProfile.ProfileChart
                 var findXNm = D3Measurement.Calibration.Convert(findXValue, this.XAxisUnit, D3Measurement.CalibrationUnit.Nm);
                 // Indexes into the profile's own data while the loop indexes the chart series; the
                 // two agree only when both hold the same points in the same order.
-                displayedIndex = line.SectionDataNm.GetNearXIndex(findXNm);
+                var nextIndex = line.SectionDataNm.GetNearXIndex(findXNm);
+                displayedIndex = nextIndex > displayedIndex ? nextIndex : displayedIndex + 1;
             } while (displayedIndex < section.Count - 1);
 
             if (!isDecided)
