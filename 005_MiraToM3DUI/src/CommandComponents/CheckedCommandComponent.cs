@@ -32,8 +32,12 @@ namespace MiraTo.M3DUI.CommandComponents
             get{return componentList.ToArray();}
             set
             {
-                // Clearing drops the old entries but not their click handlers, so a component
-                // assigned again is subscribed a second time and its clicks raise Execute twice.
+                // The old entries lose their click handlers before clearing, so a component
+                // assigned again is subscribed only once.
+                foreach (Component component in componentList)
+                {
+                    RemoveClickEventHandler(component);
+                }
                 componentList.Clear();
                 componentList.AddRange(value);
                 foreach(Component component in componentList)
@@ -231,7 +235,7 @@ namespace MiraTo.M3DUI.CommandComponents
             else if (sender is MenuItem)
             {
                 MenuItem menuItem = (MenuItem)sender;
-                check = menuItem.Checked;
+                check = !menuItem.Checked;
             }
             else if (sender is ToolStripMenuItem)
             {
