@@ -28,6 +28,10 @@ namespace MiraTo.M3DUI.CommandComponents
             {
                 // Stores the assigned array itself, unlike Add, which copies; enabled and visible
                 // states are not applied here and no Disposed hook is added.
+                foreach (Component component in componentList)
+                {
+                    RemoveClickEventHandler(component);
+                }
                 componentList = value;
                 foreach (Component component in componentList)
                 {
@@ -240,6 +244,7 @@ namespace MiraTo.M3DUI.CommandComponents
 
             // The new array is one shorter because exactly one entry, the sender, is expected to
             // be dropped.
+            if (Array.IndexOf(componentList, sender) < 0) return;
             Component[] newList = new Component[componentList.Length - 1];
             int ni = 0;
             for (int ci = 0; ci < componentList.Length; ci++)
