@@ -259,7 +259,13 @@ namespace MiraTo.M3DUI.CommandComponents
 			ApplyMaximum(_component);
 			ApplyEnabled(_component);
 			ApplyVisible(_component);
-			if (_component is Control) UpdateControlValue((Control)_component);
+			if (_component is NumericUpDown) {
+				((NumericUpDown)_component).Increment = increment;
+				((NumericUpDown)_component).DecimalPlaces = decimalPlaces;
+			} else if (_component is CustomControls.NumericTextBox) {
+				((CustomControls.NumericTextBox)_component).AllowDecimal = (decimalPlaces != 0);
+			}
+			if (_component is Control) UpdateControlValue(null);
 
 			if (accelerations != null && accelerations.Count > 0 && _component is NumericUpDown) {
 				var nud = (NumericUpDown)_component;
