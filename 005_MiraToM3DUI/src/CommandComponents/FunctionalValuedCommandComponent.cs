@@ -259,6 +259,7 @@ namespace MiraTo.M3DUI.CommandComponents {
                         nud.Minimum = minVal;
                         nud.Value = val;
                         nud.DecimalPlaces = this.decimalPlaces;
+                        nud.Increment = increment;
                         // Accelerations are pushed only when some were added; otherwise the
                         // control keeps its own.
                         if(this.accelerations.Count > 0) {
@@ -392,6 +393,7 @@ namespace MiraTo.M3DUI.CommandComponents {
                 nud.Minimum = minVal;
                 nud.Value = val;
                 nud.DecimalPlaces = this.decimalPlaces;
+                nud.Increment = increment;
                 if(this.accelerations.Count > 0) {
                     nud.Accelerations.Clear();
                     nud.Accelerations.AddRange(this.accelerations.ToArray());
