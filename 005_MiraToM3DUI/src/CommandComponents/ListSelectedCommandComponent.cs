@@ -170,11 +170,12 @@ namespace MiraTo.M3DUI.CommandComponents {
             foreach(var control in this.controls) {
                 if(control is ComboBox) {
                     ComboBox comboBox = (ComboBox)control;
-                    if(comboBox.SelectedIndex != this.index) {
+                    int target = this.index < comboBox.Items.Count ? this.index : -1;
+                    if(comboBox.SelectedIndex != target) {
                         // The handler is detached while the index is set so that pushing it into
                         // the control does not raise Execute a second time.
                         comboBox.SelectedIndexChanged -= this.comboBox_SelectedIndexChanged;
-                        comboBox.SelectedIndex = this.index;
+                        comboBox.SelectedIndex = target;
                         comboBox.SelectedIndexChanged += this.comboBox_SelectedIndexChanged;
                     }
                 } else if(control is RadioButtons) {
