@@ -85,7 +85,7 @@ namespace MiraTo.M3DUI.CommandComponents
 		{
 			if(_component is System.Windows.Forms.TrackBar)
 			{
-				((System.Windows.Forms.TrackBar)_component).Minimum = this.min;
+				((System.Windows.Forms.TrackBar)_component).Minimum = this.min * 10;
 				return;
 			}
 			if(_component is System.Windows.Forms.NumericUpDown)
