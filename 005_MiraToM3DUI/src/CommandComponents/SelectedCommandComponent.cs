@@ -409,6 +409,8 @@ namespace MiraTo.M3DUI.CommandComponents
 		public void SetEnabled(T _value, bool _enabled)
 		{
 			int index = this.values.IndexOf(_value);
+			if (index < 0)
+				return;
 			// The per-option flag is kept even while the whole group is disabled, so re-enabling
 			// the group restores each option's own state.
 			this.componentEnables[index] = _enabled;
@@ -436,6 +438,8 @@ namespace MiraTo.M3DUI.CommandComponents
 		public void SetVisible(T _value, bool _visible)
 		{
 			int index = this.values.IndexOf(_value);
+			if (index < 0)
+				return;
 			if (this.componentType == typeof(RadioButton))
 			{
 				((RadioButton)this.components[index]).Visible = _visible;
