@@ -125,6 +125,10 @@ namespace MiraTo.M3DUI.CustomControls
 		/// <param name="e">LayoutEventArgs</param>
 		protected override void OnLayout(LayoutEventArgs e)
 		{
+			if (this.IsHandleCreated)
+			{
+				PositionControls();
+			}
 		}
 
 		#endregion OnLayout
@@ -180,6 +184,7 @@ namespace MiraTo.M3DUI.CustomControls
 		/// <param name="e">MouseEventArgs</param>
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
+			base.OnMouseDown(e);
 			if (e.Button == MouseButtons.Left)
 			{
 				pushed = TestHitUpDownButtons(MousePosition);
@@ -286,9 +291,8 @@ namespace MiraTo.M3DUI.CustomControls
 						g = Graphics.FromHdc(hDC);
 						using (var e = new PaintEventArgs(g, clipRect))
 						{
-							// PaintEventArgs disposes the Graphics, so g is cleared to avoid a
-							// second dispose in finally.
-							g = null; // So PaintEventArgs' displose method will dispose it
+							// PaintEventArgs does not dispose a Graphics passed to it, so g is
+							// disposed in finally.
 							Paint(this, e);
 						}
 					}
