@@ -317,6 +317,7 @@ namespace MiraTo.M3DUI.CustomControls
         // passed through as the box reported them.
         EditDataEventArgs args = new EditDataEventArgs(this.editingItemIndex, this.editingSubItemKey, e.OldData, e.NewData);
         this.DataEdited(this, args);
+        e.Cancel = args.Cancel;
         if (!e.Cancel)
         {
           ((ListViewEditBox)sender).Edited -= new EventHandler<ListViewEditBox.EditDataEventArgs>(this.ListViewEditbox_Edited);
