@@ -225,7 +225,8 @@ namespace MiraTo.M3DUI.D2View
                     /* 画像の幅を、この MagnifyableControl の幅に合わせる */
                     var magnifer = (double)controlSize.Width / imageSize.Width;
                     var innerWidth = controlSize.Width;
-                    var innerHeight = (int)(imageSize.Height * magnifer);
+                    var innerHeight = imageSize.Width > 0 ? (int)(imageSize.Height * magnifer)
+                                                          : controlSize.Height;
 
                     var ofstX = 0;
                     var ofstY = ((controlSize.Height - innerHeight) / 2);
