@@ -720,7 +720,14 @@ namespace MiraTo.M3DUI
             {
                 if (this.IsFrozen)
                 {
-                    throw new InvalidOperationException();
+                    // A thaw still waiting in Application_Idle is taken over by this capture.
+                    if (!this.defreezeTime.IsRunning)
+                    {
+                        throw new InvalidOperationException();
+                    }
+
+                    this.defreezeTime.Stop();
+                    Application.Idle -= new EventHandler(this.Application_Idle);
                 }
 
                 this.Freeze(false);
