@@ -366,7 +366,7 @@ namespace MiraTo.M3DUI
           // only considered when this hit landed on the caption.
           this.mouseOnTitleBar = (m.Result.ToInt32() == HTCAPTION);
           if(this.mouseOnTitleBar) {
-            this.mousePosOnTitleBar = m.LParam.ToInt32();
+            this.mousePosOnTitleBar = unchecked((int)m.LParam.ToInt64());
             // Recorded so a caption click can be told apart from one that only activates the
             // window; the field is not read in this method.
             this.prevActive = (this.MdiParent.ActiveMdiChild == this);
