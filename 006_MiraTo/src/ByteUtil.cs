@@ -16,7 +16,7 @@ namespace MiraTo
 		}
 
 		/// <summary>
-		/// Trims trailing zero bytes, keeping one character width past the last non-zero byte.
+		/// Trims trailing zero bytes, keeping up to the end of the character that holds the last non-zero byte.
 		/// Example: UTF-16 "A" as {0x41,0,0,0} keeps 2 bytes.
 		/// </summary>
 		static string ToString(byte[] b, Encoding e, int charByte)
@@ -34,7 +34,7 @@ namespace MiraTo
 				return e.GetString(b);
 			}
 
-			int end = Math.Min(lastIndex + charByte, b.Length);
+			int end = Math.Min((lastIndex / charByte + 1) * charByte, b.Length);
 			byte[] temp = new byte[end];
 			Array.Copy(b, temp, end);
 
