@@ -10,8 +10,8 @@ namespace MiraTo
 	public class SerialCommandQueue
 	{
 		/// <summary>
-		/// The plain queues have no locking, so Add running at the same time as the worker is not
-		/// synchronised.
+		/// All three queues are guarded by a lock on highQueue, so Add may run at the same time as
+		/// the worker.
 		/// </summary>
 		Queue<ISerialCommand> highQueue = new Queue<ISerialCommand>();
 		Queue<ISerialCommand> normalQueue = new Queue<ISerialCommand>();
@@ -46,6 +46,7 @@ namespace MiraTo
 		/// </summary>
 		public virtual void Add(ISerialCommand command)
 		{
+			lock(highQueue)
 			switch(command.Priority){
 				case SerialCommandPriority.High:
 					highQueue.Enqueue(command);
@@ -64,7 +65,10 @@ namespace MiraTo
 		public void Start()
 		{
 			if(watchingThread != null) {
-				return;
+				if(watching && watchingThread.IsAlive) {
+					return;
+				}
+				watchingThread.Join();
 			}
 		
 			watching = true;
@@ -78,10 +82,11 @@ namespace MiraTo
 				return;
 			}
 			watching = false;
-			// Waits at most ten polling intervals; after that the thread reference is dropped even
-			// if the thread is still running.
-			watchingThread.Join(watchingQueueInterval * 10);
-			watchingThread = null;
+			// Waits at most ten polling intervals; if the thread is still running after that, the
+			// thread reference is kept so Start can wait for it to end.
+			if(watchingThread.Join(watchingQueueInterval * 10)) {
+				watchingThread = null;
+			}
 		}
 		
 		void ThreadMain()
@@ -133,6 +138,7 @@ namespace MiraTo
 		{
 			// High is always drained before Normal, so a steady flow of High commands can hold
 			// back lower ones.
+			lock(highQueue)
 			if(highQueue.Count > 0) {
 				return highQueue.Dequeue();
 			}else
@@ -142,8 +148,9 @@ namespace MiraTo
 			if(lowQueue.Count > 0) {
 				return lowQueue.Dequeue();
 			}
-			
-			return null;
+			else {
+				return null;
+			}
 		}
 
 		void OnFailedCommand(ISerialCommand command, Exception ex)
