@@ -21,28 +21,28 @@ namespace MiraTo.Win32
         /// Length is a byte count, not an element count. The IntPtr overload lets callers pass a
         /// Marshal or GlobalLock pointer without an unsafe context.
         /// </summary>
-        [DllImport(DllName, EntryPoint = "ZeroMemory")]
+        [DllImport(DllName, EntryPoint = "RtlZeroMemory")]
         public static extern void ZeroMemory(IntPtr Destination, uint Length);
 
         /// <summary>
         /// This pointer overload binds to the same entry point as the IntPtr one. Callers need an
         /// unsafe context to use it.
         /// </summary>
-        [DllImport(DllName, EntryPoint = "ZeroMemory")]
+        [DllImport(DllName, EntryPoint = "RtlZeroMemory")]
         public unsafe static extern void ZeroMemory(void* Destination, uint Length);
 
         /// <summary>
         /// This copies inNumOfBytes bytes from inSrc to outDest, destination first. Both blocks
         /// must be at least that long.
         /// </summary>
-        [DllImport(DllName, EntryPoint = "CopyMemory")]
+        [DllImport(DllName, EntryPoint = "RtlMoveMemory")]
         public static extern void CopyMemory(IntPtr outDest, IntPtr inSrc, uint inNumOfBytes);
 
         /// <summary>
         /// This is the pointer overload of the same entry point, with the same byte count and the
         /// same argument order.
         /// </summary>
-        [DllImport(DllName, EntryPoint = "CopyMemory")]
+        [DllImport(DllName, EntryPoint = "RtlMoveMemory")]
         public unsafe static extern void CopyMemory(void* outDest, void* inSrc, uint inNumOfBytes);
 
         /// <summary>
