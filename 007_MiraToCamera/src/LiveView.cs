@@ -16,6 +16,7 @@ namespace MiraTo.Camera
 		private bool threadProc = false;
 		private Thread captureThread = null;
 		private bool cancelCapture = false;
+		private bool timerLive = false;
 
 		private System.ComponentModel.IContainer components = null;
 
@@ -62,6 +63,7 @@ namespace MiraTo.Camera
 			if(!this.threadProc)
 			{
 				this.timer.Interval = 10;
+				this.timerLive = true;
 				this.timer.Start();
 			}
 			else
@@ -81,6 +83,7 @@ namespace MiraTo.Camera
 
 			if (!this.threadProc)
 			{
+				this.timerLive = false;
 				this.timer.Stop();
 			}
 			else
@@ -90,7 +93,8 @@ namespace MiraTo.Camera
 					this.cancelCapture = true;
 					// Waits for the loop to see the flag, which can take up to one Interval of
 					// sleep.
-					this.captureThread.Join();
+					while (!this.captureThread.Join(10))
+						Application.DoEvents();
 					this.captureThread.Abort();
 					this.captureThread = null;
 				}
@@ -175,8 +179,8 @@ namespace MiraTo.Camera
 		private void timer_Tick(object sender, EventArgs e)
 		{
 			// The timer is paused while a frame is grabbed so a slow grab cannot overlap the next
-			// tick; the finally block restarts it, so the next grab comes Interval ms after this
-			// one ends, even after a failure.
+			// tick; unless StopLive ran, the finally block restarts it, so the next grab comes
+			// Interval ms after this one ends, even after a failure.
 			this.timer.Stop();
 
 			try
@@ -219,12 +223,19 @@ namespace MiraTo.Camera
 			}
 			finally
 			{
-				this.timer.Start();
+				if (this.timerLive)
+					this.timer.Start();
 			}
 		}
 
 		protected override void Dispose(bool disposing)
     {
+      if (disposing)
+      {
+        if (this.timerLive || this.captureThread != null)
+          StopLive();
+        this.timer.Dispose();
+      }
       if (disposing && (components != null))
       {
         components.Dispose();
