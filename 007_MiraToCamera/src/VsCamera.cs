@@ -115,11 +115,14 @@ namespace MiraTo.Camera
             {
                 return this.hCamera;
             }
-            // The handle currently held is detached first, even if this instance does not own it.
+            // The handle currently held is detached first only if this instance attached it itself.
             // The new handle is then treated as borrowed, and Dispose will not detach it.
             set
             {
-                Detach();
+                if (autoDetach)
+                {
+                    Detach();
+                }
                 this.hCamera = value;
                 autoDetach = false;
             }
