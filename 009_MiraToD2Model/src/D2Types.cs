@@ -418,7 +418,7 @@ namespace MiraTo.D2Model
                     y1 = y1_;
                     // Ends are rounded away from zero on every correction, so a clipped end may
                     // lie up to half a pixel off the exact line.
-                    x1 = (int)Math.Round(linearFunc.CalcX(y1), MidpointRounding.AwayFromZero);
+                    x1 = IsHorizontal ? x1 : (int)Math.Round(linearFunc.CalcX(y1), MidpointRounding.AwayFromZero);
                 }
                 ptS.X = x1;
                 ptS.Y = y1;
@@ -436,7 +436,7 @@ namespace MiraTo.D2Model
                 if (y2_ != y2)
                 {
                     y2 = y2_;
-                    x2 = (int)Math.Round(linearFunc.CalcX(y2), MidpointRounding.AwayFromZero);
+                    x2 = IsHorizontal ? x2 : (int)Math.Round(linearFunc.CalcX(y2), MidpointRounding.AwayFromZero);
                 }
                 ptE.X = x2;
                 ptE.Y = y2;
