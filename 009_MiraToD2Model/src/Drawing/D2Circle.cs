@@ -93,6 +93,8 @@ namespace MiraTo.D2Model.Drawing
 				using ( Pen pen = new Pen( this.Color, this.Width * ratio ) )
 				{
 					pen.DashStyle = this.DashStyle;
+					if( this.DashStyle == DashStyle.Custom && this.DashPattern != null )
+						pen.DashPattern = this.DashPattern;
 					D2DrawingUtility.AdjustDashPattern( pen, ratio );
 
 					g.DrawEllipse( pen, rect );
