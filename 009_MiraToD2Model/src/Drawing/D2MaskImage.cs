@@ -65,6 +65,8 @@ namespace MiraTo.D2Model.Drawing {
 			Matrix matrix = g.Transform;
 			double mag1_x = matrix.Elements[0];
 			double mag1_y = matrix.Elements[3];
+			double off_x = matrix.Elements[4];
+			double off_y = matrix.Elements[5];
 
 			IntPtr hDC = g.GetHdc();
 			// The bitmap is locked only while the lines are drawn; the lines come from
@@ -81,9 +83,9 @@ namespace MiraTo.D2Model.Drawing {
 					Point pt = new Point();
 					foreach ( LineS line in this.lines ) {
 						// Each run is scaled from image pixels to screen pixels by the zoom factor
-						// only; the transform's translation is not applied here.
-						Gdi32.MoveToEx( hDC, (int)(line.pt1.X * mag1_x), (int)(line.pt1.Y * mag1_y), ref pt );
-						Gdi32.LineTo( hDC, (int)(line.pt2.X * mag1_x), (int)(line.pt2.Y * mag1_y) );
+						// and then shifted by the transform's translation.
+						Gdi32.MoveToEx( hDC, (int)(line.pt1.X * mag1_x + off_x), (int)(line.pt1.Y * mag1_y + off_y), ref pt );
+						Gdi32.LineTo( hDC, (int)(line.pt2.X * mag1_x + off_x), (int)(line.pt2.Y * mag1_y + off_y) );
 					}
 				} finally {
 					Gdi32.SelectObject( hDC, hPen2 );
