@@ -2,7 +2,7 @@
  * Stand-in for the Win32 calls of the program (kernel32, user32, gdi32, SHCore, ole32, oleaut32,
  * msvcrt _finite) that no Linux library answers. It is reached only through the dllmap entries of
  * the parts' .dll.config files, so Mono's own libraries are not shadowed.
- *  - real where small: memory (RtlZero/RtlMove/FillMemory, Global/Local alloc), files (CreateFileW,
+ *  - real where small: memory (RtlZero/RtlMove/RtlFillMemory, Global/Local alloc), files (CreateFileW,
  *    ReadFile, SetFilePointer, CloseHandle), private profile (.ini) strings, LoadLibrary via dlopen,
  *    MultiByteToWideChar, BSTRs, Sleep, _finite;
  *  - MoveToEx / LineTo draw in the selected pen (wgl.c) with libgdiplus on the graphics behind
@@ -117,7 +117,7 @@ int MultiByteToWideChar(uint32_t codePage, DWORD flags, const char *src, int cb,
 void RtlZeroMemory(void *d, size_t n) { memset(d, 0, n); }
 void RtlMoveMemory(void *d, const void *s, uint32_t n) { memmove(d, s, n); }
 void CopyMemory(void *d, const void *s, uint32_t n) { memmove(d, s, n); }
-void FillMemory(void *d, int32_t n, uint8_t fill) { memset(d, fill, (size_t)n); }
+void RtlFillMemory(void *d, int32_t n, uint8_t fill) { memset(d, fill, (size_t)n); }
 
 #define GMEM_ZEROINIT 0x40
 void *GlobalAlloc(uint32_t flags, size_t n) { return flags & GMEM_ZEROINIT ? calloc(1, n ? n : 1) : malloc(n ? n : 1); }

@@ -10,7 +10,7 @@ namespace MiraTo.D2Model.Drawing {
 	/// D2PointsRegion2
 	/// </summary>
 	public class D2PointsRegion2 : ID2Model, IDisposable {
-		[DllImport("kernel32.dll")]
+		[DllImport("kernel32.dll", EntryPoint = "RtlFillMemory")]
 		static extern void FillMemory(IntPtr Destination, int Length, byte Fill);
 
 		private bool bEnabled = true;
