@@ -271,8 +271,9 @@ namespace MiraTo.D2Model
         /// <returns>ハッシュ コード。(Object.GetHashCodeを参照)。</returns>
         public override int GetHashCode()
         {
-            // Based on reference identity, as in LinearFunction, and not consistent with Equals.
-            return base.GetHashCode();
+            // Based on slope and intercept, consistent with Equals.
+            return unchecked( ( this.slope == 0d ? 0 : this.slope.GetHashCode() ) * 31
+                + ( this.intercept == 0d ? 0 : this.intercept.GetHashCode() ) );
         }
         #endregion
 
