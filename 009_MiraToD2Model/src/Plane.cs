@@ -39,13 +39,9 @@ namespace MiraTo.D2Model
         public Plane(Vector3D v1, Vector3D v2, Vector3D v3)
             : base()
         {
-            // Exactly three points give a matrix whose 2,2 entry is 3, so routing them through the
-            // least-squares fit still yields a plane unless the points are vertical or collinear.
-            var points = new List<Vector3D>();
-            points.Add(v1);
-            points.Add(v2);
-            points.Add(v3);
-            this.Initialize(points);
+            // Exactly three points define the plane directly through their polygon normal, so a
+            // plane parallel to the z axis is still represented unless the points are collinear.
+            this.Initialize(v1, v2, v3);
         }
 
         /// <summary>
