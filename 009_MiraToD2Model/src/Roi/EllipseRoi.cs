@@ -63,9 +63,11 @@ namespace MiraTo.D2Model.Roi
             get
             {   
                 EllipseRoi roi = new EllipseRoi();
-                // The rectangle made by the constructor is replaced without unsubscribing; Changed
-                // on it will still reach this object.
+                // The rectangle made by the constructor is replaced; the subscription moves to the
+                // new rectangle.
+                roi.outerRect.Changed -= new EventHandler( roi.outerRect_Changed );
                 roi.outerRect = RectangleRoi.Empty;
+                roi.outerRect.Changed += new EventHandler( roi.outerRect_Changed );
                 return roi;
             }
         }
