@@ -32,9 +32,9 @@ namespace MiraTo.D3Measurement.SimpleProfile.Figure
             // and each one needs a public parameterless constructor.
             var newObj = (SimpleProfileAreaPolygon)System.Activator.CreateInstance(GetType());
             // The clone's constructor subscribed to its own fresh core, but that object is
-            // replaced here by a clone that has no handler, so value changes on the clone are not
-            // forwarded.
+            // replaced here by a clone that has no handler, so the handler is attached again.
             newObj.core = (SimpleProfilePolygon)this.core.Clone();
+            newObj.core.ValueChanged += newObj.Core_ValueChanged;
             return newObj;
         }
 
