@@ -109,6 +109,10 @@ public class ControlMoveOperation : ID3ViewerControlOperation
         {
             m_dragMode = DragMode.Move;
         }
+        else
+        {
+            m_dragMode = DragMode.None;
+        }
 
         var mousePos = new Point(e.X,e.Y);
         SetCursor(mousePos);
@@ -327,6 +331,8 @@ public class MouseEventEx : IDisposable
                 var linkCount = m_hookerLinkCount[m_hooker];
                 linkCount = linkCount - 1;
                 m_hookerLinkCount[m_hooker] = linkCount;
+                m_hooker.MouseWheel -= hooker_MouseWheel;
+                m_hooker.Disposing -= hooker_Disposing;
             }
         }
     }
