@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace MiraTo.D3Viewer.Core
@@ -52,16 +53,16 @@ namespace MiraTo.D3Viewer.Core
                     for (int sx = rect.Left; sx < rect.Right; ++sx)
                     {
                         double x = data.ModelData.Calibration * (sx - rect.Left);
-                        pWriter.Write(x.ToString());
+                        pWriter.Write(x.ToString(CultureInfo.InvariantCulture));
                         pWriter.Write(",");
 
                         double y = data.ModelData.Calibration * (sy - rect.Top);
-                        pWriter.Write(y.ToString());
+                        pWriter.Write(y.ToString(CultureInfo.InvariantCulture));
                         pWriter.Write(",");
 
                         double sh = data.ModelData.GCalibration * (data.GetHeight(sx, sy));
                         double h = data.ModelData.Offset + sh;
-                        pWriter.Write(h.ToString());
+                        pWriter.Write(h.ToString(CultureInfo.InvariantCulture));
 
                         pWriter.WriteLine("");
                     }
@@ -247,6 +248,9 @@ namespace MiraTo.D3Viewer.Core
 
                 foreach (Char strSparrator in separators)
                 {
+                    // Fields split at commas cannot hold decimal commas, so they are read with the
+                    // invariant culture that Save writes; other separators keep the current culture.
+                    IFormatProvider format = (strSparrator == ',') ? CultureInfo.InvariantCulture : CultureInfo.CurrentCulture;
                     // X sep Y sep Height sep
                     String[] vals = sLine.Split(strSparrator);
                     int size = vals.Length;
@@ -258,7 +262,7 @@ namespace MiraTo.D3Viewer.Core
                         for (int j = 0; j < size; ++j)
                         {
                             float fVal;
-                            if (float.TryParse(vals[j], out fVal))
+                            if (float.TryParse(vals[j], NumberStyles.Float | NumberStyles.AllowThousands, format, out fVal))
                             {
                                 ++value_num;
                             }
@@ -301,30 +305,30 @@ namespace MiraTo.D3Viewer.Core
                                         // in case of 4-column format, ignore the first column
                                         if (value_num != 4)
                                         {
-                                            if (!float.TryParse(vals[0], out x))
+                                            if (!float.TryParse(vals[0], NumberStyles.Float | NumberStyles.AllowThousands, format, out x))
                                             {
                                                 continue;
                                             }
-                                            if (!float.TryParse(vals[1], out y))
+                                            if (!float.TryParse(vals[1], NumberStyles.Float | NumberStyles.AllowThousands, format, out y))
                                             {
                                                 continue;
                                             }
-                                            if (!float.TryParse(vals[2], out h))
+                                            if (!float.TryParse(vals[2], NumberStyles.Float | NumberStyles.AllowThousands, format, out h))
                                             {
                                                 h = float.NaN;
                                             }
                                         }
                                         else
                                         {
-                                            if (!float.TryParse(vals[1], out x))
+                                            if (!float.TryParse(vals[1], NumberStyles.Float | NumberStyles.AllowThousands, format, out x))
                                             {
                                                 continue;
                                             }
-                                            if (!float.TryParse(vals[2], out y))
+                                            if (!float.TryParse(vals[2], NumberStyles.Float | NumberStyles.AllowThousands, format, out y))
                                             {
                                                 continue;
                                             }
-                                            if (!float.TryParse(vals[3], out h))
+                                            if (!float.TryParse(vals[3], NumberStyles.Float | NumberStyles.AllowThousands, format, out h))
                                             {
                                                 h = float.NaN;
                                             }
