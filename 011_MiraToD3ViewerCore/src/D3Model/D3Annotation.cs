@@ -239,6 +239,11 @@ namespace MiraTo.D3Viewer.Core.D3Model
         [HandleProcessCorruptedStateExceptions]
         private void UpdateLabel()
         {
+            if (string.IsNullOrEmpty(this.m_text) && this.m_update == false && this.m_label != null)
+            {
+                this.m_label.Dispose();
+                this.m_label = null;
+            }
             if (this.m_text != null)
             {
                 // Null or empty text never creates or refreshes a label, so LabelSize stays
