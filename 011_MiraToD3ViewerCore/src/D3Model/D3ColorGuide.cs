@@ -393,7 +393,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
             }
             // Values pass through decimal so repeated addition does not pile up binary rounding
             // error that would make the exact-multiple test below fail.
-            double value = Convert.ToDouble(Convert.ToDecimal(start * subStep));
+            double value = (subStep != 0.0) ? Convert.ToDouble(Convert.ToDecimal(start * subStep)) : low;
             List<Graduation> list = new List<Graduation>();
             decimal subStepDecimal = Convert.ToDecimal(subStep);
             // The loop condition follows the direction of the range, so it also ends for a
