@@ -424,6 +424,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
                         int work = vert.Width - 2;
                         // Each row fills 2 × (Width − 2) slots.
                         this.EndMultiThAddLineVertex(vert.Height * work * 2);
+                        ii = vert.Height * work * 2;
                     }
                     else
                     {
@@ -608,8 +609,9 @@ namespace MiraTo.D3Viewer.Core.D3Model
             ShapeVerticesBase vert = this.Vertices;
 
             newIndex = new int[2];
-            // Column i starts after i earlier columns of 2 × (Height − 2) slots.
-            work = (vert.Height - 2) * i * 2;     //  送り先の構造体の最初のアドレスを取得
+            // Column i starts after the x-lines, when shown, and i earlier columns of 2 × (Height − 2) slots.
+            int xLineSlots = this.D3ViewerData.ApplicationData.WireframeData.XVisible ? vert.Height * (vert.Width - 2) * 2 : 0;
+            work = xLineSlots + (vert.Height - 2) * i * 2;     //  送り先の構造体の最初のアドレスを取得
 
             point = vert.GetModelPoint(i, 0);                         //  MP 保存場所の参照位置をポイント構造体の変数に代入します。
             int[] workIdx = new int[1];
