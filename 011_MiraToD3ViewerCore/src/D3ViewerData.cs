@@ -828,7 +828,7 @@ namespace MiraTo.D3Viewer.Core
 									intensity = Math.Min(intensity, maxHeight);
 									intensity = Math.Max(intensity, minHeight);
 									// 疑似輝度の色の取得
-									double blend = (double)(intensity - minHeight) / (double)(maxHeight - minHeight);
+									double blend = (double)(intensity - minHeight) / (double)Math.Max(1, maxHeight - minHeight);
 									color = pal[(int)(blend * 255)];
 								}
 								else {
@@ -858,7 +858,7 @@ namespace MiraTo.D3Viewer.Core
 								intensity = Math.Min(intensity, maxHeight);
 								intensity = Math.Max(intensity, minHeight);
 								// 疑似輝度の色の取得
-								double blend = (double)(intensity - minHeight) / (double)(maxHeight - minHeight);
+								double blend = (double)(intensity - minHeight) / (double)Math.Max(1, maxHeight - minHeight);
 								color = pal[(int)(blend * 255)];
 							}
 							else {
@@ -927,7 +927,8 @@ namespace MiraTo.D3Viewer.Core
 					}
 					break;
 				case D3ViewerModelChangedData.HeightData:
-					if (m_applicationData.D2DispMode == DisplayMethods.Surface) {
+					if (m_applicationData.D2DispMode == DisplayMethods.Surface
+						|| m_applicationData.D2DispMode == DisplayMethods.TextureSurfaceBlend) {
 						this.CreateD2Image();
 					}
 					break;
