@@ -77,28 +77,28 @@ internal partial class Module1
 			if (IsAxisEdgeVisible(starts[index], ends[index], lefts[index], rights[index], openGL.CurrentModelView))
 			{
 				Point startPosition = openGL.GetD2Position(starts[index]);
-				if (startPosition.X > maxValue)
+				if (startPosition.Y > maxValue)
 				{
 					result = index;
-					maxValue = startPosition.X;
+					maxValue = startPosition.Y;
 					subValue = startPosition.X;
 				}
 				else if (startPosition.Y == maxValue && startPosition.X > subValue)
 				{
 					result = index;
-					subValue = startPosition.Y;
+					subValue = startPosition.X;
 				}
 				Point endPosition = openGL.GetD2Position(ends[index]);
 				if (endPosition.Y > maxValue)
 				{
 					result = index;
-					maxValue = endPosition.X;
-					subValue = endPosition.Y;
+					maxValue = endPosition.Y;
+					subValue = endPosition.X;
 				}
 				else if (endPosition.Y == maxValue && endPosition.X > subValue)
 				{
 					result = index;
-					subValue = endPosition.Y;
+					subValue = endPosition.X;
 				}
 			}
 		}
