@@ -48,6 +48,7 @@ internal partial class MouseEventHooker : IDisposable
 		if (m_target != null)
 		{
 			m_target.Disposed -= new EventHandler(target_Disposed);
+			m_target.HandleCreated -= new EventHandler(target_HandleCreated);
 
 			// Disposing is raised while the hook is still in place, before the original window
 			// procedure is restored.
