@@ -87,15 +87,14 @@ namespace MiraTo.D3Viewer.Core
 		}
 		/// <summary>
 		/// Mouse events from hooked controls are converted to this control's coordinates and raised
-		/// here only when they fall inside Bounds.
+		/// here only when they fall inside the client area.
 		/// </summary>
 		private void HookMouseDown(object sender, MouseEventArgs e)
 		{
 			var target = MouseEventArgsToClient((Control) sender, e);
 			var point = target.Location;
-			var rect= this.Bounds;
-			// Bounds is in parent coordinates while the point is in client coordinates, so the
-			// test depends on the control's position.
+			var rect= this.ClientRectangle;
+			// ClientRectangle and the point are both in client coordinates.
 			if (rect.Contains(point))
 			{
 				OnMouseDown(target);
@@ -105,7 +104,7 @@ namespace MiraTo.D3Viewer.Core
 		{
 			var target = MouseEventArgsToClient((Control) sender, e);
 			var point = target.Location;
-			var rect= this.Bounds;
+			var rect= this.ClientRectangle;
 			if (rect.Contains(point))
 			{
 				OnMouseUp(target);
@@ -115,7 +114,7 @@ namespace MiraTo.D3Viewer.Core
 		{
 			var target = MouseEventArgsToClient((Control) sender, e);
 			var point = target.Location;
-			var rect = this.Bounds;
+			var rect = this.ClientRectangle;
 			if (rect.Contains(point))
 			{
 				OnMouseMove(target);
@@ -125,7 +124,7 @@ namespace MiraTo.D3Viewer.Core
 		{
 			var target = MouseEventArgsToClient((Control) sender, e);
 			var point = target.Location;
-			var rect = this.Bounds;
+			var rect = this.ClientRectangle;
 			if (rect.Contains(point))
 			{
 				OnMouseWheel(target);
