@@ -95,6 +95,8 @@ namespace MiraTo.D3Viewer.Core
             TdrFormatDependentData TdrFormatDependentData = new TdrFormatDependentData();
             TdrFormatDependentData.m_enmD3Status = this.m_enmD3Status;
             TdrFormatDependentData.m_bCanReduceNoise = this.m_bCanReduceNoise;
+            TdrFormatDependentData.m_lensName = this.m_lensName;
+            TdrFormatDependentData.m_magnification = this.m_magnification;
             // The copy gets its height data through Dib.Clone rather than sharing the reference,
             // because each instance disposes the Dib it holds.
             if (this.m_srcHeightData != null)
