@@ -44,7 +44,8 @@ namespace MiraTo.Imaging.Filter
 			FilterFillHoleParameter paraConcrete = (FilterFillHoleParameter)parameter;
 			// The instance's struct field is passed by ref, so the values set through its
 			// properties are what the native side reads.
-			VsiFilterFillHole(pSrc, pDest, pRect, ref paraConcrete.parameter);
+			if (!VsiFilterFillHole(pSrc, pDest, pRect, ref paraConcrete.parameter))
+				throw new VsiException(VsiException.Errors.DllFunctionException);
 		}
 		#endregion
 	}
