@@ -78,6 +78,7 @@ namespace MiraTo.Imaging {
         public void Dispose() {
             // VSI_API により生成したメモリは、必ずVSI_APIのDispose処理で開放する
             VSImaginDLL.VsiFreeImageData(fdd.BinImage);
+            VSImaginDLL.VsiFreeImageData(fdd.FFTImage);
             // NumberImage has no Extract method, so its ownership always stays here and it is
             // always freed by this call.
             VSImaginDLL.VsiFreeImageData(fdd.NumberImage);
