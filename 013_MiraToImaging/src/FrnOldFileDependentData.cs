@@ -87,6 +87,10 @@ namespace MiraTo.Imaging
 			DisposeImage(data.NumberImage);
 			DisposeImage(data.FigureImage);
 			DisposeImage(data.MesFigureImage);
+			data.BinaryImage = IntPtr.Zero;
+			data.NumberImage = IntPtr.Zero;
+			data.FigureImage = IntPtr.Zero;
+			data.MesFigureImage = IntPtr.Zero;
 		}
 
 
