@@ -281,6 +281,7 @@ namespace MiraTo.Imaging
 				}
 
 				transColor = value;
+				this.DisposeBitmap();
 
 				if (bUpdate == false)
 				{
@@ -371,6 +372,7 @@ namespace MiraTo.Imaging
 				throw new ArgumentException();
 			}
 
+			this.DisposeBitmap();
 			this.imageData.Paste(image, point);
 		}
 
