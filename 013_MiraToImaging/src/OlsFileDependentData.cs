@@ -222,8 +222,19 @@ namespace MiraTo.Imaging
 		{
 			// The current contents are released before being replaced, so newData becomes the sole
 			// owned data.
+			if (allocImageDescription == true && data.ImageDescription != IntPtr.Zero)
+			{
+				Marshal.FreeHGlobal(data.ImageDescription);
+				data.ImageDescription = IntPtr.Zero;
+			}
+			if (destroyHeightImage == false)
+			{
+				data.HeightImageData = IntPtr.Zero;
+			}
 			VsiReleaseOlsDependentData(ref this.data);
 			this.data = newData;
+			this.allocImageDescription = false;
+			this.destroyHeightImage = true;
 		}
 	}
 }
