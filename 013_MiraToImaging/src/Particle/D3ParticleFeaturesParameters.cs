@@ -70,6 +70,7 @@ namespace MiraTo.Imaging.Particle
 											Calibration gClb, VsiBaseOfHeights baseOfHeights, int baseCorrectValue, VsRange th,
 											VsiParticleFeaturesMountOrValley morv) {
 			this.HeightData = imageData;
+			parameter.Channel = channel;
 			// One calibration entry per depth value, for example 256 doubles for an 8-bit depth.
 			var table = new double[imageData.Depth];
 			gClb.CreateCalibrationTable(table, 0, table.Length);
