@@ -277,10 +277,11 @@ namespace MiraTo.Imaging.Particle {
 
 		/// <summary>
 		/// Releases whatever handle is held, which is still IntPtr.Zero if nothing was measured.
-		/// The field is not reset, so a second Dispose passes the same handle again.
+		/// The field is then reset, so a later measurement creates a new handle.
 		/// </summary>
 		public void Dispose() {
 			VsiReleaseParticleFeaturesHandle(handle);
+			handle = IntPtr.Zero;
 		}
 
 		public VsiCenterOfGravitySizes CenterOfGravitySize {
