@@ -95,10 +95,14 @@ namespace MiraTo.Imaging.Particle
             // The false flag is passed to the wrapper built over the native image pointer;
             // pSrcImage must not be used after the native call returns.
             VsiImageData imageData = new VsiImageData(pSrcImage, false);
-            // No null check: if no handler is attached to IsRemoveParticle, this throws
-            // NullReferenceException inside the native callback. With several handlers only the
-            // last result counts.
-            return IsRemoveParticle(this, particle, imageData);
+            // If no handler is attached to IsRemoveParticle, the particle is left. With several
+            // handlers only the last result counts.
+            RemoveParticleJudging handler = IsRemoveParticle;
+            if (handler == null)
+            {
+                return false;
+            }
+            return handler(this, particle, imageData);
         }
 
         /// <summary>
