@@ -49,8 +49,9 @@ namespace MiraTo.Imaging.Persister
 
             try
             {
-                // The return value is not checked, so a failed write raises no error here.
-                VsiSaveBitmap(p, pImageData);
+                // A false return means the write failed, so an error is raised here.
+                if (VsiSaveBitmap(p, pImageData) == false)
+                    throw new Exception();
             }
             finally
             {

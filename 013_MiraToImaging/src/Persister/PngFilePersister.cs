@@ -45,7 +45,7 @@ namespace MiraTo.Imaging.Persister
 
             try
             {
-                // Unlike bitmap saving, a false return here throws.
+                // As in bitmap saving, a false return here throws.
                 if (VsiSavePng(p, pImageData) == false)
                 {
                     throw new Exception();
