@@ -46,8 +46,11 @@ namespace MiraTo.Imaging.Persister
                 // fDeleteOld is true, so StructureToPtr frees any marshaled fields already in the
                 // newly allocated buffer.
                 Marshal.StructureToPtr<OlsFileDependentData.VsiOlsDependentData>(dependentData_OlsFileDependentData.Get(), pOlsDependentData, true);
-                // The return value is not checked, so a failed save raises no error here.
-                VsiSaveOls(p, pImageData, pOlsDependentData);
+                // A false return throws, so a failed save is reported to the caller.
+                if (!VsiSaveOls(p, pImageData, pOlsDependentData))
+                {
+                    throw new Exception();
+                }
             }
             finally
             {
