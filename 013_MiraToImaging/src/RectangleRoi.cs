@@ -62,9 +62,12 @@ namespace MiraTo.Imaging
 
 		public void SetRectangle(D2Rectangle rect)
 		{
-			// No Changed handler is attached to the replacement rectangle, and the cached mask is
-			// not discarded.
+			// The Changed handler is moved to the replacement rectangle, and the cached mask is
+			// discarded.
+			this.rect.Changed -= new EventHandler(rect_Changed);
 			this.rect = new D2Rectangle( rect );
+			this.rect.Changed += new EventHandler(rect_Changed);
+			this.FireChagnedRoi();
 		}
 		
 		private void rect_Changed(object sender, System.EventArgs e)
