@@ -185,9 +185,10 @@ namespace MiraTo.Imaging.SeparateCircularFigure
             bPreviewEdge = true;
             bPreviewCenter = false;
             bPreviewOptimize = false;
-            // The parameter object is stored by reference, so changing it later also changes what
-            // the cache compares against.
-            this.edgePreviewParameter = parameter;
+            // A copy of the parameter values is stored, so changing the caller's object later does
+            // not change what the cache compares against.
+            this.edgePreviewParameter = new SeparateCircularFigureParameter();
+            this.edgePreviewParameter.parameter = parameter.parameter;
 
             status = Statuses.None;
         }
@@ -233,7 +234,8 @@ namespace MiraTo.Imaging.SeparateCircularFigure
 
             bPreviewCenter = true;
             bPreviewOptimize = false;
-            this.centerPreviewParameter = parameter;
+            this.centerPreviewParameter = new SeparateCircularFigureParameter();
+            this.centerPreviewParameter.parameter = parameter.parameter;
 
             status = Statuses.None;
             // Reporting 0 resets the listener's progress display once the step ends.
@@ -284,7 +286,8 @@ namespace MiraTo.Imaging.SeparateCircularFigure
             if (ret)
             {
                 bPreviewOptimize = true;
-                this.optimizeParameter = parameter;
+                this.optimizeParameter = new SeparateCircularFigureParameter();
+                this.optimizeParameter.parameter = parameter.parameter;
 
                 // After a successful optimize the edge mask is redrawn into the same edge image.
                 VsiExtractEdgeOfCircularFigure(srcImageData, edgeImageData, roiRect, ref parameter.parameter);
