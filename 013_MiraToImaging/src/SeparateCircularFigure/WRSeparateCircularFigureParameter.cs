@@ -223,14 +223,16 @@ namespace MiraTo.Imaging.SeparateCircularFigure
                         unsafe
                         {
                             // Copies the 60 version-1 bytes over the front of the current struct,
-                            // so circle_brightness keeps its previous value and version stays 1 in
-                            // memory.
+                            // so circle_brightness keeps its previous value; the header is then
+                            // set to the current version and size.
                             fixed (SEPCIRCLE_PARAM* pDest = &this.parameter)
                             fixed (byte* pSrc = bytes)
                             {
                                 Kernel32.CopyMemory(pDest, pSrc, (UInt32)bytes.Length);
                             }
                         }
+                        this.parameter.version = SEPCIRCLE_VERSION;
+                        this.parameter.size = Marshal.SizeOf(typeof(SEPCIRCLE_PARAM));
                     }
                     finally { Marshal.FreeHGlobal(pParam); }
                 }
