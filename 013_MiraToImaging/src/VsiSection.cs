@@ -38,6 +38,7 @@ namespace MiraTo.Imaging
 		public void Dispose()
 		{
 			VsiFreeSection(ref section);
+			Initialize();
 		}
 
 		public int Count
