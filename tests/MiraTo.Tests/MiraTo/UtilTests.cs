@@ -41,6 +41,8 @@ namespace MiraTo.Tests
 		{
 			Assert.Equal("AB", ByteUtil.UnicodeBytesToString(new byte[] { 0x41, 0, 0x42, 0, 0, 0, 0, 0 }));
 			Assert.Equal("\0\0", ByteUtil.UnicodeBytesToString(new byte[4]));
+			// "あ" is 0x3042, so its last non-zero byte is the high one.
+			Assert.Equal("あ", ByteUtil.UnicodeBytesToString(new byte[] { 0x42, 0x30, 0, 0 }));
 		}
 	}
 }
