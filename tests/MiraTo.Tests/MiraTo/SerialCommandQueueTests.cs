@@ -11,7 +11,7 @@ namespace MiraTo.Tests
 		class Command : ISerialCommand
 		{
 			public SerialCommandPriority Priority { get; set; }
-			public Control InvokingControl { get { return null; } }
+			public Control InvokingControl { get; set; }
 			public Action Action;
 			public void Execute() { Action(); }
 		}
@@ -39,6 +39,23 @@ namespace MiraTo.Tests
 			queue.Quit();
 			Assert.Equal(new[] { "high", "normal", "low" }, order);
 			Assert.Same(failing, failedSender);
+		}
+
+		[Fact]
+		public void ACommandForAClosedWindowDoesNotStopTheCommandsAddedAfterIt()
+		{
+			var done = new ManualResetEvent(false);
+			var queue = new SerialCommandQueue();
+			queue.WatchingQueueInterval = 10;
+			var closedWindow = new Control();
+			closedWindow.Dispose();
+
+			queue.Add(new Command { Priority = SerialCommandPriority.Normal, InvokingControl = closedWindow, Action = () => { } });
+			Thread.Sleep(300);
+			queue.Add(new Command { Priority = SerialCommandPriority.Normal, Action = () => done.Set() });
+
+			Assert.True(done.WaitOne(5000));
+			queue.Quit();
 		}
 	}
 }
