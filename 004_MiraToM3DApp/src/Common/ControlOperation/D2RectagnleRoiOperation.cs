@@ -482,7 +482,7 @@ namespace MiraTo.M3DApp.Common.ControlOperation
         /// (10,20) and (4,25) give X=4, Y=20, W=6, H=5. If only one side is zero it is raised to 1,
         /// so a drag along a single axis is not empty. If both are zero the rectangle stays empty.
         /// With RoiOnValidBounds set, the result is intersected with the valid bounds. A rectangle
-        /// that lies fully outside can get a negative size.
+        /// that lies fully outside comes out empty.
         /// </summary>
         private Rectangle GetRectangle(int x0, int y0, int x1, int y1)
         {
@@ -510,6 +510,10 @@ namespace MiraTo.M3DApp.Common.ControlOperation
                 var right = Math.Min(rect.Right, bounds.Right);
                 var bottom = Math.Min(rect.Bottom, bounds.Bottom);
                 rect = new Rectangle(x, y, right - x, bottom - y);
+                if ((rect.Width < 0) || (rect.Height < 0))
+                {
+                    rect = Rectangle.Empty;
+                }
             }
 
             return rect;
