@@ -516,13 +516,13 @@ namespace MiraTo.M3DApp.Edit.LevelCorrection
 				destMaskData.Clear(false);
 				for (int iy = 0; iy < destImageHeight; iy++)
 				{
-					int srcYIndex = (int)Math.Round(iy * steppingY);
+					int srcYIndex = Math.Min((int)Math.Round(iy * steppingY), srcImageHeight - 1);
 					// Written bottom-up to match the bitmap's row order used when reading.
 					ushort* pDest = pDestHeightImage + ((destImageHeight - iy - 1) * destImageWidth);
 
 					for (int ix = 0; ix < destImageWidth; ix++)
 					{
-						int locationIndex = (srcYIndex * srcImageWidth) + (int)Math.Round(ix * steppingX);
+						int locationIndex = (srcYIndex * srcImageWidth) + Math.Min((int)Math.Round(ix * steppingX), srcImageWidth - 1);
 
 						double h = workHeightArray.GetValue(locationIndex);
 						if (!double.IsNaN(h))
