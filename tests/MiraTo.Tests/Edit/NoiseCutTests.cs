@@ -92,6 +92,19 @@ namespace MiraTo.Tests
 		}
 
 		[Fact]
+		public void InterpolateWithAZeroThresholdEndsWhenNothingChangesAnyMore()
+		{
+			// The spike is gone after the first pass, so the second pass changes nothing.
+			using (var data = Grid((2, 1, 5000)))
+			using (var mask = Mask(data, 65535, 2000))
+			using (var cutter = new MaskedNoiseCutter(new NoiseCutMaskDataPool()))
+			{
+				cutter.Interpolate(data, mask, 0, progress => { });
+				Assert.Equal(1000, data.GetHeight(2, 1));
+			}
+		}
+
+		[Fact]
 		public void ExecutorOuterCutsEachEnabledSideWithItsAlgorithm()
 		{
 			// A spike above the upper plane is interpolated, a pit below the lower plane is filled
