@@ -266,9 +266,10 @@ namespace MiraTo.M3DApp.Profile.Extend
             this.chartControl.VCursor2.Active = true;
             this.chartControl.HCursor1.Active = true;
             this.chartControl.HCursor2.Active = true;
-            // Only the parallel-lines command is re-enabled here; SetNewBaseLine stays disabled
-            // after leaving this mode.
+            // Both commands disabled in Initialize are re-enabled here; SetNewBaseLine only while
+            // parallel lines are on, as D2ProfileController sets it.
             this.d2ProfileCommands.ParallelLinesCommand.Enabled = true;
+            this.d2ProfileCommands.SetNewBaseLineCommand.Enabled = this.d2ProfileCommands.ParallelLinesCommand.Checked;
             // 拡大／縮小モードをもとに戻す
             ((TChart)this.chartControl.Chart).Zoom.MouseButton = this.originalZoomButton;
             this.initialized = false;
