@@ -2567,6 +2567,7 @@ namespace MiraTo.M3DApp.Profile
             windowController.Palettes.D3ProfileControl.ShowValueControl(ProfileChartModeIndex.Basic);
 
             d2ProfileCommands.ParallelLinesCommand.Enabled = true;
+            d2ProfileCommands.SetNewBaseLineCommand.Enabled = d2ProfileCommands.ParallelLinesCommand.Checked;
 
             if (currentResult != null && state.ComparisonProfile != null)
             {
