@@ -178,7 +178,7 @@ namespace MiraTo.M3DApp.Profile.ComparisonProfile
         /// <param name="g">プロファイルチャートグラフィックス</param>
         public void Draw(ProfileChartGraphics g)
         {
-            if (!label.Visible)
+            if (!this.visible || !label.Visible)
             {
                 return;
             }
