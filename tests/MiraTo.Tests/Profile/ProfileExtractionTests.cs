@@ -134,9 +134,9 @@ namespace MiraTo.Tests
 		}
 
 		[Theory]
-		// Height, width, area, diagonal and surface length, then Ra, Rz and Rzjis; the row of the
-		// last item is returned.
-		[InlineData(false, 9, "ProfileRoughnessRzjis")]
+		// Height, width, area, diagonal and surface length, then Ra, Rz and Rzjis; the row after
+		// the last item is returned.
+		[InlineData(false, 10, "ProfileRoughnessRzjis")]
 		// Without roughness the five lengths are written and the row after them is returned.
 		[InlineData(true, 7, "ProfileSurfaceLength")]
 		public void ProfileReportWritesTheMeasurementsOfTheProfileWithOrWithoutRoughness(bool roughnessHidden, int returnedRow, string lastItem)
