@@ -122,6 +122,34 @@ namespace MiraTo.Tests
 			});
 		}
 
+		// A chart mode turns the new-base-line command off while it runs; leaving it gives the
+		// command back as the parallel-lines toggle has it.
+		[Theory]
+		[InlineData(ProfileChartModeIndex.Angle)]
+		[InlineData(ProfileChartModeIndex.Radius)]
+		[InlineData(ProfileChartModeIndex.StepHigh)]
+		[InlineData(ProfileChartModeIndex.Width)]
+		[InlineData(ProfileChartModeIndex.Extend)]
+		[InlineData(ProfileChartModeIndex.Comparison)]
+		public void LeavingAChartModeGivesTheNewBaseLineCommandBack(ProfileChartModeIndex chartMode)
+		{
+			InProfileMode(D3DocumentFormMode.ShowD3D2, (profile, document, commands, window, state) =>
+			{
+				var d2 = commands.D2ProfileCommands;
+				profile.SetProfileLinePosition(new Point(0, 1), new Point(5, 1), false);
+				foreach (var parallel in new[] { true, false })
+				{
+					d2.ParallelLinesCommand.Checked = parallel;
+					commands.ProfileChartCommands.ModeCommand.PerformChangeSelectedValue(chartMode);
+					Assert.False(d2.SetNewBaseLineCommand.Enabled);
+
+					commands.ProfileChartCommands.ModeCommand.PerformChangeSelectedValue(ProfileChartModeIndex.Basic);
+					Assert.True(d2.ParallelLinesCommand.Enabled);
+					Assert.Equal(parallel, d2.SetNewBaseLineCommand.Enabled);
+				}
+			});
+		}
+
 		[Theory]
 		[InlineData(D3DocumentFormMode.ShowD3)]
 		[InlineData(D3DocumentFormMode.ShowD3D2)]
