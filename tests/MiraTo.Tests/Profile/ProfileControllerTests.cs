@@ -150,6 +150,30 @@ namespace MiraTo.Tests
 			});
 		}
 
+		// A held radius condition with a point left of the profile is refused like one right of
+		// it, and no point is picked.
+		[Fact]
+		public void RadiusConditionWithAPointBeforeTheProfileIsNotRestored()
+		{
+			InProfileMode(D3DocumentFormMode.ShowD3D2, (profile, document, commands, window, state) =>
+			{
+				profile.SetProfileLinePosition(new Point(0, 1), new Point(5, 1), false);
+				commands.ProfileChartCommands.ModeCommand.PerformChangeSelectedValue(ProfileChartModeIndex.Radius);
+				var radius = profile.ChartController.RadiusController;
+				var result = profile.MeasureProfile(new Point(0, 1), new Point(5, 1), false);
+
+				var condition = radius.GetMeasurementCondition();
+				var points = (System.Collections.Generic.List<double>)condition.GetType().GetProperty("Points").GetValue(condition);
+				points.Add(-result.IndexToX(2));
+				points.Add(result.IndexToX(2));
+				var args = new MeasurementConditionRestoreArgs();
+				radius.RestoreMeasurementCondition(condition, args);
+
+				Assert.Equal(MeasurementConditionRestoreArgs.Statuses.Failed, args.Status);
+				Assert.Equal(0, radius.PointedCount);
+			});
+		}
+
 		[Theory]
 		[InlineData(D3DocumentFormMode.ShowD3)]
 		[InlineData(D3DocumentFormMode.ShowD3D2)]
