@@ -162,6 +162,20 @@ namespace MiraTo.Tests
 			Assert.Equal(4, loss.OriginAbrasion.Value, 6);
 		}
 
+		[Fact]
+		public void VsiAbrasionWidthIsShownInTheXYUnitWhenTheHeightsUseASmallerUnit()
+		{
+			// The worn tip again, its heights now in nm (1000 nm a step), so the lines and the width are worked in nm.
+			var tip = WornTip();
+			var profile = new ProfileResult(tip.ProfileLine, tip.SectionDatas, new Calibration(1, CalibrationUnit.um),
+				new Calibration(1000, CalibrationUnit.nm) { UnitDisplayString = new CsvCalibrationUnitDisplayString() }, null, true, 80000);
+			var loss = new ExtendVsiAbrasionLoss(profile, new LinearFunction(-1, 20000), new LinearFunction(1, 0), 4);
+			Assert.Equal(4, loss.OriginAbrasion.Value, 6);
+			Assert.Equal(6, loss.Abrasion.Value, 6);            // 6 μm like the original width, not 6000
+			Assert.Equal(loss.OriginAbrasion.Unit, loss.Abrasion.Unit);
+			Assert.Equal(2, loss.AbrasionLoss2.Value, 6);
+		}
+
 		[Theory]
 		[InlineData(1, 2, 4)]      // both flanks rising
 		[InlineData(0, -1, 4)]     // a level line
@@ -310,6 +324,38 @@ namespace MiraTo.Tests
 			var exact = (LinearFunction)new MethodOfLeastSquares(MethodOfLeastSquares.Type.Straight, new double[] { 1, 2, 4 }, new double[] { 3, 5, 9 }).Function;
 			Assert.Equal(2, exact.Slope, 9);
 			Assert.Equal(1, exact.Intercept, 9);
+		}
+
+		[Fact]
+		public void DprElementOfAnIntersectionRestoresItsPointWhereItWasSavedWhenXYAndZUnitsDiffer()
+		{
+			var data = new D3ViewerData(new Size(8, 2));
+			for (int x = 0; x < 8; x++)
+				data.ModelData.HeightData.SetHeight(x, x, 0);
+			data.ModelData.Calibration = 2;
+			data.ModelData.CalibrationUnit = D3ViewerCalibrationUnit.um;
+			data.ModelData.GCalibration = 1;
+			data.ModelData.GCalibrationUnit = D3ViewerCalibrationUnit.nm;
+
+			var profile = Profile(0, 1, 2, 3, 4, 5, 6, 7);
+			var rising = new ExtendLine(new LinearFunction(1, 0), profile);
+			var level = new ExtendLine(new LinearFunction(0, 3), profile);
+			var cross = Assert.Single(ExtendIntersection.Create(rising, level, profile));
+			var saved = new IExtendProfileResult[] { rising, level, cross };
+			var ids = new Dictionary<IExtendProfileResult, Guid>();
+			foreach (var result in saved)
+				ids[result] = Guid.NewGuid();
+			var doc = new XmlDocument();
+			var elements = Array.ConvertAll(saved, r => r.CreateXmlElement(doc, ids));
+
+			var restorers = new[] { ExtendLine.DprRestorer, ExtendIntersection.DprRestorer };
+			var table = new Dictionary<Guid, IExtendProfileResult>();
+			var restored = Array.ConvertAll(elements, e => Array.Find(restorers, r => r.CheckXmlElement(e)).FromXml(e, table, data));
+
+			// X in μm and Y in nm as saved, not converted a second time from nm.
+			var restoredCross = Assert.IsType<ExtendIntersection>(restored[2]);
+			Assert.Equal(0.003, restoredCross.Position.X, 6);
+			Assert.Equal(3, restoredCross.Position.Y, 6);
 		}
 
 		[Fact]
