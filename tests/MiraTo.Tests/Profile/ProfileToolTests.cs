@@ -59,6 +59,18 @@ namespace MiraTo.Tests
 		}
 
 		[Fact]
+		public void ValnoTecLineIsMovedOntoTheLastSampleAtTheEndOfTheProfile()
+		{
+			var profile = Profile(0, 10, 20, 30, 40);
+			var line = new LinearFunction(0.5, 100);
+
+			// x = 8 μm is the profile length, the last sample (40 nm).
+			Assert.True(LinearFunctionAdjuster.AdjustToProfile(line, profile.Length, profile));
+			Assert.Equal(40, line.Calc(8), 9);
+			Assert.Equal(0.5, line.Slope);
+		}
+
+		[Fact]
 		public void SectionDataInterpolatesInsideItsRangeAndConvertsUnitsInPlace()
 		{
 			double[] xs = { 1, 3, 5 };
