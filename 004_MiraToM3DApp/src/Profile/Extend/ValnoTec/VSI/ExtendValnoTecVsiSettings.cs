@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using MiraTo.D3Measurement;
 
@@ -118,9 +119,9 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI
 		public void Load(XmlElement prentElement)
 		{
 			XmlElement element = prentElement.SelectSingleNode(ElementOriginalSize) as XmlElement;
-			// Parsed with the current culture, matching the culture-dependent ToString in Save;
-			// files moved between cultures with different decimal separators may not parse.
-			originalSize = double.Parse(element.GetAttribute(AttrOriginalSizeValue));
+			// Parsed in the invariant form written by Save, or in the current-culture form of older
+			// files.
+			originalSize = ParsePos(element.GetAttribute(AttrOriginalSizeValue));
 			originalSizeUnit =
 				(CalibrationUnit) Enum.Parse(typeof (CalibrationUnit), element.GetAttribute(AttrOriginalSizeUnit));
 
@@ -147,7 +148,7 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI
 		{
 			XmlElement element = prentElement.OwnerDocument.CreateElement(ElementOriginalSize);
 			prentElement.AppendChild(element);
-			element.SetAttribute(AttrOriginalSizeValue, originalSize.ToString());
+			element.SetAttribute(AttrOriginalSizeValue, originalSize.ToString(CultureInfo.InvariantCulture));
 			element.SetAttribute(AttrOriginalSizeUnit, originalSizeUnit.ToString());
 
 			element = prentElement.OwnerDocument.CreateElement(ElementUseDefaultOrizinalSize);
@@ -175,17 +176,30 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI
 		private static ExtendCursorPairStatus LoadCursorPairStatus(XmlElement element)
 		{
 			ExtendCursorPairStatus cursors = new ExtendCursorPairStatus();
-			cursors.Cursor1Pos = double.Parse(element.GetAttribute(AttrCursor1));
-			cursors.Cursor2Pos = double.Parse(element.GetAttribute(AttrCursor2));
+			cursors.Cursor1Pos = ParsePos(element.GetAttribute(AttrCursor1));
+			cursors.Cursor2Pos = ParsePos(element.GetAttribute(AttrCursor2));
 			cursors.Unit = (CalibrationUnit)Enum.Parse(typeof(CalibrationUnit), element.GetAttribute(AttrCursorUnit));
 			return cursors;
 		}
 
 		private static void SaveCursorPairStatus(XmlElement element, ExtendCursorPairStatus cursors)
 		{
-			element.SetAttribute(AttrCursor1, cursors.Cursor1Pos.ToString());
-			element.SetAttribute(AttrCursor2, cursors.Cursor2Pos.ToString());
+			element.SetAttribute(AttrCursor1, cursors.Cursor1Pos.ToString(CultureInfo.InvariantCulture));
+			element.SetAttribute(AttrCursor2, cursors.Cursor2Pos.ToString(CultureInfo.InvariantCulture));
 			element.SetAttribute(AttrCursorUnit, cursors.Unit.ToString());
+		}
+
+		/// <summary>
+		/// Accepts the invariant form and the current-culture form.
+		/// </summary>
+		private static double ParsePos(string text)
+		{
+			double value;
+			if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+			{
+				return value;
+			}
+			return double.Parse(text, CultureInfo.CurrentCulture);
 		}
 	}
 }
