@@ -515,9 +515,9 @@ namespace MiraTo.D2Model
         /// <returns>ハッシュ コード。(Object.GetHashCodeを参照)。</returns>
         public override int GetHashCode()
         {
-            // Object identity hash: two equal instances can hash differently, so do not use this
-            // type as a dictionary key by value.
-            return base.GetHashCode();
+            // Based on slope and intercept, consistent with Equals.
+            return unchecked( ( this.slope == 0d ? 0 : this.slope.GetHashCode() ) * 31
+                + ( this.intercept == 0d ? 0 : this.intercept.GetHashCode() ) );
         }
         #endregion
 
