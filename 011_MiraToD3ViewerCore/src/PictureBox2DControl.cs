@@ -249,27 +249,26 @@ namespace MiraTo.D3Viewer.Core
             // The event arrives in the sender's coordinates; it is moved into this control's
             // client coordinates before the bounds test.
             MouseEventArgs me = this.MouseEventArgsToClient((Control)sender, e);
-            // Bounds is in the parent's coordinates while the point is in client coordinates, so
-            // the test is exact only when this control sits at the parent's origin.
-            if (this.Bounds.Contains(me.Location))   OnMouseDown(me);
+            // ClientRectangle and the point are both in client coordinates.
+            if (this.ClientRectangle.Contains(me.Location))   OnMouseDown(me);
         }
 
         private void HookMouseUp(object sender, MouseEventArgs e)
         {
             MouseEventArgs me = this.MouseEventArgsToClient((Control)sender, e);
-            if (this.Bounds.Contains(me.Location)) OnMouseUp(me);
+            if (this.ClientRectangle.Contains(me.Location)) OnMouseUp(me);
         }
 
         private void HookMouseMove(object sender, MouseEventArgs e)
         {
             MouseEventArgs me = this.MouseEventArgsToClient((Control)sender, e);
-            if (this.Bounds.Contains(me.Location)) OnMouseMove(me);
+            if (this.ClientRectangle.Contains(me.Location)) OnMouseMove(me);
         }
 
         private void HookMouseWheel(object sender, MouseEventArgs e)
         {
             MouseEventArgs me = this.MouseEventArgsToClient((Control)sender, e);
-            if (this.Bounds.Contains(me.Location)) OnMouseWheel(me);
+            if (this.ClientRectangle.Contains(me.Location)) OnMouseWheel(me);
         }
 
         private MouseEventArgs MouseEventArgsToClient(Control control, MouseEventArgs e)
