@@ -135,6 +135,10 @@ namespace MiraTo.Tests
 			Assert.Equal(new Point(4, 0), vertical.Point1);
 			Assert.Equal(new Point(4, 10), vertical.Point2);
 			Assert.Throws<ArgumentException>(() => seg.Clip(new Rectangle(3, 3, 0, 0)));
+			var horizontal = new Segment(2, 20, 8, 20);
+			horizontal.Clip(new Rectangle(0, 0, 10, 10));
+			Assert.Equal(new Point(2, 10), horizontal.Point1);
+			Assert.Equal(new Point(8, 10), horizontal.Point2);
 
 			var r = new RectangleD(0, 0, 10, 10);
 			Assert.False(r.IntersectsWith(new RectangleD(10, 0, 5, 5)));
