@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using MiraTo.D3Viewer.Core;
 using Xunit;
@@ -90,6 +91,21 @@ namespace MiraTo.Tests
 			{
 				double z = loaded.ModelData.HeightData.GetHeight(i % 3, i / 3) * loaded.ModelData.GCalibration + loaded.ModelData.Offset;
 				Assert.Equal(1.0 + i, z, 3);
+			}
+		}
+
+		[Fact]
+		public void SavedXyzLinesLoadBackUnderACultureWithADecimalComma()
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				SavedXyzLinesLoadBackAsTheSameHeights();
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
 			}
 		}
 
