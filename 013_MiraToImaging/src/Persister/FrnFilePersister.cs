@@ -61,10 +61,10 @@ namespace MiraTo.Imaging.Persister
                 }
                 else if (dependentData is FrnOldFileDependentData)
                 {
-                    // A false result returns quietly and raises no error.
+                    // A false result means the save failed, so an error is raised here.
                     if (VsiSaveFrnOld(p, pImageData, ref ((FrnOldFileDependentData)dependentData).data) == false)
                     {
-                        return;
+                        throw new Exception();
                     }
                 }
                 else
