@@ -103,6 +103,10 @@ namespace MiraTo.Imaging {
                     VsiRelaseSeparateCircularFigureResult(p);
                 }
             }
+            // The released pointers are cleared, so a second Dispose frees nothing again.
+            fdd.BinImage = fdd.FFTImage = fdd.NumberImage = fdd.FigureImage = IntPtr.Zero;
+            fdd.MeasureDataList = new VsiFrnMeasureDataList();
+            fdd.SeparatedFigures = new VsiSeparateCircularFigureResult();
         }
 
         #endregion
