@@ -59,8 +59,9 @@ namespace MiraTo.Imaging.SeparateCircularFigure
         public void Dispose()
         {
             // The handle may still be zero if no center extraction ran; it is passed to the
-            // release call anyway.
+            // release call anyway, then reset so a second Dispose does not release it again.
             VsiReleaseSeparateCircularFigureHandle(handle);
+            handle = IntPtr.Zero;
             if (edgeImage != null)
             {
                 edgeImage.Dispose();
