@@ -35,6 +35,18 @@ namespace MiraTo.Tests
 		}
 
 		[Fact]
+		public void BitmapThatCannotBeWrittenIsReportedAndNotTakenAsSaved()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "mirato-persister-missing-folder", "image.bmp");
+			var persister = new VsiImagePersister();
+			using (var image = ImagingTestImages.Gray(4, 4))
+			{
+				Assert.ThrowsAny<Exception>(() => persister.SaveByExt(file, image));
+			}
+			Assert.False(File.Exists(file));
+		}
+
+		[Fact]
 		public void NamesWithoutAPersisterAreRejected()
 		{
 			var persister = new VsiImagePersister();
