@@ -116,7 +116,6 @@ int MultiByteToWideChar(uint32_t codePage, DWORD flags, const char *src, int cb,
 
 void RtlZeroMemory(void *d, size_t n) { memset(d, 0, n); }
 void RtlMoveMemory(void *d, const void *s, uint32_t n) { memmove(d, s, n); }
-void CopyMemory(void *d, const void *s, uint32_t n) { memmove(d, s, n); }
 void RtlFillMemory(void *d, int32_t n, uint8_t fill) { memset(d, fill, (size_t)n); }
 
 #define GMEM_ZEROINIT 0x40

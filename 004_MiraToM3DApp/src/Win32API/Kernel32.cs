@@ -27,7 +27,7 @@ namespace MiraTo.M3DApp.Win32API
 		/// <summary>
 		/// メモリブロックをコピーする (004 Edit のノイズカットが高さデータの複写に使う)
 		/// </summary>
-		[DllImport("kernel32.dll")]
+		[DllImport("kernel32.dll", EntryPoint = "RtlMoveMemory")]
 		public static extern void CopyMemory(System.IntPtr dest, System.IntPtr src, int length);
 	}
 }
