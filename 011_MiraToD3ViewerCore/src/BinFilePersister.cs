@@ -28,10 +28,10 @@ namespace MiraTo.D3Viewer.Core
     /// </summary>
     public unsafe void GetFileName(string strFileName, out string strLogFileName, out string strHeightFileName, out string strLingtFileName, out string strDataName)
     {
-      string extension = new string(Module1.aow);
-      string heightSuffix = new string(Module1.aov);
-      string lightSuffix = new string(Module1.aou);
-      string bin = new string(Module1.aot);
+      string extension = new string(Module1.DatExtension);
+      string heightSuffix = new string(Module1.HeightSuffix);
+      string lightSuffix = new string(Module1.LightSuffix);
+      string bin = new string(Module1.BinExtension);
       string name = Path.GetFileNameWithoutExtension(strFileName);
       string dataName;
       // A file with the bin extension keeps its name as it is. Otherwise a trailing height or
@@ -56,7 +56,7 @@ namespace MiraTo.D3Viewer.Core
       string heightFileName = string.Format("{0}{1}{2}", basePath, heightSuffix, extension);
       string lightFileName = string.Format("{0}{1}{2}", basePath, lightSuffix, extension);
       // The log file name comes only from basePath, through a format string.
-      strLogFileName = string.Format(new string(Module1.aos), basePath);
+      strLogFileName = string.Format(new string(Module1.LogFileNameFormat), basePath);
       strHeightFileName = heightFileName;
       strLingtFileName = lightFileName;
       strDataName = dataName;

@@ -22,19 +22,19 @@ internal unsafe struct bg
 internal partial class Module1
 {
 	/// <summary>Log file name of a data set, formatted with its base path (folder and data name).</summary>
-	internal static readonly char[] aos = "{0}.log".ToCharArray();
+	internal static readonly char[] LogFileNameFormat = "{0}.log".ToCharArray();
 
 	/// <summary>Extension of the data set file the user opens.</summary>
-	internal static readonly char[] aot = ".bin".ToCharArray();
+	internal static readonly char[] BinExtension = ".bin".ToCharArray();
 
 	/// <summary>Name suffix of the brightness (light) file.</summary>
-	internal static readonly char[] aou = "_light".ToCharArray();
+	internal static readonly char[] LightSuffix = "_light".ToCharArray();
 
 	/// <summary>Name suffix of the height file.</summary>
-	internal static readonly char[] aov = "_height".ToCharArray();
+	internal static readonly char[] HeightSuffix = "_height".ToCharArray();
 
 	/// <summary>Extension of the height and brightness files (BIN transfer data, BinTransferDataReader).</summary>
-	internal static readonly char[] aow = ".dat".ToCharArray();
+	internal static readonly char[] DatExtension = ".dat".ToCharArray();
 
 	/// <summary>Allocates a brightness value buffer of width x height, all zero.</summary>
 	internal static unsafe bg* bbt(int width, int height)
