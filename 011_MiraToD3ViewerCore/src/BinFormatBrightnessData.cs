@@ -11,7 +11,7 @@ namespace MiraTo.D3Viewer.Core
 
     private Size m_dataSize;
     private MemoryBlock m_rawData;
-    private unsafe bg* m_dibData;
+    private unsafe BrightnessBuffer* m_dibData;
     private Double m_dibDataMinValue;
     private Double m_dibDataMaxValue;
     private Double m_dibDataCalib;
@@ -35,7 +35,7 @@ namespace MiraTo.D3Viewer.Core
       uint size = (uint)(dataSize.Width * dataSize.Height * 4L);
       // This constructor allocates an empty raw buffer and does not run AnalyzeData.
       this.m_rawData = DibMemoryManager.Allocate(size);
-      this.m_dibData = Module1.bbt(dataSize.Width, dataSize.Height);
+      this.m_dibData = Module1.AllocBrightnessBuffer(dataSize.Width, dataSize.Height);
       // The line maps have one entry per image column and row, and must exist before Module1.CreateEnlargeLineMap
       // receives them.
       this.m_imageXLineMap = new Int32[this.m_imageSize.Width];
@@ -55,7 +55,7 @@ namespace MiraTo.D3Viewer.Core
       this.m_dibData = null;
       this.m_imageSize = imageSize;
       this.m_useInvalidPixel = false;
-      this.m_dibData = Module1.bbt(dataSize.Width, dataSize.Height);
+      this.m_dibData = Module1.AllocBrightnessBuffer(dataSize.Width, dataSize.Height);
       this.m_imageXLineMap = new Int32[this.m_imageSize.Width];
       Int32[] numArray = new Int32[this.m_imageSize.Height];
       this.m_imageYLineMap = numArray;
@@ -75,10 +75,10 @@ namespace MiraTo.D3Viewer.Core
         DibMemoryManager.Free(rawData);
         m_rawData = null;
       }
-      bg* dibData = m_dibData;
+      BrightnessBuffer* dibData = m_dibData;
       if (dibData != null)
       {
-        Module1.bby(dibData);
+        Module1.FreeBrightnessBuffer(dibData);
         m_dibData = null;
       }
       m_imageXLineMap = null;
@@ -174,7 +174,7 @@ namespace MiraTo.D3Viewer.Core
       }
     }
 
-    internal unsafe bg* DibData
+    internal unsafe BrightnessBuffer* DibData
     {
       get
       {
@@ -192,7 +192,7 @@ namespace MiraTo.D3Viewer.Core
       brightnessData.m_imageXLineMap = new Int32[this.m_imageXLineMap.Length];
       brightnessData.m_imageYLineMap = new Int32[this.m_imageYLineMap.Length];
       brightnessData.m_rawData = DibMemoryManager.Allocate(this.m_rawData.Size);
-      brightnessData.m_dibData = Module1.bbt(this.m_dataSize.Width, this.m_dataSize.Height);
+      brightnessData.m_dibData = Module1.AllocBrightnessBuffer(this.m_dataSize.Width, this.m_dataSize.Height);
       brightnessData.Copy(this);
       return (Object)brightnessData;
     }

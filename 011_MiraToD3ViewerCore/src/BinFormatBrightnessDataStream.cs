@@ -9,7 +9,7 @@ namespace MiraTo.D3Viewer.Core
     private Object m_data;
     private Int32 m_lineLength;
 
-    private unsafe bg* m_pData;
+    private unsafe BrightnessBuffer* m_pData;
 
     private unsafe short* m_pLine;
 

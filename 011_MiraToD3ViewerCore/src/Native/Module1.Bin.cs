@@ -8,7 +8,7 @@ using MiraTo.D3Viewer.Core;
 /// Brightness values of a BIN data set at data resolution (BinFormatBrightnessData): Width x Height
 /// shorts, row after row; 0 to 255 is a brightness, a negative value a pixel without measurement.
 /// </summary>
-internal unsafe struct bg
+internal unsafe struct BrightnessBuffer
 {
 	internal short* Data;
 	internal int Width;
@@ -37,9 +37,9 @@ internal partial class Module1
 	internal static readonly char[] DatExtension = ".dat".ToCharArray();
 
 	/// <summary>Allocates a brightness value buffer of width x height, all zero.</summary>
-	internal static unsafe bg* bbt(int width, int height)
+	internal static unsafe BrightnessBuffer* AllocBrightnessBuffer(int width, int height)
 	{
-		bg* buffer = (bg*)Marshal.AllocHGlobal(sizeof(bg));
+		BrightnessBuffer* buffer = (BrightnessBuffer*)Marshal.AllocHGlobal(sizeof(BrightnessBuffer));
 		buffer->Width = width;
 		buffer->Height = height;
 		long bytes = (long)width * height * sizeof(short);
@@ -48,8 +48,8 @@ internal partial class Module1
 		return buffer;
 	}
 
-	/// <summary>Frees a buffer that bbt allocated.</summary>
-	internal static unsafe void bby(bg* buffer)
+	/// <summary>Frees a buffer that AllocBrightnessBuffer allocated.</summary>
+	internal static unsafe void FreeBrightnessBuffer(BrightnessBuffer* buffer)
 	{
 		Marshal.FreeHGlobal(new IntPtr(buffer->Data));
 		Marshal.FreeHGlobal(new IntPtr(buffer));
