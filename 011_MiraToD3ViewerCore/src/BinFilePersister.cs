@@ -67,7 +67,7 @@ namespace MiraTo.D3Viewer.Core
       // A missing log file gives null instead of an exception, so CreateFileData keeps its
       // defaults.
       if (File.Exists(strFileName))
-        return Module1.bbq(strFileName);
+        return Module1.ReadLogData(strFileName);
       return null;
     }
 

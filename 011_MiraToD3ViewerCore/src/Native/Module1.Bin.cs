@@ -61,7 +61,7 @@ internal partial class Module1
 	/// BoundaryBottom as invariant-culture numbers; XYUnit as text). Other lines are skipped, and a
 	/// value not given keeps its default.
 	/// </summary>
-	internal static BinFormatLogData bbq(string strFileName)
+	internal static BinFormatLogData ReadLogData(string strFileName)
 	{
 		BinFormatLogData logData = new BinFormatLogData();
 		logData.FilePath = strFileName;
