@@ -395,7 +395,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool AllocateInBlocks(ej* b, int dataCount)
+	internal static unsafe bool AllocateInBlocks(BlockByteArray* b, int dataCount)
 	{
 		// Allocation is done in blocks of 1,048,576 (1 MiB).
 		return AllocateInBlocks(b, dataCount, 1048576);
@@ -806,7 +806,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool AllocateInBlocks(uy* b, int dataCount)
+	internal static unsafe bool AllocateInBlocks(BlockIntArray* b, int dataCount)
 	{
 		return AllocateInBlocks(b, dataCount, 1048576);
 	}
@@ -835,7 +835,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool AllocateInBlocks(xt* b, int dataCount)
+	internal static unsafe bool AllocateInBlocks(BlockFloatArray* b, int dataCount)
 	{
 		return AllocateInBlocks(b, dataCount, 1048576);
 	}
@@ -1262,7 +1262,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool AllocateInBlocks(aiz* b, int dataCount)
+	internal static unsafe bool AllocateInBlocks(BlockUshortArray* b, int dataCount)
 	{
 		return AllocateInBlocks(b, dataCount, 1048576);
 	}

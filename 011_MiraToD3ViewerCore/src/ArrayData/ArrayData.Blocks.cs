@@ -6,7 +6,7 @@ namespace MiraTo.D3Viewer.Core.ArrayData
 	{
 		public unsafe ByteArray(int count)
 		{
-			ej* datas = (ej*)System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(ej));
+			BlockByteArray* datas = (BlockByteArray*)System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(BlockByteArray));
 			if (!Module1.AllocateInBlocks(datas, count))
 			{
 				System.Runtime.InteropServices.Marshal.FreeHGlobal(new IntPtr(datas));
@@ -30,7 +30,7 @@ namespace MiraTo.D3Viewer.Core.ArrayData
 	{
 		public unsafe UshortArray(int count)
 		{
-			aiz* datas = (aiz*)System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(aiz));
+			BlockUshortArray* datas = (BlockUshortArray*)System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(BlockUshortArray));
 			if (!Module1.AllocateInBlocks(datas, count))
 			{
 				System.Runtime.InteropServices.Marshal.FreeHGlobal(new IntPtr(datas));

@@ -5,7 +5,7 @@ namespace MiraTo.D3Viewer.Core.ArrayData
 {
   public partial class ByteArray : IDisposable
   {
-    private unsafe ej* m_datas;
+    private unsafe BlockByteArray* m_datas;
 
     public unsafe void SetAll(Byte value)
     {

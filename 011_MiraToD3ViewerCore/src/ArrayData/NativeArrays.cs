@@ -222,10 +222,10 @@ namespace MiraTo.D3Viewer.Core.ArrayData
 }
 
 /// <summary>Native byte array held in blocks (ByteArray).</summary>
-internal struct ej { internal MiraTo.D3Viewer.Core.ArrayData.BlockArray Array; }
+internal struct BlockByteArray { internal MiraTo.D3Viewer.Core.ArrayData.BlockArray Array; }
 /// <summary>Native ushort array held in blocks (UshortArray).</summary>
-internal struct aiz { internal MiraTo.D3Viewer.Core.ArrayData.BlockArray Array; }
+internal struct BlockUshortArray { internal MiraTo.D3Viewer.Core.ArrayData.BlockArray Array; }
 /// <summary>Native int array held in blocks.</summary>
-internal struct uy { internal MiraTo.D3Viewer.Core.ArrayData.BlockArray Array; }
+internal struct BlockIntArray { internal MiraTo.D3Viewer.Core.ArrayData.BlockArray Array; }
 /// <summary>Native float array held in blocks.</summary>
-internal struct xt { internal MiraTo.D3Viewer.Core.ArrayData.BlockArray Array; }
+internal struct BlockFloatArray { internal MiraTo.D3Viewer.Core.ArrayData.BlockArray Array; }

@@ -5,7 +5,7 @@ namespace MiraTo.D3Viewer.Core.ArrayData
 {
     public partial class UshortArray : IDisposable
     {
-        unsafe private aiz* m_datas;
+        unsafe private BlockUshortArray* m_datas;
 
         unsafe public void SetAll(ushort value)
         {

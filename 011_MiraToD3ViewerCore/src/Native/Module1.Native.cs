@@ -22,28 +22,28 @@ internal partial class Module1
 
 	#region block arrays
 
-	internal static unsafe bool AllocateInBlocks(ej* b, int dataCount, int blockSize)
+	internal static unsafe bool AllocateInBlocks(BlockByteArray* b, int dataCount, int blockSize)
 	{
 		return BlockArray.Allocate(&b->Array, dataCount, blockSize, sizeof(byte));
 	}
 
-	internal static unsafe bool AllocateInBlocks(aiz* b, int dataCount, int blockSize)
+	internal static unsafe bool AllocateInBlocks(BlockUshortArray* b, int dataCount, int blockSize)
 	{
 		return BlockArray.Allocate(&b->Array, dataCount, blockSize, sizeof(ushort));
 	}
 
-	internal static unsafe bool AllocateInBlocks(uy* b, int dataCount, int blockSize)
+	internal static unsafe bool AllocateInBlocks(BlockIntArray* b, int dataCount, int blockSize)
 	{
 		return BlockArray.Allocate(&b->Array, dataCount, blockSize, sizeof(int));
 	}
 
-	internal static unsafe bool AllocateInBlocks(xt* b, int dataCount, int blockSize)
+	internal static unsafe bool AllocateInBlocks(BlockFloatArray* b, int dataCount, int blockSize)
 	{
 		return BlockArray.Allocate(&b->Array, dataCount, blockSize, sizeof(float));
 	}
 
 	/// <summary>Sets every byte of the array to value.</summary>
-	internal static unsafe void bco(ej* b, byte value)
+	internal static unsafe void bco(BlockByteArray* b, byte value)
 	{
 		for (int i = 0; i < b->Array.BlockCount; i++)
 		{
@@ -52,13 +52,13 @@ internal partial class Module1
 	}
 
 	/// <summary>Copies src into dest.</summary>
-	internal static unsafe void bcl(ej* src, ej* dest)
+	internal static unsafe void bcl(BlockByteArray* src, BlockByteArray* dest)
 	{
 		BlockArray.Copy(&src->Array, &dest->Array);
 	}
 
 	/// <summary>Sets every element of the array to value.</summary>
-	internal static unsafe void bfc(aiz* b, ushort value)
+	internal static unsafe void bfc(BlockUshortArray* b, ushort value)
 	{
 		for (int i = 0; i < b->Array.Count; i++)
 		{
@@ -67,18 +67,18 @@ internal partial class Module1
 	}
 
 	/// <summary>Copies all elements, in order, to contiguous memory at dest.</summary>
-	internal static unsafe void bez(aiz* src, IntPtr dest)
+	internal static unsafe void bez(BlockUshortArray* src, IntPtr dest)
 	{
 		BlockArray.CopyContiguous(&src->Array, (byte*)dest.ToPointer(), true);
 	}
 
-	internal static unsafe void bez(aiz* src, aiz* dest)
+	internal static unsafe void bez(BlockUshortArray* src, BlockUshortArray* dest)
 	{
 		BlockArray.Copy(&src->Array, &dest->Array);
 	}
 
 	/// <summary>Fills the array from contiguous memory at src.</summary>
-	internal static unsafe void bey(aiz* dest, IntPtr src)
+	internal static unsafe void bey(BlockUshortArray* dest, IntPtr src)
 	{
 		BlockArray.CopyContiguous(&dest->Array, (byte*)src.ToPointer(), false);
 	}
