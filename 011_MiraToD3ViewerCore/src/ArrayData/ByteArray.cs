@@ -9,7 +9,7 @@ namespace MiraTo.D3Viewer.Core.ArrayData
 
     public unsafe void SetAll(Byte value)
     {
-      Module1.bco(this.m_datas, value);
+      Module1.SetAllByte(this.m_datas, value);
     }
 
     /// <summary>
@@ -17,7 +17,7 @@ namespace MiraTo.D3Viewer.Core.ArrayData
     /// </summary>
     public unsafe void CopyTo(ByteArray dest)
     {
-      Module1.bcl(this.m_datas, dest.m_datas);
+      Module1.CopyByte(this.m_datas, dest.m_datas);
     }
 
     protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] Boolean disposing)

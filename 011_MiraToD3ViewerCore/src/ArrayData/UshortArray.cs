@@ -9,12 +9,12 @@ namespace MiraTo.D3Viewer.Core.ArrayData
 
         unsafe public void SetAll(ushort value)
         {
-            Module1.bfc(this.m_datas, value);
+            Module1.SetAllUshort(this.m_datas, value);
         }
 
         unsafe public void CopyTo(IntPtr dest)
         {
-            Module1.bez(this.m_datas, dest);
+            Module1.CopyUshort(this.m_datas, dest);
         }
 
         /// <summary>
@@ -22,12 +22,12 @@ namespace MiraTo.D3Viewer.Core.ArrayData
         /// </summary>
         unsafe public void CopyTo(UshortArray dest)
         {
-            Module1.bez(this.m_datas, dest.m_datas);
+            Module1.CopyUshort(this.m_datas, dest.m_datas);
         }
 
         unsafe public void Copy(IntPtr src)
         {
-            Module1.bey(this.m_datas, src);
+            Module1.CopyUshortFrom(this.m_datas, src);
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

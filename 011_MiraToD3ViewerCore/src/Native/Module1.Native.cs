@@ -43,7 +43,7 @@ internal partial class Module1
 	}
 
 	/// <summary>Sets every byte of the array to value.</summary>
-	internal static unsafe void bco(BlockByteArray* b, byte value)
+	internal static unsafe void SetAllByte(BlockByteArray* b, byte value)
 	{
 		for (int i = 0; i < b->Array.BlockCount; i++)
 		{
@@ -52,13 +52,13 @@ internal partial class Module1
 	}
 
 	/// <summary>Copies src into dest.</summary>
-	internal static unsafe void bcl(BlockByteArray* src, BlockByteArray* dest)
+	internal static unsafe void CopyByte(BlockByteArray* src, BlockByteArray* dest)
 	{
 		BlockArray.Copy(&src->Array, &dest->Array);
 	}
 
 	/// <summary>Sets every element of the array to value.</summary>
-	internal static unsafe void bfc(BlockUshortArray* b, ushort value)
+	internal static unsafe void SetAllUshort(BlockUshortArray* b, ushort value)
 	{
 		for (int i = 0; i < b->Array.Count; i++)
 		{
@@ -67,18 +67,18 @@ internal partial class Module1
 	}
 
 	/// <summary>Copies all elements, in order, to contiguous memory at dest.</summary>
-	internal static unsafe void bez(BlockUshortArray* src, IntPtr dest)
+	internal static unsafe void CopyUshort(BlockUshortArray* src, IntPtr dest)
 	{
 		BlockArray.CopyContiguous(&src->Array, (byte*)dest.ToPointer(), true);
 	}
 
-	internal static unsafe void bez(BlockUshortArray* src, BlockUshortArray* dest)
+	internal static unsafe void CopyUshort(BlockUshortArray* src, BlockUshortArray* dest)
 	{
 		BlockArray.Copy(&src->Array, &dest->Array);
 	}
 
 	/// <summary>Fills the array from contiguous memory at src.</summary>
-	internal static unsafe void bey(BlockUshortArray* dest, IntPtr src)
+	internal static unsafe void CopyUshortFrom(BlockUshortArray* dest, IntPtr src)
 	{
 		BlockArray.CopyContiguous(&dest->Array, (byte*)src.ToPointer(), false);
 	}
