@@ -39,7 +39,7 @@ namespace MiraTo.D3Viewer.Core.ArrayData
 			m_datas = datas;
 		}
 
-		private unsafe void cvm()
+		private unsafe void CleanUp()
 		{
 			if (m_datas != null)
 			{

@@ -32,10 +32,10 @@ namespace MiraTo.D3Viewer.Core.ArrayData
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            // Only an explicit Dispose goes through cvm. With disposing false, nothing is freed.
+            // Only an explicit Dispose goes through CleanUp. With disposing false, nothing is freed.
             if (disposing)
             {
-                this.cvm();
+                this.CleanUp();
                 return;
             }
         }
