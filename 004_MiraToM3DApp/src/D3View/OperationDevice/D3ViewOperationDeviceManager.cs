@@ -21,7 +21,7 @@ namespace MiraTo.M3DApp.D3View.OperationDevice
 			public D3connexion3DMouseWindow(D3MMainWrapperWindow window)
 			{
 				this.window = window;
-				this.window.WindowMessage += rh;
+				this.window.WindowMessage += OnWindowMessage;
 				this.window.HandleCreated += (sender, e) =>
 				{
 					if (HandleCreated != null)
@@ -47,7 +47,7 @@ namespace MiraTo.M3DApp.D3View.OperationDevice
 
 			#endregion
 
-			private void rh(ref Message m)
+			private void OnWindowMessage(ref Message m)
 			{
 				if (WindowMessage != null)
 					WindowMessage(ref m);
