@@ -39,9 +39,8 @@ namespace MiraTo.D3Viewer.Core
       // The line maps have one entry per image column and row, and must exist before Module1.CreateEnlargeLineMap
       // receives them.
       this.m_imageXLineMap = new Int32[this.m_imageSize.Width];
-      Int32[] yLineMap = new Int32[this.m_imageSize.Height];
-      this.m_imageYLineMap = yLineMap;
-      Module1.CreateEnlargeLineMap(this.m_dataSize, this.m_imageSize, this.m_imageXLineMap, yLineMap);
+      this.m_imageYLineMap = new Int32[this.m_imageSize.Height];
+      Module1.CreateEnlargeLineMap(this.m_dataSize, this.m_imageSize, this.m_imageXLineMap, this.m_imageYLineMap);
     }
 
     /// <summary>
@@ -57,9 +56,8 @@ namespace MiraTo.D3Viewer.Core
       this.m_useInvalidPixel = false;
       this.m_dibData = Module1.AllocBrightnessBuffer(dataSize.Width, dataSize.Height);
       this.m_imageXLineMap = new Int32[this.m_imageSize.Width];
-      Int32[] numArray = new Int32[this.m_imageSize.Height];
-      this.m_imageYLineMap = numArray;
-      Module1.CreateEnlargeLineMap(this.m_dataSize, this.m_imageSize, this.m_imageXLineMap, numArray);
+      this.m_imageYLineMap = new Int32[this.m_imageSize.Height];
+      Module1.CreateEnlargeLineMap(this.m_dataSize, this.m_imageSize, this.m_imageXLineMap, this.m_imageYLineMap);
       // Runs only after the line maps are set up, unlike the other constructor, which skips it.
       this.AnalyzeData();
     }
@@ -93,13 +91,13 @@ namespace MiraTo.D3Viewer.Core
         System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       add
       {
-        m_change = (EventHandler)Delegate.Combine((Delegate)m_change, (Delegate)value);
+        m_change = (EventHandler)Delegate.Combine(m_change, value);
       }
       [System.Runtime.CompilerServices.MethodImpl(
         System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       remove
       {
-        m_change = (EventHandler)Delegate.Remove((Delegate)m_change, (Delegate)value);
+        m_change = (EventHandler)Delegate.Remove(m_change, value);
       }
     }
 
@@ -194,7 +192,7 @@ namespace MiraTo.D3Viewer.Core
       brightnessData.m_rawData = DibMemoryManager.Allocate(this.m_rawData.Size);
       brightnessData.m_dibData = Module1.AllocBrightnessBuffer(this.m_dataSize.Width, this.m_dataSize.Height);
       brightnessData.Copy(this);
-      return (Object)brightnessData;
+      return brightnessData;
     }
 
     public virtual IBrightnessDataStream GetDataStream()
