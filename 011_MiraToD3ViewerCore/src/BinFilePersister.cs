@@ -73,13 +73,12 @@ namespace MiraTo.D3Viewer.Core
 
     public virtual D3ViewerData Load(string strFileName, IFileLoadParameter parameter)
     {
-      ID3FileData fileData = this.LoadD3FileData(strFileName, (ID3FileDataLoadParameter)null);
+      ID3FileData fileData = this.LoadD3FileData(strFileName, null);
       BinD3ViewerDataCreateParameter param = new BinD3ViewerDataCreateParameter();
       // Only the two maximum image sizes are taken from parameter, which must not be null.
-      Size d2ImageSize = parameter.D2ImageSize;
-      param.D2ImageCreateParam.MaxImageSize = d2ImageSize;
+      param.D2ImageCreateParam.MaxImageSize = parameter.D2ImageSize;
       param.D3TextureImageCreateParam.MaxImageSize = parameter.D3TextureImageSize;
-      return fileData.CreateD3ViewerData((ID3ViewerDataCreateParameter)param);
+      return fileData.CreateD3ViewerData(param);
     }
 
     public virtual void Save(string strFileName, D3ViewerData data, IFileBackgroundWorker backgroundWorker)
