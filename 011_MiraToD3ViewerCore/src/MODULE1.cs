@@ -796,9 +796,9 @@ internal partial class Module1
 	{
 		if (*(int*)lpbi == 40)
 		{
-			return (ushort)((uint)DIBNumColors(lpbi) * 4u);
+			return (ushort)(DIBNumColors(lpbi) * 4u);
 		}
-		return (ushort)((uint)DIBNumColors(lpbi) * 3u);
+		return (ushort)(DIBNumColors(lpbi) * 3u);
 	}
 
 	internal static void Monitor(List<MemoryBlock> _allocations, ulong _maxSize)
