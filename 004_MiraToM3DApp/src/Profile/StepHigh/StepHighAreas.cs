@@ -446,11 +446,11 @@ namespace MiraTo.M3DApp.Profile.StepHigh
 			// above minValue. The max branch below mirrors this downwards.
 			if (!double.IsNaN(minValue) && num < minValue)
 			{
-				int num2 = CurrentProfileResult.XToIndex(minValue);
-				num = CurrentProfileResult.IndexToX(num2);
+				int minIndex = CurrentProfileResult.XToIndex(minValue);
+				num = CurrentProfileResult.IndexToX(minIndex);
 				if (num < minValue)
 				{
-					for (int i = num2 + 1; i < CurrentProfileResult.AveHeightList.Length; i++)
+					for (int i = minIndex + 1; i < CurrentProfileResult.AveHeightList.Length; i++)
 					{
 						num = CurrentProfileResult.IndexToX(i);
 						if (num >= minValue)
@@ -462,13 +462,13 @@ namespace MiraTo.M3DApp.Profile.StepHigh
 			}
 			if (!double.IsNaN(maxValue) && num > maxValue)
 			{
-				int num3 = CurrentProfileResult.XToIndex(maxValue);
-				num = CurrentProfileResult.IndexToX(num3);
+				int maxIndex = CurrentProfileResult.XToIndex(maxValue);
+				num = CurrentProfileResult.IndexToX(maxIndex);
 				if (num > maxValue)
 				{
-					for (int num4 = num3 - 1; num4 >= 0; num4--)
+					for (int i = maxIndex - 1; i >= 0; i--)
 					{
-						num = CurrentProfileResult.IndexToX(num4);
+						num = CurrentProfileResult.IndexToX(i);
 						if (num <= maxValue)
 						{
 							break;
