@@ -46,8 +46,8 @@ public class ColorBar : Panel
             double num = (double)i / (double)base.Width;
             // Scales position onto palette indices, e.g. 5 colours at 0.99 gives index 3, so the
             // last entry is never drawn.
-            int num2 = (int)((double)(pseudoPalette.Length - 1) * num);
-            using (SolidBrush brush2 = new SolidBrush(pseudoPalette[num2]))
+            int paletteIndex = (int)((double)(pseudoPalette.Length - 1) * num);
+            using (SolidBrush brush2 = new SolidBrush(pseudoPalette[paletteIndex]))
             {
                 e.Graphics.FillRectangle(brush2, i, 0, 1, base.Height);
             }
