@@ -140,9 +140,9 @@ namespace MiraTo.D3Viewer.Core.D3Model
             builder.Append("\n");
             // Continuation lines are indented to line up under the text after the "Comment   : "
             // label. Comment must not be null.
-            string str2 = this.m_data.ModelData.Comment.Replace("\n", "\n            ");
+            string indentedComment = this.m_data.ModelData.Comment.Replace("\n", "\n            ");
             builder.Append("Comment   : ");
-            builder.Append(str2);
+            builder.Append(indentedComment);
             builder.Append("\n");
             return builder.ToString();
         }
