@@ -435,11 +435,11 @@ namespace MiraTo.D3Viewer.Core.D3Model
             // Scaling by the camera distance keeps the on-screen flag length steady while zooming.
             // With tipZ 0.2, a distance of 10 and a 30° angle in radians, this gives 0.02 × 10 /
             // tan(0.2618) ≈ 0.75.
-            double num2 = tipZ * 0.1 * num / Math.Tan((double)this.m_data.ApplicationData.PerspectiveAngle * 0.5);
+            double tipHeight = tipZ * 0.1 * num / Math.Tan(this.m_data.ApplicationData.PerspectiveAngle * 0.5);
             Point3D result = default(Point3D);
             result.X = this.m_tipPos.X + @base.X;
             result.Y = this.m_tipPos.Y + @base.Y;
-            result.Z = @base.Z + num2;
+            result.Z = @base.Z + tipHeight;
             return result;
         }
 
