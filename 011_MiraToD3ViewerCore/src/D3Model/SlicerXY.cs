@@ -195,8 +195,8 @@ namespace MiraTo.D3Viewer.Core.D3Model {
 						Point3D bottom3D = m_openGL.ModelToD3(zero);
 						Point3 last = new Point3(m_data.ModelData.ImageWidth - 1, m_data.ModelData.ImageHeight - 1, 0xffff);
 						Point3D top3D = m_openGL.ModelToD3(last);
-						double num2 = Math.Abs(top3D.Z) * 0.1;
-						top3D.Z += num2;
+						double headroom = Math.Abs(top3D.Z) * 0.1;
+						top3D.Z += headroom;
 						// The vertices go around the rectangle: bottom-start, top-start, top-end,
 						// bottom-end. Swapping the middle two would make a crossed quad.
 						Module1.glVertex3d(start3D.X, start3D.Y, bottom3D.Z);
