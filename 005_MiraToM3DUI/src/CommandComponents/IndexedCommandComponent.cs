@@ -145,29 +145,29 @@ namespace MiraTo.M3DUI.CommandComponents
 			{
 				return;
 			}
-			foreach (object obj2 in this.controls)
+			foreach (object control in this.controls)
 			{
-				if (obj2 is RadioButton[])
+				if (control is RadioButton[])
 				{
-					RadioButton[] buttonArray2 = (RadioButton[])obj2;
+					RadioButton[] buttonArray2 = (RadioButton[])control;
 					for (int i = 0; i < buttonArray2.Length; i++)
 					{
 						buttonArray2[i].Enabled = this.GetEnabled(i);
 					}
 				}
-				else if (!(obj2 is ComboBox))
+				else if (!(control is ComboBox))
 				{
-					if (obj2 is ToolStripMenuItem)
+					if (control is ToolStripMenuItem)
 					{
-						ToolStripMenuItem item = (ToolStripMenuItem)obj2;
+						ToolStripMenuItem item = (ToolStripMenuItem)control;
 						for (int j = 0; j < item.DropDownItems.Count; j++)
 						{
 							item.DropDownItems[j].Enabled = this.GetEnabled(j);
 						}
 					}
-					else if (obj2 is ToolStripMenuItem[])
+					else if (control is ToolStripMenuItem[])
 					{
-						ToolStripMenuItem[] itemArray = (ToolStripMenuItem[])obj2;
+						ToolStripMenuItem[] itemArray = (ToolStripMenuItem[])control;
 						for (int k = 0; k < itemArray.Length; k++)
 						{
 							itemArray[k].Enabled = this.GetEnabled(k);
@@ -328,35 +328,35 @@ namespace MiraTo.M3DUI.CommandComponents
 		/// </summary>
 		private void UpdateSelectedIndex()
 		{
-			foreach (object obj2 in this.controls)
+			foreach (object registeredControl in this.controls)
 			{
-				if (obj2 is RadioButton[])
+				if (registeredControl is RadioButton[])
 				{
-					((RadioButton[]) obj2)[this.Index].Checked = true;
+					((RadioButton[]) registeredControl)[this.Index].Checked = true;
 				}
-				else if (obj2 is ComboBox)
+				else if (registeredControl is ComboBox)
 				{
-					((ComboBox) obj2).SelectedIndex = this.index;
+					((ComboBox) registeredControl).SelectedIndex = this.index;
 				}
-				else if (obj2 is ToolStripMenuItem)
+				else if (registeredControl is ToolStripMenuItem)
 				{
-					ToolStripMenuItem	item = (ToolStripMenuItem) obj2;
+					ToolStripMenuItem	item = (ToolStripMenuItem) registeredControl;
 					for (int i=0; i<item.DropDownItems.Count; i++)
 					{
 						((ToolStripMenuItem)item.DropDownItems[i]).Checked = (i == this.index);
 					}
 				}
-				else if (obj2 is ToolStripMenuItem[])
+				else if (registeredControl is ToolStripMenuItem[])
 				{
-					ToolStripMenuItem[] items = (ToolStripMenuItem[]) obj2;
+					ToolStripMenuItem[] items = (ToolStripMenuItem[]) registeredControl;
 					for (int i=0; i<items.Length; i++)
 					{
 						items[i].Checked = (i == this.index);
 					}
 				}
-				else if (obj2 is TabControl)
+				else if (registeredControl is TabControl)
 				{
-					TabControl control = (TabControl) obj2;
+					TabControl control = (TabControl) registeredControl;
 					foreach (TabPage page in control.TabPages)
 					{
 						// Only a page whose own index matches is selected; a TabControl with no
