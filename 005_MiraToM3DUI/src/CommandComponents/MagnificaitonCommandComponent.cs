@@ -124,10 +124,10 @@ namespace MiraTo.M3DUI.CommandComponents
 		/// </summary>
 		private static double HalfAdjust(double num, int decimalPlaces)
 		{
-			double num2 = Math.Pow(10.0, (double) decimalPlaces);
-			num *= num2;
+			double scale = Math.Pow(10.0, (double) decimalPlaces);
+			num *= scale;
 			num = Math.Floor(num + 0.5);
-			return (num / num2);
+			return (num / scale);
 		}
 
 		private void MagnificaitonCommandComponent_ValueChanged(object sender, EventArgs e)
@@ -310,16 +310,14 @@ namespace MiraTo.M3DUI.CommandComponents
 			string str = "";
 			for (int i = 0; i <= this.textMaxDecimalPlaces; i++)
 			{
-				double num2 = HalfAdjust(value, i);
-				str = num2.ToString("F" + i.ToString());
+				str = HalfAdjust(value, i).ToString("F" + i.ToString());
 				if (double.Parse(str) == value)
 				{
 					break;
 				}
 			}
 			string text = "";
-			double num3 = HalfAdjust(value, parent.DecimalPlaces);
-			text = num3.ToString("F" + parent.DecimalPlaces.ToString());
+			text = HalfAdjust(value, parent.DecimalPlaces).ToString("F" + parent.DecimalPlaces.ToString());
 			// Uses the box's own DecimalPlaces when that text is no shorter than the exact one,
 			// e.g. "2.50" for 2.5 with 2 places.
 			if (str.Length <= text.Length)
@@ -328,15 +326,14 @@ namespace MiraTo.M3DUI.CommandComponents
 			}
 			else
 			{
-				double num4 = HalfAdjust(value, this.textMaxDecimalPlaces);
-				string str4 = num4.ToString("F" + this.textMaxDecimalPlaces);
-				if (str.Length <= str4.Length)
+				string maxPlacesText = HalfAdjust(value, this.textMaxDecimalPlaces).ToString("F" + this.textMaxDecimalPlaces);
+				if (str.Length <= maxPlacesText.Length)
 				{
 					control.Text = str;
 				}
 				else
 				{
-					control.Text = str4;
+					control.Text = maxPlacesText;
 				}
 			}
 		}
@@ -367,11 +364,11 @@ namespace MiraTo.M3DUI.CommandComponents
 					int selectionStart = value.SelectionStart;
 					// Parses in the current culture; a bad or out-of-range entry falls through and
 					// the last good value is put back.
-					double num2 = Convert.ToDouble(text, System.Threading.Thread.CurrentThread.CurrentCulture);
-					num2 = HalfAdjust(num2, this.textMaxDecimalPlaces);
-					if ((num2 >= this.min) && (num2 <= this.max))
+					double enteredValue = Convert.ToDouble(text, System.Threading.Thread.CurrentThread.CurrentCulture);
+					enteredValue = HalfAdjust(enteredValue, this.textMaxDecimalPlaces);
+					if ((enteredValue >= this.min) && (enteredValue <= this.max))
 					{
-						((NumericUpDown) value.Parent).Value = (decimal) num2;
+						((NumericUpDown) value.Parent).Value = (decimal) enteredValue;
 						this.watcherTable[value].Abort = true;
 						try
 						{
