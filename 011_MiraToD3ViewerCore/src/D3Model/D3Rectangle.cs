@@ -92,22 +92,22 @@ namespace MiraTo.D3Viewer.Core.D3Model
 		{
 			bool flag = true;
 			int num = 0;
-			int num2 = -1;
+			int direction = -1;
 			if (y0 < y1)
 			{
-				num2 = -num2;
+				direction = -direction;
 			}
-			int num3 = num2;
+			int step = direction;
 			// Steps by one pixel toward y1; when y0 equals y1 no segment is drawn.
-			for (int i = y0; i != y1; i += num3)
+			for (int i = y0; i != y1; i += step)
 			{
 				// A segment is kept only if both ends lie inside the bounds; Rectangle.Contains
 				// excludes the right and bottom edges.
-				if (clippingBounds.Contains(x, i) && clippingBounds.Contains(x, i + num3))
+				if (clippingBounds.Contains(x, i) && clippingBounds.Contains(x, i + step))
 				{
 					if (!this.Dotted || flag)
 					{
-						this.SetLineVertex(new System.Drawing.Point(x, i), new System.Drawing.Point(x, i + num3));
+						this.SetLineVertex(new System.Drawing.Point(x, i), new System.Drawing.Point(x, i + step));
 					}
 					// The dash counter moves only on kept segments, so in dotted mode two segments
 					// are drawn, then two skipped.
@@ -125,20 +125,20 @@ namespace MiraTo.D3Viewer.Core.D3Model
 		{
 			bool flag = true;
 			int num = 0;
-			int num2 = -1;
+			int direction = -1;
 			if (x0 < x1)
 			{
-				num2 = -num2;
+				direction = -direction;
 			}
-			int num3 = num2;
+			int step = direction;
 			// Same stepping and dash rule as the vertical edge, along x.
-			for (int i = x0; i != x1; i += num3)
+			for (int i = x0; i != x1; i += step)
 			{
-				if (clippingBounds.Contains(i, y) && clippingBounds.Contains(i + num3, y))
+				if (clippingBounds.Contains(i, y) && clippingBounds.Contains(i + step, y))
 				{
 					if (!this.Dotted || flag)
 					{
-						this.SetLineVertex(new System.Drawing.Point(i, y), new System.Drawing.Point(i + num3, y));
+						this.SetLineVertex(new System.Drawing.Point(i, y), new System.Drawing.Point(i + step, y));
 					}
 					num++;
 					if (num >= 2)
