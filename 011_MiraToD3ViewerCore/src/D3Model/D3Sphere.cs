@@ -160,14 +160,14 @@ namespace MiraTo.D3Viewer.Core.D3Model
 		public override void Render()
 		{
 			int num;
-			int num2;
-			double num4;
-			double num5;
-			double num6;
-			double num7;
-			double num8;
-			int num9;
-			double num12;
+			int slice;
+			double elevation;
+			double horizontal;
+			double halfPi;
+			double pi;
+			double twoPi;
+			int blending;
+			double nextHorizontal;
 			bool flag;
 			D3ViewOpenGL m_renderer;
 
@@ -187,24 +187,24 @@ namespace MiraTo.D3Viewer.Core.D3Model
 			// Blending is turned on only when renderer flag bit 4 is set and alpha is below 1.
 			if ((m_renderer.Flags & 4u) != 0u)
 			{
-				num9 = ((this.m_alpha < 1) ? 1 : 0);
+				blending = ((this.m_alpha < 1) ? 1 : 0);
 			}
 			else
 			{
-				num9 = 0;
+				blending = 0;
 			}
-			flag = num9 != 0;
+			flag = blending != 0;
 			if (flag)
 			{
 				Module1.glEnable(3042u);
 				Module1.glBlendFunc(770u, 771u);
 			}
-			double num3 = this.m_alpha;
-			if (num3 < 1)
+			double alpha = this.m_alpha;
+			if (alpha < 1)
 			{
 				// Translucent spheres take a direct RGBA colour; opaque ones use the renderer's
 				// material colour.
-				Module1.glColor4d((double)this.m_color.R / 255.0, (double)this.m_color.G / 255.0, (double)this.m_color.B / 255.0, num3);
+				Module1.glColor4d((double)this.m_color.R / 255.0, (double)this.m_color.G / 255.0, (double)this.m_color.B / 255.0, alpha);
 			}
 			else
 			{
@@ -216,24 +216,24 @@ namespace MiraTo.D3Viewer.Core.D3Model
 				Module1.glBegin(7u);
 				try
 				{
-					num8 = 6.2831853071795862;
-					num7 = 3.1415926535897931;
-					num6 = 1.5707963267948966;
+					twoPi = 6.2831853071795862;
+					pi = 3.1415926535897931;
+					halfPi = 1.5707963267948966;
 					// Slice angles run 0..2π and stack angles -π/2..π/2; e.g. 10 stacks step π/10
 					// from pole to pole.
-					for (num2 = 0; num2 < this.m_slices; num2++)
+					for (slice = 0; slice < this.m_slices; slice++)
 					{
 						num = 0;
 						while (num < this.m_stacks)
 						{
-							int num10 = num2 + 1;
-							int num11 = num + 1;
-							num5 = (double)num2 / (double)this.m_slices * 6.2831853071795862;
-							num12 = ((double)num10 / (double)this.m_slices * 6.2831853071795862);
-							num4 = (double)num / (double)this.m_stacks * 3.1415926535897931 - 1.5707963267948966;
-							double num13 = (double)num11 / (double)this.m_stacks * 3.1415926535897931 - 1.5707963267948966;
+							int nextSlice = slice + 1;
+							int nextStack = num + 1;
+							horizontal = (double)slice / (double)this.m_slices * 6.2831853071795862;
+							nextHorizontal = ((double)nextSlice / (double)this.m_slices * 6.2831853071795862);
+							elevation = (double)num / (double)this.m_stacks * 3.1415926535897931 - 1.5707963267948966;
+							double nextElevation = (double)nextStack / (double)this.m_stacks * 3.1415926535897931 - 1.5707963267948966;
 							double radius = this.m_radius;
-							Point3D point3D = D3Utility.AngleToPosition(num4, num5, radius);
+							Point3D point3D = D3Utility.AngleToPosition(elevation, horizontal, radius);
 							Point3D point3D2 = new Point3D(this.m_center.X + point3D.X, this.m_center.Y + point3D.Y, this.m_center.Z + point3D.Z);
 							Point3D point3D3 = point3D2;
 							// Normals are the negated, normalised offset from the centre, so they
@@ -244,7 +244,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 							Module1.glNormal3d(point3D5.X, point3D5.Y, point3D5.Z);
 							Module1.glVertex3d(point3D3.X, point3D3.Y, point3D3.Z);
 							double radius2 = this.m_radius;
-							Point3D point3D6 = D3Utility.AngleToPosition(num13, num5, radius2);
+							Point3D point3D6 = D3Utility.AngleToPosition(nextElevation, horizontal, radius2);
 							Point3D point3D7 = new Point3D(this.m_center.X + point3D6.X, this.m_center.Y + point3D6.Y, this.m_center.Z + point3D6.Z);
 							Point3D point3D8 = point3D7;
 							Point3D point3D9 = new Point3D(-point3D6.X, -point3D6.Y, -point3D6.Z);
@@ -253,7 +253,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 							Module1.glNormal3d(point3D10.X, point3D10.Y, point3D10.Z);
 							Module1.glVertex3d(point3D8.X, point3D8.Y, point3D8.Z);
 							double radius3 = this.m_radius;
-							Point3D point3D11 = D3Utility.AngleToPosition(num13, num12, radius3);
+							Point3D point3D11 = D3Utility.AngleToPosition(nextElevation, nextHorizontal, radius3);
 							Point3D point3D12 = new Point3D(this.m_center.X + point3D11.X, this.m_center.Y + point3D11.Y, this.m_center.Z + point3D11.Z);
 							Point3D point3D13 = point3D12;
 							Point3D point3D14 = new Point3D(-point3D11.X, -point3D11.Y, -point3D11.Z);
@@ -261,8 +261,7 @@ namespace MiraTo.D3Viewer.Core.D3Model
 							point3D15.Normalize();
 							Module1.glNormal3d(point3D15.X, point3D15.Y, point3D15.Z);
 							Module1.glVertex3d(point3D13.X, point3D13.Y, point3D13.Z);
-							double num14 = this.m_radius;
-							Point3D point3D16 = D3Utility.AngleToPosition(num4, num12, num14);
+							Point3D point3D16 = D3Utility.AngleToPosition(elevation, nextHorizontal, this.m_radius);
 							Point3D point3D17 = new Point3D(this.m_center.X + point3D16.X, this.m_center.Y + point3D16.Y, this.m_center.Z + point3D16.Z);
 							Point3D point3D18 = point3D17;
 							Point3D point3D19 = new Point3D(-point3D16.X, -point3D16.Y, -point3D16.Z);
