@@ -310,42 +310,42 @@ namespace MiraTo.D3Viewer.Core.D3Model
 				}
 				int num = triangleCount * 3;
 				ulong bytes = unchecked((ulong) (num * 3));
-				long num4;
+				long vertexBufferSize;
 				// 4611686018427387903 is ulong.MaxValue / 4. A larger element count would wrap
 				// when multiplied by sizeof(float), so ulong.MaxValue is requested instead and the
 				// allocation cannot be silently undersized.
 				if (bytes <= 4611686018427387903uL)
 				{
-					num4 = unchecked((long) ((ulong) bytes * 0x4uL));
+					vertexBufferSize = unchecked((long) (bytes * 0x4uL));
 				}
 				else
 				{
-					num4 = unchecked((long) ulong.MaxValue);
+					vertexBufferSize = unchecked((long) ulong.MaxValue);
 				}
-				m_polygonVertices = (float*) NativeMethods.Allocate(unchecked((ulong) num4));
-				ulong num3 = unchecked((ulong) (num * 3));
-				long num5;
-				if (num3 <= 4611686018427387903uL)
+				m_polygonVertices = (float*) NativeMethods.Allocate(unchecked((ulong) vertexBufferSize));
+				ulong normalValueCount = unchecked((ulong) (num * 3));
+				long normalBufferSize;
+				if (normalValueCount <= 4611686018427387903uL)
 				{
-					num5 = unchecked((long) ((ulong) num3 * 0x4uL));
+					normalBufferSize = unchecked((long) (normalValueCount * 0x4uL));
 				}
 				else
 				{
-					num5 = unchecked((long) ulong.MaxValue);
+					normalBufferSize = unchecked((long) ulong.MaxValue);
 				}
-				m_normals = (float*) NativeMethods.Allocate(unchecked((ulong) num5));
+				m_normals = (float*) NativeMethods.Allocate(unchecked((ulong) normalBufferSize));
 				m_colors = (byte*) NativeMethods.Allocate(unchecked((ulong) (num * 3)));
-				ulong num2 = unchecked((ulong) (num * 2));
-				long num6;
-				if (num2 <= 4611686018427387903uL)
+				ulong texCoordValueCount = unchecked((ulong) (num * 2));
+				long texCoordBufferSize;
+				if (texCoordValueCount <= 4611686018427387903uL)
 				{
-					num6 = unchecked((long) ((ulong) num2 * 0x4uL));
+					texCoordBufferSize = unchecked((long) (texCoordValueCount * 0x4uL));
 				}
 				else
 				{
-					num6 = unchecked((long) ulong.MaxValue);
+					texCoordBufferSize = unchecked((long) ulong.MaxValue);
 				}
-				m_texCoords = (float*) NativeMethods.Allocate(unchecked((ulong) num6));
+				m_texCoords = (float*) NativeMethods.Allocate(unchecked((ulong) texCoordBufferSize));
 			}
 			// Filling starts again from zero; the vertices added afterwards advance this count.
 			m_vertexCount = 0;
@@ -371,23 +371,21 @@ namespace MiraTo.D3Viewer.Core.D3Model
 					NativeMethods.Free(previous_);
 					m_lineColors = (byte*)0L;
 				}
-				int num2 = num;
-				ulong bytes = unchecked((ulong) (num2 * 3));
+				ulong bytes = unchecked((ulong) (num * 3));
 
-				long num4;
+				long vertexBufferSize;
 				// Same multiply-overflow guard as in the polygon buffer.
 				if (bytes <= 4611686018427387903uL)
 				{
-					num4 = unchecked((long) ((ulong) bytes * 0x4uL));
+					vertexBufferSize = unchecked((long) (bytes * 0x4uL));
 				}
 				else
 				{
-					num4 = unchecked((long) ulong.MaxValue);
+					vertexBufferSize = unchecked((long) ulong.MaxValue);
 				}
-				m_lineVertices = (float*) NativeMethods.Allocate(unchecked((ulong) num4));
-				int num3 = num;
+				m_lineVertices = (float*) NativeMethods.Allocate(unchecked((ulong) vertexBufferSize));
 
-				m_lineColors = (byte*) NativeMethods.Allocate(unchecked((ulong) (num3 * 3)));
+				m_lineColors = (byte*) NativeMethods.Allocate(unchecked((ulong) (num * 3)));
 			}
 			m_lineVertexCount = 0;
 		}
