@@ -36,13 +36,13 @@ namespace MiraTo.D3Viewer.Core
                 // Listeners are notified on every assignment, even when the value is unchanged.
                 m_enabled = value;
                 EventHandler Change;
-                EventArgs obj1;
-                obj1 = EventArgs.Empty;
+                EventArgs e;
+                e = EventArgs.Empty;
                 // Copying the delegate to a local first means a handler removed on another thread
                 // between the null check and the call cannot cause a null reference.
                 Change = this.Change;
                 if (Change != null)
-                    Change(this, obj1);
+                    Change(this, e);
             }
         }
         // 混合比率
@@ -53,11 +53,11 @@ namespace MiraTo.D3Viewer.Core
             {
                 m_ratio = value;
                 EventHandler Change;
-                EventArgs obj1;
-                obj1 = EventArgs.Empty;
+                EventArgs e;
+                e = EventArgs.Empty;
                 Change = this.Change;
                 if (Change != null)
-                    Change(this, obj1);
+                    Change(this, e);
             }
         }
         // 環境光
