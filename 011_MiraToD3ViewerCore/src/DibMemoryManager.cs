@@ -107,15 +107,15 @@ internal partial class DibMemoryManager
 	{
 		if ((byte)((size != 0) ? 1 : 0) != 0)
 		{
-			IntPtr intPtr = address;
+			IntPtr previousEnd = address;
 			for (int i = 0; i < allocations.Count; i++)
 			{
 				MemoryBlock memoryBlock = allocations[i];
-				if (memoryBlock.Address != intPtr)
+				if (memoryBlock.Address != previousEnd)
 				{
-					Move(memoryBlock, intPtr);
+					Move(memoryBlock, previousEnd);
 				}
-				intPtr = new IntPtr((long)memoryBlock.Size + memoryBlock.Address.ToInt64());
+				previousEnd = new IntPtr((long)memoryBlock.Size + memoryBlock.Address.ToInt64());
 			}
 			EventArgs e = EventArgs.Empty;
 			// Raised with a null sender after blocks may have moved, so holders must re-read their
@@ -132,25 +132,25 @@ internal partial class DibMemoryManager
 
 	private static MemoryBlock SearchEmptyBlock(ulong _size)
 	{
-		IntPtr intPtr = address;
+		IntPtr previousEnd = address;
 		for (int i = 0; i < allocations.Count; i++)
 		{
 			MemoryBlock memoryBlock = allocations[i];
 			// Gap between the end of the previous block and the start of this one.
-			ulong num = (ulong)(memoryBlock.Address.ToInt64() - intPtr.ToInt64());
+			ulong num = (ulong)(memoryBlock.Address.ToInt64() - previousEnd.ToInt64());
 			if (num >= _size)
 			{
-				return new MemoryBlock(intPtr, num);
+				return new MemoryBlock(previousEnd, num);
 			}
-			intPtr = new IntPtr((long)memoryBlock.Size + memoryBlock.Address.ToInt64());
+			previousEnd = new IntPtr((long)memoryBlock.Size + memoryBlock.Address.ToInt64());
 		}
 		// Together with the next line this gives the tail space, the region end minus the last
 		// block's end.
-		ulong num2 = (ulong)(((IntPtr)address).ToInt64() - intPtr.ToInt64());
-		ulong num3 = size + num2;
-		if (num3 >= _size)
+		ulong negatedUsedSize = (ulong)(address.ToInt64() - previousEnd.ToInt64());
+		ulong tailSize = size + negatedUsedSize;
+		if (tailSize >= _size)
 		{
-			return new MemoryBlock(intPtr, num3);
+			return new MemoryBlock(previousEnd, tailSize);
 		}
 		return null;
 	}
