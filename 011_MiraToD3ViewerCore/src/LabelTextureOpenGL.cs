@@ -236,13 +236,13 @@ namespace MiraTo.D3Viewer.Core
             this.Activate();
             double num = (double)point.X;
             Size textureSize = this.m_textureSize;
-            double num2 = num / (double)textureSize.Width;
+            double texCoordX = num / (double)textureSize.Width;
             // Flips Y, so a point counted from the top maps to a coordinate counted from the
             // bottom. With a 128x64 texture, (32,16) gives (0.25, 0.75).
-            int num3 = this.m_textureSize.Height - point.Y;
+            int flippedY = this.m_textureSize.Height - point.Y;
             textureSize = this.m_textureSize;
-            double num4 = (double)num3 / (double)textureSize.Height;
-            Module1.glTexCoord2d(num2, num4);
+            double texCoordY = (double)flippedY / (double)textureSize.Height;
+            Module1.glTexCoord2d(texCoordX, texCoordY);
         }
 
         public virtual void SetPlugin(ITexturePlugin plugin)
