@@ -438,35 +438,35 @@ namespace MiraTo.D3Viewer.Core
 			get
 			{
 				double num;
-				double num2 = this.XSize;
+				double xSize = this.XSize;
 				switch (this.m_iCalibrationUnit)
 				{
 				// Pixel is treated as micrometres. Example: 255.5 um gives 255500 nm; 10 mil gives
 				// 10 * 25400 = 254000 nm. Unknown units pass through unchanged.
 				case D3ViewerCalibrationUnit.pixel:
 				case D3ViewerCalibrationUnit.um:
-					num = num2 * 1000.0;
+					num = xSize * 1000.0;
 					break;
 				case D3ViewerCalibrationUnit.nm:
-					num = num2;
+					num = xSize;
 					break;
 				case D3ViewerCalibrationUnit.uinch:
-					num = num2 * 25.4;
+					num = xSize * 25.4;
 					break;
 				case D3ViewerCalibrationUnit.mil:
-					num = num2 * 25400.0;
+					num = xSize * 25400.0;
 					break;
 				case D3ViewerCalibrationUnit.mm:
-					num = num2 * 1000000.0;
+					num = xSize * 1000000.0;
 					break;
 				case D3ViewerCalibrationUnit.cm:
-					num = num2 * 10000000.0;
+					num = xSize * 10000000.0;
 					break;
 				case D3ViewerCalibrationUnit.inch:
-					num = num2 * 25400000.0;
+					num = xSize * 25400000.0;
 					break;
 				default:
-					num = num2;
+					num = xSize;
 					break;
 				}
 				return num;
@@ -478,33 +478,33 @@ namespace MiraTo.D3Viewer.Core
 			get
 			{
 				double num;
-				double num2 = this.YSize;
+				double ySize = this.YSize;
 				switch (this.m_iCalibrationUnit)
 				{
 				case D3ViewerCalibrationUnit.pixel:
 				case D3ViewerCalibrationUnit.um:
-					num = num2 * 1000.0;
+					num = ySize * 1000.0;
 					break;
 				case D3ViewerCalibrationUnit.nm:
-					num = num2;
+					num = ySize;
 					break;
 				case D3ViewerCalibrationUnit.uinch:
-					num = num2 * 25.4;
+					num = ySize * 25.4;
 					break;
 				case D3ViewerCalibrationUnit.mil:
-					num = num2 * 25400.0;
+					num = ySize * 25400.0;
 					break;
 				case D3ViewerCalibrationUnit.mm:
-					num = num2 * 1000000.0;
+					num = ySize * 1000000.0;
 					break;
 				case D3ViewerCalibrationUnit.cm:
-					num = num2 * 10000000.0;
+					num = ySize * 10000000.0;
 					break;
 				case D3ViewerCalibrationUnit.inch:
-					num = num2 * 25400000.0;
+					num = ySize * 25400000.0;
 					break;
 				default:
-					num = num2;
+					num = ySize;
 					break;
 				}
 				return num;
@@ -517,33 +517,33 @@ namespace MiraTo.D3Viewer.Core
 			{
 				double num;
 				// Same value as ZSize, converted with the height unit rather than the lateral one.
-				double num2 = this.m_dGCalibration * 65535.0;
+				double zSize = this.m_dGCalibration * 65535.0;
 				switch (this.m_iGCalibrationUnit)
 				{
 				case D3ViewerCalibrationUnit.pixel:
 				case D3ViewerCalibrationUnit.um:
-					num = num2 * 1000.0;
+					num = zSize * 1000.0;
 					break;
 				case D3ViewerCalibrationUnit.nm:
-					num = num2;
+					num = zSize;
 					break;
 				case D3ViewerCalibrationUnit.uinch:
-					num = num2 * 25.4;
+					num = zSize * 25.4;
 					break;
 				case D3ViewerCalibrationUnit.mil:
-					num = num2 * 25400.0;
+					num = zSize * 25400.0;
 					break;
 				case D3ViewerCalibrationUnit.mm:
-					num = num2 * 1000000.0;
+					num = zSize * 1000000.0;
 					break;
 				case D3ViewerCalibrationUnit.cm:
-					num = num2 * 10000000.0;
+					num = zSize * 10000000.0;
 					break;
 				case D3ViewerCalibrationUnit.inch:
-					num = num2 * 25400000.0;
+					num = zSize * 25400000.0;
 					break;
 				default:
-					num = num2;
+					num = zSize;
 					break;
 				}
 				return num;
@@ -684,21 +684,21 @@ namespace MiraTo.D3Viewer.Core
 		public int DetectBasePlaneHeight()
 		{
 			int num = 0;
-			int num2 = 0;
-			while (num2 < this.m_iImageWidth)
+			int x = 0;
+			while (x < this.m_iImageWidth)
 			{
-				num += this.m_heightData.GetHeight(num2, 0);
-				num += this.m_heightData.GetHeight(num2, this.m_iImageHeight - 1);
-				num2++;
+				num += this.m_heightData.GetHeight(x, 0);
+				num += this.m_heightData.GetHeight(x, this.m_iImageHeight - 1);
+				x++;
 			}
 			// Starts at 1 and stops before the last row because the top and bottom rows, corners
 			// included, were already summed above.
-			int num3 = 1;
-			while (num3 < this.m_iImageHeight - 1)
+			int y = 1;
+			while (y < this.m_iImageHeight - 1)
 			{
-				num += this.m_heightData.GetHeight(0, num3);
-				num += this.m_heightData.GetHeight(this.m_iImageWidth - 1, num3);
-				num3++;
+				num += this.m_heightData.GetHeight(0, y);
+				num += this.m_heightData.GetHeight(this.m_iImageWidth - 1, y);
+				y++;
 			}
 			// The divisor counts border pixels once each: for a 100x50 image, 2*(50+100)-2 = 298,
 			// and the corners are visited exactly once by the two loops. Uses integer division, so
