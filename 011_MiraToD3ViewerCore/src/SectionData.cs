@@ -55,13 +55,13 @@ public class SectionData : ICloneable
                 // An empty profile leaves the sentinel in place and returns it as the minimum.
                 if (0 < iSections.Length)
                 {
-                    int num2 = int.MaxValue;
+                    int min = int.MaxValue;
                     do
                     {
-                        int num3 = iSections[num];
-                        if (num2 > num3)
+                        int section = iSections[num];
+                        if (min > section)
                         {
-                            num2 = (m_iMin = num3);
+                            min = (m_iMin = section);
                         }
                         num++;
                     }
@@ -83,13 +83,13 @@ public class SectionData : ICloneable
                 int[] iSections = m_iSections;
                 if (0 < iSections.Length)
                 {
-                    int num2 = int.MinValue;
+                    int max = int.MinValue;
                     do
                     {
-                        int num3 = iSections[num];
-                        if (num2 < num3)
+                        int section = iSections[num];
+                        if (max < section)
                         {
-                            num2 = (m_iMax = num3);
+                            max = (m_iMax = section);
                         }
                         num++;
                     }
@@ -113,22 +113,22 @@ public class SectionData : ICloneable
         {
             do
             {
-                int num2 = 0;
-                int num3 = 0;
-                int num4 = 0;
-                for (int i = sectionDatas.Length; num2 < i; num2++)
+                int dataIndex = 0;
+                int sum = 0;
+                int validCount = 0;
+                for (int i = sectionDatas.Length; dataIndex < i; dataIndex++)
                 {
-                    int num5 = sectionDatas[num2].m_iSections[num];
+                    int section = sectionDatas[dataIndex].m_iSections[num];
                     // Negative values count as missing and are left out, so 4, -1 and 7 average to
                     // 5.
-                    if (num5 >= 0)
+                    if (section >= 0)
                     {
-                        num3 += num5;
-                        num4++;
+                        sum += section;
+                        validCount++;
                     }
                 }
                 // Integer division truncates, and an index with no valid value averages to 0.
-                array[num] = ((num4 <= 0) ? 0 : (num3 / num4));
+                array[num] = ((validCount <= 0) ? 0 : (sum / validCount));
                 num++;
             }
             while (num < array.Length);
