@@ -11,9 +11,9 @@ namespace MiraTo.D3Viewer.Core.Utility
 		public static double GetShapeRatio(D3ViewerData data, int height, double z)
 		{
 			double num;
-			double num2;
-			double num3;
-			double num4;
+			double ratio;
+			double apparentSize;
+			double halfAngle;
 			// height must fit in 0..65535; the cast to uint also rejects negatives.
 			if ((uint)height > 65535u)
 			{
@@ -31,25 +31,25 @@ namespace MiraTo.D3Viewer.Core.Utility
 				num = 1.0;
 			}
 			double zSizeNM = data.ModelData.ZSizeNM * num;
-			double num5 = Math.Max(0.0, data.ModelData.XSizeNM);
-			num5 = Math.Max(num5, data.ModelData.YSizeNM);
-			num5 = Math.Max(num5, zSizeNM);
-			double num6 = data.ModelData.YSizeNM / num5;
+			double maxSizeNM = Math.Max(0.0, data.ModelData.XSizeNM);
+			maxSizeNM = Math.Max(maxSizeNM, data.ModelData.YSizeNM);
+			maxSizeNM = Math.Max(maxSizeNM, zSizeNM);
+			double yShare = data.ModelData.YSizeNM / maxSizeNM;
 			// height / 32768 - 1 maps 0..65535 to -1..about 1, e.g. 49152 gives 0.5.
-			double num7 = zSizeNM / num5 * ((double)(int)height * 3.0517578125E-05 - 1.0);
-			double num8 = data.ApplicationData.D3RatioZ * num7;
-			z = Math.Abs(z) - num8;
+			double relativeHeight = zSizeNM / maxSizeNM * ((double)height * 3.0517578125E-05 - 1.0);
+			double scaledHeight = data.ApplicationData.D3RatioZ * relativeHeight;
+			z = Math.Abs(z) - scaledHeight;
 			if (z == 0.0)
 			{
-				num2 = 1.7976931348623157E+308;
+				ratio = 1.7976931348623157E+308;
 			}
 			else
 			{
-				num3 = num6 / z;
-				num4 = data.ApplicationData.PerspectiveAngle * 0.5;
-				num2 = num3 / Math.Tan(num4);
+				apparentSize = yShare / z;
+				halfAngle = data.ApplicationData.PerspectiveAngle * 0.5;
+				ratio = apparentSize / Math.Tan(halfAngle);
 			}
-			return num2;
+			return ratio;
 		}
 	}
 }
