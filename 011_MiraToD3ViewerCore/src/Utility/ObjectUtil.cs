@@ -11,20 +11,20 @@ namespace MiraTo.D3Viewer.Core.Utility
 		/// <summary>
 		/// Determines whether two values are equal.
 		/// </summary>
-		/// <param name="obj1">First value.</param>
-		/// <param name="obj2">Second value.</param>
+		/// <param name="first">First value.</param>
+		/// <param name="second">Second value.</param>
 		/// <returns>True when the values are equal or both null.</returns>
-		public static bool IsEquals(object obj1, object obj2)
+		public static bool IsEquals(object first, object second)
 		{
 			// A null value is compared through the non-null side's Equals, and two nulls count as
 			// equal.
-			if (obj1 != null)
+			if (first != null)
 			{
-				return obj1.Equals(obj2);
+				return first.Equals(second);
 			}
-			else if (obj2 != null)
+			else if (second != null)
 			{
-				return obj2.Equals(obj1);
+				return second.Equals(first);
 			}
 			else
 			{
