@@ -309,14 +309,14 @@ namespace MiraTo.D3Viewer.Core.D3Model
 					m_texCoords = (float*)0L;
 				}
 				int num = triangleCount * 3;
-				ulong bytes = unchecked((ulong) (num * 3));
+				ulong vertexValueCount = unchecked((ulong) (num * 3));
 				long vertexBufferSize;
 				// 4611686018427387903 is ulong.MaxValue / 4. A larger element count would wrap
 				// when multiplied by sizeof(float), so ulong.MaxValue is requested instead and the
 				// allocation cannot be silently undersized.
-				if (bytes <= 4611686018427387903uL)
+				if (vertexValueCount <= 4611686018427387903uL)
 				{
-					vertexBufferSize = unchecked((long) (bytes * 0x4uL));
+					vertexBufferSize = unchecked((long) (vertexValueCount * 0x4uL));
 				}
 				else
 				{
@@ -371,13 +371,13 @@ namespace MiraTo.D3Viewer.Core.D3Model
 					NativeMethods.Free(previous_);
 					m_lineColors = (byte*)0L;
 				}
-				ulong bytes = unchecked((ulong) (num * 3));
+				ulong vertexValueCount = unchecked((ulong) (num * 3));
 
 				long vertexBufferSize;
 				// Same multiply-overflow guard as in the polygon buffer.
-				if (bytes <= 4611686018427387903uL)
+				if (vertexValueCount <= 4611686018427387903uL)
 				{
-					vertexBufferSize = unchecked((long) (bytes * 0x4uL));
+					vertexBufferSize = unchecked((long) (vertexValueCount * 0x4uL));
 				}
 				else
 				{
