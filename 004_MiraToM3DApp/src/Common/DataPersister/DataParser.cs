@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Drawing;
 using MiraTo.D2Model;
@@ -105,6 +106,20 @@ namespace MiraTo.M3DApp.Common.DataPersister
             else
                 return value.ToString("E");
         }
+
+		/// <summary>
+		/// Parses a stored double in the invariant form, or in the current-culture form that older
+		/// files were written in.
+		/// </summary>
+		public static double ParseDouble(string str)
+		{
+			double value;
+			if (double.TryParse(str, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+			{
+				return value;
+			}
+			return double.Parse(str, CultureInfo.CurrentCulture);
+		}
 
 		/// <summary>
 		/// Expects the "x=..,y=.." form written by ParseString(PointD). It throws if ",y=" is

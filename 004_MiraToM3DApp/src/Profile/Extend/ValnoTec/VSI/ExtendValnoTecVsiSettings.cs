@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Xml;
 using MiraTo.D3Measurement;
+using MiraTo.M3DApp.Common.DataPersister;
 
 namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI
 {
@@ -121,7 +122,7 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI
 			XmlElement element = prentElement.SelectSingleNode(ElementOriginalSize) as XmlElement;
 			// Parsed in the invariant form written by Save, or in the current-culture form of older
 			// files.
-			originalSize = ParsePos(element.GetAttribute(AttrOriginalSizeValue));
+			originalSize = DataParser.ParseDouble(element.GetAttribute(AttrOriginalSizeValue));
 			originalSizeUnit =
 				(CalibrationUnit) Enum.Parse(typeof (CalibrationUnit), element.GetAttribute(AttrOriginalSizeUnit));
 
@@ -176,8 +177,8 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI
 		private static ExtendCursorPairStatus LoadCursorPairStatus(XmlElement element)
 		{
 			ExtendCursorPairStatus cursors = new ExtendCursorPairStatus();
-			cursors.Cursor1Pos = ParsePos(element.GetAttribute(AttrCursor1));
-			cursors.Cursor2Pos = ParsePos(element.GetAttribute(AttrCursor2));
+			cursors.Cursor1Pos = DataParser.ParseDouble(element.GetAttribute(AttrCursor1));
+			cursors.Cursor2Pos = DataParser.ParseDouble(element.GetAttribute(AttrCursor2));
 			cursors.Unit = (CalibrationUnit)Enum.Parse(typeof(CalibrationUnit), element.GetAttribute(AttrCursorUnit));
 			return cursors;
 		}
@@ -187,19 +188,6 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.VSI
 			element.SetAttribute(AttrCursor1, cursors.Cursor1Pos.ToString(CultureInfo.InvariantCulture));
 			element.SetAttribute(AttrCursor2, cursors.Cursor2Pos.ToString(CultureInfo.InvariantCulture));
 			element.SetAttribute(AttrCursorUnit, cursors.Unit.ToString());
-		}
-
-		/// <summary>
-		/// Accepts the invariant form and the current-culture form.
-		/// </summary>
-		private static double ParsePos(string text)
-		{
-			double value;
-			if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
-			{
-				return value;
-			}
-			return double.Parse(text, CultureInfo.CurrentCulture);
 		}
 	}
 }

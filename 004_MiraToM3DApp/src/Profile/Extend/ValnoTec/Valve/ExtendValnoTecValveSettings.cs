@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Xml;
 using MiraTo.D3Measurement;
+using MiraTo.M3DApp.Common.DataPersister;
 
 namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.Valve
 {
@@ -154,25 +155,10 @@ namespace MiraTo.M3DApp.Profile.Extend.ValnoTec.Valve
             // partial element.
             return new ExtendCursorPairStatus
             {
-                Cursor1Pos = ParsePos(element.GetAttribute(AttrCursor1)),
-                Cursor2Pos = ParsePos(element.GetAttribute(AttrCursor2)),
+                Cursor1Pos = DataParser.ParseDouble(element.GetAttribute(AttrCursor1)),
+                Cursor2Pos = DataParser.ParseDouble(element.GetAttribute(AttrCursor2)),
                 Unit = (CalibrationUnit)System.Enum.Parse(typeof(CalibrationUnit), element.GetAttribute(AttrCursorUnit)),
             };
-        }
-
-        /// <summary>
-        /// Parses a saved cursor position, accepting the invariant form and the current-culture form.
-        /// </summary>
-        /// <param name="text">Attribute text.</param>
-        private static double ParsePos(string text)
-        {
-            double value;
-            if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
-            {
-                return value;
-            }
-
-            return double.Parse(text, CultureInfo.CurrentCulture);
         }
 
         /// <summary>
