@@ -263,10 +263,6 @@ namespace MiraTo.M3DApp.SimpleProfile.ProfileChart
 
             // プロファイル線のチャート更新のイベントを解放する
             this.Document.Data.ApplicationData.Change -= ApplicationData_Change;
-            // Also removed before the disposed check above; removing again here is harmless.
-            this.Document.CalibrationChanged -= Document_CalibrationChanged;
-
-            chartDrawingData.ProfileLineChanged -= ChartDrawingData_ProfileLineChanged;
 
             //描画のリセット
             this.chart.Chart.Series.Clear();
