@@ -228,10 +228,10 @@ namespace MiraTo.D3Viewer.Core.D3Model
 						{
 							int nextSlice = slice + 1;
 							int nextStack = num + 1;
-							horizontal = (double)slice / (double)this.m_slices * 6.2831853071795862;
-							nextHorizontal = ((double)nextSlice / (double)this.m_slices * 6.2831853071795862);
-							elevation = (double)num / (double)this.m_stacks * 3.1415926535897931 - 1.5707963267948966;
-							double nextElevation = (double)nextStack / (double)this.m_stacks * 3.1415926535897931 - 1.5707963267948966;
+							horizontal = (double)slice / (double)this.m_slices * twoPi;
+							nextHorizontal = ((double)nextSlice / (double)this.m_slices * twoPi);
+							elevation = (double)num / (double)this.m_stacks * pi - halfPi;
+							double nextElevation = (double)nextStack / (double)this.m_stacks * pi - halfPi;
 							double radius = this.m_radius;
 							Point3D point3D = D3Utility.AngleToPosition(elevation, horizontal, radius);
 							Point3D point3D2 = new Point3D(this.m_center.X + point3D.X, this.m_center.Y + point3D.Y, this.m_center.Z + point3D.Z);
