@@ -423,8 +423,8 @@ namespace MiraTo.D3Viewer.Core.D3Model
 
                         int work = vert.Width - 2;
                         // Each row fills 2 × (Width − 2) slots.
-                        this.EndMultiThAddLineVertex(vert.Height * work * 2);
                         ii = vert.Height * work * 2;
+                        this.EndMultiThAddLineVertex(ii);
                     }
                     else
                     {
