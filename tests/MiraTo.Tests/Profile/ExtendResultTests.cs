@@ -34,6 +34,31 @@ namespace MiraTo.Tests
 	public class ExtendResultTests
 	{
 		/// <summary>Profile along row 0: 2 μm per pixel, heights in nm.</summary>
+		/// <summary>Heights rising by <paramref name="step"/> a pixel along X, XY in μm at 2 a pixel, Z in nm.</summary>
+		private static D3ViewerData MicronAndNanometreData(int step)
+		{
+			var data = new D3ViewerData(new Size(8, 2));
+			for (int x = 0; x < 8; x++)
+				data.ModelData.HeightData.SetHeight(x * step, x, 0);
+			data.ModelData.Calibration = 2;
+			data.ModelData.CalibrationUnit = D3ViewerCalibrationUnit.um;
+			data.ModelData.GCalibration = 1;
+			data.ModelData.GCalibrationUnit = D3ViewerCalibrationUnit.nm;
+			return data;
+		}
+
+		/// <summary>Writes the results' DPR elements and reads them back through the restorers, in their order.</summary>
+		private static IExtendProfileResult[] SaveAndRestore(IExtendProfileResult[] saved, D3ViewerData data, out XmlElement[] elements, params DprRestorer[] restorers)
+		{
+			var ids = new Dictionary<IExtendProfileResult, Guid>();
+			foreach (var result in saved)
+				ids[result] = Guid.NewGuid();
+			var doc = new XmlDocument();
+			elements = Array.ConvertAll(saved, r => r.CreateXmlElement(doc, ids));
+			var table = new Dictionary<Guid, IExtendProfileResult>();
+			return Array.ConvertAll(elements, e => Array.Find(restorers, r => r.CheckXmlElement(e)).FromXml(e, table, data));
+		}
+
 		private static ProfileResult Profile(params int[] heights)
 		{
 			var line = new ProfileLineRoi(new Point(0, 0), new Point(heights.Length - 1, 0), false);
@@ -329,28 +354,15 @@ namespace MiraTo.Tests
 		[Fact]
 		public void DprElementOfAnIntersectionRestoresItsPointWhereItWasSavedWhenXYAndZUnitsDiffer()
 		{
-			var data = new D3ViewerData(new Size(8, 2));
-			for (int x = 0; x < 8; x++)
-				data.ModelData.HeightData.SetHeight(x, x, 0);
-			data.ModelData.Calibration = 2;
-			data.ModelData.CalibrationUnit = D3ViewerCalibrationUnit.um;
-			data.ModelData.GCalibration = 1;
-			data.ModelData.GCalibrationUnit = D3ViewerCalibrationUnit.nm;
+			var data = MicronAndNanometreData(1);
 
 			var profile = Profile(0, 1, 2, 3, 4, 5, 6, 7);
 			var rising = new ExtendLine(new LinearFunction(1, 0), profile);
 			var level = new ExtendLine(new LinearFunction(0, 3), profile);
 			var cross = Assert.Single(ExtendIntersection.Create(rising, level, profile));
 			var saved = new IExtendProfileResult[] { rising, level, cross };
-			var ids = new Dictionary<IExtendProfileResult, Guid>();
-			foreach (var result in saved)
-				ids[result] = Guid.NewGuid();
-			var doc = new XmlDocument();
-			var elements = Array.ConvertAll(saved, r => r.CreateXmlElement(doc, ids));
-
-			var restorers = new[] { ExtendLine.DprRestorer, ExtendIntersection.DprRestorer };
-			var table = new Dictionary<Guid, IExtendProfileResult>();
-			var restored = Array.ConvertAll(elements, e => Array.Find(restorers, r => r.CheckXmlElement(e)).FromXml(e, table, data));
+			XmlElement[] elements;
+			var restored = SaveAndRestore(saved, data, out elements, ExtendLine.DprRestorer, ExtendIntersection.DprRestorer);
 
 			// X in μm and Y in nm as saved, not converted a second time from nm.
 			var restoredCross = Assert.IsType<ExtendIntersection>(restored[2]);
@@ -361,29 +373,16 @@ namespace MiraTo.Tests
 		[Fact]
 		public void DprElementsOfAnAngleAndItsLinesRestoreTheLinesTheAngleAndTheirProfileFromTheData()
 		{
-			var data = new D3ViewerData(new Size(8, 2));
-			for (int x = 0; x < 8; x++)
-				data.ModelData.HeightData.SetHeight(x * 10, x, 0);
-			data.ModelData.Calibration = 2;
-			data.ModelData.CalibrationUnit = D3ViewerCalibrationUnit.um;
-			data.ModelData.GCalibration = 1;
-			data.ModelData.GCalibrationUnit = D3ViewerCalibrationUnit.nm;
+			var data = MicronAndNanometreData(10);
 
 			var profile = Profile(0, 10, 20, 30, 40, 50, 60, 70);
 			var rising = new ExtendLine(new LinearFunction(1, 0), profile);
 			var level = new ExtendLine(new LinearFunction(0, 5), profile);
 			var angle = new ExtendAngle(rising, level, new PointF(10, 10), new PointF(10, 5), 100, profile);
 			var saved = new IExtendProfileResult[] { rising, level, angle };
-			var ids = new Dictionary<IExtendProfileResult, Guid>();
-			foreach (var result in saved)
-				ids[result] = Guid.NewGuid();
-			var doc = new XmlDocument();
-			var elements = Array.ConvertAll(saved, r => r.CreateXmlElement(doc, ids));
-
 			// Lines first, as the persister orders its restorers: the angle finds them by their ids.
-			var restorers = new[] { ExtendLine.DprRestorer, ExtendAngle.DprRestorer };
-			var table = new Dictionary<Guid, IExtendProfileResult>();
-			var restored = Array.ConvertAll(elements, e => Array.Find(restorers, r => r.CheckXmlElement(e)).FromXml(e, table, data));
+			XmlElement[] elements;
+			var restored = SaveAndRestore(saved, data, out elements, ExtendLine.DprRestorer, ExtendAngle.DprRestorer);
 
 			var restoredAngle = Assert.IsType<ExtendAngle>(restored[2]);
 			Assert.Same(restored[0], restoredAngle.Line1);
