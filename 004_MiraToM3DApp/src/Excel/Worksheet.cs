@@ -60,6 +60,11 @@ namespace MiraTo.M3DApp.Excel
 		public Shape AddPicture(Image image, int row, int column, int width, int height)
 		{
 			pictureCount++;
+			// EPPlus places the picture by its resolution, and a bitmap made in memory under Mono has none.
+			if (image.HorizontalResolution == 0 && image is Bitmap bitmap)
+			{
+				bitmap.SetResolution(96, 96);
+			}
 			var picture = sheet.Drawings.AddPicture("Picture" + pictureCount, image);
 			picture.SetPosition(row - 1, 0, column - 1, 0);
 			picture.SetSize(width, height);
