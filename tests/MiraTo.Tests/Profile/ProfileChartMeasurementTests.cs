@@ -4,11 +4,15 @@ using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.Profile;
 using MiraTo.D3Measurement.StepHigh;
 using MiraTo.D2Model;
+using MiraTo.D3Measurement.Radius;
 using MiraTo.M3DApp.Profile.Angle;
+using MiraTo.M3DApp.Profile.ChartDrawing;
 using MiraTo.M3DApp.Profile.Extensions;
 using MiraTo.M3DApp.Profile.ProfileLineCursors;
+using MiraTo.M3DApp.Profile.Radius;
 using MiraTo.M3DApp.Profile.StepHigh;
 using MiraTo.M3DUI.M3DChart;
+using MiraTo.M3DUI.Profile;
 using Xunit;
 
 namespace MiraTo.Tests
@@ -105,6 +109,29 @@ namespace MiraTo.Tests
 
 			Assert.True(lines.Check());
 			Assert.Equal(degrees, lines.MakeAngleResult().Angle.Value, 4);
+		}
+
+		[Fact]
+		public void RadiusArrowStartsAtTheCircleCentreInTheAxisUnits()
+		{
+			// Heights in nm, the chart's height axis in μm: the arrow starts at the centre in μm.
+			var result = new RadiusResult(0, 4, 8, Profile(0, 0, 0, 0, 5, 0, 0, 0, 0));
+			var figure = new ProfileRadiusFigure(result);
+			using (var control = new M3DChartControl { Size = new Size(600, 300) })
+			{
+				Assert.NotEqual(System.IntPtr.Zero, control.Handle);
+				var chart = new ChartControlSet(control, null, null, null, null, null);
+				control.AfterDraw += (s, g) => figure.Draw(new ProfileChartGraphics(chart, g) { XAxisUnit = CalibrationUnit.um, YAxisUnit = CalibrationUnit.um });
+				using (var image = new Bitmap(600, 300))
+				using (var g = Graphics.FromImage(image))
+				{
+					control.Draw(g);
+				}
+			}
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			var arrow = (ChartArrowLine)typeof(ProfileRadiusFigure).GetField("measurementLineFigure", flags).GetValue(figure);
+			Assert.Equal(result.CenterX, arrow.Line.Start.X, 6);
+			Assert.Equal(result.CenterZ / 1000, arrow.Line.Start.Y, 6);
 		}
 
 		[Fact]

@@ -159,7 +159,9 @@ namespace MiraTo.M3DApp.Profile.Radius
 
         // 測定線
         this.measurementLineFigure.Line =
-          this.CalculateDrawingMeasurementLine(drawingCenter, centerPos, drawingRadius, this.label.Location, drawingUnit, this.drawingUnitX, this.drawingUnitY);
+          this.CalculateDrawingMeasurementLine(drawingCenter,
+            CalibrationUtility.Convert(centerPos, profile.XYCalibration.Unit, profile.ZCalibration.Unit, this.drawingUnitX, this.drawingUnitY),
+            drawingRadius, this.label.Location, drawingUnit, this.drawingUnitX, this.drawingUnitY);
         this.measurementLineFigure.XUnit = this.drawingUnitX;
         this.measurementLineFigure.YUnit = this.drawingUnitY;
         this.measurementLineFigure.Draw(g);
