@@ -223,7 +223,22 @@ namespace MiraTo.M3DApp
             D3MeasurementDocument doc
               = new D3MeasurementDocument(_appSetting);
 
-            if (!doc.LoadData(_fileName, _d2ImageSize, _d3TextureImageSize, _initCondition))
+            bool loaded = false;
+            try
+            {
+                loaded = doc.LoadData(_fileName, _d2ImageSize, _d3TextureImageSize, _initCondition);
+            }
+            finally
+            {
+                // A document that did not load (or threw) is discarded, so it lets go of the
+                // shared settings it listened to.
+                if (!loaded)
+                {
+                    _appSetting.Preferences.NumberOfDecimalDigitsChanged -= doc.preferences_NumberOfDecimalDigitsChanged;
+                    _appSetting.D3View.PropertyChanged -= doc.D3View_PropertyChanged;
+                }
+            }
+            if (!loaded)
             {
                 return null;
             }

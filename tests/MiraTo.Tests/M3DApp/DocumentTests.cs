@@ -6,6 +6,8 @@ using MiraTo.D3Measurement;
 using MiraTo.D3Measurement.PointHeight;
 using MiraTo.D3Viewer.Core;
 using MiraTo.M3DApp;
+using MiraTo.M3DApp.Common.FileIO;
+using MiraTo.M3DApp.M3DProperties;
 using MiraTo.M3DUI.D3View;
 using Xunit;
 
@@ -68,6 +70,50 @@ namespace MiraTo.Tests
 			}
 			finally
 			{
+				Directory.Delete(dir, true);
+			}
+		}
+
+		/// <summary>Gives no load condition, as when the file's condition dialog is cancelled.</summary>
+		private class CancelledConditions : IFileLoadParameterFactoryCreator, IFileLoadParameterFactory
+		{
+			public IFileLoadParameterFactory Create(string fileName) => this;
+			public IFileLoadParameter CreateFileLoadParameter(IFileLoadSetting setting, ApplicationSetting appSetting, Size d2ImageSize, int d3TextureImageSize) => null;
+			public ID3ViewerDataCreateParameter CreateD3ViewerDataCreateParameter(ID3FileData fileData, IFileLoadSetting setting, ApplicationSetting appSetting, Size d2ImageSize, int d3TextureImageSize) => null;
+			public ID3FileDataLoadParameter CreateD3FileDataLoadParameter(IFileLoadSetting setting) => null;
+		}
+
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void AFileLeftUnreadLeavesTheSettingsAlone(bool cancelled)
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "p4core-doc-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			var creator = D3FileLoader.ParameterFactoryCreator;
+			try
+			{
+				string fileName = Path.Combine(dir, "grid.tdv");
+				var setting = new ApplicationSetting();
+				if (cancelled)
+				{
+					FilePersisterFactory.GetInstance(fileName).Save(fileName, Grid());
+					D3FileLoader.SetFileLoadParameterFactorCreator(new CancelledConditions());
+					Assert.Null(D3MeasurementDocument.Load(fileName, setting, new Size(64, 64), 64, null));
+				}
+				else
+				{
+					// A file of its type's name that its reader refuses.
+					File.WriteAllBytes(fileName, new byte[64]);
+					Assert.ThrowsAny<Exception>(() => D3MeasurementDocument.Load(fileName, setting, new Size(64, 64), 64, null));
+				}
+
+				// The discarded document no longer answers a later setting change.
+				setting.D3View.AxisLabelFont = SystemFonts.DefaultFont;
+			}
+			finally
+			{
+				D3FileLoader.SetFileLoadParameterFactorCreator(creator);
 				Directory.Delete(dir, true);
 			}
 		}
