@@ -355,9 +355,10 @@ namespace MiraTo.M3DApp.AreaHeight
                         else
                         {
                             // An out-of-bounds selected result is still highlighted using its
-                            // stored values. No live measurement is created, so the palette stays
-                            // as it was.
+                            // stored values. No live measurement is created, so the palette is
+                            // blanked and Add is disabled.
                             resultDrawer.Selected = new AreaResult(selectedResult);
+                            DisplayAreaHeightValue(null);
                         }
                         if (D3DocumentFormModeExtend.IsShowD2(documentForm.Mode))
                         {
