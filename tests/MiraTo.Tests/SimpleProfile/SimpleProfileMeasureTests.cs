@@ -60,6 +60,14 @@ namespace MiraTo.Tests
 				Assert.True(builder.MouseUp(this, e));
 			}
 
+			/// <summary>A left-button mouse event at <paramref name="xNm"/> on the zero height.</summary>
+			public SimpleProfileChartMouseEventArgs At(double xNm)
+			{
+				int x = Control.Axes.Bottom.CalcXPosValue(xNm / 1000);
+				int y = Control.Axes.Left.CalcYPosValue(0);
+				return new SimpleProfileChartMouseEventArgs(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0), CalibrationUnit.um, CalibrationUnit.nm, Chart);
+			}
+
 			public void Dispose()
 			{
 				Control.Dispose();
@@ -104,6 +112,36 @@ namespace MiraTo.Tests
 				Assert.Equal(5000, ((SimpleProfileHeightResult)results[1].Result).Height.Value, 6);
 				measure.Uninitialize();
 				Assert.Null(rig.Builder.ActiveBuilder);
+			}
+		}
+
+		[Fact]
+		public void AMaxMinLineDraggedToAnotherSampleMeasuresFromThere()
+		{
+			using (var rig = new ChartRig())
+			{
+				var measure = new SimpleProfileHeightMeasure(new SimpleProfileHeightCommandSet(), rig.Chart, rig.Figures, rig.Builder, rig.Editors)
+				{
+					Method = SimpleProfileHeightMeasure.MeasurementMethod.MaxMin,
+					ProfileLine = Line(0, 4000, 1000, 3000, 200, 2500, 5000, 0),
+				};
+				SimpleProfileMeasuredEventArgs measured = null;
+				measure.Measured += (s, e) => measured = e;
+				measure.Initialize();
+
+				// The first line, placed at sample 5, is dragged to sample 1 before the second goes
+				// to sample 4.
+				rig.Click(5100);
+				var editor = Assert.Single(rig.Editors);
+				Assert.True(editor.MouseDown(rig, rig.At(5000)));
+				Assert.True(editor.MouseMove(rig, rig.At(1100)));
+				Assert.True(editor.MouseUp(rig, rig.At(1100)));
+				rig.Click(3900);
+
+				// Samples 1..4: 4000, 1000, 3000, 200.
+				var result = Assert.IsType<SimpleProfileMaxMinHeightResult>(measured.Result);
+				Assert.Equal(3800, result.Height.Value, 6);
+				Assert.Equal(2500, result.MeasurementSegment.X, 6);
 			}
 		}
 

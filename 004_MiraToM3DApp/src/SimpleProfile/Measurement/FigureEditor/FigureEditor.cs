@@ -275,8 +275,9 @@ namespace MiraTo.M3DApp.SimpleProfile.Measurement.FigureEditor
                 if (e.DisplayChartBounds.Contains(e.MouseEventArgs.Location))
                 {
                     var xValue = e.XValue;
-                    // The chart reports X in the axis unit, while the figure stores pixel units.
-                    xValue = Calibration.Convert(xValue, e.XUnit, CalibrationUnit.Pixel);
+                    // The chart reports X in the axis unit, while the line stores X in the default
+                    // unit of the section data, as the builder that placed it does.
+                    xValue = Calibration.Convert(xValue, e.XUnit, Define.DefaultXUnit);
                     var oldX = Figure.X;
                     using (e.BeginUpdateChart())
                     {
