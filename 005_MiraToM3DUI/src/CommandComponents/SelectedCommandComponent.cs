@@ -506,7 +506,8 @@ namespace MiraTo.M3DUI.CommandComponents
 
 		private void tabControl_Selected(object sender, TabControlEventArgs e)
 		{
-			if (this.Execute != null)
+			// A page of the same tab control that is not in this group selects no value.
+			if (this.Execute != null && this.components.Contains(e.TabPage))
 				this.Execute(this, EventArgs.Empty);
 		}
 
@@ -517,7 +518,7 @@ namespace MiraTo.M3DUI.CommandComponents
 			if (!this.enabled)
 				e.Cancel = true;
 			int index = this.components.IndexOf(e.TabPage);
-			if (!this.componentEnables[index])
+			if (index >= 0 && !this.componentEnables[index])
 				e.Cancel = true;
 		}
 

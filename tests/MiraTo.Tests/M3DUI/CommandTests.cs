@@ -43,6 +43,25 @@ namespace MiraTo.Tests
 			Assert.Equal(1, list.SelectedIndex);
 		}
 
+		[Fact]
+		public void APageOutsideTheGroupIsSelectedWithoutAValueChange()
+		{
+			var mode = new SelectedCommandComponent<int>();
+			var tabs = new TabControl();
+			var pages = new[] { new TabPage("a"), new TabPage("b"), new TabPage("c") };
+			tabs.TabPages.AddRange(pages);
+			Assert.NotEqual(System.IntPtr.Zero, tabs.Handle);
+			mode.AddControl(new[] { pages[0], pages[1] }, 0, 1);
+			int runs = 0;
+			mode.Execute += (s, e) => runs++;
+
+			tabs.SelectedTab = pages[2];
+
+			Assert.Same(pages[2], tabs.SelectedTab);
+			Assert.Equal(0, runs);
+			Assert.Equal(0, mode.SelectedValue);
+		}
+
 		[Theory]
 		[InlineData(D3DocumentFormMode.ShowD3, true, false)]
 		[InlineData(D3DocumentFormMode.ShowD2, false, true)]
