@@ -312,70 +312,75 @@ namespace MiraTo.M3DUI.CommandComponents
             // recurse.
             this.doStart = true;
 
-            foreach (Component _component in this.Components)
+            try
             {
-                if (_component is TrackBar)
+                foreach (Component _component in this.Components)
                 {
-                    ((TrackBar)_component).Value = (int)this.val;
-                }
-                else if (_component is NumericUpDown)
-                {
-                    // NumericUpDownはイケテける
-                    // そこの数値であればロジック的に値変更が超えた範囲であることはありえない
-                    // だって範囲を変えたときに値を変えてるから
-                    NumericUpDown numericUpDown = (NumericUpDown)_component;
-
-                    // value変更前に、変更イベント処理を抑止する(Controlの値変更中はTextBoxの変更イベントを禁止)
-                    foreach (var mchild in numericUpDown.Controls)
+                    if (_component is TrackBar)
                     {
-                        if (mchild is TextBox)
+                        ((TrackBar)_component).Value = (int)this.val;
+                    }
+                    else if (_component is NumericUpDown)
+                    {
+                        // NumericUpDownはイケテける
+                        // そこの数値であればロジック的に値変更が超えた範囲であることはありえない
+                        // だって範囲を変えたときに値を変えてるから
+                        NumericUpDown numericUpDown = (NumericUpDown)_component;
+
+                        // value変更前に、変更イベント処理を抑止する(Controlの値変更中はTextBoxの変更イベントを禁止)
+                        foreach (var mchild in numericUpDown.Controls)
                         {
-                            TextBox mbox = (TextBox)mchild;
-                            if (this.watcherTable.ContainsKey(mbox))
+                            if (mchild is TextBox)
                             {
-                                this.watcherTable[mbox].Abort = true;
+                                TextBox mbox = (TextBox)mchild;
+                                if (this.watcherTable.ContainsKey(mbox))
+                                {
+                                    this.watcherTable[mbox].Abort = true;
+                                }
+                            }
+                        }
+
+                        // Minimum and Maximum are pushed as whole numbers, so a fractional val outside
+                        // the integer range can make this assignment throw; Minimum and Maximum pull
+                        // val inside the range before this runs.
+                        numericUpDown.Value = (decimal)this.val;
+
+                        foreach (var mchild in numericUpDown.Controls)
+                        {
+                            if (mchild is TextBox)
+                            {
+                                TextBox mbox = (TextBox)mchild;
+                                if (this.watcherTable.ContainsKey(mbox))
+                                {
+                                    this.watcherTable[mbox].Abort = false;
+                                }
                             }
                         }
                     }
-
-                    // Minimum and Maximum are pushed as whole numbers, so a fractional val outside
-                    // the integer range can make this assignment throw; Minimum and Maximum pull
-                    // val inside the range before this runs.
-                    numericUpDown.Value = (decimal)this.val;
-
-                    foreach (var mchild in numericUpDown.Controls)
+                    else if (_component is ComboBox)
                     {
-                        if (mchild is TextBox)
+                        // エラー回避もかねて、いったん変更イベント発生不許可にしてvalue値処理をする
+                        ComboBox combo = (ComboBox)_component;
+                        // The combo text is rewritten here, so its watcher is muted for the same
+                        // reason as the NumericUpDown text box above.
+                        if (this.watcherTable.ContainsKey(combo))
                         {
-                            TextBox mbox = (TextBox)mchild;
-                            if (this.watcherTable.ContainsKey(mbox))
-                            {
-                                this.watcherTable[mbox].Abort = false;
-                            }
+                            this.watcherTable[combo].Abort = true;
                         }
-                    }
-                }
-                else if (_component is ComboBox)
-                {
-                    // エラー回避もかねて、いったん変更イベント発生不許可にしてvalue値処理をする
-                    ComboBox combo = (ComboBox)_component;
-                    // The combo text is rewritten here, so its watcher is muted for the same
-                    // reason as the NumericUpDown text box above.
-                    if (this.watcherTable.ContainsKey(combo))
-                    {
-                        this.watcherTable[combo].Abort = true;
-                    }
 
-                    combo.Text = ValuedCommandComponent.GetRoundString(val, 2);
+                        combo.Text = ValuedCommandComponent.GetRoundString(val, 2);
 
-                    if (this.watcherTable.ContainsKey(combo))
-                    {
-                        this.watcherTable[combo].Abort = false;
+                        if (this.watcherTable.ContainsKey(combo))
+                        {
+                            this.watcherTable[combo].Abort = false;
+                        }
                     }
                 }
             }
-
-            this.doStart = false;
+            finally
+            {
+                this.doStart = false;
+            }
         }
 
         /// <summary>

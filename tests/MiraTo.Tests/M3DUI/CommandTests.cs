@@ -44,6 +44,19 @@ namespace MiraTo.Tests
 		}
 
 		[Fact]
+		public void AValueTheBoxRejectsLeavesLaterBoxChangesTaken()
+		{
+			var command = new ValuedCommandComponent();
+			var box = new NumericUpDown();
+			command.Add(box);
+
+			Assert.ThrowsAny<System.ArgumentException>(() => command.Value = 2000);
+			box.Value = 5;
+
+			Assert.Equal(5, command.Value);
+		}
+
+		[Fact]
 		public void APageOutsideTheGroupIsSelectedWithoutAValueChange()
 		{
 			var mode = new SelectedCommandComponent<int>();
