@@ -340,9 +340,9 @@ namespace MiraTo.M3DUI.CommandComponents
                             }
                         }
 
-                        // Minimum and Maximum are pushed as whole numbers, so a fractional val outside
-                        // the integer range can make this assignment throw; Minimum and Maximum pull
-                        // val inside the range before this runs.
+                        // Minimum and Maximum are pushed as they are and pull val inside the range
+                        // before this runs, so only a value set from code outside the range makes this
+                        // assignment throw.
                         numericUpDown.Value = (decimal)this.val;
 
                         foreach (var mchild in numericUpDown.Controls)
@@ -448,7 +448,7 @@ namespace MiraTo.M3DUI.CommandComponents
             }
             else if (_component is NumericUpDown)
             {
-                ((NumericUpDown)_component).Minimum = (decimal)(int)this.min;
+                ((NumericUpDown)_component).Minimum = (decimal)this.min;
             }
         }
 
@@ -460,7 +460,7 @@ namespace MiraTo.M3DUI.CommandComponents
             }
             if (_component is NumericUpDown)
             {
-                ((NumericUpDown)_component).Maximum = (decimal)(int)this.max;
+                ((NumericUpDown)_component).Maximum = (decimal)this.max;
             }
         }
 

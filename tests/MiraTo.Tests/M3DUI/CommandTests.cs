@@ -57,6 +57,19 @@ namespace MiraTo.Tests
 		}
 
 		[Fact]
+		public void AFractionalMaximumReachesTheBox()
+		{
+			var command = new ValuedCommandComponent();
+			var box = new NumericUpDown { DecimalPlaces = 1 };
+			command.Add(box);
+			command.Maximum = 2.5;
+
+			command.Value = 2.5;
+
+			Assert.Equal(2.5m, box.Value);
+		}
+
+		[Fact]
 		public void APageOutsideTheGroupIsSelectedWithoutAValueChange()
 		{
 			var mode = new SelectedCommandComponent<int>();
