@@ -77,7 +77,8 @@ namespace MiraTo.M3DUI.CommandComponents
 		{
 			if(_component is System.Windows.Forms.Control)
 			{
-				((Control)_component).Enabled = this.Enabled;
+				// Of the slider and the numeric box only the one of the current mode is enabled.
+				((Control)_component).Enabled = this.enabled && ((_component is TrackBar) != this.optionalEnabled);
 			}
 		}
 
@@ -464,6 +465,7 @@ namespace MiraTo.M3DUI.CommandComponents
 		
 		private System.ComponentModel.Component[] componentList = new System.ComponentModel.Component[0];
 		private bool doStart;
+		private bool enabled = true;
 		/// <summary>
 		/// 0x3e8 is 1000, the default numeric maximum.
 		/// </summary>
@@ -495,18 +497,17 @@ namespace MiraTo.M3DUI.CommandComponents
 		}
 
 		/// <summary>
-		/// Shares the flag with OptionalEnabled but enables every control instead of switching
-		/// between them.
+		/// Keeps its own flag, so OptionalEnabled still decides which control takes input.
 		/// </summary>
 		public bool Enabled
 		{
 			get
 			{
-				return this.optionalEnabled;
+				return this.enabled;
 			}
 			set
 			{
-				this.optionalEnabled = value;
+				this.enabled = value;
 				foreach (System.ComponentModel.Component component in this.Components)
 				{
 					this.ApplyEnabled(component);

@@ -44,6 +44,23 @@ namespace MiraTo.Tests
 		}
 
 		[Fact]
+		public void EnablingTheMagnificationKeepsItsModeAndEnablesTheSliderOfTheSliderMode()
+		{
+			var ratio = new MagnificaitonCommandComponent();
+			var slider = new TrackBar();
+			var box = new NumericUpDown();
+			ratio.Add(slider);
+			ratio.Add(box);
+
+			ratio.Enabled = false;
+			ratio.Enabled = true;
+
+			Assert.False(ratio.OptionalEnabled);
+			Assert.True(slider.Enabled);
+			Assert.False(box.Enabled);
+		}
+
+		[Fact]
 		public void AValueTheBoxRejectsLeavesLaterBoxChangesTaken()
 		{
 			var command = new ValuedCommandComponent();
