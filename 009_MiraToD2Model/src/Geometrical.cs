@@ -223,14 +223,13 @@ namespace MiraTo.D2Model
 
                 if( dy > 0 )
                 {
-                    // A vertical direction gets −π/2 when dy > 0 and π/2 when dy < 0, the opposite
-                    // sign to the Atan branch; this matches a Y axis that points down only for the
-                    // vertical case, so keep the signs as they are.
-                    angle = ( -Math.PI / 2 );
+                    // A vertical direction gets π/2 when dy > 0 and −π/2 when dy < 0, the same
+                    // signs as the Atan branch gives just beside it.
+                    angle = ( Math.PI / 2 );
                 }
                 else if( dy < 0 )
                 {
-                    angle = ( Math.PI / 2 );
+                    angle = ( -Math.PI / 2 );
                 }
             }
 

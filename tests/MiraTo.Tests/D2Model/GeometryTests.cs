@@ -80,7 +80,9 @@ namespace MiraTo.Tests
 
 			// Third quadrant: Atan alone would give π/4.
 			Assert.Equal(5 * Math.PI / 4, Geometrical.CalculateAngle(new PointD(0, 0), new PointD(-1, -1)), 12);
-			Assert.Equal(-Math.PI / 2, Geometrical.CalculateAngle(new PointD(0, 0), new PointD(0, 3)), 12);
+			// Straight up and down agree with the lines just beside them.
+			Assert.Equal(Math.PI / 2, Geometrical.CalculateAngle(new PointD(0, 0), new PointD(0, 3)), 12);
+			Assert.Equal(-Math.PI / 2, Geometrical.CalculateAngle(new PointD(0, 0), new PointD(0, -3)), 12);
 			Assert.Equal(Math.PI, Geometrical.CalculateAngle(new PointD(-1, 0), new PointD(0, 0), new PointD(1, 0)), 12);
 
 			var g = Geometrical.CalculateSquareGravity(new PointD(0, 0), new PointD(0, 2), new PointD(4, 2), new PointD(4, 0));
