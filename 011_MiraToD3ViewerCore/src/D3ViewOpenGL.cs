@@ -691,7 +691,10 @@ namespace MiraTo.D3Viewer.Core
 				}
 				// The plugin is moved from the old texture to the new one, so only the active
 				// texture holds it.
-				m_currentTexture.SetPlugin(m_texturePlugin);
+				if (m_currentTexture != null)
+				{
+					m_currentTexture.SetPlugin(m_texturePlugin);
+				}
 			}
 		}
 

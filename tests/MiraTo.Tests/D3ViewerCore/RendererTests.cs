@@ -42,6 +42,21 @@ namespace MiraTo.Tests
 			}
 		}
 
+		[Fact]
+		public void TheMixShadingTextureNotMadeYetIsSelectedWithoutFailing()
+		{
+			using (Form form = new Form())
+			using (D3ViewerControl control = M3DUIViewerExportTests.ShowCube(form, out D3ViewerData data))
+			{
+				control.Render();
+				control.Renderer.Render(control.ModelView);
+				// Mix shading is off, so only the D3 texture is made; the selection moves to none and back.
+				control.Renderer.SelectTexture(RenderingTextureType.MixShading);
+				control.Renderer.SelectTexture(RenderingTextureType.D3);
+				control.Renderer.Render(control.ModelView);
+			}
+		}
+
 		/// <summary>Pixels that differ between the frame with the given style and the frame without any guide.</summary>
 		private static int CountDifferentPixels(D3ViewerControl control, D3ViewerData data, ColorGuideStyle style)
 		{
