@@ -145,10 +145,10 @@ namespace MiraTo.Camera
 
 					if(!this.cancelCapture)
 					{
-						// BeginInvoke lets the capture thread keep grabbing without waiting for
-						// the repaint. The queued call may run after StopLive, so each step checks
-						// cancelCapture again.
-						this.BeginInvoke(new MethodInvoker(() =>
+						// Invoke waits until the UI thread has copied the buffer and repainted, so
+						// the next Capture or Dispose cannot touch the buffer it reads. The call may
+						// run after StopLive, so each step checks cancelCapture again.
+						this.Invoke(new MethodInvoker(() =>
             {
 							if (!this.cancelCapture)
 								this.ChangeImage();
