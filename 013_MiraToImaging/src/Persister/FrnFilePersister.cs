@@ -53,11 +53,11 @@ namespace MiraTo.Imaging.Persister
 
             try
             {
-                // With FrnDependentData the method returns without writing anything; only the old
-                // format is passed to native code.
+                // FrnDependentData cannot be written, so it is reported as not supported; only the
+                // old format is passed to native code.
                 if (dependentData is FrnDependentData)
                 {
-                    return;
+                    throw new NotSupportedException();
                 }
                 else if (dependentData is FrnOldFileDependentData)
                 {

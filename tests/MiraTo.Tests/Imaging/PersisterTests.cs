@@ -47,6 +47,18 @@ namespace MiraTo.Tests
 		}
 
 		[Fact]
+		public void FrnDataThatCannotBeWrittenIsReportedAndNotTakenAsSaved()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "mirato-persister-test.frn");
+			using (var image = ImagingTestImages.Gray(4, 4))
+			using (var data = new FrnDependentData())
+			{
+				Assert.Throws<NotSupportedException>(() => new VsiImagePersister().SaveByExt(file, image, data));
+			}
+			Assert.False(File.Exists(file));
+		}
+
+		[Fact]
 		public void NamesWithoutAPersisterAreRejected()
 		{
 			var persister = new VsiImagePersister();
