@@ -50,6 +50,9 @@ namespace MiraTo.Imaging.Filter
 			// The instance's own struct field is passed by ref, so the native side reads whatever
 			// the properties last set.
 			VsiFilterBackgroundRemove(pSrc, pDest, pRect, ref paraConcrete.parameter, parallelProc, ref error);
+			// A non-zero code in the error record means the native removal failed.
+			if (error.Code != 0)
+				throw new VsiException(VsiException.Errors.VsError);
 		}
 
 		#endregion
