@@ -28,13 +28,19 @@ namespace MiraTo.Imaging.Filter
         internal VsiFilterXDilateParameter parameter;
 
         /// <summary>
+        /// The native struct has no on-value, so it is kept here.
+        /// </summary>
+        private int maskOnValue;
+
+        /// <summary>
         /// コンストラクタ
         /// </summary>
         public XDilateFilterParameter()
         {
-            // The defaults are 8-connectivity and a single pass.
+            // The defaults are 8-connectivity, a single pass and an on-value of 255.
             parameter.Connection = VsiConnection.Eight;
             parameter.NumberOfTimes = 1;
+            maskOnValue = 255;
         }
 
         /// <summary>
@@ -73,15 +79,14 @@ namespace MiraTo.Imaging.Filter
 		/// </summary>
 		public int MaskOnValue
 		{
-			// This property reads and writes the NumberOfTimes field, so setting it also changes
-			// NumberOfTimes.
+			// Kept apart from NumberOfTimes, so setting it leaves the repeat count as it is.
 			get
 			{
-				return parameter.NumberOfTimes;
+				return maskOnValue;
 			}
 			set
 			{
-				parameter.NumberOfTimes = value;			
+				maskOnValue = value;			
 			}
 		}
 

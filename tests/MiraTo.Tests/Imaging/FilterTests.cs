@@ -81,5 +81,16 @@ namespace MiraTo.Tests
 				Assert.Throws<ArgumentException>(() => new MaxFilter().Do(src, other, null, new FilterParameters()));
 			}
 		}
+
+		[Fact]
+		public void XDilateOnValueLeavesTheRepeatCount()
+		{
+			var parameters = new XDilateFilterParameter();
+			parameters.NumberOfTimes = 3;
+			parameters.MaskOnValue = 255;
+
+			Assert.Equal(3, parameters.NumberOfTimes);
+			Assert.Equal(255, parameters.MaskOnValue);
+		}
 	}
 }
