@@ -155,7 +155,7 @@ namespace MiraTo.Imaging
 		{
 			set
 			{	
-				this.SetOverlayImage(value, ref data.BinaryImage);
+				this.SetOverlayImage(value, VsiPixelFormat.Mask, ref data.BinaryImage);
 			}
 		}
 
@@ -163,7 +163,7 @@ namespace MiraTo.Imaging
 		{
 			set
 			{
-				this.SetOverlayImage(value, ref data.NumberImage);
+				this.SetOverlayImage(value, VsiPixelFormat.Gray16, ref data.NumberImage);
 			}
 		}
 
@@ -171,7 +171,7 @@ namespace MiraTo.Imaging
 		{
 			set
 			{
-				this.SetOverlayImage(value, ref data.FigureImage);
+				this.SetOverlayImage(value, VsiPixelFormat.Pixel32bppBgra, ref data.FigureImage);
 			}
 		}
 
@@ -179,21 +179,21 @@ namespace MiraTo.Imaging
 		{
 			set
 			{
-				this.SetOverlayImage(value, ref data.MesFigureImage);
+				this.SetOverlayImage(value, VsiPixelFormat.Pixel32bppBgra, ref data.MesFigureImage);
 			}
 		}
 
 		/// <summary>
-		/// Validates the new image before freeing the old buffer, so a rejected image leaves the
-		/// previous overlay in place. A null image clears the slot.
+		/// Validates the new image against the slot's pixel format before freeing the old buffer,
+		/// so a rejected image leaves the previous overlay in place. A null image clears the slot.
 		/// </summary>
-		unsafe private void SetOverlayImage(IVsiImage image, ref IntPtr dataImage)
+		unsafe private void SetOverlayImage(IVsiImage image, VsiPixelFormat format, ref IntPtr dataImage)
 		{
 			IntPtr image32 = IntPtr.Zero;
 
 			if (image != null)
 			{
-				if (image.PixelFormat != VsiPixelFormat.Mask)
+				if (image.PixelFormat != format)
 				{
 					throw new VsiException(VsiException.Errors.Fail);
 				}

@@ -59,6 +59,20 @@ namespace MiraTo.Tests
 		}
 
 		[Fact]
+		public void OldFrnDataTakesEachOverlayInItsOwnPixelFormat()
+		{
+			using (var data = new FrnOldFileDependentData())
+			using (var number = new VsiImageData(4, 4, VsiPixelFormat.Gray16))
+			using (var figure = new VsiImageData(4, 4, VsiPixelFormat.Pixel32bppBgra))
+			{
+				data.NumberImage = number;
+				data.FigureImage = figure;
+				data.MesFigureImage = figure;
+				Assert.Throws<VsiException>(() => data.BinaryImage = number);
+			}
+		}
+
+		[Fact]
 		public void NamesWithoutAPersisterAreRejected()
 		{
 			var persister = new VsiImagePersister();
