@@ -41,10 +41,11 @@ namespace MiraTo.Imaging.Persister
         }
 
         /// <summary>
-        /// Saving does nothing and raises no error.
+        /// This format cannot be written, so saving is reported as not supported.
         /// </summary>
         public void Save(string fileName, IVsiImage image, IFormatDependentData dependentData)
         {
+            throw new NotSupportedException();
         }
         #endregion
 

@@ -73,6 +73,15 @@ namespace MiraTo.Tests
 		}
 
 		[Fact]
+		public void Vk3SaveIsReportedAsNotSupported()
+		{
+			using (var image = ImagingTestImages.Gray(4, 4))
+			{
+				Assert.Throws<NotSupportedException>(() => new VsiImagePersister().Save("image.vk3", VsiImageFileType.Vk3, image, null));
+			}
+		}
+
+		[Fact]
 		public void NamesWithoutAPersisterAreRejected()
 		{
 			var persister = new VsiImagePersister();
