@@ -17,27 +17,37 @@ namespace MiraTo.Tests
 	{
 		/// <summary>
 		/// An 8 x 4 grid, 2 μm per pixel and 1 nm per height step: a flat ground at 100, a 2 x 2
-		/// block at 300 (x 1..2, y 1..2) and a 1 x 2 block at 250 (x 5, y 1..2). The document is
-		/// opened as the program joins it (window, document manager, ControllerSet) and put in
-		/// geometry mode.
+		/// block at 300 (x 1..2, y 1..2) and a 1 x 2 block at 250 (x 5, y 1..2), put in geometry mode.
 		/// </summary>
 		private static void InGeometryMode(System.Action<GeometryController, GeometryCommandSet, D3MeasurementDocument, DocumentManager> test)
+		{
+			var data = new D3ViewerData(new Size(8, 4));
+			for (int y = 0; y < 4; y++)
+			{
+				for (int x = 0; x < 8; x++)
+				{
+					bool block = x >= 1 && x <= 2 && y >= 1 && y <= 2;
+					bool bar = x == 5 && y >= 1 && y <= 2;
+					data.ModelData.HeightData.SetHeight(block ? 300 : bar ? 250 : 100, x, y);
+				}
+			}
+			data.ModelData.SetAllCalibration(2.0, D3ViewerCalibrationUnit.um, 1.0, 0.0, D3ViewerCalibrationUnit.nm);
+			InMode(data, D3MeasurementMode.Geometry, (controllers, commands, document, documentManager) =>
+			{
+				Assert.Same(controllers.GeometryController, controllers.CurrentController);
+				test(controllers.GeometryController, commands.GeometryCommands, document, documentManager);
+			});
+		}
+
+		/// <summary>
+		/// Opens the data as the program joins a document (window, document manager, ControllerSet)
+		/// and puts it in the given mode.
+		/// </summary>
+		internal static void InMode(D3ViewerData data, D3MeasurementMode mode, System.Action<ControllerSet, ICommandSet, D3MeasurementDocument, DocumentManager> test)
 		{
 			WindowControllerTests.WithMainForm(() =>
 			{
 				var factory = M3DFactory.Instance;
-				var data = new D3ViewerData(new Size(8, 4));
-				for (int y = 0; y < 4; y++)
-				{
-					for (int x = 0; x < 8; x++)
-					{
-						bool block = x >= 1 && x <= 2 && y >= 1 && y <= 2;
-						bool bar = x == 5 && y >= 1 && y <= 2;
-						data.ModelData.HeightData.SetHeight(block ? 300 : bar ? 250 : 100, x, y);
-					}
-				}
-				data.ModelData.SetAllCalibration(2.0, D3ViewerCalibrationUnit.um, 1.0, 0.0, D3ViewerCalibrationUnit.nm);
-
 				var appSetting = factory.CreateApplicationSetting();
 				appSetting.Reload();
 				var documentManager = new DocumentManager();
@@ -50,10 +60,9 @@ namespace MiraTo.Tests
 					var controllers = new ControllerSet(document, form, commands, documentManager, window, appSetting, factory.CreateApplicationState(), factory);
 					documentManager.AddDocument(document, form, controllers, null);
 					documentManager.CurrentForm = form;
-					documentManager.SetCurrentMode(D3MeasurementMode.Geometry, null);
+					documentManager.SetCurrentMode(mode, null);
 
-					Assert.Same(controllers.GeometryController, controllers.CurrentController);
-					test(controllers.GeometryController, commands.GeometryCommands, document, documentManager);
+					test(controllers, commands, document, documentManager);
 
 					documentManager.Remove(form);
 				}
