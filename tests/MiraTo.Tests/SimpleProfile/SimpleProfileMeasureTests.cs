@@ -52,19 +52,17 @@ namespace MiraTo.Tests
 			/// <summary>A left click at <paramref name="xNm"/>, at the height <paramref name="yNm"/>.</summary>
 			public void Click(double xNm, double yNm = 0)
 			{
-				int x = Control.Axes.Bottom.CalcXPosValue(xNm / 1000);
-				int y = Control.Axes.Left.CalcYPosValue(yNm);
-				var e = new SimpleProfileChartMouseEventArgs(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0), CalibrationUnit.um, CalibrationUnit.nm, Chart);
+				var e = At(xNm, yNm);
 				var builder = Builder.ActiveBuilder;
 				Assert.True(builder.MouseDown(this, e));
 				Assert.True(builder.MouseUp(this, e));
 			}
 
-			/// <summary>A left-button mouse event at <paramref name="xNm"/> on the zero height.</summary>
-			public SimpleProfileChartMouseEventArgs At(double xNm)
+			/// <summary>A left-button mouse event at <paramref name="xNm"/>, at the height <paramref name="yNm"/>.</summary>
+			public SimpleProfileChartMouseEventArgs At(double xNm, double yNm = 0)
 			{
 				int x = Control.Axes.Bottom.CalcXPosValue(xNm / 1000);
-				int y = Control.Axes.Left.CalcYPosValue(0);
+				int y = Control.Axes.Left.CalcYPosValue(yNm);
 				return new SimpleProfileChartMouseEventArgs(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0), CalibrationUnit.um, CalibrationUnit.nm, Chart);
 			}
 
