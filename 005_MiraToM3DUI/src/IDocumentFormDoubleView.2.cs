@@ -9,7 +9,7 @@ namespace MiraTo.M3DUI
     /// A view that shows the 3D and 2D viewers together; SelectedViewer reports which one currently
     /// has focus.
     /// </summary>
-    public interface IDocumentFormDoubleView : IDocumentFormView
+    public partial interface IDocumentFormDoubleView : IDocumentFormView
     {
         #region イベント
 

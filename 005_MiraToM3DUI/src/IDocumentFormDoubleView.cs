@@ -9,19 +9,9 @@ namespace MiraTo.M3DUI {
 	/// Document view holding a 3D viewer and a 2D viewer, shown split or singly, with one of them
 	/// tracked as selected.
 	/// </summary>
-	public interface IDocumentFormDoubleView : IDocumentFormView {
-    event System.EventHandler SelectedViewerChanged;
-
-		/// <summary>
-		/// When true, selection requests from clicks or the title bar are ignored.
-		/// </summary>
-		bool LockViewerSelection { get; set; }
-		/// <summary>現在選択中のビューア</summary>
-		DocumentViewerType SelectedViewer { get; }
+	public partial interface IDocumentFormDoubleView : IDocumentFormView {
     /// <summary>ビューアの範囲</summary>
     Drawing.Rectangle ViewerControlBounds { get; }
-    /// <summary>2D3Dの切替分割線色</summary>
-    Drawing.Color SplitterColor { get; }
     /// <summary>3Dモデルコントロール</summary>
     D3ViewerControl D3ViewerControl { get; }
     /// <summary>2Dモデルコントロール</summary>
@@ -42,12 +32,6 @@ namespace MiraTo.M3DUI {
     /// 2D3Dの表示位置（0.0 ～ 1.0）
     /// </summary>
     double SplitPosition { get; set; }
-    /// <summary>
-    /// ビューアコントロールの表示切替
-    /// </summary>
-    /// <param name="d3ViewerVisible">D3Dビューアの有効フラグ</param>
-    /// <param name="d2ViewerVisible">2D2Dビューアの有効フラグ</param>
-    void SetViewerControlVisible(bool d3ViewerVisible , bool d2ViewerVisible);
     /// <summary>
     /// 3D表示のみに切り替える
     /// </summary>
